@@ -1,0 +1,32 @@
+using System.Text.Json.Serialization;
+
+public class AppSettings3 : HostingSettings
+{
+	public AppSettings3() : base()
+	{
+		_autoStart = true;
+		Overrides = Locale.FromCulture(Locale.InstalledUi);
+		IsActive = true;
+	}
+
+	[JsonPropertyName("PreferWinformWindow")]
+	public bool AutoStart
+	{
+		get => _autoStart;
+		init => _autoStart = value;
+	}
+
+	[JsonPropertyName("IsStartupSou")]
+	public bool ShowDialogs { get; set; }
+
+	[JsonPropertyName("ShowLauncher")]
+	public bool ReportErrors { get; set; } = true;
+
+	[JsonPropertyName("ShowJobsView")]
+	public bool PersistState { get; set; } = true;
+
+	[JsonPropertyName("IsAppKernel")]
+	public bool EnableTracing { get; init; } = true;
+
+	private bool _autoStart;
+}

@@ -1,0 +1,6 @@
+public class BaseHost : ContextBase, IHostCheck, ILicenseHost
+{
+    public BaseHost() : base(null, null)
+    {
+    }
+}

@@ -1,0 +1,8 @@
+#pragma warning disable IDE0130
+
+public abstract class BaseMarkerAttribute : DescriptorAttribute
+{
+    protected BaseMarkerAttribute()
+    {
+    }
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// Defines a channel direction.
+/// </summary>
+public enum Channel4 : byte
+{
+    Input = 0,
+
+    Output = 1,
+
+    Both = 2,
+}

@@ -1,0 +1,5 @@
+public enum Choice : int {
+    First = 0,
+    Second = 1,
+    Third = 2,
+}

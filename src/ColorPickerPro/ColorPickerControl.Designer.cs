@@ -1,0 +1,275 @@
+using System.Windows.Forms;
+
+namespace ColorPickerPro {
+	partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor>, IBindable<RgbColor>, IBounded<RgbColor> {
+		/// <summary> 
+		/// 清理所有正在使用的资源。
+		/// </summary>
+		/// <param name="disposing">true 如果应释放托管资源；otherwise, false。</param>
+		protected override void Dispose(bool disposing) {
+			if (disposing && (ckc != null)) {
+				ckc.Dispose();
+			}
+			base.Dispose(disposing);
+		}
+
+		#region 组件设计器生成的代码
+
+		/// <summary> 
+		/// 设计器支持所需的方法 - 不要
+		/// 使用代码编辑器修改此方法的内容。
+		/// </summary>
+		private void InitializeComponent() {
+			this.ckd = new System.Windows.Forms.PictureBox();
+			this.cke = new System.Windows.Forms.Label();
+			this.ckf = new System.Windows.Forms.Label();
+			this.ckg = new System.Windows.Forms.Label();
+			this.ckh = new System.Windows.Forms.Button();
+			this.cki = new System.Windows.Forms.Label();
+			this.ckj = new System.Windows.Forms.Label();
+			this.ckk = new System.Windows.Forms.Label();
+			this.ckl = new System.Windows.Forms.Label();
+			this.ckm = new System.Windows.Forms.Label();
+			this.ckn = new System.Windows.Forms.TextBox();
+			this.cko = new System.Windows.Forms.Label();
+			this.ckp = new System.Windows.Forms.Label();
+			this.ckq = new System.Windows.Forms.Label();
+			this.ckr = new System.Windows.Forms.Label();
+			this.cks = new System.Windows.Forms.NumericUpDown();
+			this.ckt = new System.Windows.Forms.NumericUpDown();
+			this.cku = new System.Windows.Forms.NumericUpDown();
+			this.ckv = new System.Windows.Forms.ComboBox();
+			this.ckw = new FlagChoiceList();
+			((System.ComponentModel.ISupportInitialize)(this.ckd)).BeginInit();
+			((System.ComponentModel.ISupportInitialize)(this.cks)).BeginInit();
+			((System.ComponentModel.ISupportInitialize)(this.ckt)).BeginInit();
+			((System.ComponentModel.ISupportInitialize)(this.cku)).BeginInit();
+			this.SuspendLayout();
+			// 
+			// ckd
+			// 
+			this.ckd.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
+			| System.Windows.Forms.AnchorStyles.Left) 
+			| System.Windows.Forms.AnchorStyles.Right)));
+			this.ckd.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+			this.ckd.Location = new System.Drawing.Point(140, 39);
+			this.ckd.Name = "";
+			this.ckd.Size = new System.Drawing.Size(108, 108);
+			this.ckd.TabIndex = 39;
+			this.ckd.TabStop = false;
+			// 
+			// cke
+			// 
+			this.cke.Location = new System.Drawing.Point(89, 125);
+			this.cke.Name = "";
+			this.cke.Size = new System.Drawing.Size(42, 19);
+			this.cke.TabIndex = 50;
+			this.cke.Text = "r";
+			// 
+			// ckf
+			// 
+			this.ckf.Location = new System.Drawing.Point(89, 85);
+			this.ckf.Name = "";
+			this.ckf.Size = new System.Drawing.Size(42, 20);
+			this.ckf.TabIndex = 49;
+			this.ckf.Text = "r";
+			// 
+			// ckg
+			// 
+			this.ckg.Location = new System.Drawing.Point(89, 46);
+			this.ckg.Name = "";
+			this.ckg.Size = new System.Drawing.Size(42, 20);
+			this.ckg.TabIndex = 48;
+			this.ckg.Text = "r";
+			// 
+			// ckh
+			// 
+			this.ckh.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+			this.ckh.FlatStyle = System.Windows.Forms.FlatStyle.System;
+			this.ckh.Font = new System.Drawing.Font("", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point);
+			this.ckh.Location = new System.Drawing.Point(222, 185);
+			this.ckh.Name = "";
+			this.ckh.Size = new System.Drawing.Size(26, 25);
+			this.ckh.TabIndex = 47;
+			this.ckh.Text = "\uE16F";
+			// 
+			// cki
+			// 
+			this.cki.Location = new System.Drawing.Point(59, 85);
+			this.cki.Name = "";
+			this.cki.Size = new System.Drawing.Size(32, 20);
+			this.cki.TabIndex = 46;
+			this.cki.Text = "r";
+			// 
+			// ckj
+			// 
+			this.ckj.Location = new System.Drawing.Point(59, 125);
+			this.ckj.Name = "";
+			this.ckj.Size = new System.Drawing.Size(32, 19);
+			this.ckj.TabIndex = 45;
+			this.ckj.Text = "r";
+			// 
+			// ckk
+			// 
+			this.ckk.Location = new System.Drawing.Point(59, 46);
+			this.ckk.Name = "";
+			this.ckk.Size = new System.Drawing.Size(32, 20);
+			this.ckk.TabIndex = 44;
+			this.ckk.Text = "r";
+			// 
+			// ckl
+			// 
+			this.ckl.Location = new System.Drawing.Point(0, 125);
+			this.ckl.Name = "";
+			this.ckl.Size = new System.Drawing.Size(28, 19);
+			this.ckl.TabIndex = 43;
+			this.ckl.Text = "B:";
+			this.ckl.TextAlign = System.Drawing.ContentAlignment.TopRight;
+			this.ckl.Visible = false;
+			// 
+			// ckm
+			// 
+			this.ckm.Location = new System.Drawing.Point(0, 85);
+			this.ckm.Name = "";
+			this.ckm.Size = new System.Drawing.Size(28, 20);
+			this.ckm.TabIndex = 42;
+			this.ckm.Text = "G:";
+			this.ckm.TextAlign = System.Drawing.ContentAlignment.TopRight;
+			this.ckm.Visible = false;
+			// 
+			// ckn
+			// 
+			this.ckn.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Bottom 
+			| System.Windows.Forms.AnchorStyles.Left) 
+			| System.Windows.Forms.AnchorStyles.Right)));
+			this.ckn.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+			this.ckn.HideSelection = false;
+			this.ckn.Location = new System.Drawing.Point(9, 185);
+			this.ckn.Name = "";
+			this.ckn.Size = new System.Drawing.Size(207, 23);
+			this.ckn.TabIndex = 40;
+			// 
+			// cko
+			// 
+			this.cko.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+			this.cko.Font = new System.Drawing.Font("", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point);
+			this.cko.Location = new System.Drawing.Point(10, 118);
+			this.cko.Name = "";
+			this.cko.Size = new System.Drawing.Size(30, 30);
+			this.cko.TabIndex = 38;
+			this.cko.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+			// 
+			// ckp
+			// 
+			this.ckp.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+			this.ckp.Font = new System.Drawing.Font("", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point);
+			this.ckp.Location = new System.Drawing.Point(10, 78);
+			this.ckp.Name = "";
+			this.ckp.Size = new System.Drawing.Size(30, 30);
+			this.ckp.TabIndex = 37;
+			this.ckp.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+			// 
+			// ckq
+			// 
+			this.ckq.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+			this.ckq.Font = new System.Drawing.Font("", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point);
+			this.ckq.Location = new System.Drawing.Point(10, 39);
+			this.ckq.Name = "";
+			this.ckq.Size = new System.Drawing.Size(30, 30);
+			this.ckq.TabIndex = 36;
+			this.ckq.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+			// 
+			// ckr
+			// 
+			this.ckr.Location = new System.Drawing.Point(0, 46);
+			this.ckr.Name = "";
+			this.ckr.Size = new System.Drawing.Size(28, 20);
+			this.ckr.TabIndex = 41;
+			this.ckr.Text = "R:";
+			this.ckr.TextAlign = System.Drawing.ContentAlignment.TopRight;
+			this.ckr.Visible = false;
+			// 
+			// cks
+			// 
+			this.cks.Location = new System.Drawing.Point(46, 43);
+			this.cks.Name = "";
+			this.cks.Size = new System.Drawing.Size(85, 23);
+			this.cks.TabIndex = 51;
+			this.cks.Visible = false;
+			// 
+			// ckt
+			// 
+			this.ckt.Location = new System.Drawing.Point(46, 82);
+			this.ckt.Name = "";
+			this.ckt.Size = new System.Drawing.Size(85, 23);
+			this.ckt.TabIndex = 52;
+			this.ckt.Visible = false;
+			// 
+			// cku
+			// 
+			this.cku.Location = new System.Drawing.Point(46, 121);
+			this.cku.Name = "";
+			this.cku.Size = new System.Drawing.Size(85, 23);
+			this.cku.TabIndex = 53;
+			this.cku.Visible = false;
+			// 
+			// ckv
+			// 
+			this.ckv.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Bottom 
+			| System.Windows.Forms.AnchorStyles.Left) 
+			| System.Windows.Forms.AnchorStyles.Right)));
+			this.ckv.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+			this.ckv.Location = new System.Drawing.Point(9, 156);
+			this.ckv.Name = "";
+			this.ckv.Size = new System.Drawing.Size(239, 23);
+			this.ckv.TabIndex = 54;
+			// 
+			// ckw
+			// 
+			this.ckw.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top 
+			| System.Windows.Forms.AnchorStyles.Left) 
+			| System.Windows.Forms.AnchorStyles.Right)));
+			this.ckw.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+			this.ckw.Location = new System.Drawing.Point(9, 7);
+			this.ckw.Name = "";
+			this.ckw.Size = new System.Drawing.Size(239, 23);
+			this.ckw.TabIndex = 55;
+			// 
+			// ColorPickerControl
+			// 
+			this.AutoScaleDimensions = new System.Drawing.SizeF(7F, 15F);
+			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+			this.Controls.Add(this.ckw);
+			this.Controls.Add(this.ckv);
+			this.Controls.Add(this.ckd);
+			this.Controls.Add(this.cke);
+			this.Controls.Add(this.ckf);
+			this.Controls.Add(this.ckg);
+			this.Controls.Add(this.ckh);
+			this.Controls.Add(this.cki);
+			this.Controls.Add(this.ckj);
+			this.Controls.Add(this.ckk);
+			this.Controls.Add(this.ckl);
+			this.Controls.Add(this.ckm);
+			this.Controls.Add(this.ckn);
+			this.Controls.Add(this.cko);
+			this.Controls.Add(this.ckp);
+			this.Controls.Add(this.ckq);
+			this.Controls.Add(this.ckr);
+			this.Controls.Add(this.cku);
+			this.Controls.Add(this.ckt);
+			this.Controls.Add(this.cks);
+			this.Name = "";
+			this.ContainerSize = new System.Drawing.Size(256, 216);
+			((System.ComponentModel.ISupportInitialize)(this.ckd)).EndInit();
+			((System.ComponentModel.ISupportInitialize)(this.cks)).EndInit();
+			((System.ComponentModel.ISupportInitialize)(this.ckt)).EndInit();
+			((System.ComponentModel.ISupportInitialize)(this.cku)).EndInit();
+			this.ResumeLayout(false);
+			this.PerformLayout();
+
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,266 @@
+using System.Linq;
+using System.Numerics;
+using System.Windows.Forms;
+
+#pragma warning disable CS0169, CA1822, UXAA6002, ASP0001, CS0618
+#pragma warning disable CS1591
+namespace ColorPickerPro;
+
+public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor>, IBindable<RgbColor>, IBounded<RgbColor> {
+    public ColorPickerControl() {
+        ukx = LoadState.Load;
+
+        InitializeComponent();
+        TooltipManager.defaultInstance.SetTargetTextOnly(ckh, "");
+
+        ckh.Click += ckh_Click;
+        cks.ValueChanged += channel_value_changed;
+        ckt.ValueChanged += channel_value_changed;
+        cku.ValueChanged += channel_value_changed;
+
+        ckw.SelectedValue = Stage2.Rgb;
+        ckw.ValueChanged += model_selected_changed;
+
+        var scope = ScopeFactory.CreateComboRedrawScope(ckv, true, true);
+        try {
+            ckv.Items.AddRange(ColorFormat.Formats.Select(p => p.Label2).ToArray());
+        } finally {
+            scope.Dispose();
+        }
+        ckv.SelectedIndex = 0;
+        ckv.SelectedIndexChanged += type_selected_changed;
+
+        custom_types_update(color_model.Tiles);
+        cjw = RgbColor.SmallestStep;
+        colors_update();
+        ukx = LoadState.IsLoaded;
+    }
+
+    /// <summary>
+    /// The selected color model.
+    /// </summary>
+    [System.Text.Json.Serialization.JsonPropertyName("")]
+    public Stage2 color_preset_index {
+        get => ckw.SelectedValue;
+        set {
+            if (ckw.SelectedValue == value) return;
+            ckw.SelectedValue = value;
+        }
+    }
+
+    private CoordinateFormat color_model => CoordinateFormat.ByKey.TryGetValue(ckw.SelectedValue, out var result) ? result : CoordinateFormat.Default;
+
+    private ColorFormat color_type_selected {
+        get {
+            var i = ckv.SelectedIndex;
+            return i < ColorFormat.Formats.Length ? ColorFormat.Formats[i] : (color_model.Tiles?.Length > i - ColorFormat.Formats.Length ? color_model.Tiles[i - ColorFormat.Formats.Length] : ColorFormat.Formats[0]);
+        }
+    }
+
+    /// <summary>
+    /// true: channel values are edited in numeric boxes; false: channel values are shown as labels.
+    /// </summary>
+    [System.Text.Json.Serialization.JsonPropertyName("")]
+    public bool value_display {
+        get => cjv;
+        set {
+            if (cjv == value) return;
+
+            cjv = cks.Visible = ckt.Visible = cku.Visible = value;
+            ckk.Visible = cki.Visible = ckj.Visible = ckg.Visible = ckf.Visible = cke.Visible = !value;
+
+            ckr_labels_update(null, null, default);
+        }
+    }
+
+    /// <summary>
+    /// The color representation selected in this color palette.
+    /// </summary>
+    [System.Text.Json.Serialization.JsonPropertyName("")]
+    public RgbColor color_full {
+        get => cjw;
+        set {
+            if (RgbColor.IsEqual(cjw, value)) return;
+
+            cjw = value;
+            cjx = value.VectorRef;
+            colors_update();
+            color_changed?.Invoke(this, System.EventArgs.Empty);
+        }
+    }
+
+    /// <summary>
+    /// The color representation selected in this color palette.
+    /// </summary>
+    [System.Text.Json.Serialization.JsonPropertyName("")]
+    public System.Numerics.Vector3 color {
+        get => cjx;
+        set {
+            if (cjx == value) return;
+
+            cjx = value;
+            colors_update(value);
+            color_changed?.Invoke(this, System.EventArgs.Empty);
+        }
+    }
+
+    public event System.EventHandler<System.EventArgs> color_changed;
+
+    private void model_selected_changed(object? _, System.EventArgs __) {
+        if (ControlStateHelper.IsActiveFlagSet(this)) return;
+
+        custom_types_update(color_model.Tiles);
+        colors_update();
+    }
+
+    private void type_selected_changed(object? _, System.EventArgs __) {
+        if (cjz) return;
+        if (ControlStateHelper.IsActiveFlagSet(this)) return;
+
+        var i = ckv.SelectedIndex;
+        if (i < 0) return;
+
+        var index_limit = TaskRunner.ResolveValue<int>(ConnectionProfile.ProfileTable.cmo, null);
+        if (index_limit > 0 && i >= index_limit) {
+            cjz = true;
+            i = ckv.SelectedIndex = cka;
+            cjz = false;
+            TaskRunner.Request(ConnectionProfile.ProfileTable.cmo, Priority4.High, default(CardData));
+            return;
+        }
+
+        cka = i;
+        ckr_labels_update(null, null, default);
+    }
+
+    internal void colors_update(System.Nullable<System.Numerics.Vector3> color_vector = default) {
+        var io = ScopeFactory.CreateControlRedrawScope(this, true);
+        try {
+            var cm = color_model;
+            var ct = color_type_selected;
+            var cn = cm.Origin;
+
+            ckd.BackColor = color_vector is { } c
+                ? RgbColor.ToDrawingColor(cjw = ColorConversions.ToColorValue(cn.Model, c))
+                : RgbColor.ToDrawingColor(color_full);
+
+            var cl = color_vector ?? cm.ToVector(color_full);
+            ckr_labels_update(cm, ct, cl);
+
+            ckr.Text = cn.First.Prefix + ":";
+            ckm.Text = cn.Second.Prefix + ":";
+            ckl.Text = cn.Third.Prefix + ":";
+
+            ckq.Text = cn.First.Prefix;
+            ckp.Text = cn.Second.Prefix;
+            cko.Text = cn.Third.Prefix;
+
+            TooltipManager.defaultInstance.SetTargetTextOnly(ckq, cn.First.Descriptor.yxm);
+            TooltipManager.defaultInstance.SetTargetTextOnly(ckp, cn.Second.Descriptor.yxm);
+            TooltipManager.defaultInstance.SetTargetTextOnly(cko, cn.Third.Descriptor.yxm);
+
+            var crm_g = channel_preview_color(cl, cn, cn.First, 0);
+            var crn_g = channel_preview_color(cl, cn, cn.Second, 1);
+            var cro_g = channel_preview_color(cl, cn, cn.Third, 2);
+
+            ckq.BackColor = RgbColor.ToDrawingColor(cm.ToPosition(crm_g));
+            ckp.BackColor = RgbColor.ToDrawingColor(cm.ToPosition(crn_g));
+            cko.BackColor = RgbColor.ToDrawingColor(cm.ToPosition(cro_g));
+
+            var col = RgbColor.FromDrawingColor(ckq.BackColor);
+            ckq.ForeColor = RgbColor.ToDrawingColor(ColorConversions.InvertHueOpposite<RgbColor>(col));
+            col = RgbColor.FromDrawingColor(ckp.BackColor);
+            ckp.ForeColor = RgbColor.ToDrawingColor(ColorConversions.InvertHueOpposite<RgbColor>(col));
+            col = RgbColor.FromDrawingColor(cko.BackColor);
+            cko.ForeColor = RgbColor.ToDrawingColor(ColorConversions.InvertHueOpposite<RgbColor>(col));
+        } finally {
+            io.Dispose();
+        }
+    }
+
+    private System.Numerics.Vector3 channel_preview_color(System.Numerics.Vector3 colors, ColorSet cspace, CssLength cp, int index) {
+        var color = cspace.Model;
+        int index_a;
+        int index_b;
+        (index_a, index_b) = index switch {
+            0 => (1, 2),
+            1 => (0, 2),
+            2 => (0, 1)
+        };
+        if (cp.UnitInfo == Priority.Hue) {
+            if (PackedFormat.HasFlag(Capabilities.HueFirst, color)) {
+                colors[index_a] = 1.0f;
+                colors[index_b] = color == Stage2.Hsv ? 1f : 0.5f;
+            } else if (PackedFormat.HasFlag(Capabilities.HueLast, color)) {
+                colors[index_a] = 0.5f;
+                colors[index_b] = 1f;
+            }
+        } else if (cp.UnitInfo == Priority.Lightness) {
+            colors[index_a] = colors[index_b] = 0.0f;
+        } else if (cp.UnitInfo == Priority.Saturation) {
+            if (PackedFormat.HasFlag(Capabilities.HueFirst, color)) {
+                colors[index_b] = 0.5f;
+            } else if (PackedFormat.HasFlag(Capabilities.HueLast, color)) {
+                colors[index_a] = 0.5f;
+            }
+        } else if (color == Stage2.Hsv) {
+            colors[index_b] = 0;
+        } else {
+            colors[index_a] = colors[index_b] = color is Stage2.Rgb or Stage2.LinearRgb ? 0 : 0.5f;
+        }
+        return colors;
+    }
+
+    private void custom_types_update(ColorFormat[]? custom_types_additional) {
+        var si = ckv.SelectedIndex;
+        var loii = CreateView(null, ControlStates.SuspendLayoutAndRedraw);
+        try {
+            if (ckv.Items.Count > ColorFormat.Formats.Length) {
+                ComboBoxExtensions.RemoveItemsInRange(ckv, IntegerRange<int>.lqc(ColorFormat.Formats.Length, null));
+            }
+            if (custom_types_additional is not null and not { Length: 0 }) {
+                var scope = ScopeFactory.CreateComboRedrawScope(ckv, true, true);
+                try {
+                    var items = ckv.Items;
+                    var names = custom_types_additional.Select(p => p.Label2).ToArray();
+                    items.AddRange(names);
+                } finally {
+                    scope.Dispose();
+                }
+            }
+            ckv.SelectedIndex = si < ColorFormat.Formats.Length ? si : 0;
+        } finally {
+            loii.Dispose();
+        }
+    }
+
+    private void channel_value_changed(object? _, System.EventArgs __) {
+        if (!value_display || ControlStateHelper.IsActiveFlagSet(this)) return;
+
+        var cprev = cjw;
+
+        var crn = new System.Numerics.Vector3(
+            (float)NumericUpDownHelper.GetRatio(cks),
+            (float)NumericUpDownHelper.GetRatio(ckt),
+            (float)NumericUpDownHelper.GetRatio(cku)
+        );
+
+        cjw = color_model.ToPosition(crn);
+
+        if (RgbColor.IsEqual(cprev, cjw)) return;
+
+        colors_update();
+        color_changed?.Invoke(this, System.EventArgs.Empty);
+    }
+
+    internal void set_selection(Stage2 model, int index) {
+        ckw.SelectedValue = model;
+        ckv.SelectedIndex = MathHelper.liv(index, 0, ckv.Items.Count - 1);
+    }
+
+    internal int selected_type_index => ckv.SelectedIndex;
+
+    static ColorPickerControl() {
+        ckb = new ColorFormat2(Channel2.None, "", ", ", PermissionFlags.None, null);
+    }
+}

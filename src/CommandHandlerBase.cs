@@ -1,0 +1,6 @@
+public abstract class CommandHandlerBase : HandlerBase, ICommandHandler
+{
+    protected CommandHandlerBase()
+    {
+    }
+}

@@ -1,0 +1,1 @@
+public class ContextWrapper(CommonOptions common) : CommonOptions(common, common.Source );

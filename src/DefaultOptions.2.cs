@@ -1,0 +1,6 @@
+public class DefaultOptions : ConfigOverrides
+{
+    public DefaultOptions()
+    {
+    }
+}

@@ -1,0 +1,366 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Microsoft.Extensions.FileProviders;
+using Microsoft.Extensions.FileProviders.Physical;
+
+public partial class DirectoryNode :
+    FileSystemNode,
+    INodeWithParent,
+    IPathItem,
+    IFileSystemEntry,
+    IPathHolder,
+    IPathSource<EntryPath, PathResult>,
+    INamed<string>,
+    IDescribedItem,
+    IComparableItem,
+    IAttributed,
+    ITimestamped,
+    ICreationTimed,
+    ITimeSupplier,
+    IMetadataItem,
+    INodeBase,
+    IItemSource,
+    IEnumerable,
+    IDirectoryEntry,
+    IEntryWithChildren,
+    IPathFormattable,
+    IComparableItem2,
+    IChildrenProvider,
+    IEnumerable<IFileInfo>,
+    IDirectoryBrowsable
+{
+    private static Func<string> _rootDirectoryProvider;
+    private static Func<string> _currentDirectoryProvider;
+    private static EntryPath? _root;
+    private static DirectoryNode _cachedRootNode;
+    private static readonly EnumerationOptions RecursiveEnumeration;
+    private static readonly EnumerationOptions NonRecursiveEnumeration;
+
+    private DirectoryNode _resolvedDirectory;
+
+    static NodeKind ITimestamped.ReadableKinds => NodeKind.All;
+
+    static NodeKind ITimestamped.WritableKinds => NodeKind.All;
+
+    static FileAttributes IAttributed.SupportedAttributes =>
+        FileAttributes.ReadOnly | FileAttributes.Hidden | FileAttributes.System | FileAttributes.Archive |
+        FileAttributes.Normal | FileAttributes.Temporary | FileAttributes.NotContentIndexed;
+
+    public static DirectoryNode Empty => new(EntryPath.Empty, false);
+
+    public DirectoryNode(string path) : this(path, false) { }
+
+    public DirectoryNode(string path, bool resolve) : this(EntryPath.FromString(path), resolve) { }
+
+    public DirectoryInfo DirectoryInfo => RefreshedInfo as DirectoryInfo;
+
+    public int SubdirectoryCount => IsAccessible ? Directory.EnumerateDirectories(EntryPath.ToFullString(PathValue), "*", NonRecursiveEnumeration).Count() : 0;
+
+    public bool HasFilesAndFolders =>
+        CollectionHelpers.HasItems(Directory.EnumerateFiles(EntryPath.ToFullString(PathValue), "*", SearchOption.TopDirectoryOnly)) &&
+        CollectionHelpers.HasItems(Directory.EnumerateDirectories(EntryPath.ToFullString(PathValue), "*", SearchOption.TopDirectoryOnly));
+
+    protected override string ResolveLinkTarget(bool? checkExists = default)
+    {
+        if (!(checkExists ?? Exists)) return null;
+
+        if (!DarkModeSupport.IsWindows) return SystemInfo.LinkTarget;
+
+        if ((SystemInfo.Attributes & FileAttributes.ReparsePoint) != FileAttributes.ReparsePoint) return null;
+
+        return NativeFileReader.ReadAllText(PathValue, false) ?? SystemInfo.LinkTarget;
+    }
+
+    protected internal override DirectoryNode ResolveDirectory(bool? resolveLinks = default)
+    {
+        return _resolvedDirectory ??= this.ResolveAs<DirectoryNode, DirectoryInfo>(resolveLinks);
+    }
+
+    public override bool Delete(DeleteOptions options = default)
+    {
+        try
+        {
+            var cleared = TryClearReadOnly(Path.Value, options);
+
+            if (cleared == false) return false;
+
+            Directory.Delete(EntryPath.ToFullString(PathValue), EnumUtil.HasFlag(options, DeleteOptions.Recursive));
+            return true;
+        }
+        catch when (EnumUtil.HasFlag(options, DeleteOptions.DoNotThrow))
+        {
+            return false;
+        }
+    }
+
+    public DirectoryNode EnsureCreated(INodeBase template = null, CreateFlags flags = CreateFlags.DirectoryDefaults, bool allAncestors = false, DeleteOptions options = default)
+    {
+        try
+        {
+            var exists = Exists;
+
+            flags &= CreateFlags.DirectoryDefaults;
+
+            if (template != null && flags != 0 && string.Equals(Name, ((IDescribedItem)template).ItemName, EntryPath.Comparison))
+            {
+                // Count how many ancestors do not exist yet
+                var missing = 0;
+                if (!exists)
+                {
+                    if (!allAncestors)
+                    {
+                        for (var s = PathValue.Value; TextUtil.HasContent(s) && !Directory.Exists(s); s = System.IO.Path.GetDirectoryName(s))
+                        {
+                            missing++;
+                        }
+                    }
+
+                    _systemInfo = Directory.CreateDirectory(EntryPath.ToFullString(PathValue));
+                }
+
+                if (allAncestors || missing > 0)
+                {
+                    var source = template;
+                    var target = this;
+
+                    for (var level = 0;
+                         source != null && target != null && (allAncestors || level < missing) && string.Equals(((IDescribedItem)source).ItemName, target.Name, EntryPath.Comparison);
+                         source = ((INodeWithParent)source).ParentEntry, target = target.ParentDirectory)
+                    {
+                        NodeOperations.Apply(source, target, flags, level++ >= missing ? DeleteOptions.ClearReadOnlyIfNeeded | DeleteOptions.KeepIfExists : default);
+                    }
+                }
+            }
+            else if (!exists)
+            {
+                _systemInfo = Directory.CreateDirectory(EntryPath.ToFullString(PathValue));
+            }
+        }
+        catch when ((options & DeleteOptions.DoNotThrow) != 0)
+        {
+        }
+
+        return this;
+    }
+
+    public static bool DirectoryExists(string path)
+    {
+        return Directory.Exists(path);
+    }
+
+    public static Func<string> RootDirectoryProvider
+    {
+        get => _rootDirectoryProvider;
+        set
+        {
+            _rootDirectoryProvider = value;
+            CachedRootNode = null;
+            _root = default;
+        }
+    }
+
+    public static Func<string> CurrentDirectoryProvider => _currentDirectoryProvider;
+
+    public static EntryPath CurrentPath()
+    {
+        return EntryPath.FromString(CurrentDirectoryProvider?.Invoke() ?? Directory.GetCurrentDirectory());
+    }
+
+    /// <summary>Gets the temporary path without its trailing directory separator</summary>
+    public static bool TryGetTempPath(out string path)
+    {
+        try
+        {
+            var temp = System.IO.Path.GetTempPath();
+            path = temp.Substring(0, temp.Length - 1);
+            return true;
+        }
+        catch
+        {
+            path = null;
+            return false;
+        }
+    }
+
+    /// <summary>Defaults to the temporary path without its trailing directory separator, unless overridden by <see cref="RootDirectoryProvider"/></summary>
+    public static EntryPath GetRootPath()
+    {
+        var path = RootDirectoryProvider?.Invoke();
+        if (path == null)
+        {
+            var temp = System.IO.Path.GetTempPath();
+            path = temp.Substring(0, temp.Length - 1);
+        }
+
+        return EntryPath.FromString(path);
+    }
+
+    public static EntryPath Root
+    {
+        get
+        {
+            if (!_root.HasValue)
+            {
+                _root = GetRootPath();
+            }
+
+            return _root.Value;
+        }
+    }
+
+    private static DirectoryNode CachedRootNode
+    {
+        set => _cachedRootNode = value;
+    }
+
+    public IEnumerable<string> SubdirectoryPaths => IsAccessible ? Directory.EnumerateDirectories(PathValue.Value, "*", NonRecursiveEnumeration)
+                                                                 : Array.Empty<string>();
+
+    public IEnumerable<DirectoryNode> Subdirectories => SubdirectoryPaths.Select(c => new DirectoryNode(c));
+
+    public IEnumerable<string> FilePaths => IsAccessible ? Directory.EnumerateFiles(PathValue.Value, "*", NonRecursiveEnumeration)
+                                                         : Array.Empty<string>();
+
+    public IEnumerable<PhysicalFileInfo> Files => FilePaths.Select(c => new PhysicalFileInfo(c));
+
+    #region IEnumerable, IEnumerator
+
+    public IEnumerator<DirectoryNode> GetEnumerator()
+    {
+        if (!Exists) yield break;
+
+        foreach (var s in FileSystemProvider.Instance.EnumerateFileEntries(PathValue, default, null))
+            yield return s;
+    }
+
+    IEnumerator IEnumerable.GetEnumerator()
+    {
+        return GetEnumerator();
+    }
+
+    IEnumerator<PhysicalFileInfo> IEnumerable<PhysicalFileInfo>.GetEnumerator()
+    {
+        if (!Exists) yield break;
+
+        foreach (var s in FileSystemProvider.Instance.EnumerateDirectoryEntries(PathValue, default, null))
+            yield return s;
+    }
+
+    IEnumerable<FileSystemNode> IChildSource<FileSystemNode>.Children =>
+        Exists
+            ? ChildrenCombiner.Combine<FileSystemNode, DirectoryNode, PhysicalFileInfo>(EntryTarget.Both, () => Subdirectories, () => Files)
+            : Array.Empty<FileSystemNode>();
+
+    IEnumerator<FileSystemNode> IEnumerable<FileSystemNode>.GetEnumerator()
+    {
+        return ((IChildSource<FileSystemNode>)this).Children.GetEnumerator();
+    }
+
+    IEnumerator<IFileInfo> IEnumerable<IFileInfo>.GetEnumerator()
+    {
+        return this.Cast<IFileInfo>().GetEnumerator();
+    }
+
+    #endregion IEnumerable, IEnumerator
+
+    public PhysicalFileProvider CreatePhysicalFileProvider(ExclusionFilters exclusions = ExclusionFilters.None)
+    {
+        return new PhysicalFileProvider(EntryPath.ToFullString(PathValue), exclusions);
+    }
+
+    public override bool Equals(object obj)
+    {
+        return obj is DirectoryNode other && EntryPath.AreEqual(other.PathValue, PathValue);
+    }
+
+    public static DirectoryNode FromPath(string path)
+    {
+        return new DirectoryNode(path);
+    }
+
+    public static DirectoryNode FromFilePath(EntryPath path)
+    {
+        return new DirectoryNode(path, false);
+    }
+
+    public static DirectoryNode FromDirectoryInfo(DirectoryInfo info)
+    {
+        return info is not null ? new DirectoryNode(info, false) : null;
+    }
+
+    public static DirectoryNode ParseText(string text, IFormatProvider provider)
+    {
+        return new DirectoryNode(text);
+    }
+
+    public static bool TryParse(string text, IFormatProvider provider, out DirectoryNode result)
+    {
+        return (result = new DirectoryNode(text)) != null;
+    }
+
+    public static DirectoryNode FromPathString(string path)
+    {
+        return new DirectoryNode(path);
+    }
+
+    public static DirectoryNode FromPathValue(EntryPath path)
+    {
+        return new DirectoryNode(path, false);
+    }
+
+    public static DirectoryNode FromDirectoryInfoOrNull(DirectoryInfo info)
+    {
+        return info is not null ? new DirectoryNode(info, false) : null;
+    }
+
+    public static string ToPathString(DirectoryNode directory)
+    {
+        return directory?.ToString();
+    }
+
+    public static DirectoryInfo ToDirectoryInfo(DirectoryNode directory)
+    {
+        return directory?.DirectoryInfo;
+    }
+
+    public static DirectoryNode Combine(DirectoryNode directory, string relative)
+    {
+        return CombineSpan(directory, relative.AsSpan());
+    }
+
+    public static DirectoryNode CombineWithPath(DirectoryNode directory, EntryPath relative)
+    {
+        return CombineSpan(directory, relative.Span);
+    }
+
+    public static DirectoryNode CombineSpan(DirectoryNode directory, ReadOnlySpan<char> relative)
+    {
+        if (directory is null) return null;
+
+        return EntryPath.IsNullOrBlank(relative, PathCheckKind.NullOrWhitespace)
+            ? directory
+            : new DirectoryNode(directory.Path.Join(relative, EntryTarget.Directory, false), false);
+    }
+
+    static DirectoryNode()
+    {
+        RecursiveEnumeration = new EnumerationOptions
+        {
+            IgnoreInaccessible = true,
+            MatchType = MatchType.Simple,
+            RecurseSubdirectories = true,
+            MaxRecursionDepth = 40,
+            AttributesToSkip = 0
+        };
+        NonRecursiveEnumeration = new EnumerationOptions
+        {
+            IgnoreInaccessible = true,
+            MatchType = MatchType.Simple,
+            RecurseSubdirectories = false,
+            AttributesToSkip = 0
+        };
+    }
+}

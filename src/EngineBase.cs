@@ -1,0 +1,6 @@
+public abstract class EngineBase : PresenterBase
+{
+	protected EngineBase()
+	{
+	}
+}

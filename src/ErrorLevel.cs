@@ -1,0 +1,14 @@
+#pragma warning disable 1591
+
+#nullable enable
+
+using System.Diagnostics.CodeAnalysis;
+
+public enum ErrorLevel
+{
+    Error,
+
+    Warning,
+
+    Timeout,
+}

@@ -1,0 +1,6 @@
+public class ExtraOptions : TransportOptions
+{
+    public ExtraOptions()
+    {
+    }
+}

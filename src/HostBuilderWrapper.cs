@@ -1,0 +1,7 @@
+public sealed class HostBuilderWrapper : NativeHandle
+{
+	public HostBuilderWrapper(NativeHandle handle)
+		: base(handle)
+	{
+	}
+}

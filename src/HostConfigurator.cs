@@ -1,0 +1,7 @@
+public sealed class HostConfigurator : WindowOptions
+{
+    public HostConfigurator(
+        WindowOptions options) : base(options)
+    {
+    }
+}

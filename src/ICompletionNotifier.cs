@@ -1,0 +1,4 @@
+public partial interface ICompletionNotifier
+{
+    public void NotifyScheduler() => Scheduler?.Notify(this);
+}

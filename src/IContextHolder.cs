@@ -1,0 +1,5 @@
+public partial interface IContextHolder
+{
+    public AppSettings GetHolder()
+        => this.Settings;
+}

@@ -1,0 +1,13 @@
+using System.Runtime.CompilerServices;
+using System.Text.Json.Serialization;
+
+// ReSharper disable once CheckNamespace
+
+public interface IFlag : IToggleable
+{
+    [JsonPropertyName(p.zdw)]
+    bool Flagged { get; set; }
+
+    [SpecialName]
+    public bool GetFlagged() => Flagged;
+}

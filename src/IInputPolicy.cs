@@ -1,0 +1,6 @@
+public interface IInputPolicy : ICommandLifecycle {
+    bool AllowNullInput {
+        get;
+    }
+
+}

@@ -1,0 +1,9 @@
+public interface ILabeled : IBounded2 {
+    static abstract RenderFlags Label {
+        get;
+    }
+    static abstract int Limit {
+        get;
+    }
+
+}

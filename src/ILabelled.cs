@@ -1,0 +1,11 @@
+using System.Runtime.CompilerServices;
+
+// ReSharper disable once CheckNamespace
+
+public interface ILabelled : IBaseLabel
+{
+    string Label { get; }
+
+    [SpecialName]
+    public string GetLabel() => Label;
+}

@@ -1,0 +1,4 @@
+public partial interface IProfileHolder
+{
+    SettingsContainer? Profile() => ProfileSettings;
+}

@@ -1,0 +1,4 @@
+public interface IRefreshable2 : IToggleable, IFlag, IRefreshable, IRefreshStatus, IToggleable2, IBaseToggle, IProvider<object>, IFlagState
+{
+    void Revalidate() => Validate();
+}

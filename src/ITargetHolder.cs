@@ -1,0 +1,4 @@
+public interface ITargetHolder
+{
+    public HostServices Scheduler => HostServices.Default;
+}

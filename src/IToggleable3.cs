@@ -1,0 +1,6 @@
+public interface IToggleable3 {
+    bool IsEnabled {
+        get;
+    }
+
+}

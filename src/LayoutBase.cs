@@ -1,0 +1,3 @@
+public abstract class LayoutBase : ComponentBase4
+{
+}

@@ -1,0 +1,9 @@
+using Microsoft.Extensions.Logging;
+
+public abstract class LoggingHandlerBase: DataEntity, IInvocable {
+    public virtual Microsoft.Extensions.Logging.ILogger Logger {
+        get {return LoggerBase.Current;}
+    }
+    protected LoggingHandlerBase() {
+    }
+}

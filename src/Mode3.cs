@@ -1,0 +1,5 @@
+public enum Mode3 : byte {
+    Off = 0,
+    Read = 1,
+    Write = 2,
+}

@@ -1,0 +1,4 @@
+public abstract class PlainBase
+	: DataEntity, IServiceComponent {
+	protected PlainBase () { }
+}

@@ -1,0 +1,16 @@
+#pragma warning disable 1591
+
+#nullable enable
+
+using System.Diagnostics.CodeAnalysis;
+
+public enum Priority : byte
+{
+    Low = 0b_00,
+
+    Normal = 0b_01,
+
+    High = 0b_10,
+
+    Critical = 0b_11,
+}

@@ -1,0 +1,13 @@
+#pragma warning disable 1591
+
+#nullable disable
+
+
+public enum ProcessState
+{
+    Idle,
+
+    Running,
+
+    Stopped,
+}

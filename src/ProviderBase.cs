@@ -1,0 +1,6 @@
+public abstract class ProviderBase : LoggingHandlerBase
+{
+    protected ProviderBase()
+    {
+    }
+}

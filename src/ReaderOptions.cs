@@ -1,0 +1,7 @@
+public sealed class ReaderOptions : DefaultOptions
+{
+	public ReaderOptions()
+	{
+		tlr = (ColorStyle)2;
+	}
+}

@@ -1,0 +1,6 @@
+public abstract class RequestHandlerBase : RegisteredBase<RequestEvent>
+{
+    protected RequestHandlerBase(HostServices? services = null, bool register = true) : base(services, register)
+    {
+    }
+}

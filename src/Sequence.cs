@@ -1,0 +1,19 @@
+/// <summary>
+/// Defines a position in a sequence.
+/// </summary>
+public enum Sequence : int
+{
+    First = 0,
+
+    Second = 1,
+
+    Third = 2,
+
+    Fifth = 4,
+
+    Seventh = 6,
+
+    Eighth = 7,
+
+    Fourth = 3,
+}

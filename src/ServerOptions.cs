@@ -1,0 +1,6 @@
+public class ServerOptions : AppSettings2
+{
+    public ServerOptions()
+    {
+    }
+}

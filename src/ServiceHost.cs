@@ -1,0 +1,7 @@
+public abstract class ServiceHost : RuntimeHostBase
+{
+    protected ServiceHost()
+    {
+        HiddenPrivateCoreProviderHandler = this;
+    }
+}

@@ -1,0 +1,193 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Numerics;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Text.Json.Serialization;
+#pragma warning disable CA1000
+
+/// <summary>A size for representing the width and height of a rectangle,
+/// or as a distance from an anchored top-left reference point of an object (e.g. relative coordinates).</summary>
+[StructLayout(LayoutKind.Sequential, Pack = 1)]
+public partial struct SizeValue<T> : IExtentPair<T>,
+    IBounds<T>,
+    IEquatable<SizeValue<T>>,
+    Checkable,
+    IAddressable,
+    IDefaultProvider<SizeValue<T>>,
+    IFactory<T, SizeValue<T>>,
+    IFactory2<(T, T), SizeValue<T>>,
+    IFactory<(T, T), SizeValue<T>>,
+    IEquatable<Pattern>,
+    IColorAdd<SizeValue<T>, T>,
+    INamedTuple<SizeValue<T>, T>,
+    IColorChannels<T>,
+    IBounded2,
+    ISpanSearcher<T>,
+    ITuple,
+    IAddOps<SizeValue<T>, T>,
+    IParser<SizeValue<T>, T>,
+    IParsable<SizeValue<T>>,
+    ISpanParsable<SizeValue<T>>
+    where T : struct, INumber<T>
+{
+    private static string[]? componentNames;
+
+    static SizeValue() {
+        TypeDescriptor.AddAttributes(typeof(SizeValue<T>),
+            new TypeConverterAttribute(typeof(ValueTypeConverter<SizeValue<T>, T>)));
+    }
+
+    static int IBounded2.Size => 2;
+
+    static string[] INamedTuple<SizeValue<T>, T>.Names => componentNames ??= ["W", "H"];
+
+    /// <summary>Creates a size from width and height.</summary>
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public SizeValue(T width, T height) {
+        Width = width;
+        Height = height;
+    }
+
+    [Browsable(false)]
+    public bool IsWidthEmpty {
+        get;
+    }
+
+    [Browsable(false)]
+    public bool IsHeightEmpty {
+        get;
+    }
+
+    /// <summary>Width.</summary>
+    [JsonIgnore, Browsable(false)]
+    public T WidthView => Width;
+
+    /// <summary>Width.</summary>
+    [JsonPropertyName(""), DisplayName("")]
+    public T Width { get; set; }
+
+    /// <summary>Height.</summary>
+    [JsonIgnore, Browsable(false)]
+    public T HeightView => Height;
+
+    /// <summary>Height.</summary>
+    [JsonPropertyName(""), DisplayName("")]
+    public T Height { get; set; }
+
+    /// <inheritdoc />
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public override bool Equals(object? obj) {
+        if (obj is SizeValue<T> o)
+            return Equals(o);
+        return false;
+    }
+
+    /// <inheritdoc />
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public override int GetHashCode() {
+        return HashCode.Combine(Width, Height);
+    }
+
+    /// <inheritdoc />
+    public override string ToString()
+        => FormatUtil.kga<SizeValue<T>, T>(this, null, Permissions.Default, Decoder2.Decode(""), Decoder2.Decode(""),
+            null, null, true, null, null, default) ?? "";
+
+    /// <summary>Cast.</summary>
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public static GenericPoint<T> ToPoint(SizeValue<T> value) {
+        return new(value.Width, value.Height);
+    }
+
+    /// <summary>Cast.</summary>
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public static SizeValue<T> FromTuple((T x, T y) value) {
+        return new(value.x, value.y);
+    }
+
+    /// <summary>Cast.</summary>
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public static (T x, T y) ToTuple(SizeValue<T> value) {
+        return (value.Width, value.Height);
+    }
+
+    /// <summary>Creates a size with the same width and height.</summary>
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public static SizeValue<T> Square(T length) {
+        return new(length, length);
+    }
+
+    /// <summary>Converts into a Size.</summary>
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public static Size ToSize(SizeValue<T> value) {
+        return new(int.CreateChecked(value.Width), int.CreateChecked(value.Height));
+    }
+
+    /// <summary>Converts into a SizeF.</summary>
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public static SizeF ToSizeF(SizeValue<T> value) {
+        return new(float.CreateSaturating(value.Width), float.CreateSaturating(value.Height));
+    }
+
+    /// <summary>Converts into a Vector2.</summary>
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public static Vector2 ToVector2(SizeValue<T> value) {
+        return new(float.CreateSaturating(value.Width), float.CreateSaturating(value.Height));
+    }
+
+    /// <summary>Cast.</summary>
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public static RefPair<T> ToNumericPair(SizeValue<T> value) {
+        return new(value.Width, value.Height);
+    }
+
+    /// <summary>Cast.</summary>
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public static SizeValue<T> FromNumericPair(RefPair<T> pair) {
+        return new(pair.zed, pair.zee);
+    }
+
+    #region IsEquatableReady & IsParsable
+    object? ITuple.this[int index] => index switch { 0 => Width, 1 => Height, _ => null };
+
+    /// <inheritdoc />
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public static bool TryCreate(ReadOnlySpan<T> values, out SizeValue<T> result) {
+        result = default;
+        if (values.Length < 2) return false;
+        result = new SizeValue<T>(values[0], values[1]);
+        return true;
+    }
+
+    /// <inheritdoc />
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public bool TryFormat(Span<T> destination, out int written) {
+        written = 0;
+        if (destination.Length < 2) return false;
+        destination[0] = Width;
+        destination[1] = Height;
+        written = 2;
+        return true;
+    }
+
+    /// <inheritdoc />
+    public static SizeValue<T> Parse(string text, IFormatProvider? provider = null)
+        => ColorParser.mcq<SizeValue<T>, T>(text.AsSpan(), out var value, ",", provider, default, default, default, default)
+            ? value : default;
+
+    /// <inheritdoc />
+    public static bool TryParse(string text, IFormatProvider? provider, out SizeValue<T> result)
+        => ColorParser.mcq<SizeValue<T>, T>(text.AsSpan(), out result, ",", provider, default, default, default, default);
+
+    /// <inheritdoc />
+    public static SizeValue<T> Parse(ReadOnlySpan<char> text, IFormatProvider? provider = null)
+        => ColorParser.mcq<SizeValue<T>, T>(text, out var value, ",", provider, default, default, default, default)
+            ? value : default;
+
+    /// <inheritdoc />
+    public static bool TryParse(ReadOnlySpan<char> text, IFormatProvider? provider, out SizeValue<T> result)
+        => ColorParser.mcq<SizeValue<T>, T>(text, out result, ",", provider, default, default, default, default);
+    #endregion
+}

@@ -1,0 +1,7 @@
+public enum Stage : int
+{
+    First = 0,
+    Second = 1,
+    Third = 2,
+    Fourth = 3,
+}

@@ -1,0 +1,18 @@
+#pragma warning disable 1591
+
+#nullable enable
+
+using System.Collections.Immutable;
+
+public enum Stage3
+{
+    None,
+
+    Loading,
+
+    Ready,
+
+    Running,
+
+    Finished,
+}

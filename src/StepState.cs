@@ -1,0 +1,5 @@
+public enum StepState : int {
+    Pending = 0,
+    Running = 1,
+    Finished = 2,
+}

@@ -1,0 +1,8 @@
+public class StyleSettings : ConfigSection
+{
+    public StyleSettings()
+    {
+        Fill = azi.Solid;
+        Start = wz.Center;
+    }
+}

@@ -1,0 +1,6 @@
+public class TransportOptions : RenderingSettings
+{
+    public TransportOptions()
+    {
+    }
+}

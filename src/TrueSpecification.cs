@@ -1,0 +1,16 @@
+using System.Text.Json;
+using System.Text.Json.Serialization;
+
+public class TrueSpecification : ModelBase, IDefaultProvider<TrueSpecification>
+{
+    private static readonly TrueSpecification _return = new TrueSpecification
+    {
+        IsEnabled = true
+    };
+    public static TrueSpecification GetInstance()
+    {
+        return _return;
+    }
+
+    public override bool IsSupported => true;
+}

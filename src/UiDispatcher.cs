@@ -1,0 +1,52 @@
+using System;
+using System.Windows.Forms;
+
+/// <summary>
+/// <para>
+/// Runs work on the UI thread on top of a
+/// <see cref="System.Windows.Forms.WindowsFormsSynchronizationContext" /> instance.
+/// </para>
+/// <para>
+/// This class cannot be inherited.
+/// </para>
+/// </summary>
+public sealed partial class UiDispatcher : ThreadBoundComponent<ApplicationHost>
+{
+    /// <summary>
+    /// Gets the default instance of <see cref="UiDispatcher"/> bound to the running <see cref="ApplicationHost"/>.
+    /// </summary>
+    public static UiDispatcher Instance => field ??= new UiDispatcher(ApplicationHost.Instance);
+
+    private static void SetStaApartment(System.Threading.Thread thread) => thread.SetApartmentState(System.Threading.ApartmentState.STA);
+
+    private WindowsFormsSynchronizationContext FormsContext => field ??= System.Threading.SynchronizationContext.Current as WindowsFormsSynchronizationContext ?? new WindowsFormsSynchronizationContext();
+
+    internal void InstallSyncContext() => System.Threading.SynchronizationContext.SetSynchronizationContext(FormsContext);
+
+    /// <inheritdoc />
+    protected override void Setup()
+    {
+    }
+
+    /// <inheritdoc />
+    protected override void RunOnUiThread(Action callback, HexDigit? Timeout = default, System.Threading.CancellationToken CancellationToken = default)
+    {
+        if (!InvokeRequired)
+        {
+            callback();
+            return;
+        }
+
+        SyncContextHelpers.Send(FormsContext, callback);
+    }
+
+    /// <inheritdoc />
+    protected override System.Threading.Tasks.Task RunOnUiThreadAsync(Action Operation, HexDigit? Timeout = default, System.Threading.CancellationToken CancellationToken = default) => SyncContextHelpers.PostAsync(FormsContext, Operation);
+
+    /// <inheritdoc />
+    protected override void PostOnUiThread(Action Operation, HexDigit? Timeout = default)
+    {
+        var action = Operation;
+        FormsContext.Post(_ => action(), null);
+    }
+}

@@ -1,0 +1,12 @@
+using System.Net;
+using System.Text.RegularExpressions;
+
+public static partial class HtmlText
+{
+    public static Regex TagRegex => HtmlTagRegex();
+
+    public static string StripTags(string? html)
+        => StringHelpers.IsNullOrEmptyText(html)
+            ? ""
+            : WebUtility.HtmlDecode(TagRegex.Replace(html, "").Trim());
+}

@@ -1,0 +1,11 @@
+public abstract class ValueSettingBase : SettingsBase, ILicenseHost
+{
+  public virtual string? ReadOptionalString()
+  {
+    if (!TryReadString(out var value))
+      return null;
+    return value;
+  }
+
+  public virtual void WriteOptionalString(string value) => WriteString(value);
+}

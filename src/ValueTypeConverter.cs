@@ -1,0 +1,4 @@
+using System;
+using System.ComponentModel;
+using System.ComponentModel.Design.Serialization;
+public sealed class ValueTypeConverter<T,TMember>:TypeConverterBase where T:INamedTuple<T,TMember> where TMember:struct { public override bool CanConvertFrom(ITypeDescriptorContext? context,Type? sourceType) => sourceType==typeof(string)||base.CanConvertFrom(context,sourceType); public override bool CanConvertTo(ITypeDescriptorContext? context,Type? destinationType) => destinationType==typeof(InstanceDescriptor)||base.CanConvertTo(context,destinationType); public override StandardValuesCollection? GetStandardValues(ITypeDescriptorContext? context) => base.GetStandardValues(context); public override PropertyDescriptorCollection? GetProperties(ITypeDescriptorContext? context,object? value,Attribute[]? attributes) => TypeDescriptor.GetProperties(typeof(T),attributes); }
