@@ -25,7 +25,7 @@ public sealed class SingleInstanceLock : IDisposable
     {
         ArgumentNullException.ThrowIfNull(name);
 
-        var instance = new SingleInstanceLock((noncePrefix ? "Global/" : @"Local/") + name);
+        var instance = new SingleInstanceLock((noncePrefix ? @"Global\" : @"Local\") + name);
         instance.TryAcquire();
         return instance;
     }
