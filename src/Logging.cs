@@ -21,6 +21,7 @@ public abstract class LoggerBase2<TSelf>(ILoggerFactory factory, string name)
     public void Log<TState>(LogLevel logLevel, EventId eventId, TState state,
         Exception? ex, Func<TState, Exception?, string> formatter) => logger?.Log(logLevel, eventId, state, ex, formatter);
     public bool IsEnabled(LogLevel logLevel) => logger?.IsEnabled(logLevel) ?? false;
+    public IDisposable? BeginScope<TState>(TState state) where TState : notnull => logger?.BeginScope(state);
 }
 
 public readonly struct LevelSet(LogLevel global,

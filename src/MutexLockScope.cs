@@ -2,6 +2,8 @@ using System.Threading;
 
 public ref partial struct MutexLockScope
 {
+    private readonly Mutex mutex;
+
     public MutexLockScope(Mutex mutex, TimeSpan timeout = default)
     {
         this.mutex = mutex;

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marker interface.
+/// </summary>
+public interface ICommandLifecycle
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marker interface for a type with a default of <typeparamref name="T"/>.
+/// </summary>
+public interface IDefaultable<T>
+{
+}
