@@ -13,9 +13,16 @@ public static partial class ConsoleInterop
     [return: MarshalAs(UnmanagedType.Bool)]
     private static partial bool AttachConsoleNative(int processId);
 
+    [LibraryImport("kernel32.dll", EntryPoint = "FreeConsole", SetLastError = true)]
+    [return: MarshalAs(UnmanagedType.Bool)]
+    private static partial bool FreeConsoleNative();
+
     /// <summary>Allocates a new console for the process.</summary>
     public static bool AllocateConsole() => AllocConsoleNative();
 
     /// <summary>Attaches to the console of a process (-1: the parent).</summary>
     public static bool AttachConsole(int processId) => AttachConsoleNative(processId);
+
+    /// <summary>Detaches the process from its console.</summary>
+    public static bool FreeConsole() => FreeConsoleNative();
 }

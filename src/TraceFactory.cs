@@ -323,7 +323,7 @@ public abstract class TraceFactory : IAppCommandHost, ILogger
         RunState &= ~ShutdownKind.Invoked;
         if (!SilentMode)
         {
-            if (_consoleProcessId == 0 && ConsoleHost.IsConsoleApp)
+            if (_consoleProcessId == 0 && ConsoleHelper.HasConsoleWindow)
             {
                 System.Console.WriteLine("");
                 System.Console.ReadLine();
@@ -785,7 +785,7 @@ public abstract class TraceFactory : IAppCommandHost, ILogger
             }
         }
 
-        bool isConsoleApp = ConsoleHost.IsConsoleApp;
+        bool isConsoleApp = ConsoleHelper.HasConsoleWindow;
         if (isConsoleApp && LogOverrideMode == OutputMode.Hidden)
         {
             LogOverrideMode = OutputMode.Console;
@@ -805,7 +805,7 @@ public abstract class TraceFactory : IAppCommandHost, ILogger
             }
             int parentProcess = -1;
             processId = parentProcess;
-            attached = ConsoleHost.TryAttach(parentProcess, true, OnConsoleAttachFailed) || ConsoleHost.TryAttach(processId = 0, true, OnConsoleAttachFailed);
+            attached = ConsoleHelper.TryRedirectConsole(parentProcess, true, OnConsoleAttachFailed) || ConsoleHelper.TryRedirectConsole(processId = 0, true, OnConsoleAttachFailed);
         }
         else
         {
@@ -824,16 +824,16 @@ public abstract class TraceFactory : IAppCommandHost, ILogger
                 {
                     try
                     {
-                        NativeConsole.Free();
+                        ConsoleInterop.FreeConsole();
                     }
                     catch
                     {
                     }
                 }
-                attached = ConsoleHost.TryAttach(processId, true, OnConsoleAttachFailed);
+                attached = ConsoleHelper.TryRedirectConsole(processId, true, OnConsoleAttachFailed);
                 if (!attached && processId != 0)
                 {
-                    attached = ConsoleHost.TryAttach(processId = 0, true, OnConsoleAttachFailed);
+                    attached = ConsoleHelper.TryRedirectConsole(processId = 0, true, OnConsoleAttachFailed);
                 }
             }
         }
@@ -1174,7 +1174,7 @@ public abstract class TraceFactory : IAppCommandHost, ILogger
     {
         using var scope = CreateScope("", "");
         LoggingConfiguration logging = HostOptions.Logging;
-        if (ConsoleHost.IsConsoleAvailable)
+        if (ConsoleHelper.IsConsoleAvailable)
         {
             if (logging.Console.ShouldAdd(() => s_instance.LogLevelCliOverride.GetValueOrDefault() != LogLevel.None && s_instance.HostSettings.User.LoggingOptions.ConsoleLevel < LogLevel.None))
             {
@@ -1368,16 +1368,16 @@ public abstract class TraceFactory : IAppCommandHost, ILogger
         bool handled = log;
         if (log)
         {
-            handled = ConsoleHost.IsConsoleAvailable && !(level < HostOptions.Logging.Console.MinimumLevel);
+            handled = ConsoleHelper.IsConsoleAvailable && !(level < HostOptions.Logging.Console.MinimumLevel);
             LogMessage(message, level, eventId, context, exception);
         }
         if (!handled)
         {
-            if (!ConsoleHost.IsConsoleAvailable && HostOptions.SupportsConsole)
+            if (!ConsoleHelper.IsConsoleAvailable && HostOptions.SupportsConsole)
             {
                 AttachConsole("");
             }
-            if (ConsoleHost.IsConsoleAvailable)
+            if (ConsoleHelper.IsConsoleAvailable)
             {
                 if (TextUtil.HasText(header))
                 {
@@ -1505,7 +1505,7 @@ public abstract class TraceFactory : IAppCommandHost, ILogger
     {
         get
         {
-            if (!ConsoleHost.IsConsoleApp)
+            if (!ConsoleHelper.HasConsoleWindow)
             {
                 return OutputMode.Hidden;
             }
@@ -1519,7 +1519,7 @@ public abstract class TraceFactory : IAppCommandHost, ILogger
         {
             return _runMode ??= _isBound
                 ? (HeadlessMode
-                    ? (_consoleProcessId.HasValue || ConsoleHost.IsConsoleApp ? OutputMode.Console : OutputMode.Hidden)
+                    ? (_consoleProcessId.HasValue || ConsoleHelper.HasConsoleWindow ? OutputMode.Console : OutputMode.Hidden)
                     : (OutputMode)CancelCheck.ToOutputMode(_windowMode))
                 : null;
         }

@@ -1,0 +1,22 @@
+using System.Security.Principal;
+
+/// <summary>
+/// Facts about the running process and its platform.
+/// </summary>
+public static class PlatformInfo
+{
+    /// <summary>The command-line arguments of the process, without the program path.</summary>
+    public static string[] CommandLine => field ??= Environment.GetCommandLineArgs().Skip(1).ToArray();
+
+    /// <summary>Whether the process runs elevated (as an administrator or root).</summary>
+    public static bool IsPrivileged
+    {
+        get
+        {
+            if (!OperatingSystem.IsWindows())
+                return Environment.IsPrivilegedProcess;
+            using var identity = WindowsIdentity.GetCurrent();
+            return new WindowsPrincipal(identity).IsInRole(WindowsBuiltInRole.Administrator);
+        }
+    }
+}
