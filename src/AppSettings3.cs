@@ -22,6 +22,9 @@ public class AppSettings3 : HostingSettings
 	[JsonPropertyName("ShowLauncher")]
 	public bool ReportErrors { get; set; } = true;
 
+	/// <summary>The address of the web service that error reports go to; none by default.</summary>
+	public string ServiceAddress { get; set; }
+
 	[JsonPropertyName("ShowJobsView")]
 	public bool PersistState { get; set; } = true;
 
