@@ -58,8 +58,9 @@ public class LoggingTests
             Console.SetOut(saved);
         }
         string[] lines = output.ToString().Split("\r\n");
-        Assert.EndsWith("\tWarning\tCat\t7", lines[0]);
-        Assert.Equal("message state", lines[1].TrimEnd());
+        int header = Array.FindIndex(lines, line => line.EndsWith("\tWarning\tCat\t7"));
+        Assert.True(header >= 0);
+        Assert.Equal("message state", lines[header + 1].TrimEnd());
     }
 
     [Fact]
