@@ -18,18 +18,18 @@ public class AppDataLocations : ClientConfiguration
 		}
 	}
 
-	public override DefaultOptions GetDefaultOptions()
+	public override DefaultOptions GetUserOptions()
 	{
-		return (DefaultOptions)defaultOptions;
+		return (DefaultOptions)user;
 	}
 
 	public override TooltipOptions GetServerOptions()
 	{
-		return (TooltipOptions)serverOptions;
+		return (TooltipOptions)roaming;
 	}
 
 	public override ExtraOptions GetTransportOptions()
 	{
-		return (ExtraOptions)transportOptions;
+		return (ExtraOptions)machine;
 	}
 }

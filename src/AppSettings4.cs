@@ -137,16 +137,16 @@ public class OutputOptions {
 
     public string Label => Prefix + "_{Progress}.json";
 
-    private System.Nullable<ErrorLevel> foregroundColor = new (ErrorLevel.Warning);
+    private System.Nullable<ErrorLevel> foregroundColor = ErrorLevel.Warning;
     public System.Nullable<ErrorLevel> ForegroundColor => foregroundColor;
 
-    private System.Nullable<ErrorLevel> backgroundColor = new (ErrorLevel.Warning);
+    private System.Nullable<ErrorLevel> backgroundColor = ErrorLevel.Warning;
     public System.Nullable<ErrorLevel> BackgroundColor => backgroundColor;
 
-    private System.Nullable<ErrorLevel> highlightColor = new (ErrorLevel.Warning);
+    private System.Nullable<ErrorLevel> highlightColor = ErrorLevel.Warning;
     public System.Nullable<ErrorLevel> HighlightColor => highlightColor;
 
-    private System.Nullable<ErrorLevel> errorColor = new (ErrorLevel.Warning);
+    private System.Nullable<ErrorLevel> errorColor = ErrorLevel.Warning;
     public System.Nullable<ErrorLevel> ErrorColor => errorColor;
 
     private System.Nullable<ErrorLevel> warningColor;
@@ -159,7 +159,7 @@ public class OutputOptions {
     public bool IsPlain => isPlain;
 
     private string text;
-    public string Text => text;
+    public string KeepFileName => text;
 
     private bool isWrapped = true;
     public bool IsWrapped => isWrapped;
@@ -220,28 +220,28 @@ public class LoggingSettings : IEnumeratorSource<LoggingSettings> {
 
 public class SerializationSettings {
     private string title = "";
-    public string Title => title;
+    public string Name => title;
 
     private StorageLocation role = StorageLocation.User;
     [JsonPropertyName("LogDir")]
-    public StorageLocation Role {
+    public StorageLocation Location {
         get => role;
         set => role = value;
     }
 
     private System.Func<bool> shouldRetry;
 
-    public System.Func<bool> ShouldRetry => shouldRetry;
+    public System.Func<bool> ShouldSave => shouldRetry;
 
     private bool allowComments;
     [JsonPropertyName("CreateSeparateLogFilePerProcess")]
-    public bool AllowComments {
+    public bool TrackChanges {
         get => allowComments;
         set => allowComments = value;
     }
 
     private readonly JsonSerializerOptions jsonOptions = defaultJsonOptions;
-    public JsonSerializerOptions JsonOptions => jsonOptions;
+    public JsonSerializerOptions SerializerOptions => jsonOptions;
 
     private static readonly JsonSerializerOptions defaultJsonOptions = new () {
         AllowTrailingCommas = true,

@@ -9,18 +9,18 @@ public class ClientConfiguration : SettingsContainer
     {
     }
 
-    public override ClientSettings GetSettings()
+    public override ClientSettings GetUserOptions()
     {
-        return (ClientSettings)settings;
+        return (ClientSettings)user;
     }
 
     public override ServerOptions GetServerOptions()
     {
-        return (ServerOptions)serverOptions;
+        return (ServerOptions)roaming;
     }
 
     public override TransportOptions GetTransportOptions()
     {
-        return (TransportOptions)transportOptions;
+        return (TransportOptions)machine;
     }
 }

@@ -4,7 +4,7 @@ using System.Text.Json;
 using System.Text.Json.Serialization;
 using System.Text.Json.Serialization.Metadata;
 
-public abstract class CollectionSettingsBase : JsonSettingsBase, CommandBase
+public abstract class CollectionSettingsBase : JsonSettingsBase, ISettingsMarker
 {
   [JsonPropertyName("Names")]
   public OrdinalInstanceDictionary<List<string>> Names
@@ -58,6 +58,8 @@ public abstract class CollectionSettingsBase : JsonSettingsBase, CommandBase
   protected internal OrdinalDictionary<double>? DoubleValuesStore { get; set; }
 
   //----------------------------------------------------------------
+
+  public abstract bool HasStoredData();
 
   protected bool TryDeserialize(AppPath? path)
   {

@@ -15,8 +15,8 @@ public class DefaultAppSettings : AppOptions
 		AutoStart = true;
 		IsInteractive = true;
 		var o = new SerializationSettings();
-		o.AllowComments = true;
-		o.Role = StorageLocation.Roaming;
+		o.TrackChanges = true;
+		o.Location = StorageLocation.Roaming;
 		Serialization = o;
 		Logging.ConsoleLevels = new LevelSet(LogLevel.Error, LogLevel.None, LogLevel.None);
 		Logging.FileLevels = new LevelSet(LogLevel.Warning, LogLevel.None, LogLevel.None);

@@ -2,6 +2,6 @@ public sealed class DefaultSettings : TooltipOptions
 {
 	public DefaultSettings()
 	{
-		tnl = new Measurement(Keyword.Large, Measurement.DefaultAmount, default(FontStyle2));
+		MainWindowBounds = new Measurement(Keyword.Large, Measurement.DefaultAmount, default(FontStyle2));
 	}
 }

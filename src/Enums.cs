@@ -524,6 +524,7 @@ public enum Alias : byte
     TwoAlt = 2,
     TwoAlt2 = 2,
     TwoAlt3 = 2,
+    Full = 2,
 }
 
 public enum Flags : int

@@ -10,7 +10,7 @@ public interface IToggleable {
     bool IsEnabled3 { get; }
 }
 
-public interface IInitializable2 : IDeserializationHooks, IEditable, IUndoable, IJsonOnDeserialized, IJsonOnDeserializing, CommandBase {
+public interface IInitializable2 : IDeserializationHooks, IEditable, IUndoable, IJsonOnDeserialized, IJsonOnDeserializing, ISettingsMarker {
     static abstract void Initialize();
 }
 

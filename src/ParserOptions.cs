@@ -263,16 +263,16 @@ public sealed class ParserOptions : AppDataLocations
 
 	public override DefaultSettings GetServerOptions()
 	{
-		return (DefaultSettings)epk;
+		return (DefaultSettings)roaming;
 	}
 
-	public override PlainControl GetTransportOptions()
+	public override ColorPickerPro.PlainControl GetTransportOptions()
 	{
-		return (PlainControl)epl;
+		return (ColorPickerPro.PlainControl)machine;
 	}
 
-	public override ReaderOptions __nb3e02c239a6eabaa78ba91e1()
+	public override ReaderOptions GetUserOptions()
 	{
-		return (ReaderOptions)epj;
+		return (ReaderOptions)user;
 	}
 }

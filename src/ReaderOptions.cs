@@ -2,6 +2,6 @@ public sealed class ReaderOptions : DefaultOptions
 {
 	public ReaderOptions()
 	{
-		tlr = (ColorStyle)2;
+		Theme2 = (ColorStyle)2;
 	}
 }

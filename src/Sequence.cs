@@ -16,4 +16,6 @@ public enum Sequence : int
     Eighth = 7,
 
     Fourth = 3,
+
+    All = 7,
 }

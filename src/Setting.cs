@@ -12,13 +12,13 @@ public class SettingsContainer : AppSettings5
     }
 
     public override AppSettings GetUserOptions()
-        => (AppSettings)UserSettingsData;
+        => (AppSettings)user;
 
     public override AppSettings2 GetServerOptions()
-        => (AppSettings2)RoamingSettingsData;
+        => (AppSettings2)roaming;
 
     public override RenderingSettings GetTransportOptions()
-        => (RenderingSettings)MachineSettingsData;
+        => (RenderingSettings)machine;
 }
 
 public class AppSettings : UserSettings

@@ -37,7 +37,7 @@ public abstract class TraceFactory : IAppCommandHost, ILogger
     private static int s_scopeDepth;
 
     private readonly Lock _stateLock = new Lock();
-    private OutputMode _logOverrideMode = DefaultLogMode;
+    private LogMode _logOverrideMode = DefaultLogMode;
     private AppHostEnvironment _hostEnvironment;
     private WindowMode _windowMode;
     private AppHostOptions _options;
@@ -74,7 +74,7 @@ public abstract class TraceFactory : IAppCommandHost, ILogger
     private ILoggerFactory _loggerFactory;
     private LogLevel? _logLevelOverride;
     private string _logOverride;
-    private OutputMode? _runMode;
+    private LogMode? _runMode;
     private bool _safeMode;
     private bool? _safeModeArg;
     private bool _silentMode;
@@ -173,7 +173,7 @@ public abstract class TraceFactory : IAppCommandHost, ILogger
     private void StartHost()
     {
         using var scope = CreateScope("", "");
-        if (AppSettings.TryGetLoadOptions(out SettingsScope pending))
+        if (AppSettings.TryGetLoadOptions(out StorageLocation pending))
         {
             OnExitRequested(pending);
         }
@@ -646,17 +646,17 @@ public abstract class TraceFactory : IAppCommandHost, ILogger
         return Task.CompletedTask;
     }
 
-    public void ResetSettings(SettingsScope scopes)
+    public void ResetSettings(StorageLocation scopes)
     {
-        if (EnumUtil.HasFlags(scopes, SettingsScope.Machine))
+        if (EnumUtil.HasFlags(scopes, StorageLocation.Machine))
         {
             PhysicalFileInfo.DeleteAt(EntryPath.ToFullPath(EntryPath.Combine(MachineDataDirectory.Path, HostOptions.Configuration.FileName)), (DeleteOptions)560);
         }
-        if (EnumUtil.HasFlags(scopes, SettingsScope.Roaming))
+        if (EnumUtil.HasFlags(scopes, StorageLocation.Roaming))
         {
             PhysicalFileInfo.DeleteAt(EntryPath.ToFullPath(EntryPath.Combine(RoamingDataDirectory.Path, HostOptions.Configuration.FileName)), (DeleteOptions)560);
         }
-        if (EnumUtil.HasFlags(scopes, SettingsScope.User))
+        if (EnumUtil.HasFlags(scopes, StorageLocation.User))
         {
             PhysicalFileInfo.DeleteAt(EntryPath.ToFullPath(EntryPath.Combine(UserDataDirectory.Path, HostOptions.Configuration.FileName)), (DeleteOptions)560);
         }
@@ -674,41 +674,41 @@ public abstract class TraceFactory : IAppCommandHost, ILogger
     {
         using var scope = CreateScope("", "");
         ConfigurationOptions options = HostOptions.Configuration;
-        SettingsScope sources = SettingsScope.All;
-        SettingsScope resetScopes = SettingsScope.None;
+        StorageLocation sources = StorageLocation.All;
+        StorageLocation resetScopes = StorageLocation.None;
         if (options.UseCommandLine)
         {
             AppSettings.TryGetLoadOptions(out resetScopes);
-            SettingsScope loadOptions = AppSettings.LoadOptions;
+            StorageLocation loadOptions = AppSettings.LoadOptions;
             sources = ~(resetScopes | loadOptions);
         }
-        if (EnumUtil.HasAnyFlag(resetScopes, SettingsScope.ResettableSettings))
+        if (EnumUtil.HasAnyFlag(resetScopes, StorageLocation.ResettableSettings))
         {
             ResetSettings(resetScopes);
         }
-        if (EnumUtil.HasFlags(sources, SettingsScope.AppDir))
+        if (EnumUtil.HasFlags(sources, StorageLocation.AppDir))
         {
             AddConfigFile(options.AppDirFile, AppDataDirectory);
         }
-        if (EnumUtil.HasFlags(sources, SettingsScope.Machine))
+        if (EnumUtil.HasFlags(sources, StorageLocation.Machine))
         {
             AddConfigFile(options.MachineFile, MachineDataDirectory);
         }
-        if (EnumUtil.HasFlags(sources, SettingsScope.Roaming))
+        if (EnumUtil.HasFlags(sources, StorageLocation.Roaming))
         {
             AddConfigFile(options.RoamingFile, RoamingDataDirectory);
         }
-        if (EnumUtil.HasFlags(sources, SettingsScope.User))
+        if (EnumUtil.HasFlags(sources, StorageLocation.User))
         {
             AddConfigFile(options.UserFile, UserDataDirectory);
         }
-        if (EnumUtil.HasFlags(sources, SettingsScope.WorkDir))
+        if (EnumUtil.HasFlags(sources, StorageLocation.WorkDir))
         {
             AddConfigFile(options.WorkDirFile, WorkDirectory);
         }
         if (options.UseEnvironmentFiles && environment != null)
         {
-            if (options.AppDirFile.HasValue && EnumUtil.HasFlags(sources, SettingsScope.AppDir))
+            if (options.AppDirFile.HasValue && EnumUtil.HasFlags(sources, StorageLocation.AppDir))
             {
                 builder.AddJsonFile($"{options.BaseName}.{environment.EnvironmentName}.", true, (options.AppDirFile.Value & ConfigFileFlags.ReloadOnChange) == ConfigFileFlags.ReloadOnChange);
             }
@@ -721,7 +721,7 @@ public abstract class TraceFactory : IAppCommandHost, ILogger
                 }
             }
         }
-        if (options.UseEnvironmentVariables && EnumUtil.HasFlags(sources, SettingsScope.WorkDir))
+        if (options.UseEnvironmentVariables && EnumUtil.HasFlags(sources, StorageLocation.WorkDir))
         {
             builder.AddEnvironmentVariables(options.EnvironmentVariablePrefix);
         }
@@ -786,9 +786,9 @@ public abstract class TraceFactory : IAppCommandHost, ILogger
         }
 
         bool isConsoleApp = ConsoleHost.IsConsoleApp;
-        if (isConsoleApp && LogOverrideMode == OutputMode.Hidden)
+        if (isConsoleApp && LogOverrideMode == LogMode.Hidden)
         {
-            LogOverrideMode = OutputMode.Console;
+            LogOverrideMode = LogMode.Console;
         }
         if (isConsoleApp && !HostOptions.AllowConsoleReattach)
         {
@@ -839,9 +839,9 @@ public abstract class TraceFactory : IAppCommandHost, ILogger
         }
 
         _consoleProcessId = attached ? processId : null;
-        if (attached && LogOverrideMode == OutputMode.Hidden)
+        if (attached && LogOverrideMode == LogMode.Hidden)
         {
-            LogOverrideMode = OutputMode.Console;
+            LogOverrideMode = LogMode.Console;
         }
     }
 
@@ -1475,23 +1475,23 @@ public abstract class TraceFactory : IAppCommandHost, ILogger
         }
     }
 
-    public void ApplyOverrides(SettingsScope load = SettingsScope.All, SettingsScope reset = SettingsScope.All, SettingsScope exit = SettingsScope.All)
+    public void ApplyOverrides(StorageLocation load = StorageLocation.All, StorageLocation reset = StorageLocation.All, StorageLocation exit = StorageLocation.All)
     {
-        if (reset != SettingsScope.None)
+        if (reset != StorageLocation.None)
         {
             ResetSettings(reset);
         }
-        if (load != SettingsScope.None)
+        if (load != StorageLocation.None)
         {
             AppSettings.SetLoadOptions(load);
         }
-        if (exit != SettingsScope.None)
+        if (exit != StorageLocation.None)
         {
             OnExitRequested(exit);
         }
     }
 
-    public OutputMode LogOverrideMode
+    public LogMode LogOverrideMode
     {
         get { return _logOverrideMode; }
         protected set
@@ -1501,26 +1501,26 @@ public abstract class TraceFactory : IAppCommandHost, ILogger
         }
     }
 
-    public static OutputMode DefaultLogMode
+    public static LogMode DefaultLogMode
     {
         get
         {
             if (!ConsoleHost.IsConsoleApp)
             {
-                return OutputMode.Hidden;
+                return LogMode.Hidden;
             }
-            return OutputMode.Console;
+            return LogMode.Console;
         }
     }
 
-    public OutputMode? RunMode
+    public LogMode? RunMode
     {
         get
         {
             return _runMode ??= _isBound
                 ? (HeadlessMode
-                    ? (_consoleProcessId.HasValue || ConsoleHost.IsConsoleApp ? OutputMode.Console : OutputMode.Hidden)
-                    : (OutputMode)CancelCheck.ToOutputMode(_windowMode))
+                    ? (_consoleProcessId.HasValue || ConsoleHost.IsConsoleApp ? LogMode.Console : LogMode.Hidden)
+                    : (LogMode)CancelCheck.ToOutputMode(_windowMode))
                 : null;
         }
         protected set { _runMode = value; }
@@ -1626,7 +1626,7 @@ public abstract class TraceFactory : IAppCommandHost, ILogger
         get { return _settings ?? (_settings = AppSettings.Load<AppSettings, UserSettings, RoamingSettings, MachineSettings>(true, null, null, null, null)); }
     }
 
-    protected virtual void OnExitRequested(SettingsScope scopes)
+    protected virtual void OnExitRequested(StorageLocation scopes)
     {
     }
 

@@ -4,8 +4,8 @@ using System.Text.Json;
 using System.Text.Json.Serialization;
 using System.Text.Json.Serialization.Metadata;
 
-public partial class AppSettings5:CollectionSettingsBase,IInitializable2,IDeserializationHooks,IEditable,IUndoable,IJsonOnDeserialized,IJsonOnDeserializing,CommandBase,IJsonTypedObject,IJsonOnSerializing,IJsonOnSerialized {
-public static  AppPath DataPath=>AppPath.FromLocatorValue(FilePath.JoinString(((PathEntryBase)(FolderMapping.GetFolderPath(AppLogger.Current.Options.Storage.Location,null)??AppLogger.Current.DefaultFolder)).PathValue,$"{AppLogger.Current.Options.Storage.Name}{Decoder2.Decode("")}"));
+public partial class AppSettings5:CollectionSettingsBase,IInitializable2,IDeserializationHooks,IEditable,IUndoable,IJsonOnDeserialized,IJsonOnDeserializing,ISettingsMarker,IJsonTypedObject,IJsonOnSerializing,IJsonOnSerialized {
+public static  AppPath DataPath=>AppPath.FromLocatorValue(FilePath.JoinString(((PathEntryBase)(FolderMapping.GetFolderPath(AppLogger.Current.Options.Serialization.Location,null)??AppLogger.Current.DefaultFolder)).PathValue,$"{AppLogger.Current.Options.Serialization.Name}{Decoder2.Decode("")}"));
 public AppSettings5(){
 this.version=AppLogger.Current.AssemblyVersion;
 }
@@ -51,7 +51,7 @@ ApplyFlags<T0,T1,T2,T3>(flags);
 }
 }
 var defaultLoaded=false;
-var settings=!EnumHelpers.HasFlag<StorageLocation>(locations,AppLogger.Current.Options.Storage.Location)||!(defaultLoaded=JsonHelper.DeserializeFromFile<T0>(DataPath,out var storedSettings,Either<JsonSerializerOptions,JsonTypeInfo<T0>>.Left(JsonSettingsBase.SerializerOptions)))?Activator.CreateInstance<T0>():storedSettings;
+var settings=!EnumHelpers.HasFlag<StorageLocation>(locations,AppLogger.Current.Options.Serialization.Location)||!(defaultLoaded=JsonHelper.DeserializeFromFile<T0>(DataPath,out var storedSettings,Either<JsonSerializerOptions,JsonTypeInfo<T0>>.Left(JsonSettingsBase.SerializerOptions)))?Activator.CreateInstance<T0>():storedSettings;
 onDefault?.Invoke(settings,defaultLoaded);
 var userLoaded=false;
 var current=(AppSettings5)settings;
@@ -100,15 +100,15 @@ public static void Persist(){
 CollectionSettingsBase.ApplyRules(DataPath,null);
 }
 }
-public class MachineSettings:CollectionSettingsBase,IInitializable2,IDeserializationHooks,IEditable,IUndoable,IJsonOnDeserialized,IJsonOnDeserializing,CommandBase {
-public static AppPath MachinePath=>AppPath.FromLocatorValue(FilePath.JoinString(((PathEntryBase)AppLogger.Current.MachineFolder).PathValue,$"{AppLogger.Current.Options.Storage.Name}.{Decoder2.Decode("")}.{Decoder2.Decode("")}"));
+public partial class MachineSettings:CollectionSettingsBase,IInitializable2,IDeserializationHooks,IEditable,IUndoable,IJsonOnDeserialized,IJsonOnDeserializing,ISettingsMarker {
+public static AppPath MachinePath=>AppPath.FromLocatorValue(FilePath.JoinString(((PathEntryBase)AppLogger.Current.MachineFolder).PathValue,$"{AppLogger.Current.Options.Serialization.Name}.{Decoder2.Decode("")}.{Decoder2.Decode("")}"));
 public override bool HasStoredData()=>TryDeserialize(MachinePath);
 public static void EnsureMachineStore(){
 CollectionSettingsBase.ApplyRules(MachinePath,AppLogger.Current.MachineFolder);
 }
 }
-public partial class RoamingSettings:CollectionSettingsBase,IInitializable2,IDeserializationHooks,IEditable,IUndoable,IJsonOnDeserialized,IJsonOnDeserializing,CommandBase {
-public static AppPath RoamingPath=>AppPath.FromLocatorValue(FilePath.JoinString(((PathEntryBase)AppLogger.Current.RoamingFolder).PathValue,$"{AppLogger.Current.Options.Storage.Name}.{Decoder2.Decode("")}.{Decoder2.Decode("")}"));
+public partial class RoamingSettings:CollectionSettingsBase,IInitializable2,IDeserializationHooks,IEditable,IUndoable,IJsonOnDeserialized,IJsonOnDeserializing,ISettingsMarker {
+public static AppPath RoamingPath=>AppPath.FromLocatorValue(FilePath.JoinString(((PathEntryBase)AppLogger.Current.RoamingFolder).PathValue,$"{AppLogger.Current.Options.Serialization.Name}.{Decoder2.Decode("")}.{Decoder2.Decode("")}"));
 public override bool HasStoredData()=>TryDeserialize(RoamingPath);
 public static void EnsureRoamingStore(){
 CollectionSettingsBase.ApplyRules(RoamingPath,AppLogger.Current.RoamingFolder);
@@ -125,8 +125,8 @@ display=new TutorProgress();
 options=new CultureFormatSettings();
 }
 }
-public partial class UserSettings:CollectionSettingsBase,IInitializable2,IDeserializationHooks,IEditable,IUndoable,IJsonOnDeserialized,IJsonOnDeserializing,CommandBase {
-public static AppPath UserPath=>AppPath.FromLocatorValue(FilePath.JoinString(((PathEntryBase)AppLogger.Current.UserFolder).PathValue,$"{AppLogger.Current.Options.Storage.Name}.{Decoder2.Decode("")}.{Decoder2.Decode("")}"));
+public partial class UserSettings:CollectionSettingsBase,IInitializable2,IDeserializationHooks,IEditable,IUndoable,IJsonOnDeserialized,IJsonOnDeserializing,ISettingsMarker {
+public static AppPath UserPath=>AppPath.FromLocatorValue(FilePath.JoinString(((PathEntryBase)AppLogger.Current.UserFolder).PathValue,$"{AppLogger.Current.Options.Serialization.Name}.{Decoder2.Decode("")}.{Decoder2.Decode("")}"));
 public override bool HasStoredData()=>TryDeserialize(UserPath);
 public static void EnsureUserStore(){
 CollectionSettingsBase.ApplyRules(UserPath,AppLogger.Current.UserFolder);

@@ -1,0 +1,5 @@
+// How a window's saved size is used.
+public enum SizeModeKind
+{
+    RestoreAtStartUp = 1,
+}

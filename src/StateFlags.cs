@@ -1,0 +1,7 @@
+using System;
+
+[Flags]
+public enum StateFlags
+{
+    Pinned = 1,
+}
