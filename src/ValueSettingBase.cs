@@ -8,4 +8,8 @@ public abstract class ValueSettingBase : SettingsBase, ILicenseHost
   }
 
   public virtual void WriteOptionalString(string value) => WriteString(value);
+
+  protected abstract bool TryReadString(out string value);
+
+  protected abstract void WriteString(string value);
 }
