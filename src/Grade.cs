@@ -10,4 +10,9 @@ public enum Grade : byte
     Eight = 8,
     Ten = 10,
     Fifteen = 15,
+    Read = 1,
+    Overwrite = 2,
+    PreventOverwrite = 4,
+    ReadWrite = 3,
+    Full = 7,
 }

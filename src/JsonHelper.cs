@@ -167,7 +167,7 @@ public static class JsonHelper
 	{
 		try
 		{
-			using var stream = info is not { Exists: true } ? null : info.OpenRead(FileShare.Read);
+			using var stream = info is not { Exists: true } ? null : info.OpenReadStream(FileShare.Read);
 			return stream.DeserializeFromStream(out value, options);
 		}
 		catch
