@@ -54,6 +54,9 @@ public enum SyncState : int {
     Paused = 3,
     Done = 4,
     Failed = 5,
+    Idle = 0,
+    Syncing = 6,
+    Resuming = 7,
 }
 
 public enum StepKind : int {

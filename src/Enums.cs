@@ -172,6 +172,8 @@ public enum ExportMode : int
     Single = 1,
     Double = 2,
     Triple = 4,
+    Enabled = 8,
+    Suppressed = 16,
 }
 
 public enum StorageLocation : int

@@ -11,4 +11,5 @@ public enum SlotKind2 : int {
     Quad = 4,
     [FormattedText("", "", "", '\u200B', "", "", "", default(CodeKind))]
     Quintuple = 5,
+    Right = 6,
 }

@@ -2,4 +2,7 @@ public enum Tier : int {
     Low = 0,
     Mid = 1,
     High = 2,
+    Primary = 3,
+    Secondary = 4,
+    Fallback = 5,
 }

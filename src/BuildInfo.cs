@@ -1,0 +1,4 @@
+public abstract partial class BuildInfo
+{
+    private PackageSpec spec;
+}

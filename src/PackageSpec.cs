@@ -1,0 +1,13 @@
+// The product package: its name, copyright years, publisher, home page and notice.
+public class PackageSpec
+{
+    public PackageSpec(string packageName, NumberPair<int> years, string publisher, UriValue homePage, string notice)
+    {
+        PackageName = packageName;
+        zgx = notice;
+    }
+
+    public string PackageName { get; }
+
+    public string zgx { get; }
+}
