@@ -30,7 +30,7 @@ public class DefaultLogLevels : LogLevelSettings
   public DefaultLogLevels()
   {
     DefaultLevel = LogLevel.None;
-    MicrosoftLevel = LoggingSettings.Instance.FileSink.Level;
-    SystemLevel = LoggingSettings.Instance.ErrorSink.Level;
+    MicrosoftLevel = LoggingSettings.Instance.FileSink.DefaultLevel;
+    SystemLevel = LoggingSettings.Instance.ErrorSink.DefaultLevel;
   }
 }

@@ -198,8 +198,11 @@ public class LoggingSettings : IEnumeratorSource<LoggingSettings> {
         set => consoleSink = value;
     }
 
-    private readonly LevelSet fileSink = LevelSet.FromLevel(Microsoft.Extensions.Logging.LogLevel.Information);
-    public LevelSet FileSink => fileSink;
+    private LevelSet fileSink = LevelSet.FromLevel(Microsoft.Extensions.Logging.LogLevel.Information);
+    public LevelSet FileSink {
+        get => fileSink;
+        set => fileSink = value;
+    }
 
     private readonly int capacity;
     public int Capacity => capacity;

@@ -6,9 +6,9 @@ public class DefaultAppSettings : AppOptions
 {
 	public DefaultAppSettings()
 	{
-		Load.Enabled = true;
-		Load.Access = AccessFlags.Read | AccessFlags.Machine | AccessFlags.Roaming | AccessFlags.User;
-		Load.IncludeDefaults = true;
+		Load.IsIncluded = true;
+		Load.Kind = AccessFlags.Read | AccessFlags.Machine | AccessFlags.Roaming | AccessFlags.User;
+		Load.IsRecursive = true;
 		Load.Assemblies = new Assembly[1] { typeof(ApplicationBase).Assembly };
 		HighDpi = HighDpiMode.DpiUnaware;
 		EnableTracing = true;
@@ -18,8 +18,8 @@ public class DefaultAppSettings : AppOptions
 		o.TrackChanges = true;
 		o.Location = StorageLocation.Roaming;
 		Serialization = o;
-		Logging.ConsoleLevels = new LevelSet(LogLevel.Error, LogLevel.None, LogLevel.None);
-		Logging.FileLevels = new LevelSet(LogLevel.Warning, LogLevel.None, LogLevel.None);
-		Logging.MinimumLevel = LogLevel.Error;
+		Logging.ConsoleSink = new LevelSet(LogLevel.Error, LogLevel.None, LogLevel.None);
+		Logging.FileSink = new LevelSet(LogLevel.Warning, LogLevel.None, LogLevel.None);
+		Logging.MinLevel = LogLevel.Error;
 	}
 }
