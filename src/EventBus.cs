@@ -28,7 +28,7 @@ public static class EventBus
         return context.Send<T, Unit>(value, default);
     }
 
-    public static bool SetIfChanged<TOwner, TValue>(TOwner owner, ref TValue field, TValue value, ErrorSelector<TValue, string>? validator = null, IEqualityComparer<TValue>? comparer = null,
+    public static bool SetProperty<TOwner, TValue>(TOwner owner, ref TValue field, TValue value, ErrorSelector<TValue, string>? validator = null, IEqualityComparer<TValue>? comparer = null,
                                                     ChangeFlags flags = default, string? propertyName = null, MaybeValue<ChangeContext> context = default) where TOwner : ObservableModel =>
         SetIfChangedCore<TOwner, TValue, Unit>(owner, ref field, value, default, validator, comparer, flags, propertyName, context);
 

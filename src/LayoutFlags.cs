@@ -11,5 +11,7 @@ public enum LayoutFlags
 	Pinned = 64,
 	Hidden = 128,
 	Locked = 256,
-	Disabled = 512
+	Disabled = 512,
+	Recursive = 1024,
+	Quiet = 2048
 }

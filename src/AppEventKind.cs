@@ -1,0 +1,5 @@
+// Kinds of app events published with a changed value.
+public enum AppEventKind
+{
+    MainWindowBoundsChanged,
+}
