@@ -35,7 +35,7 @@ public partial class AppPath : FileSystemEntry, IDocumentRoot, IEntryFilter, IDi
     /// <inheritdoc />
     public AppPath(System.IO.FileInfo info) : base(new FilePath(((System.IO.FileSystemInfo)info).FullName, Priority3.File, false))
     {
-        fileInfo = info;
+        fileSystemInfo = info;
     }
 
     /// <inheritdoc />
@@ -64,7 +64,7 @@ public partial class AppPath : FileSystemEntry, IDocumentRoot, IEntryFilter, IDi
 
     /// <inheritdoc />
     public override bool DeleteFile(LayoutFlags flags = default(LayoutFlags))
-        => TryDeletePath(FilePath.ToStringOrEmpty(Location), flags);
+        => TryDeletePath(FilePath.ToStringOrEmpty(PathValue), flags);
 
     public static bool TryDeletePath(string path, LayoutFlags flags = default(LayoutFlags))
     {
@@ -95,7 +95,7 @@ public partial class AppPath : FileSystemEntry, IDocumentRoot, IEntryFilter, IDi
     }
 
     /// <inheritdoc />
-    public override bool Equals(object other) => other is AppPath path && FilePath.IsSamePath(path.Location, Location);
+    public override bool Equals(object other) => other is AppPath path && FilePath.IsSamePath(path.PathValue, PathValue);
 
     /// <summary>Opens a <see cref="T:System.IO.FileStream" /> on the specified path, with the specified mode, access, sharing options and buffer size.</summary>
     /// <param name="mode">A <see cref="T:System.IO.FileMode" /> value that specifies whether a file is created if one does not exist, and determines whether the contents of existing files are retained or overwritten.</param>
@@ -105,8 +105,8 @@ public partial class AppPath : FileSystemEntry, IDocumentRoot, IEntryFilter, IDi
     /// <returns>A <see cref="T:System.IO.FileStream" /> instance configured with the specified options.</returns>
     public System.IO.FileStream OpenStream(System.IO.FileMode mode, System.IO.FileAccess access, System.IO.FileShare share = System.IO.FileShare.Read, System.IO.FileOptions options = System.IO.FileOptions.None)
         => options != System.IO.FileOptions.None
-                ? System.IO.File.Open(FilePath.ToStringOrEmpty(Location), new System.IO.FileStreamOptions { Mode = mode, Access = access, Share = share, Options = options })
-                : System.IO.File.Open(FilePath.ToStringOrEmpty(Location), mode, access, share);
+                ? System.IO.File.Open(FilePath.ToStringOrEmpty(PathValue), new System.IO.FileStreamOptions { Mode = mode, Access = access, Share = share, Options = options })
+                : System.IO.File.Open(FilePath.ToStringOrEmpty(PathValue), mode, access, share);
 
     /// <inheritdoc cref="System.IO.File.OpenRead(string)"/>
     public System.IO.FileStream OpenReadStream(System.IO.FileShare share = System.IO.FileShare.Read)
