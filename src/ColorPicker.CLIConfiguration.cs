@@ -155,7 +155,7 @@ public abstract partial class AppLogger : IHostConfiguration, ILogger
 
         if (EnumHelpers.HasFlag(sources, StorageLocation.AppDir))
         {
-            state.AddOptionalJsonFile(state.Settings.AppDirFile, AppDirFolder);
+            state.AddOptionalJsonFile(state.Settings.AppDirFile, BaseDirectory);
         }
         if (EnumHelpers.HasFlag(sources, StorageLocation.Machine))
         {
@@ -171,7 +171,7 @@ public abstract partial class AppLogger : IHostConfiguration, ILogger
         }
         if (EnumHelpers.HasFlag(sources, StorageLocation.WorkDir))
         {
-            state.AddOptionalJsonFile(state.Settings.WorkDirFile, WorkDirFolder);
+            state.AddOptionalJsonFile(state.Settings.WorkDirFile, WorkFolder);
         }
 
         if (state.Settings.UseEnvironmentFiles && environment != null)

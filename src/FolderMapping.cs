@@ -25,7 +25,7 @@ public static class FolderMapping
             StorageLocation.Roaming => AppLogger.Current.RoamingFolder,
             StorageLocation.Machine => AppLogger.Current.MachineFolder,
             StorageLocation.WorkDir => AppLogger.Current.WorkFolder,
-            StorageLocation.AppDir => AppLogger.Current.AppFolder,
+            StorageLocation.AppDir => AppLogger.Current.BaseDirectory,
             StorageLocation.Temp => AppLogger.Current.TempFolder,
             _ => fallback,
         };

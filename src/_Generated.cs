@@ -5,7 +5,7 @@ using System.Text.Json.Serialization;
 using System.Text.Json.Serialization.Metadata;
 
 public partial class AppSettings5:CollectionSettingsBase,IInitializable2,IDeserializationHooks,IEditable,IUndoable,IJsonOnDeserialized,IJsonOnDeserializing,ISettingsMarker,IJsonTypedObject,IJsonOnSerializing,IJsonOnSerialized {
-public static  AppPath DataPath=>AppPath.FromLocatorValue(FilePath.JoinString(((PathEntryBase)(FolderMapping.GetFolderPath(AppLogger.Current.Options.Serialization.Location,null)??AppLogger.Current.DefaultFolder)).PathValue,$"{AppLogger.Current.Options.Serialization.Name}{Decoder2.Decode("")}"));
+public static  AppPath DataPath=>AppPath.FromLocatorValue(FilePath.JoinString(((PathEntryBase)(FolderMapping.GetFolderPath(AppLogger.Current.Options.Serialization.Location,null)??AppLogger.Current.WorkFolder)).PathValue,$"{AppLogger.Current.Options.Serialization.Name}{Decoder2.Decode("")}"));
 public AppSettings5(){
 this.version=AppLogger.Current.AssemblyVersion;
 }
@@ -140,16 +140,16 @@ public UnixTimestamp FontStyle{get=>fontStyle;set=>fontStyle=value;}
 [JsonPropertyName("")]
 public DirectoryEntry DocumentsFolder{get=>documentsFolder;set{
 documentsFolder=value;
-if(!IsDeserializing||StringHelpers.IsNullOrEmptyText(AppLogger.Current.DocumentsFolderOverride)){
-AppLogger.Current.DocumentsFolder=value;
+if(!IsDeserializing||StringHelpers.IsNullOrEmptyText(AppLogger.Current.TempFolderOverride)){
+AppLogger.Current.TempFolder=value;
 }
 }
 }
 [JsonPropertyName("")]
 public DirectoryEntry PrimaryFolder{get=>primaryFolder;set{
 primaryFolder=value;
-if(!IsDeserializing||StringHelpers.IsNullOrEmptyText(AppLogger.Current.PrimaryFolderOverride)){
-AppLogger.Current.PrimaryFolder=value;
+if(!IsDeserializing||StringHelpers.IsNullOrEmptyText(AppLogger.Current.LogDirectoryOverride)){
+AppLogger.Current.LogDirectory=value;
 }
 }
 }
@@ -170,8 +170,8 @@ return StringHelpers.HasText(fallback)?fallback:null;
 public UserSettings(){
 theme=UnixTimestamp.UtcNow;
 fontStyle=UnixTimestamp.UtcNow;
-documentsFolder=AppLogger.Current.DocumentsFolder;
-primaryFolder=AppLogger.Current.PrimaryFolder;
+documentsFolder=AppLogger.Current.TempFolder;
+primaryFolder=AppLogger.Current.LogDirectory;
 filters=new DefaultLogLevels();
 }
 }
