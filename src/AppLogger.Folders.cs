@@ -5,6 +5,7 @@ using System;
 // (ResolvePath). The temp and log folders can be set from the user settings unless the command line named them.
 public abstract partial class AppLogger
 {
+    private static DirectoryEntry startDirectory;
     private DirectoryEntry baseDirectory;
     private DirectoryEntry developerDirectory;
     private DirectoryEntry userFolder;
@@ -55,7 +56,7 @@ public abstract partial class AppLogger
             }
             if (!value.Exists)
             {
-                value.EnsureCreated(null, FeatureFlags2.All, false, LayoutFlags.Silent);
+                value.EnsureCreated(null, options: LayoutFlags.Silent);
             }
             if (value.Exists)
             {

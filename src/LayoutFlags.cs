@@ -13,5 +13,6 @@ public enum LayoutFlags
 	Locked = 256,
 	Disabled = 512,
 	Recursive = 1024,
-	Quiet = 2048
+	Quiet = 2048,
+	Silent = 4096
 }
