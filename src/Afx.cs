@@ -629,6 +629,23 @@ public struct Either<T0, T1> : IValueHolder<object?>, System.IEquatable<Either<T
         slot = side;
         return (left, right);
     }
+    // The held value when it is a TValue.
+    public bool TryGet<TValue>(out TValue value)
+    {
+        object? held = side == 0 ? left : side == 1 ? right : null;
+        if (held is TValue match)
+        {
+            value = match;
+            return true;
+        }
+        value = default!;
+        return false;
+    }
+    // The held value when it is a TValue (with exact: of exactly that type), else the default.
+    public TValue? GetValueOrDefault<TValue>(bool exact)
+    {
+        return TryGet<TValue>(out var value) && (!exact || value!.GetType() == typeof(TValue)) ? value : default;
+    }
     public bool Equals(Either<T0, T1> other)
     {
         bool equal = side == other.side;
