@@ -442,6 +442,7 @@ public enum Toggle : int
 public enum FontStyle2 : int
 {
     None = 0,
+    Regular = 0,
     [FormattedText("", 'B', default(CodeKind))]
     Bold = 1,
     [FormattedText("", 'I', default(CodeKind))]

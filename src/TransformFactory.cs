@@ -14,4 +14,26 @@ public static class TransformFactory
 		where TBounds : IBounds<T>, allows ref struct
 		where T : struct, INumber<T>
 		=> new(x, y, bounds.Min, bounds.Max);
+
+	/// <summary>The size, no larger than max in either dimension.</summary>
+	public static SizeValue<T> Limit<T>(SizeValue<T> size, SizeValue<T> max) where T : struct, INumber<T>
+		=> new(T.Min(size.Width, max.Width), T.Min(size.Height, max.Height));
+
+	/// <summary>The size, no smaller than min in either dimension.</summary>
+	public static SizeValue<T> Expand<T>(SizeValue<T> size, SizeValue<T> min) where T : struct, INumber<T>
+		=> new(T.Max(size.Width, min.Width), T.Max(size.Height, min.Height));
+
+	/// <summary>The size multiplied by factor.</summary>
+	public static SizeValue<T> Scale<T>(SizeValue<T> size, double factor) where T : struct, INumber<T>
+		=> new(T.CreateTruncating(double.CreateTruncating(size.Width) * factor), T.CreateTruncating(double.CreateTruncating(size.Height) * factor));
+
+	/// <summary>A rectangle of the size (no larger than bounds) inside bounds: centred, or at the top left.</summary>
+	public static RectangleValue<T> Fit<T>(RectangleValue<T> bounds, SizeValue<T> size, bool center) where T : struct, INumber<T>
+	{
+		var fitted = Limit(size, bounds.Size);
+		var two = T.One + T.One;
+		return center
+			? new(bounds.X + (bounds.Width - fitted.Width) / two, bounds.Y + (bounds.Height - fitted.Height) / two, fitted.Width, fitted.Height)
+			: new(bounds.X, bounds.Y, fitted.Width, fitted.Height);
+	}
 }
