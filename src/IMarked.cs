@@ -1,0 +1,4 @@
+// Marker on file entries (AppPath).
+public interface IMarked
+{
+}
