@@ -1,4 +1,4 @@
-// Marker of the objects that carry the licence state (settings roots, hosts, reporters, gates).
+// Marker on hosts, settings roots, error reporters, gates and loaders.
 public interface ILicenseHost
 {
 }
