@@ -33,7 +33,7 @@ public class AppSettings4 : IEnumeratorSource<AppSettings4> {
         init => serializationSettings = value;
     }
 
-    public OutputOptions Output => outputOptions ??= new OutputOptions();
+    public OutputOptions Configuration => outputOptions ??= new OutputOptions();
 
     public LoggingSettings Logging => loggingSettings ??= new LoggingSettings();
 
@@ -67,7 +67,7 @@ public class AppSettings4 : IEnumeratorSource<AppSettings4> {
     }
 
     private readonly ProcessState host;
-    public ProcessState Host {
+    public ProcessState InstanceState {
         get => host;
     }
 
@@ -133,39 +133,39 @@ public class LoadOptions {
 
 public class OutputOptions {
     private string prefix = "Serilog-{Date}.log";
-    public string Prefix => prefix;
+    public string FileName => prefix;
 
-    public string Label => Prefix + "_{Progress}.json";
+    public string FolderName => FileName + "_{Progress}.json";
 
     private System.Nullable<ErrorLevel> foregroundColor = ErrorLevel.Warning;
-    public System.Nullable<ErrorLevel> ForegroundColor => foregroundColor;
+    public System.Nullable<ErrorLevel> AppDirFile => foregroundColor;
 
     private System.Nullable<ErrorLevel> backgroundColor = ErrorLevel.Warning;
-    public System.Nullable<ErrorLevel> BackgroundColor => backgroundColor;
+    public System.Nullable<ErrorLevel> MachineFile => backgroundColor;
 
     private System.Nullable<ErrorLevel> highlightColor = ErrorLevel.Warning;
-    public System.Nullable<ErrorLevel> HighlightColor => highlightColor;
+    public System.Nullable<ErrorLevel> RoamingFile => highlightColor;
 
     private System.Nullable<ErrorLevel> errorColor = ErrorLevel.Warning;
-    public System.Nullable<ErrorLevel> ErrorColor => errorColor;
+    public System.Nullable<ErrorLevel> UserFile => errorColor;
 
     private System.Nullable<ErrorLevel> warningColor;
-    public System.Nullable<ErrorLevel> WarningColor => warningColor;
+    public System.Nullable<ErrorLevel> WorkDirFile => warningColor;
 
     private bool isColored = true;
-    public bool IsColored => isColored;
+    public bool UseEnvironmentFiles => isColored;
 
     private bool isPlain = true;
-    public bool IsPlain => isPlain;
+    public bool UseEnvironmentVariables => isPlain;
 
     private string text;
-    public string KeepFileName => text;
+    public string EnvironmentVariablePrefix => text;
 
     private bool isWrapped = true;
-    public bool IsWrapped => isWrapped;
+    public bool UseDirectives => isWrapped;
 
     private readonly bool isTrimmed = true;
-    public bool IsTrimmed => isTrimmed;
+    public bool UseCommandLine => isTrimmed;
 }
 
 public class LoggingSettings : IEnumeratorSource<LoggingSettings> {

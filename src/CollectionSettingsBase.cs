@@ -82,7 +82,7 @@ public abstract class CollectionSettingsBase : JsonSettingsBase, ISettingsMarker
     if (directory != null)
     {
       IEnumerable<DirectoryEntry> subdirectories = directory.Subdirectories;
-      string keepName = AppLogger.Current.Options.Output.KeepFileName;
+      string keepName = AppLogger.Current.Options.Configuration.FolderName;
       IEnumerable<AppPath> files = directory.Files.Where(entry => !FileName.NamesEqual(((PathEntryBase)entry).EntryName, keepName));
       EnumerableActions.ForEachItem(subdirectories, entry => entry.DeleteDirectory(LayoutFlags.Quiet | LayoutFlags.Recursive));
       EnumerableActions.ForEachItem(files, entry => entry.DeleteFile(LayoutFlags.Quiet));

@@ -11,4 +11,8 @@ public enum ErrorLevel
     Warning,
 
     Timeout,
+
+    ReloadOnChange = 1,
+
+    Required = 2,
 }

@@ -14,5 +14,6 @@ public enum LayoutFlags
 	Disabled = 512,
 	Recursive = 1024,
 	Quiet = 2048,
-	Silent = 4096
+	Silent = 4096,
+	Force = 8192
 }
