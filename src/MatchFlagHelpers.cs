@@ -9,4 +9,7 @@ public static class MatchFlagHelpers
         error = !overwrite && file.Exists ? new IOException($"{file}") : null;
         return error == null;
     }
+
+    // The directory at path, or null when there is no path.
+    public static DirectoryEntry GetDirectory(string path, bool resolve) => string.IsNullOrEmpty(path) ? null : new DirectoryEntry(path, resolve);
 }
