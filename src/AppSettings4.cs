@@ -33,7 +33,7 @@ public class AppSettings4 : IEnumeratorSource<AppSettings4> {
         init => serializationSettings = value;
     }
 
-    public OutputOptions Output => outputOptions ??= new OutputOptions();
+    public OutputOptions Configuration => outputOptions ??= new OutputOptions();
 
     public LoggingSettings Logging => loggingSettings ??= new LoggingSettings();
 
@@ -67,7 +67,7 @@ public class AppSettings4 : IEnumeratorSource<AppSettings4> {
     }
 
     private readonly ProcessState host;
-    public ProcessState Host {
+    public ProcessState InstanceState {
         get => host;
     }
 
@@ -133,39 +133,39 @@ public class LoadOptions {
 
 public class OutputOptions {
     private string prefix = "Serilog-{Date}.log";
-    public string Prefix => prefix;
+    public string FileName => prefix;
 
-    public string Label => Prefix + "_{Progress}.json";
+    public string FolderName => FileName + "_{Progress}.json";
 
-    private System.Nullable<ErrorLevel> foregroundColor = new (ErrorLevel.Warning);
-    public System.Nullable<ErrorLevel> ForegroundColor => foregroundColor;
+    private System.Nullable<ErrorLevel> foregroundColor = ErrorLevel.Warning;
+    public System.Nullable<ErrorLevel> AppDirFile => foregroundColor;
 
-    private System.Nullable<ErrorLevel> backgroundColor = new (ErrorLevel.Warning);
-    public System.Nullable<ErrorLevel> BackgroundColor => backgroundColor;
+    private System.Nullable<ErrorLevel> backgroundColor = ErrorLevel.Warning;
+    public System.Nullable<ErrorLevel> MachineFile => backgroundColor;
 
-    private System.Nullable<ErrorLevel> highlightColor = new (ErrorLevel.Warning);
-    public System.Nullable<ErrorLevel> HighlightColor => highlightColor;
+    private System.Nullable<ErrorLevel> highlightColor = ErrorLevel.Warning;
+    public System.Nullable<ErrorLevel> RoamingFile => highlightColor;
 
-    private System.Nullable<ErrorLevel> errorColor = new (ErrorLevel.Warning);
-    public System.Nullable<ErrorLevel> ErrorColor => errorColor;
+    private System.Nullable<ErrorLevel> errorColor = ErrorLevel.Warning;
+    public System.Nullable<ErrorLevel> UserFile => errorColor;
 
     private System.Nullable<ErrorLevel> warningColor;
-    public System.Nullable<ErrorLevel> WarningColor => warningColor;
+    public System.Nullable<ErrorLevel> WorkDirFile => warningColor;
 
     private bool isColored = true;
-    public bool IsColored => isColored;
+    public bool UseEnvironmentFiles => isColored;
 
     private bool isPlain = true;
-    public bool IsPlain => isPlain;
+    public bool UseEnvironmentVariables => isPlain;
 
     private string text;
-    public string Text => text;
+    public string EnvironmentVariablePrefix => text;
 
     private bool isWrapped = true;
-    public bool IsWrapped => isWrapped;
+    public bool UseDirectives => isWrapped;
 
     private readonly bool isTrimmed = true;
-    public bool IsTrimmed => isTrimmed;
+    public bool UseCommandLine => isTrimmed;
 }
 
 public class LoggingSettings : IEnumeratorSource<LoggingSettings> {
@@ -198,8 +198,11 @@ public class LoggingSettings : IEnumeratorSource<LoggingSettings> {
         set => consoleSink = value;
     }
 
-    private readonly LevelSet fileSink = LevelSet.FromLevel(Microsoft.Extensions.Logging.LogLevel.Information);
-    public LevelSet FileSink => fileSink;
+    private LevelSet fileSink = LevelSet.FromLevel(Microsoft.Extensions.Logging.LogLevel.Information);
+    public LevelSet FileSink {
+        get => fileSink;
+        set => fileSink = value;
+    }
 
     private readonly int capacity;
     public int Capacity => capacity;
@@ -220,28 +223,28 @@ public class LoggingSettings : IEnumeratorSource<LoggingSettings> {
 
 public class SerializationSettings {
     private string title = "";
-    public string Title => title;
+    public string Name => title;
 
     private StorageLocation role = StorageLocation.User;
     [JsonPropertyName("LogDir")]
-    public StorageLocation Role {
+    public StorageLocation Location {
         get => role;
         set => role = value;
     }
 
     private System.Func<bool> shouldRetry;
 
-    public System.Func<bool> ShouldRetry => shouldRetry;
+    public System.Func<bool> ShouldSave => shouldRetry;
 
     private bool allowComments;
     [JsonPropertyName("CreateSeparateLogFilePerProcess")]
-    public bool AllowComments {
+    public bool TrackChanges {
         get => allowComments;
         set => allowComments = value;
     }
 
     private readonly JsonSerializerOptions jsonOptions = defaultJsonOptions;
-    public JsonSerializerOptions JsonOptions => jsonOptions;
+    public JsonSerializerOptions SerializerOptions => jsonOptions;
 
     private static readonly JsonSerializerOptions defaultJsonOptions = new () {
         AllowTrailingCommas = true,

@@ -4,7 +4,7 @@ using System.Text.Json;
 using System.Text.Json.Serialization;
 using System.Text.Json.Serialization.Metadata;
 
-public abstract class CollectionSettingsBase : JsonSettingsBase, CommandBase
+public abstract class CollectionSettingsBase : JsonSettingsBase, ISettingsMarker
 {
   [JsonPropertyName("Names")]
   public OrdinalInstanceDictionary<List<string>> Names
@@ -59,6 +59,8 @@ public abstract class CollectionSettingsBase : JsonSettingsBase, CommandBase
 
   //----------------------------------------------------------------
 
+  public abstract bool HasStoredData();
+
   protected bool TryDeserialize(AppPath? path)
   {
     if (path == null)
@@ -80,7 +82,7 @@ public abstract class CollectionSettingsBase : JsonSettingsBase, CommandBase
     if (directory != null)
     {
       IEnumerable<DirectoryEntry> subdirectories = directory.Subdirectories;
-      string keepName = AppLogger.Current.Options.Output.KeepFileName;
+      string keepName = AppLogger.Current.Options.Configuration.FolderName;
       IEnumerable<AppPath> files = directory.Files.Where(entry => !FileName.NamesEqual(((PathEntryBase)entry).EntryName, keepName));
       EnumerableActions.ForEachItem(subdirectories, entry => entry.DeleteDirectory(LayoutFlags.Quiet | LayoutFlags.Recursive));
       EnumerableActions.ForEachItem(files, entry => entry.DeleteFile(LayoutFlags.Quiet));

@@ -172,6 +172,8 @@ public enum ExportMode : int
     Single = 1,
     Double = 2,
     Triple = 4,
+    Enabled = 8,
+    Suppressed = 16,
 }
 
 public enum StorageLocation : int
@@ -440,6 +442,7 @@ public enum Toggle : int
 public enum FontStyle2 : int
 {
     None = 0,
+    Regular = 0,
     [FormattedText("", 'B', default(CodeKind))]
     Bold = 1,
     [FormattedText("", 'I', default(CodeKind))]
@@ -524,6 +527,7 @@ public enum Alias : byte
     TwoAlt = 2,
     TwoAlt2 = 2,
     TwoAlt3 = 2,
+    Full = 2,
 }
 
 public enum Flags : int

@@ -5,6 +5,9 @@ using System.Security.Principal;
 /// </summary>
 public static class PlatformInfo
 {
+    /// <summary>Whether the program runs on Windows.</summary>
+    public static bool Windows => OperatingSystem.IsWindows();
+
     /// <summary>The command-line arguments of the process, without the program path.</summary>
     public static string[] CommandLine => field ??= Environment.GetCommandLineArgs().Skip(1).ToArray();
 
