@@ -34,7 +34,7 @@ public interface IJsonTypedObject : IJsonOnDeserialized, IJsonOnDeserializing, I
 
 public interface ISpanSearcher<T>
 {
-    bool TryFind(Span<T> span, out int index);
+    bool TryCopyTo(Span<T> destination, out int written);
 }
 
 public interface IValueSource2<out T>
@@ -88,7 +88,7 @@ public interface IFilterOptions
 
 public interface IParser<TSelf, TChar> where TSelf : IParser<TSelf, TChar>
 {
-    static abstract bool TryParse(ReadOnlySpan<TChar> text, out TSelf result);
+    static abstract bool TryFromSpan(ReadOnlySpan<TChar> text, out TSelf result);
 }
 
 public interface IDefaultProvider<T> where T : allows ref struct

@@ -21,6 +21,11 @@ public enum FileAccessFlags : byte
     Full = 15,
     Extended = 30,
     AllAccess = 31,
+    Days = 1,
+    Hours = 2,
+    Minutes = 4,
+    Seconds = 8,
+    Milliseconds = 16,
 }
 
 public enum JobStatus : byte

@@ -17,6 +17,8 @@ public readonly struct ExpirationSpan : Checkable, IDefaultProvider<ExpirationSp
   public static ExpirationSpan CreateDefault()
     => default;
 
+  static ExpirationSpan IDefaultProvider<ExpirationSpan>.Default => CreateDefault();
+
   public static ExpirationSpan Forever
     => new(Tier5.Forever);
 
@@ -49,6 +51,8 @@ public readonly struct ExpirationSpan : Checkable, IDefaultProvider<ExpirationSp
     [MethodImpl(AggressiveInlining)]
     get => Span.Ticks == 0;
   }
+
+  bool Checkable.IsEmpty => IsZero;
 
   public TimeSpan Duration
   {

@@ -42,7 +42,7 @@ public partial struct RectangleValue<T>
             new TypeConverterAttribute(typeof(ValueTypeConverter<RectangleValue<T>, T>)));
     }
 
-    static int IBounded2.Size => 4;
+    static int IBounded2.GetCount() => 4;
 
     static string[] INamedTuple<RectangleValue<T>, T>.Names => componentNames ??= ["X", "Y", "W", "H"];
 

@@ -39,7 +39,7 @@ public partial struct SizeValue<T> : IExtentPair<T>,
             new TypeConverterAttribute(typeof(ValueTypeConverter<SizeValue<T>, T>)));
     }
 
-    static int IBounded2.Size => 2;
+    static int IBounded2.GetCount() => 2;
 
     static string[] INamedTuple<SizeValue<T>, T>.Names => componentNames ??= ["W", "H"];
 

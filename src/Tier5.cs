@@ -14,4 +14,12 @@ public enum Tier5 : byte
     Mu = 4,
     Nu = 5,
     Xi = 6,
+    Forever = 0,
+    Year = 1,
+    Month = 2,
+    Day = 3,
+    Hour = 4,
+    Minute = 5,
+    Second = 6,
+    Millisecond = 7,
 }

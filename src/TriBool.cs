@@ -25,6 +25,8 @@ public readonly struct TriBool : IOrderable<TriBool>, IComparable<TriBool>, IEqu
         get => state == 0;
     }
 
+    bool Checkable.IsEmpty => IsUnknown;
+
     public bool IsTrue
     {
         get => state >= 1;

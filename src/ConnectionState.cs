@@ -1,0 +1,7 @@
+/// <summary>The state of a subscription.</summary>
+public enum ConnectionState
+{
+    Active,
+    Grace,
+    Faulted,
+}

@@ -1,0 +1,4 @@
+/// <summary>Marks a type that takes part in the licence checks.</summary>
+public interface ILicenseHost
+{
+}
