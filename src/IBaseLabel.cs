@@ -40,7 +40,7 @@ public interface IProvider<T>
 }
 
 /// <summary>A list of segments of type <typeparamref name="TSegment"/>.</summary>
-public interface ISegmentedList<TSelf, TSegment> : IReadOnlyList<TSegment>
+public interface ISegmentedList<TSelf, TSegment>
 {
 }
 

@@ -201,6 +201,7 @@ public struct Template : System.IEquatable<Template>, System.IEquatable<string>,
         public static Template.FormatArgs Default3() {
             return defaultValue;
         }
+        static Template.FormatArgs IDefaultProvider<Template.FormatArgs>.Default => Default3();
         public FormatArgs(IDocumentRoot formatter, object value = null) {
             Formatter = formatter;
             Value = value;
