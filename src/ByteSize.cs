@@ -105,6 +105,16 @@ public struct ByteSize
         get => Bytes == 0L;
     }
 
+    bool Checkable.IsEmpty => IsZero;
+
+    static ByteSize IDefaultProvider<ByteSize>.Default => Zero;
+
+    /// <summary>Reinterprets the value as the number of bytes.</summary>
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public static long ToLong(ByteSize value) => value.Bytes;
+
+    static long IFactory2<long, ByteSize>.Create(ByteSize value) => ToLong(value);
+
     /// <summary>Gets this value in kibibytes.</summary>
     public double Kibibytes
     {

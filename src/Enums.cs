@@ -475,6 +475,17 @@ public enum Option3 : int
     Recursive = 16,
     Hidden = 32,
     Confirm = 64,
+    UseStorageUnit = 1,
+    Decimal = 1,
+    OmitUnit = 2,
+    Bits = 2,
+    SIMetricPrefix = 4,
+    PrefixOnly = 4,
+    IncludeSeparator = 8,
+    SIPlural = 16,
+    ShortUnit = 32,
+    Compact = 32,
+    AlternateFormat = 64,
 }
 
 public enum KeyCode : byte

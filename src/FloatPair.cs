@@ -317,7 +317,7 @@ public partial struct FloatPair<T> : ILengthed<T, T>, IInterval<T>, IUniformPair
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public static bool TryRead(ReadOnlySpan<T> values, out FloatPair<T> result)
+    public static bool TryFromSpan(ReadOnlySpan<T> values, out FloatPair<T> result)
     {
         result = default;
 
@@ -352,7 +352,7 @@ public partial struct FloatPair<T> : ILengthed<T, T>, IInterval<T>, IUniformPair
     /// <inheritdoc cref="IParsable{TSelf}.Parse(string, IFormatProvider?)" />
     public static FloatPair<T> Parse(string value, IFormatProvider? provider = null)
     {
-        if (!ColorParser.TryParsePair<FloatPair<T>, T>(
+        if (!ColorParser.TryParse<FloatPair<T>, T>(
             System.MemoryExtensions.AsSpan(value),
             out FloatPair<T> result,
             ",",
@@ -372,7 +372,7 @@ public partial struct FloatPair<T> : ILengthed<T, T>, IInterval<T>, IUniformPair
     /// <inheritdoc cref="IParsable{TSelf}.TryParse(string?, IFormatProvider?, out TSelf)" />
     public static bool TryParse(string? value, IFormatProvider? provider, out FloatPair<T> result)
     {
-        return ColorParser.TryParsePair<FloatPair<T>, T>(
+        return ColorParser.TryParse<FloatPair<T>, T>(
             System.MemoryExtensions.AsSpan(value),
             out result,
             ",",
@@ -387,7 +387,7 @@ public partial struct FloatPair<T> : ILengthed<T, T>, IInterval<T>, IUniformPair
     /// <inheritdoc cref="ISpanParsable{TSelf}.Parse(ReadOnlySpan{char}, IFormatProvider?)" />
     public static FloatPair<T> Parse(ReadOnlySpan<char> value, IFormatProvider? provider = null)
     {
-        if (!ColorParser.TryParsePair<FloatPair<T>, T>(
+        if (!ColorParser.TryParse<FloatPair<T>, T>(
             value,
             out FloatPair<T> result,
             ",",
@@ -407,7 +407,7 @@ public partial struct FloatPair<T> : ILengthed<T, T>, IInterval<T>, IUniformPair
     /// <inheritdoc cref="ISpanParsable{TSelf}.TryParse(ReadOnlySpan{char}, IFormatProvider?, out TSelf)" />
     public static bool TryParse(ReadOnlySpan<char> value, IFormatProvider? provider, out FloatPair<T> result)
     {
-        return ColorParser.TryParsePair<FloatPair<T>, T>(
+        return ColorParser.TryParse<FloatPair<T>, T>(
             value,
             out result,
             ",",

@@ -30,4 +30,5 @@ public enum ChannelKind : int {
     [FormattedText("", "", "", '\u200B', "", "", "", default(CodeKind), Key = "")]
     Fourth = 3,
     FourthAlias = 3,
+    EndExclusive = 2,
 }

@@ -1,0 +1,44 @@
+using System;
+using System.Collections.Generic;
+
+/// <summary>Parses values made of delimited numeric components, such as "1,2" or "(0.5, 0.25, 1)".</summary>
+public static class ColorParser
+{
+    /// <summary>
+    /// Splits <paramref name="text"/> at <paramref name="separator"/> after taking off an optional
+    /// <paramref name="prefix"/> and <paramref name="suffix"/>, parses each component (an empty component
+    /// takes <paramref name="fallback"/>) and builds the value from the components.
+    /// </summary>
+    public static bool TryParse<TSelf, T>(ReadOnlySpan<char> text, out TSelf result, ReadOnlySpan<char> separator, IFormatProvider? provider = null,
+        ReadOnlySpan<char> prefix = default, ReadOnlySpan<char> suffix = default, ReadOnlySpan<char> trimChars = default, T fallback = default)
+        where TSelf : IParser<TSelf, T>
+        where T : ISpanParsable<T>
+    {
+        result = default;
+        text = trimChars.IsEmpty ? text.Trim() : text.Trim(trimChars);
+        if (!prefix.IsEmpty && text.StartsWith(prefix, StringComparison.OrdinalIgnoreCase))
+            text = text.Slice(prefix.Length).TrimStart();
+        if (!suffix.IsEmpty && text.EndsWith(suffix, StringComparison.OrdinalIgnoreCase))
+            text = text.Slice(0, text.Length - suffix.Length).TrimEnd();
+        if (text.IsEmpty || separator.IsEmpty)
+            return false;
+
+        var values = new List<T>();
+        while (true)
+        {
+            int end = text.IndexOf(separator);
+            ReadOnlySpan<char> part = (end < 0 ? text : text.Slice(0, end)).Trim();
+            if (part.IsEmpty)
+                values.Add(fallback);
+            else if (T.TryParse(part, provider, out T value))
+                values.Add(value);
+            else
+                return false;
+            if (end < 0)
+                break;
+            text = text.Slice(end + separator.Length);
+        }
+
+        return TSelf.TryFromSpan(values.ToArray(), out result);
+    }
+}

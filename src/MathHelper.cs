@@ -1,0 +1,19 @@
+/// <summary>Numeric helpers.</summary>
+public static class MathHelper
+{
+    /// <summary>The powers of ten that fit an <see cref="int"/>, by exponent.</summary>
+    public static readonly int[] Pow10 = [1, 10, 100, 1000, 10000, 100000, 1000000, 10000000, 100000000, 1000000000];
+
+    /// <summary>Counts the digits of <paramref name="value"/> written in base <paramref name="radix"/> (zero has one digit).</summary>
+    public static int CountDigits(long value, int radix)
+    {
+        ulong rest = value < 0 ? (ulong)-value : (ulong)value;
+        int count = 1;
+        while (rest >= (ulong)radix)
+        {
+            rest /= (ulong)radix;
+            count++;
+        }
+        return count;
+    }
+}
