@@ -1192,6 +1192,8 @@ public readonly record struct ObjectPair : IAddressable, IDisplayable, IDefaultP
     /// <returns>The default pair.</returns>
     public static ObjectPair GetEmpty() => empty;
 
+    static ObjectPair IDefaultProvider<ObjectPair>.Default => GetEmpty();
+
     /// <summary>
     ///  Initializes a new pair from the specified objects.
     /// </summary>

@@ -10,7 +10,7 @@ public interface INamedTuple<TSelf, T> : IColorChannels<T>, IBounded2, ISpanSear
 	/// <summary>
 	///     The names of the elements, or <see langword="null" /> when they have none.
 	/// </summary>
-	public static virtual string[] ElementNames {
+	public static virtual string[] Names {
 		get {
 			return null;
 		}

@@ -106,4 +106,14 @@ public enum StatusCode : byte
     TaskAborted = 58,
 
     TaskTimedOut = 62,
+
+    None = 0,
+
+    Normal = 1,
+
+    Running = 1,
+
+    Completed = 2,
+
+    Indeterminate = 8,
 }
