@@ -91,14 +91,14 @@ public partial struct FloatPair<T> : ILengthed<T, T>, IInterval<T>, IUniformPair
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static bool operator ==(FloatPair<T> left, FloatPair<T> right)
     {
-        return IIntervalOps<T>.EndsBefore<FloatPair<T>, FloatPair<T>>(left, right);
+        return IIntervalOps<T>.IntervalEquals<FloatPair<T>, FloatPair<T>>(left, right);
     }
 
     /// <inheritdoc cref="IEqualityOperators{TSelf, TOther, TResult}.op_Inequality(TSelf, TOther)" />
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static bool operator !=(FloatPair<T> left, FloatPair<T> right)
     {
-        return IIntervalOps<T>.Encloses<FloatPair<T>, FloatPair<T>>(left, right);
+        return !IIntervalOps<T>.IntervalEquals<FloatPair<T>, FloatPair<T>>(left, right);
     }
 
     /// <inheritdoc cref="IComparisonOperators{TSelf, TOther, TResult}.op_LessThan(TSelf, TOther)" />

@@ -158,7 +158,7 @@ public interface IIntervalOps<T> : IInterval<T>, IUniformPair<T>, IValuePair<T, 
     protected static string FormatPair<TInterval>(TInterval interval, string suffix = null, string separator = " - ", bool collapseSingle = false, string open = "[", string close = "]")
         where TInterval : IInterval<T>
     {
-        if (collapseSingle && interval.IsSingle)
+        if (collapseSingle && interval.IsPoint())
         {
             return $"{interval.Start}{suffix}";
         }
@@ -201,5 +201,44 @@ public interface IIntervalOps<T> : IInterval<T>, IUniformPair<T>, IValuePair<T, 
             return $"{start}{suffix}";
         }
         return $"{open}{start}{suffix}{separator}{end}{suffix}{close}";
+    }
+
+    /// <summary>Whether the interval from <paramref name="start"/> to <paramref name="end"/> is the single point <paramref name="value"/>.</summary>
+    public static bool EqualsScalar<TValue>(TValue start, TValue end, TValue value)
+        where TValue : T
+    {
+        return start.Equals(value) && end.Equals(value);
+    }
+
+    public static bool NotEqualsScalar<TValue>(TValue start, TValue end, TValue value)
+        where TValue : T
+    {
+        return !EqualsScalar(start, end, value);
+    }
+
+    /// <summary>Whether the interval ends below <paramref name="value"/>.</summary>
+    public static bool LessThanScalar<TValue>(TValue start, TValue end, TValue value)
+        where TValue : T
+    {
+        return end.CompareTo(value) < 0;
+    }
+
+    /// <summary>Whether the interval starts above <paramref name="value"/>.</summary>
+    public static bool GreaterThanScalar<TValue>(TValue start, TValue end, TValue value)
+        where TValue : T
+    {
+        return start.CompareTo(value) > 0;
+    }
+
+    public static bool LessThanOrEqualScalar<TValue>(TValue start, TValue end, TValue value)
+        where TValue : T
+    {
+        return end.CompareTo(value) <= 0;
+    }
+
+    public static bool GreaterThanOrEqualScalar<TValue>(TValue start, TValue end, TValue value)
+        where TValue : T
+    {
+        return start.CompareTo(value) >= 0;
     }
 }

@@ -7,11 +7,13 @@ public interface IStartable<out T>
 /// <summary>Has a start.</summary>
 public interface IHasStart<out T>
 {
+    T Start { get; }
 }
 
 /// <summary>Has an end.</summary>
 public interface IEnd<out T>
 {
+    T End { get; }
 }
 
 /// <summary>Spans from a start to an end.</summary>

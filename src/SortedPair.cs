@@ -10,7 +10,7 @@ using static System.HashCode;
 /// <typeparam name="T">Type of the values.</typeparam>
 [JsonConverter(typeof(JsonConverterFactoryImpl))]
 public struct SortedPair<T> :
-	IIntervalFactory<SortedPair<T>, T>
+	IIntervalFactory<SortedPair<T>, T>, IReadOnlyList<T>
 	where T : struct, IEquatable<T>, IComparable<T>
 {
 	/// <summary>
@@ -59,6 +59,30 @@ public struct SortedPair<T> :
 
 	[SpecialName]
 	public static SortedPair<T> Default2() => DefaultInstance;
+
+	static SortedPair<T> IDefaultProvider<SortedPair<T>>.Default => Default2();
+
+	T IHasStart<T>.Start => Min;
+
+	T IEnd<T>.End => Max;
+
+	bool Checkable.IsEmpty => IsSingleValue;
+
+	static SortedPair<T> IIntervalFactory<SortedPair<T>, T>.Create3(T start, T end) => new(start, end);
+
+	static (T, T) IFactory2<(T, T), SortedPair<T>>.Create(SortedPair<T> pair) => ToValueTuple(pair);
+
+	public static bool operator ==(SortedPair<T> left, SortedPair<T> right) => IsEqual(left, right);
+
+	public static bool operator !=(SortedPair<T> left, SortedPair<T> right) => IsNotEqual(left, right);
+
+	public static bool operator <(SortedPair<T> left, SortedPair<T> right) => IsLessThan(left, right);
+
+	public static bool operator >(SortedPair<T> left, SortedPair<T> right) => IsGreaterThan(left, right);
+
+	public static bool operator <=(SortedPair<T> left, SortedPair<T> right) => IsLessThanOrEqual(left, right);
+
+	public static bool operator >=(SortedPair<T> left, SortedPair<T> right) => IsGreaterThanOrEqual(left, right);
 
 	[MethodImpl(MethodImplOptions.AggressiveInlining)]
 	public static SortedPair<T> Create6(T first, T second) => new(first, second);
