@@ -41,6 +41,22 @@ public static class FormatUtil {
 		return count.ToString(format, provider) + separator + noun + (single ? "" : "s");
 	}
 
+	/// <summary>
+	/// Writes the components of a tuple value joined by <paramref name="separator"/>, each formatted with
+	/// <paramref name="formatter"/> (or its own formatting) and followed by <paramref name="suffix"/>, with the
+	/// component names in front when <paramref name="withNames"/> is set and the type has names.
+	/// </summary>
+	public static string kga<TSelf, T>(TSelf value, Func<T, string, IFormatProvider, string> formatter, Permissions options, string separator, string suffix,
+		string format, IFormatProvider provider, bool withNames, string open, string close, char nameSeparator) where TSelf : INamedTuple<TSelf, T> {
+		string[] names = withNames ? TSelf.Names : null;
+		var parts = new string[value.Length];
+		for (int i = 0; i < parts.Length; i++) {
+			string text = FormatCache<TSelf, T>.Instance.FormatValue((T)value[i], formatter, format, suffix, provider);
+			parts[i] = names != null && i < names.Length ? names[i] + (nameSeparator == default ? ' ' : nameSeparator) + text : text;
+		}
+		return open + string.Join(separator, parts) + close;
+	}
+
 	[Serializable]
 	private sealed class FormatCache<TSelf, T> where TSelf : INamedTuple<TSelf, T> {
 		public static Func<T, Func<T, string, IFormatProvider, string>, string, string, IFormatProvider, string> Formatter;

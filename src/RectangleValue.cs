@@ -44,6 +44,22 @@ public partial struct RectangleValue<T>
 
     static int IBounded2.GetCount() => 4;
 
+    int ITuple.Length => 4;
+
+    T IBoundsPair2<T>.Primary => X;
+
+    T IBoundsPair2<T>.Secondary => Y;
+
+    T IExtentPair<T>.Lead => Width;
+
+    T IExtentPair<T>.Trail => Height;
+
+    static RectangleValue<T> IDefaultProvider<RectangleValue<T>>.Default => default;
+
+    bool ISpanSearcher<T>.TryCopyTo(Span<T> destination, out int written) => TryFormat(destination, out written);
+
+    public bool Equals(RectangleValue<T> other) => X == other.X && Y == other.Y && Width == other.Width && Height == other.Height;
+
     static string[] INamedTuple<RectangleValue<T>, T>.Names => componentNames ??= ["X", "Y", "W", "H"];
 
     /// <summary>Creates a rectangle from its position and dimensions.</summary>
@@ -261,7 +277,7 @@ public partial struct RectangleValue<T>
 
     /// <inheritdoc />
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public static bool TryCreate(ReadOnlySpan<T> values, out RectangleValue<T> result) {
+    public static bool TryFromSpan(ReadOnlySpan<T> values, out RectangleValue<T> result) {
         result = default;
         if (values.Length < 4) return false;
         result = new RectangleValue<T>(values[0], values[1], values[2], values[3]);
@@ -283,20 +299,20 @@ public partial struct RectangleValue<T>
 
     /// <inheritdoc />
     public static RectangleValue<T> Parse(string text, IFormatProvider? provider = null)
-        => ColorParser.mcq<RectangleValue<T>, T>(text.AsSpan(), out var value, ",", provider, default, default, default, default)
+        => ColorParser.TryParse<RectangleValue<T>, T>(text.AsSpan(), out var value, ",", provider, default, default, default, default)
             ? value : default;
 
     /// <inheritdoc />
     public static bool TryParse(string text, IFormatProvider? provider, out RectangleValue<T> result)
-        => ColorParser.mcq<RectangleValue<T>, T>(text.AsSpan(), out result, ",", provider, default, default, default, default);
+        => ColorParser.TryParse<RectangleValue<T>, T>(text.AsSpan(), out result, ",", provider, default, default, default, default);
 
     /// <inheritdoc />
     public static RectangleValue<T> Parse(ReadOnlySpan<char> text, IFormatProvider? provider = null)
-        => ColorParser.mcq<RectangleValue<T>, T>(text, out var value, ",", provider, default, default, default, default)
+        => ColorParser.TryParse<RectangleValue<T>, T>(text, out var value, ",", provider, default, default, default, default)
             ? value : default;
 
     /// <inheritdoc />
     public static bool TryParse(ReadOnlySpan<char> text, IFormatProvider? provider, out RectangleValue<T> result)
-        => ColorParser.mcq<RectangleValue<T>, T>(text, out result, ",", provider, default, default, default, default);
+        => ColorParser.TryParse<RectangleValue<T>, T>(text, out result, ",", provider, default, default, default, default);
     #endregion
 }

@@ -41,6 +41,38 @@ public partial struct SizeValue<T> : IExtentPair<T>,
 
     static int IBounded2.GetCount() => 2;
 
+    int ITuple.Length => 2;
+
+    T IExtentPair<T>.Lead => Width;
+
+    T IExtentPair<T>.Trail => Height;
+
+    /// <summary>Whether both the width and the height are zero.</summary>
+    public bool IsEmpty => T.IsZero(Width) && T.IsZero(Height);
+
+    static SizeValue<T> IDefaultProvider<SizeValue<T>>.Default => default;
+
+    static (T, T) IFactory2<(T, T), SizeValue<T>>.Create(SizeValue<T> value) => ToTuple(value);
+
+    bool ISpanSearcher<T>.TryCopyTo(Span<T> destination, out int written) => TryFormat(destination, out written);
+
+    public bool Equals(SizeValue<T> other) => Width == other.Width && Height == other.Height;
+
+    /// <summary>Adds two sizes.</summary>
+    public static SizeValue<T> dio(SizeValue<T> left, SizeValue<T> right) => new(left.Width + right.Width, left.Height + right.Height);
+
+    /// <summary>Subtracts a size from another.</summary>
+    public static SizeValue<T> dir(SizeValue<T> left, SizeValue<T> right) => new(left.Width - right.Width, left.Height - right.Height);
+
+    /// <summary>Multiplies two sizes.</summary>
+    public static SizeValue<T> dip(SizeValue<T> left, SizeValue<T> right) => new(left.Width * right.Width, left.Height * right.Height);
+
+    /// <summary>Compares with a size packed as the width in the upper and the height in the lower 16 bits.</summary>
+    public bool Equals(Pattern other) {
+        (int width, int height) = other.UnpackPair();
+        return Width == T.CreateChecked(width) && Height == T.CreateChecked(height);
+    }
+
     static string[] INamedTuple<SizeValue<T>, T>.Names => componentNames ??= ["W", "H"];
 
     /// <summary>Creates a size from width and height.</summary>
@@ -146,7 +178,7 @@ public partial struct SizeValue<T> : IExtentPair<T>,
     /// <summary>Cast.</summary>
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static SizeValue<T> FromNumericPair(RefPair<T> pair) {
-        return new(pair.zed, pair.zee);
+        return new(pair.First, pair.Second);
     }
 
     #region IsEquatableReady & IsParsable
@@ -154,7 +186,7 @@ public partial struct SizeValue<T> : IExtentPair<T>,
 
     /// <inheritdoc />
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public static bool TryCreate(ReadOnlySpan<T> values, out SizeValue<T> result) {
+    public static bool TryFromSpan(ReadOnlySpan<T> values, out SizeValue<T> result) {
         result = default;
         if (values.Length < 2) return false;
         result = new SizeValue<T>(values[0], values[1]);
@@ -174,20 +206,20 @@ public partial struct SizeValue<T> : IExtentPair<T>,
 
     /// <inheritdoc />
     public static SizeValue<T> Parse(string text, IFormatProvider? provider = null)
-        => ColorParser.mcq<SizeValue<T>, T>(text.AsSpan(), out var value, ",", provider, default, default, default, default)
+        => ColorParser.TryParse<SizeValue<T>, T>(text.AsSpan(), out var value, ",", provider, default, default, default, default)
             ? value : default;
 
     /// <inheritdoc />
     public static bool TryParse(string text, IFormatProvider? provider, out SizeValue<T> result)
-        => ColorParser.mcq<SizeValue<T>, T>(text.AsSpan(), out result, ",", provider, default, default, default, default);
+        => ColorParser.TryParse<SizeValue<T>, T>(text.AsSpan(), out result, ",", provider, default, default, default, default);
 
     /// <inheritdoc />
     public static SizeValue<T> Parse(ReadOnlySpan<char> text, IFormatProvider? provider = null)
-        => ColorParser.mcq<SizeValue<T>, T>(text, out var value, ",", provider, default, default, default, default)
+        => ColorParser.TryParse<SizeValue<T>, T>(text, out var value, ",", provider, default, default, default, default)
             ? value : default;
 
     /// <inheritdoc />
     public static bool TryParse(ReadOnlySpan<char> text, IFormatProvider? provider, out SizeValue<T> result)
-        => ColorParser.mcq<SizeValue<T>, T>(text, out result, ",", provider, default, default, default, default);
+        => ColorParser.TryParse<SizeValue<T>, T>(text, out result, ",", provider, default, default, default, default);
     #endregion
 }
