@@ -55,6 +55,11 @@ public enum PermissionFlags : byte
     Medium = 2,
     High = 4,
     Critical = 8,
+    IncludePrefix = 1,
+    IncludeSuffix = 2,
+    EnlosingText = 4,
+    Abbreviated = 8,
+    Extended = 16,
 }
 
 public enum SortOrder2 : byte
@@ -241,6 +246,7 @@ public enum FileSignature : int
     Rar = 774254119,
     Mp3 = 587735817,
     Ogg = 587866891,
+    AngleBrackets = 3932222,
 }
 
 public enum AccessMode : int

@@ -79,7 +79,7 @@ public struct NullablePair : ITextValue<NullablePair>, IParsable<NullablePair>, 
     {
         var effective = format;
         if ((permissions & Permissions.Abbreviated) != 0)
-            effective.Options = format.Options | PermissionFlags.Abbreviated;
+            effective = format with { Options = format.Options | PermissionFlags.Abbreviated };
 
         string infix = null;
         string suffix = null;
@@ -106,6 +106,38 @@ public struct NullablePair : ITextValue<NullablePair>, IParsable<NullablePair>, 
     static NullablePair IItemPair<NullablePair, RgbaColor?, RgbaColor?>.Create(RgbaColor? first, RgbaColor? second)
         => new NullablePair(first, second);
 
+    static (RgbaColor?, RgbaColor?) IFactory2<(RgbaColor?, RgbaColor?), NullablePair>.Create(NullablePair value)
+        => ToTuple(value);
+
+    /// <summary>Reads the text <see cref="WriteTo"/> writes: "(first;second)", where an empty part has no colour.</summary>
+    public static bool TryParse(ReadOnlySpan<char> s, IFormatProvider provider, out NullablePair result)
+    {
+        result = default;
+        s = s.Trim();
+        if (s.Length < 2 || s[0] != '(' || s[^1] != ')')
+            return false;
+        s = s[1..^1];
+        int split = s.IndexOf(';');
+        if (split < 0)
+            return false;
+        ReadOnlySpan<char> firstText = s[..split].Trim(), secondText = s[(split + 1)..].Trim();
+        RgbaColor first = default, second = default;
+        if (!firstText.IsEmpty && !RgbaColor.TryParseSpan(firstText, provider, out first)
+            || !secondText.IsEmpty && !RgbaColor.TryParseSpan(secondText, provider, out second))
+            return false;
+        result = new NullablePair(firstText.IsEmpty ? null : first, secondText.IsEmpty ? null : second);
+        return true;
+    }
+
+    public static bool TryParse(string s, IFormatProvider provider, out NullablePair result)
+        => TryParse(s.AsSpan(), provider, out result);
+
+    public static NullablePair Parse(ReadOnlySpan<char> s, IFormatProvider provider)
+        => TryParse(s, provider, out NullablePair result) ? result : default;
+
+    public static NullablePair Parse(string s, IFormatProvider provider)
+        => Parse(s.AsSpan(), provider);
+
     public bool WriteTo(StringBuilder c)
     {
         c.Append('(');
@@ -125,7 +157,7 @@ public struct NullablePair : ITextValue<NullablePair>, IParsable<NullablePair>, 
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public static bool TryParseSpan(ReadOnlySpan<RgbaColor?> values, out NullablePair result)
+    public static bool TryFromSpan(ReadOnlySpan<RgbaColor?> values, out NullablePair result)
     {
         result = default;
         if (values.Length < 2)
