@@ -1824,6 +1824,8 @@ public partial struct FilePath : IOrderable2<FilePath>, IOrderable<FilePath>, IC
 			[MethodImpl(MethodImplOptions.AggressiveInlining)] get => Kind == RenderFlags2.None;
 		}
 
+		bool Checkable.IsEmpty => IsNone;
+
 		public int Length
 		{
 			[MethodImpl(MethodImplOptions.AggressiveInlining)]

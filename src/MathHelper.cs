@@ -4,6 +4,9 @@ public static class MathHelper
     /// <summary>The powers of ten that fit an <see cref="int"/>, by exponent.</summary>
     public static readonly int[] Pow10 = [1, 10, 100, 1000, 10000, 100000, 1000000, 10000000, 100000000, 1000000000];
 
+    /// <summary>The smaller of two numbers.</summary>
+    public static T Min<T>(T left, T right) where T : System.Numerics.INumber<T> => T.Min(left, right);
+
     /// <summary>Counts the digits of <paramref name="value"/> written in base <paramref name="radix"/> (zero has one digit).</summary>
     public static int CountDigits(long value, int radix)
     {
