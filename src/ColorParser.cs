@@ -41,4 +41,30 @@ public static class ColorParser
 
         return TSelf.TryFromSpan(values.ToArray(), out result);
     }
+
+    /// <summary>
+    /// Reads a value and an optional second value after <paramref name="separator"/>, such as "12.5;3";
+    /// without the separator the second value is <paramref name="missingSecond"/> or its default.
+    /// </summary>
+    public static bool TryParse<T1, T2>(ReadOnlySpan<char> text, char separator, out T1 first, out T2 second, IFormatProvider? provider = null, T2? missingSecond = null)
+        where T1 : struct, ISpanParsable<T1>
+        where T2 : struct, ISpanParsable<T2>
+    {
+        second = missingSecond ?? default;
+        text = text.Trim();
+        int split = text.IndexOf(separator);
+        if (!T1.TryParse((split < 0 ? text : text.Slice(0, split)).Trim(), provider, out first))
+            return false;
+        return split < 0 || T2.TryParse(text.Slice(split + 1).Trim(), provider, out second);
+    }
+
+    /// <summary>Reads what <see cref="TryParse{T1, T2}"/> reads; throws <see cref="FormatException"/> on bad text.</summary>
+    public static (T1, T2) Parse<T1, T2>(ReadOnlySpan<char> text, char separator, IFormatProvider? provider = null, T2? missingSecond = null)
+        where T1 : struct, ISpanParsable<T1>
+        where T2 : struct, ISpanParsable<T2>
+    {
+        if (!TryParse(text, separator, out T1 first, out T2 second, provider, missingSecond))
+            throw new FormatException();
+        return (first, second);
+    }
 }

@@ -27,6 +27,11 @@ public readonly ref struct RefPair<T>
     }
 
     /// <summary>
+    ///  Creates a pair in which both values are the specified value.
+    /// </summary>
+    public static RefPair<T> Create(T value) => new(value);
+
+    /// <summary>
     ///  Initializes a new pair from the specified values.
     /// </summary>
     /// <param name="first">The first value.</param>

@@ -46,6 +46,14 @@ public partial struct Quantity : IDefaultProvider<Quantity>, IValueHolder<double
 
     public double Value => value;
 
+    static Quantity IDefaultProvider<Quantity>.Default => Empty;
+
+    bool Checkable.IsEmpty => IsZero;
+
+    static Quantity ISpanParsable<Quantity>.Parse(ReadOnlySpan<char> s, IFormatProvider provider) => ParseSpan(s, provider);
+
+    static bool ISpanParsable<Quantity>.TryParse(ReadOnlySpan<char> s, IFormatProvider provider, out Quantity result) => TryParseSpan(s, provider, out result);
+
     public CodeKind2 Unit => unit;
 
     /// <summary>
