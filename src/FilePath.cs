@@ -1200,7 +1200,7 @@ public partial struct FilePath : IOrderable2<FilePath>, IOrderable<FilePath>, IC
 
 	public FilePath Slice3(IntegerRange<int> range)
 	{
-		if (range.HasEnd)
+		if (range.IsFull)
 		{
 			return this;
 		}

@@ -9,6 +9,7 @@ public partial struct IntegerRange<T>
     {
         emptyRange = new IntegerRange<T>(T.Zero, T.Zero, false, false, true);
         unitRange = new IntegerRange<T>(T.Zero, T.Zero);
+        fullRange = new IntegerRange<T>(T.Zero, T.Zero, false, false);
     }
 
     private IntegerRange(T end, T start, bool hasStart = true, bool hasEnd = true, bool isEmpty = false)
