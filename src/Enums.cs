@@ -21,6 +21,11 @@ public enum FileAccessFlags : byte
     Full = 15,
     Extended = 30,
     AllAccess = 31,
+    Days = 1,
+    Hours = 2,
+    Minutes = 4,
+    Seconds = 8,
+    Milliseconds = 16,
 }
 
 public enum JobStatus : byte
@@ -50,6 +55,11 @@ public enum PermissionFlags : byte
     Medium = 2,
     High = 4,
     Critical = 8,
+    IncludePrefix = 1,
+    IncludeSuffix = 2,
+    EnlosingText = 4,
+    Abbreviated = 8,
+    Extended = 16,
 }
 
 public enum SortOrder2 : byte
@@ -238,6 +248,7 @@ public enum FileSignature : int
     Rar = 774254119,
     Mp3 = 587735817,
     Ogg = 587866891,
+    AngleBrackets = 3932222,
 }
 
 public enum AccessMode : int
@@ -409,6 +420,19 @@ public enum RenderFlags2 : short
     Compact = 142,
     Expanded = 15872,
     Complete = 16289,
+    Current = 1,
+    Parent = 2,
+    Name = 4,
+    Stream = 8,
+    Root = 16,
+    Home = 32,
+    DriveRelative = 64,
+    Drive = 128,
+    Unc = 256,
+    Device = 512,
+    LongDrive = 1024,
+    LongUnc = 2048,
+    LongDevice = 4096,
 }
 
 public enum Stage5 : int
@@ -473,6 +497,17 @@ public enum Option3 : int
     Recursive = 16,
     Hidden = 32,
     Confirm = 64,
+    UseStorageUnit = 1,
+    Decimal = 1,
+    OmitUnit = 2,
+    Bits = 2,
+    SIMetricPrefix = 4,
+    PrefixOnly = 4,
+    IncludeSeparator = 8,
+    SIPlural = 16,
+    ShortUnit = 32,
+    Compact = 32,
+    AlternateFormat = 64,
 }
 
 public enum KeyCode : byte
@@ -514,6 +549,14 @@ public enum Channel3 : byte
     Ten = 64,
     Twelve = 128,
     Fourteen = 40,
+    File = 1,
+    Directory = 2,
+    UnixStyle = 4,
+    TrailingSeparator = 8,
+    Rooted = 16,
+    DriveRooted = 32,
+    Simple = 64,
+    Relative = 128,
 }
 
 public enum Alias : byte

@@ -1,6 +1,4 @@
-/// <summary>
-/// Marker interface.
-/// </summary>
+/// <summary>Marks a type that takes part in the licence checks.</summary>
 public interface ILicenseHost
 {
 }

@@ -8,6 +8,9 @@ public static class PlatformInfo
     /// <summary>Whether the program runs on Windows.</summary>
     public static bool Windows => OperatingSystem.IsWindows();
 
+    /// <summary>Whether the program runs on macOS.</summary>
+    public static bool MacOs => OperatingSystem.IsMacOS();
+
     /// <summary>The command-line arguments of the process, without the program path.</summary>
     public static string[] CommandLine => field ??= Environment.GetCommandLineArgs().Skip(1).ToArray();
 
