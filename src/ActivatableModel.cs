@@ -12,7 +12,7 @@ public abstract class ActivatableModel : ReactiveBase, IActivationAware
             if (this is IExternalNotifier externalSelfValue
                     ? EventBus.SetProperty(this, ref _isActive, value, null, null, ChangeFlags.None,
                         Decoder2.Decode(" (47040-47048)"),
-                        MaybeValue<ChangeContext>.FromValue(((IChangeContextOwner)externalSelfValue).Context))
+                        MaybeValue<HostServices>.FromValue(((IChangeContextOwner)externalSelfValue).Context))
                     : SetField(ref _isActive, value, null, ChangeFlags.None,
                         Decoder2.Decode(" (47049-47057)")))
             {

@@ -5,6 +5,8 @@ using System.Windows.Input;
 
 public interface IAsyncCommand<in T> : ICommand, IObservableModel, System.ComponentModel.INotifyPropertyChanged, IToggleCheck, IFlagState, IRaiseNotifier, ICommandLifecycle, ITypedCommand<T>
 {
+    Task ExecuteAsync(T? p);
+
     Task ExecuteAsyncUntyped(object? p)
     {
         if (p is null)
@@ -17,7 +19,7 @@ public interface IAsyncCommand<in T> : ICommand, IObservableModel, System.Compon
     }
 }
 
-public sealed class AsyncRelayCommand2<T> : ConditionalCommandBase2<T>, ICommand, IObservableModel, System.ComponentModel.INotifyPropertyChanged, IToggleCheck, IFlagState, IRaiseNotifier, ICommandLifecycle, ITypedCommand<T>
+public sealed class AsyncRelayCommand2<T> : ConditionalCommandBase2<T>, ICommand, IObservableModel, System.ComponentModel.INotifyPropertyChanged, IToggleCheck, IFlagState, IRaiseNotifier, ICommandLifecycle, ITypedCommand<T>, IAsyncCommandHost
 {
     private readonly Func<T?, Task>? _execute;
     private readonly Func<T?, System.Threading.CancellationToken, Task>? _executeWithCancel;
@@ -84,6 +86,10 @@ public sealed class AsyncRelayCommand2<T> : ConditionalCommandBase2<T>, ICommand
     }
 
     public bool UsesCancellationToken => _execute is null;
+
+    bool IFlagState.IsActive => UsesCancellationToken;
+
+    bool IFlagState.IsLocked => CanCancel;
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public override bool CanExecute(T? p)

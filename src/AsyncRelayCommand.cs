@@ -3,7 +3,7 @@ using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using System.Windows.Input;
 
-public sealed class AsyncRelayCommand : ConditionalCommandBase, ICommand, IObservableModel, System.ComponentModel.INotifyPropertyChanged, IToggleCheck, IFlagState, IRaiseNotifier, ICommandLifecycle
+public sealed class AsyncRelayCommand : ConditionalCommandBase, ICommand, IObservableModel, System.ComponentModel.INotifyPropertyChanged, IToggleCheck, IFlagState, IRaiseNotifier, ICommandLifecycle, IAsyncCommandHost
 {
     private static readonly System.ComponentModel.PropertyChangedEventArgs ExecutionChangedArgs = new System.ComponentModel.PropertyChangedEventArgs("");
     private static readonly System.ComponentModel.PropertyChangedEventArgs CanCancelChangedArgs = new System.ComponentModel.PropertyChangedEventArgs("");
@@ -98,6 +98,10 @@ public sealed class AsyncRelayCommand : ConditionalCommandBase, ICommand, IObser
     }
 
     public bool UsesCancellationToken => _execute is null;
+
+    bool IFlagState.IsActive => UsesCancellationToken;
+
+    bool IFlagState.IsLocked => CanCancel;
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public override bool CanExecute(object? p)

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 
-public class BaseForm : Form, IDialogOwner, IDialogContent, IRefreshable, IRefreshState, IEnablable, IClosable
+public class BaseForm : Form, IDialogOwner, IDialogContent, IRefreshable, IRefreshState, IToggleable2, IClosable
 {
     private bool isVisible;
 
@@ -103,7 +103,7 @@ public class BaseForm : Form, IDialogOwner, IDialogContent, IRefreshable, IRefre
     /// <value>
     /// Returns true if the form is enabled; otherwise, false.
     /// </value>
-    bool IEnablable.IsEnabled
+    bool IToggleable2.IsEnabled
     {
         get => base.Enabled; // Get the current enabled state from the base class
         set => base.Enabled = value; // Set the enabled state in the base class

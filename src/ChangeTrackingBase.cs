@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Threading;
 using System.Xml.Serialization;
 
-public abstract partial class ChangeTrackingBase : DispatchingObject, ISuspendable
+public abstract partial class ChangeTrackingBase : NotifyingObject, ISuspendable
 {
 	private int suspendCount;
 
@@ -11,12 +11,12 @@ public abstract partial class ChangeTrackingBase : DispatchingObject, ISuspendab
 	{
 	}
 
-	protected virtual bool ShouldApplyChange<T>(T newValue, T oldValue, Validator<T, string>? validator = null,
+	protected virtual bool ShouldApplyChange<T>(T newValue, T oldValue, ErrorSelector<T, string>? validator = null,
 		ChangeFlags flags = default, string? propertyName = null)
 	{
 		if ((flags & ChangeFlags.SkipValidation) == 0)
 		{
-			if (!ValidationResult<string>.Check(validator != null ? validator.Invoke(newValue) : ValidationResult<string>.FromResult(true)))
+			if (!Result2<string>.IsOkValue(validator != null ? validator.Invoke(newValue) : Result2<string>.FromFlag(true)))
 			{
 				return (flags & ChangeFlags.AllowInvalid) != 0;
 			}
@@ -26,15 +26,15 @@ public abstract partial class ChangeTrackingBase : DispatchingObject, ISuspendab
 
 	protected virtual bool ShouldNotify<T>(T newValue, T oldValue, ChangeFlags flags = default, string? propertyName = null) => true;
 
-	protected internal bool SetStruct<T>(ref T field, T value, Validator<T, string>? validator = null,
+	protected internal bool SetStruct<T>(ref T field, T value, ErrorSelector<T, string>? validator = null,
 		ChangeFlags flags = default, string? propertyName = null) where T : struct, IEquatable<T> =>
 		((flags & ChangeFlags.Force) != 0 || !field.Equals(value)) && ApplyChange(ref field, value, validator, flags, propertyName, out _);
 
-	protected internal bool SetEnum<T>(ref T field, in T value, Validator<T, string>? validator = null,
+	protected internal bool SetEnum<T>(ref T field, in T value, ErrorSelector<T, string>? validator = null,
 		ChangeFlags flags = default, string? propertyName = null, uint reserved = 0u) where T : struct, Enum =>
 		((flags & ChangeFlags.Force) != 0 || !EnumUtil.AreEqual(field, value)) && ApplyChange(ref field, value, validator, flags, propertyName, out _);
 
-	protected internal bool SetReference<T>(ref T field, T value, Validator<T, string>? validator = null,
+	protected internal bool SetReference<T>(ref T field, T value, ErrorSelector<T, string>? validator = null,
 		ChangeFlags flags = default, string? propertyName = null, int reserved = 0) where T : class
 	{
 		if ((flags & ChangeFlags.Force) == 0)
@@ -63,7 +63,7 @@ public abstract partial class ChangeTrackingBase : DispatchingObject, ISuspendab
 		return ApplyChange(ref field, value, validator, flags, propertyName, out _);
 	}
 
-	internal bool ApplyChange<T>(ref T field, T value, Validator<T, string>? validator, ChangeFlags flags,
+	internal bool ApplyChange<T>(ref T field, T value, ErrorSelector<T, string>? validator, ChangeFlags flags,
 		string? propertyName, out bool notified)
 	{
 		bool applied = TryApply(ref field, value, validator, flags, propertyName, out notified, out var oldValue);
@@ -74,7 +74,7 @@ public abstract partial class ChangeTrackingBase : DispatchingObject, ISuspendab
 		return applied;
 	}
 
-	private bool TryApply<T>(ref T field, T value, Validator<T, string>? validator, ChangeFlags flags,
+	private bool TryApply<T>(ref T field, T value, ErrorSelector<T, string>? validator, ChangeFlags flags,
 		string? propertyName, out bool notify, out T oldValue)
 	{
 		notify = false;

@@ -3,7 +3,7 @@ using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Windows.Input;
 
-public abstract class CommandBase2 : NotifyingObject, ICommand
+public abstract class CommandBase2 : NotifyingObject, ICommand, IChangeRaiser
 {
     public virtual event EventHandler? CanExecuteChanged;
 
@@ -15,7 +15,7 @@ public abstract class CommandBase2 : NotifyingObject, ICommand
     {
         if (CanExecuteChanged is null) return;
 
-        switch (Dispatcher)
+        switch (DispatcherOverride)
         {
             case null:
                 CanExecuteChanged(this, EventArgs.Empty);

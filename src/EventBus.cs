@@ -2,18 +2,18 @@ using System.Collections.Generic;
 
 public static class EventBus
 {
-    public static bool Matches<T>(ChangeContext context, object target) where T : class
+    public static bool Matches<T>(HostServices context, object target) where T : class
     {
         ThrowHelper.ThrowIfAnyNull(context, target, null);
         return context.Contains<T, Unit>(target, default);
     }
 
-    public static void Dispatch<T, TArg>(ChangeContext context, IReceiver<T> receiver, TArg argument) where T : class
+    public static void Dispatch<T, TArg>(HostServices context, IReceiver<T> receiver, TArg argument) where T : class
     {
         ThrowHelper.ThrowIfAnyNull(context, receiver, null);
         var provider = default(ExceptionProvider);
         ThrowHelper.ThrowIfNullArgument(argument, ref provider, Decoder2.Decode(""));
-        if (context is ServiceRegistry registry)
+        if (context is MessageRegistry registry)
         {
             registry.Dispatch<T, TArg>(receiver, argument);
             return;
@@ -22,19 +22,19 @@ public static class EventBus
         context.Publish<IReceiver<T>, T, TArg>(receiver, argument, static (handler, value) => handler.Handle(value));
     }
 
-    public static T Resolve<T>(ChangeContext context, T value) where T : class
+    public static T Resolve<T>(HostServices context, T value) where T : class
     {
         ThrowHelper.ThrowIfAnyNull(context, value, null);
         return context.Send<T, Unit>(value, default);
     }
 
     public static bool SetIfChanged<TOwner, TValue>(TOwner owner, ref TValue field, TValue value, ErrorSelector<TValue, string>? validator = null, IEqualityComparer<TValue>? comparer = null,
-                                                    ChangeFlags flags = default, string? propertyName = null, MaybeValue<ChangeContext> context = default) where TOwner : ObservableModel =>
+                                                    ChangeFlags flags = default, string? propertyName = null, MaybeValue<HostServices> context = default) where TOwner : ObservableModel =>
         SetIfChangedCore<TOwner, TValue, Unit>(owner, ref field, value, default, validator, comparer, flags, propertyName, context);
 
     public static bool SetIfChangedCore<TOwner, TValue, TArg>(TOwner owner, ref TValue field, TValue value, TArg argument, ErrorSelector<TValue, string>? validator = null,
                                                               IEqualityComparer<TValue>? comparer = null, ChangeFlags flags = default, string? propertyName = null,
-                                                              MaybeValue<ChangeContext> context = default) where TOwner : ObservableModel
+                                                              MaybeValue<HostServices> context = default) where TOwner : ObservableModel
     {
         var previous = field;
         var changed = TrySet(owner, ref field, value, comparer, out var notify, validator, flags, propertyName);

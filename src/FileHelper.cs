@@ -303,7 +303,7 @@ public static class TaskHelpers
 public partial class ValidatedProperty<T0> : ValueSubject<T0>, IEnumerable, Checkable, ICommandLifecycle, IValueHolder<T0>, IBindable<T0>, IBounded<T0>, IObserver<T0>, INotifyPropertyChanged, INotifyDataErrorInfo, IDisposable
 {
     /// <inheritdoc />
-    public ValidatedProperty(T0 value, ErrorSelector<T0, string> validator = null, SubjectOptions options = SubjectOptions.Default) : base(value, options)
+    public ValidatedProperty(T0 value, ErrorSelector<T0, string> validator = null, PublishedSubjectOptions options = PublishedSubjectOptions.Default) : base(value, options)
         => this.validator = validator;
 
     /// <inheritdoc />

@@ -4,7 +4,7 @@ public abstract partial class HostServices : IEditable, IUndoable
 {
     public static HostServices Default
     {
-        get => defaultInstance ??= new ServiceRegistry();
+        get => defaultInstance ??= new MessageRegistry();
         set
         {
             if (defaultInstance is not null) throw new InvalidOperationException();

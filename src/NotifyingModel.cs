@@ -7,7 +7,7 @@ public abstract partial class NotifyingModel :
     ChangeTrackingBase,
     IChangeNotifier,
     IPropertyChangedNotifier,
-    IPropertyChangedRaiser,
+    IObservableModel,
     INotifyPropertyChanged,
     IPropertyChangingNotifier,
     IPropertyChangingRaiser,
@@ -15,9 +15,9 @@ public abstract partial class NotifyingModel :
 {
     private static readonly bool changingNotificationsDisabled;
 
-    private static readonly LazyCache<string, PropertyChangingEventArgs>? ChangingArgsCache;
+    private static readonly FactoryDictionary<string, PropertyChangingEventArgs>? ChangingArgsCache;
 
-    private static readonly ConcurrentLazyCache<string, PropertyChangedEventArgs> ChangedArgsCache;
+    private static readonly ConcurrentFactoryDictionary<string, PropertyChangedEventArgs> ChangedArgsCache;
 
     internal static readonly PropertyChangedEventArgs ValueChangedArgs;
 
@@ -27,15 +27,15 @@ public abstract partial class NotifyingModel :
 
     internal static readonly DataErrorsChangedEventArgs AllErrorsChangedArgs;
 
-    private ReactiveValue<PropertyChangedEventArgs>? changedStream;
+    private ValueSubject<PropertyChangedEventArgs>? changedStream;
 
     static NotifyingModel()
     {
         changingNotificationsDisabled = AppContext.TryGetSwitch(Localizer.Get(""), out var enabled) & enabled;
         ChangingArgsCache = changingNotificationsDisabled
             ? null
-            : new LazyCache<string, PropertyChangingEventArgs>(name => new PropertyChangingEventArgs(name), StringComparer.Ordinal, false);
-        ChangedArgsCache = new ConcurrentLazyCache<string, PropertyChangedEventArgs>(name => new PropertyChangedEventArgs(name),
+            : new FactoryDictionary<string, PropertyChangingEventArgs>(name => new PropertyChangingEventArgs(name), StringComparer.Ordinal, false);
+        ChangedArgsCache = new ConcurrentFactoryDictionary<string, PropertyChangedEventArgs>(name => new PropertyChangedEventArgs(name),
             StringComparer.Ordinal, false);
         ValueChangedArgs = new PropertyChangedEventArgs(Localizer.Get(""));
         HasErrorsChangedArgs = new PropertyChangedEventArgs(Localizer.Get(""));
@@ -47,7 +47,7 @@ public abstract partial class NotifyingModel :
     {
     }
 
-    protected sealed override bool ShouldApplyChange<T>(T newValue, T oldValue, Validator<T, string>? validator = null,
+    protected sealed override bool ShouldApplyChange<T>(T newValue, T oldValue, ErrorSelector<T, string>? validator = null,
         ChangeFlags flags = default, string? propertyName = null)
     {
         if (!IsValidValue(newValue, oldValue, validator, flags, propertyName))
@@ -58,31 +58,31 @@ public abstract partial class NotifyingModel :
         {
             return true;
         }
-        var changing = new CancelableChangingArgs<T>(this, propertyName, newValue, oldValue);
+        var changing = new ChangingEventArgs<T>(this, propertyName, newValue, oldValue);
         RaisePropertyChanging(changing, null, default, default);
-        return !changing.Cancel;
+        return !changing.IsCancelled;
     }
 
-    protected virtual bool IsValidValue<T>(T newValue, T oldValue, Validator<T, string>? validator = null,
+    protected virtual bool IsValidValue<T>(T newValue, T oldValue, ErrorSelector<T, string>? validator = null,
         ChangeFlags flags = default, string? propertyName = null) =>
-        ValidationResult<string>.Check(validator != null ? validator.Invoke(newValue) : ValidationResult<string>.FromResult(true));
+        Result2<string>.IsOkValue(validator != null ? validator.Invoke(newValue) : Result2<string>.FromFlag(true));
 
     [XmlIgnore]
     [System.Text.Json.Serialization.JsonIgnore]
     [Browsable(false)]
-    public IEventStream<PropertyChangingEventArgs> PropertyChangingStream =>
+    public ObservableSource<PropertyChangingEventArgs> PropertyChangingStream =>
         ChangingObservable ?? throw new NotSupportedException();
 
-    protected virtual ReactiveValue<PropertyChangingEventArgs>? ChangingObservable => null;
+    protected virtual ValueSubject<PropertyChangingEventArgs>? ChangingObservable => null;
 
     protected virtual void RaisePropertyChanging(PropertyChangingEventArgs changingEventArgs,
-        DispatchDelay? dueTime = null, CancellationToken cancellationToken = default, ChangeFlags options = default)
+        HexDigit? dueTime = null, CancellationToken cancellationToken = default, ChangeFlags options = default)
     {
         var eventArgs = changingEventArgs;
 
         if (PropertyChanging is not null)
         {
-            var dispatcher = Dispatcher;
+            var dispatcher = DispatcherOverride;
             if (dispatcher is null)
             {
                 PropertyChanging.Invoke(this, eventArgs);
@@ -105,19 +105,19 @@ public abstract partial class NotifyingModel :
         {
             return;
         }
-        RaisePropertyChangedCore(new PropertyValueChangedArgs<T>(this, propertyName, newValue, oldValue), null, default, flags);
+        RaisePropertyChangedCore(new ChangedEventArgs<T>(this, propertyName, newValue, oldValue), null, default, flags);
         if ((flags & ChangeFlags.Broadcast) != 0)
         {
             var message = new NamedChangeArgs<T>(this, propertyName, newValue, oldValue);
-            ((this as IMessengerOwner)?.Messenger ?? MessageHub.Default).Publish<NamedChangeArgs<T>, MessageChannel>(message, default);
+            ((this as IMessageBrokerOwner)?.MessageBroker ?? HostServices.Default).Send<NamedChangeArgs<T>, Unit>(message, default);
         }
     }
 
     [XmlIgnore]
     [System.Text.Json.Serialization.JsonIgnore]
     [Browsable(false)]
-    public IEventStream<PropertyChangedEventArgs> PropertyChangedStream =>
-        changedStream ?? (changedStream = new ReactiveValue<PropertyChangedEventArgs>(null!, ValueOptions.Default));
+    public ObservableSource<PropertyChangedEventArgs> PropertyChangedStream =>
+        changedStream ?? (changedStream = new ValueSubject<PropertyChangedEventArgs>(null!, PublishedSubjectOptions.Default));
 
     /// <summary>
     /// Gets or sets the event that fires when a property changed.
@@ -162,7 +162,7 @@ public abstract partial class NotifyingModel :
     {
     }
 
-    void IPropertyChangedRaiser.RaisePropertyChanged(PropertyChangedEventArgs eventArgs) =>
+    void IObservableModel.RaisePropertyChanged(PropertyChangedEventArgs eventArgs) =>
         OnPropertyChanged(eventArgs, default);
 
     /// <summary>
@@ -172,14 +172,14 @@ public abstract partial class NotifyingModel :
     /// <param name="dueTime">The time to wait before invoking the event.</param>
     /// <param name="cancellationToken">The cancellation token to use when invoking the event.</param>
     /// <param name="options">The options to use when invoking the event.</param>
-    protected virtual void RaisePropertyChangedCore(PropertyChangedEventArgs eventArgs, DispatchDelay? dueTime = null,
+    protected virtual void RaisePropertyChangedCore(PropertyChangedEventArgs eventArgs, HexDigit? dueTime = null,
         CancellationToken cancellationToken = default, ChangeFlags options = default)
     {
         var args = eventArgs;
 
         if (PropertyChangedInternal is not null)
         {
-            var dispatcher = Dispatcher;
+            var dispatcher = DispatcherOverride;
             if (dispatcher is null)
             {
                 PropertyChangedInternal.Invoke(this, args);

@@ -62,7 +62,7 @@ public abstract class ObservableModel2 : ObservableModel, IViewModel, INotifyObj
 	{
 		if (_propertyChangingHandler != null)
 		{
-			var invoker = AsyncInvoker;
+			var invoker = DispatcherOverride;
 			if (invoker == null)
 			{
 				_propertyChangingHandler.Invoke(this, args);
@@ -94,7 +94,7 @@ public abstract class ObservableModel2 : ObservableModel, IViewModel, INotifyObj
 			if ((options & ChangeFlags.NeedBroadCasting) != 0)
 			{
 				var args = new ValueChangeArgs<T>(this, propertyName, value, previousValue);
-				((this as IMessageBrokerOwner)?.MessageBroker ?? HostServices.MessageBroker).Publish<ValueChangeArgs<T>, Unit>(args, default(Unit));
+				((this as IMessageBrokerOwner)?.MessageBroker ?? HostServices.Default).Send<ValueChangeArgs<T>, Unit>(args, default(Unit));
 			}
 		}
 	}
@@ -134,7 +134,7 @@ public abstract class ObservableModel2 : ObservableModel, IViewModel, INotifyObj
 	{
 		if (_propertyChangedHandler != null)
 		{
-			var invoker = AsyncInvoker;
+			var invoker = DispatcherOverride;
 			if (invoker == null)
 			{
 				_propertyChangedHandler.Invoke(this, args);
@@ -199,9 +199,11 @@ public abstract class ObservableModel2 : ObservableModel, IViewModel, INotifyObj
 	protected static readonly FactoryDictionary<string, PropertyChangingEventArgs>? s_propertyChangingEventArgsCache =
 		s_changingDisabled ? null :
 		new FactoryDictionary<string, PropertyChangingEventArgs>(name => new PropertyChangingEventArgs(name), StringComparer.Ordinal, false);
-	protected static readonly PropertyChangedEventArgs s_propertyChangedWithValueEventArgs =
+	protected internal static readonly PropertyChangedEventArgs ValueChangedArgs =
 		new("value");
 	protected static readonly PropertyChangedEventArgs s_propertyChangedWithIndexerEventArgs = new ("Item[]");
-	protected static readonly DataErrorsChangedEventArgs s_dataErrorChangedEventArgsSingleton = new("value");
-		protected static readonly DataErrorsChangedEventArgs s_dataErrorChangedEventArgsAllSingleton = new((string?)null);
+	protected internal static readonly DataErrorsChangedEventArgs ErrorsChangedArgs = new("value");
+		protected static readonly DataErrorsChangedEventArgs AllErrorsChangedArgs = new((string?)null);
+	protected internal static readonly PropertyChangedEventArgs HasErrorsChangedArgs = new("HasErrors");
+	protected static readonly PropertyChangedEventArgs IsValidChangedArgs = new("IsValid");
 }

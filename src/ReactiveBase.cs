@@ -13,7 +13,7 @@ public abstract class ReactiveBase : DataEntity, IViewModel, IReactiveSource
 
     protected static ValidatedProperty<T> CreateObservable<T>(T? initialValue, Action<ValidatedProperty<T>>? configure = null,
         ErrorSelector<T?, string?> errorSelector = null,
-        ObservableOptions markInMutation = ObservableOptions.MarkInMutation)
+        PublishedSubjectOptions markInMutation = PublishedSubjectOptions.MarkInMutation)
     {
         ValidatedProperty<T> cValue = new(initialValue!, errorSelector, markInMutation);
         configure?.Invoke(cValue);
@@ -22,7 +22,7 @@ public abstract class ReactiveBase : DataEntity, IViewModel, IReactiveSource
 
     protected static ValidatedProperty<T> CreateObservableWith<T, TState>(T? initialValue, TState state,
         Action<ValidatedProperty<T>, TState>? configure = null,
-        ErrorSelector<T, string?> errorSelector = null, ObservableOptions markInMutation = ObservableOptions.MarkInMutation)
+        ErrorSelector<T, string?> errorSelector = null, PublishedSubjectOptions markInMutation = PublishedSubjectOptions.MarkInMutation)
     {
         ValidatedProperty<T> cValue = new(initialValue!, errorSelector, markInMutation);
         configure?.Invoke(cValue, state);
@@ -31,7 +31,7 @@ public abstract class ReactiveBase : DataEntity, IViewModel, IReactiveSource
 
     protected static ValueSubject<T> CreateIndexedObservable<T, TState>(T? initialValue, TState state,
         Action<ValueSubject<T>, TState>? configure = null,
-        ObservableOptions markInMutation = ObservableOptions.MarkInMutation)
+        PublishedSubjectOptions markInMutation = PublishedSubjectOptions.MarkInMutation)
     {
         ValueSubject<T> cValue = new(initialValue!, markInMutation);
         configure?.Invoke(cValue, state);

@@ -48,28 +48,28 @@ public class AppSettings : UserSettings
     public ColorStyle Theme2
     {
         get;
-        set => EventBus.SetProperty(this, ref field, value, null, null, default(ChangeFlags), "", default(MaybeValue<ChangeContext>));
+        set => EventBus.SetProperty(this, ref field, value, null, null, default(ChangeFlags), "", default(MaybeValue<HostServices>));
     }
 
     [JsonPropertyName("")]
     public SlotKind2 PrimaryDock
     {
         get;
-        set => EventBus.SetProperty(this, ref field, value, null, null, default(ChangeFlags), "", default(MaybeValue<ChangeContext>));
+        set => EventBus.SetProperty(this, ref field, value, null, null, default(ChangeFlags), "", default(MaybeValue<HostServices>));
     }
 
     [JsonPropertyName("")]
     public SlotKind2 SecondaryDock
     {
         get;
-        set => EventBus.SetProperty(this, ref field, value, null, null, default(ChangeFlags), "", default(MaybeValue<ChangeContext>));
+        set => EventBus.SetProperty(this, ref field, value, null, null, default(ChangeFlags), "", default(MaybeValue<HostServices>));
     }
 
     [JsonPropertyName("")]
     public Alias DisplayMode
     {
         get;
-        set => EventBus.SetProperty(this, ref field, value, null, null, default(ChangeFlags), "", default(MaybeValue<ChangeContext>));
+        set => EventBus.SetProperty(this, ref field, value, null, null, default(ChangeFlags), "", default(MaybeValue<HostServices>));
     } = Alias.Full;
 
     [JsonIgnore]
@@ -83,7 +83,7 @@ public class AppSettings : UserSettings
     public bool StartHidden
     {
         get;
-        set => EventBus.SetProperty(this, ref field, value, null, null, default(ChangeFlags), "", default(MaybeValue<ChangeContext>));
+        set => EventBus.SetProperty(this, ref field, value, null, null, default(ChangeFlags), "", default(MaybeValue<HostServices>));
     } = true;
 
     [JsonPropertyName("")]

@@ -259,11 +259,11 @@ public abstract class TraceFactory : IAppCommandHost, ILogger
         using var scope = CreateScope("", "");
     }
 
-    protected virtual void ApplyCultures(CultureSetting primaryCulture, CultureSetting uiCulture)
+    protected virtual void ApplyCultures(Locale primaryCulture, Locale uiCulture)
     {
         using var scope = CreateScope("", "");
-        CultureInfo.DefaultThreadCurrentCulture = CultureSetting.ToCulture(primaryCulture);
-        CultureInfo.DefaultThreadCurrentUICulture = CultureSetting.ToCulture(uiCulture);
+        CultureInfo.DefaultThreadCurrentCulture = Locale.ToCulture(primaryCulture);
+        CultureInfo.DefaultThreadCurrentUICulture = Locale.ToCulture(uiCulture);
     }
 
     private void RegisterTempDirectoryProvider()

@@ -7,5 +7,5 @@
 /// </summary>
 /// <param name="value">A value to validate.</param>
 /// <returns>The validation result.</returns>
-public delegate Result2<T1> ValidateFunc<in T0, T1>(T0? value)
+public delegate Result2<T1> ErrorSelector<in T0, T1>(T0? value)
     where T1 : class;

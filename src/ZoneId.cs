@@ -7,7 +7,7 @@ public enum ZoneId : short
 	[LabelledItem("", "", "", "", "", 4, 14400, 16200, 0.200295241, null, 7, 13)]
 	Zone4 = 4,
 	[LabelledItem("", "", "", "", "", 8, 3600, 7200, 0.75, null, 7, 13)]
-	Zone8 = 8,
+	Albania = 8,
 	[LabelledItem("", "", "", "", "", 10, -14400, 46800, 1.0, null, 7, 13)]
 	Zone10 = 10,
 	[LabelledItem("", "", "", "", "", 12, 0, 7200, 0.439550583, null, 7, 13)]
@@ -19,27 +19,27 @@ public enum ZoneId : short
 	[LabelledItem("", "", "", "", "", 24, 3600, 3600, 0.393114854, null, 7, 13)]
 	Zone24 = 24,
 	[LabelledItem("", "", "", "", "", 28, -14764, -14400, 0.748827867, null, 7, 13)]
-	Zone28 = 28,
+	AntiguaAndBarbuda = 28,
 	[LabelledItem("", "", "", "", "", 31, 10800, 18000, 0.75, null, 7, 13)]
 	Zone31 = 31,
 	[LabelledItem("", "", "", "", "", 32, -15408, -7200, 0.75, null, 7, 13)]
 	Zone32 = 32,
 	[LabelledItem("", "", "", "", "", 36, 28800, 41400, 1.0, "", 7, 13)]
-	Zone36 = 36,
+	Australia = 36,
 	[LabelledItem("", "", "", "", "", 40, 3600, 7200, 1.0, null, 7, 13)]
-	Zone40 = 40,
+	Austria = 40,
 	[LabelledItem("", "", "", "", "", 44, -18570, -14400, 0.915455573, null, 7, 13)]
-	Zone44 = 44,
+	Bahamas = 44,
 	[LabelledItem("", "", "", "", "", 48, 10800, 14400, 1.0, null, 7, 13)]
 	Zone48 = 48,
 	[LabelledItem("", "", "", "", "", 50, 19800, 25200, 0.342765597, null, 7, 13)]
-	Zone50 = 50,
+	Bangladesh = 50,
 	[LabelledItem("", "", "", "", "", 51, 10680, 18000, 0.416598972, null, 7, 13)]
 	Zone51 = 51,
 	[LabelledItem("", "", "", "", "", 52, -14400, -10800, 0.774811783, null, 7, 13)]
-	Zone52 = 52,
+	Barbados = 52,
 	[LabelledItem("", "", "", "", "", 56, 0, 7200, 1.0, null, 7, 13)]
-	Zone56 = 56,
+	Belgium = 56,
 	[LabelledItem("", "", "", "", "", 60, -15558, -10800, 1.0, null, 7, 13)]
 	Zone60 = 60,
 	[LabelledItem("", "", "", "", "", 64, 19800, 21600, 0.391898737, null, 7, 13)]
@@ -47,37 +47,37 @@ public enum ZoneId : short
 	[LabelledItem("", "", "", "", "", 68, -16356, -12756, 0.75, null, 7, 13)]
 	Zone68 = 68,
 	[LabelledItem("", "", "", "", "", 70, 3600, 7200, 0.44648658, null, 7, 13)]
-	Zone70 = 70,
+	BosniaAndHerzegovina = 70,
 	[LabelledItem("", "", "", "", "", 72, 7200, 7820, 0.51334237, null, 7, 13)]
-	Zone72 = 72,
+	Botswana = 72,
 	[LabelledItem("", "", "", "", "", 74, 0, 0, 1.0, null, 7, 13)]
 	Zone74 = 74,
 	[LabelledItem("", "", "", "", "", 76, -18000, -3600, 0.75, null, 7, 13)]
 	Zone76 = 76,
 	[LabelledItem("", "", "", "", "", 84, -21600, -18000, 0.75, null, 7, 13)]
-	Zone84 = 84,
+	Belize = 84,
 	[LabelledItem("", "", "", "", "", 86, 17380, 21600, 1.0, null, 7, 13)]
 	Zone86 = 86,
 	[LabelledItem("", "", "", "", "", 90, 38388, 39600, 0.321157266, null, 7, 13)]
-	Zone90 = 90,
+	SolomonIslands = 90,
 	[LabelledItem("", "", "", "", "", 92, -14764, -14400, 1.0, null, 7, 13)]
 	Zone92 = 92,
 	[LabelledItem("", "", "", "", "", 96, 27000, 28800, 1.0, null, 7, 13)]
-	Zone96 = 96,
+	Brunei = 96,
 	[LabelledItem("", "", "", "", "", 100, 3600, 10800, 0.85, null, 7, 13)]
-	Zone100 = 100,
+	Bulgaria = 100,
 	[LabelledItem("", "", "", "", "", 104, 23080, 32400, 0.30204854, null, 7, 13)]
 	Zone104 = 104,
 	[LabelledItem("", "", "", "", "", 108, 7200, 7820, 0.11882595, null, 7, 13)]
 	Zone108 = 108,
 	[LabelledItem("", "", "", "", "", 112, 3600, 14400, 0.75, null, 7, 13)]
-	Zone112 = 112,
+	Belarus = 112,
 	[LabelledItem("", "", "", "", "", 116, 24124, 25200, 0.254786805, null, 7, 13)]
 	Zone116 = 116,
 	[LabelledItem("", "", "", "", "", 120, 3600, 3600, 0.268306308, null, 7, 13)]
-	Zone120 = 120,
+	Cameroon = 120,
 	[LabelledItem("", "", "", "", "", 124, -32400, -5400, 1.0, "", 7, 13)]
-	Zone124 = 124,
+	Canada = 124,
 	[LabelledItem("", "", "", "", "", 132, -7200, -3600, 0.388038134, null, 7, 13)]
 	Zone132 = 132,
 	[LabelledItem("", "", "", "", "", 136, -19176, -18000, 1.0, null, 7, 13)]
@@ -85,7 +85,7 @@ public enum ZoneId : short
 	[LabelledItem("", "", "", "", "", 140, 3600, 3600, 0.134211289, null, 7, 13)]
 	Zone140 = 140,
 	[LabelledItem("", "", "", "", "", 144, 19172, 23400, 0.435296415, null, 7, 13)]
-	Zone144 = 144,
+	SriLanka = 144,
 	[LabelledItem("", "", "", "", "", 148, 3600, 7200, 0.215889563, null, 7, 13)]
 	Zone148 = 148,
 	[LabelledItem("", "", "", "", "", 152, -26248, -10800, 0.8, null, 7, 13)]
@@ -113,19 +113,19 @@ public enum ZoneId : short
 	[LabelledItem("", "", "", "", "", 188, -21600, -18000, 0.85, null, 7, 13)]
 	Zone188 = 188,
 	[LabelledItem("", "", "", "", "", 191, 3600, 7200, 1.0, null, 7, 13)]
-	Zone191 = 191,
+	Croatia = 191,
 	[LabelledItem("", "", "", "", "", 192, -19776, -14400, 1.0, null, 7, 13)]
 	Zone192 = 192,
 	[LabelledItem("", "", "", "", "", 196, 7200, 10800, 1.0, null, 7, 13)]
-	Zone196 = 196,
+	Cyprus = 196,
 	[LabelledItem("", "", "", "", "", 203, 3600, 7200, 0.9, null, 7, 13)]
-	Zone203 = 203,
+	Czechia = 203,
 	[LabelledItem("", "", "", "", "", 204, 3600, 3600, 0.210869082, null, 7, 13)]
 	Zone204 = 204,
 	[LabelledItem("", "", "", "", "", 208, 3600, 7200, 1.0, null, 7, 13)]
-	Zone208 = 208,
+	Denmark = 208,
 	[LabelledItem("", "", "", "", "", 212, -14764, -14400, 0.75, null, 7, 13)]
-	Zone212 = 212,
+	Dominica = 212,
 	[LabelledItem("", "", "", "", "", 214, -18000, -14400, 0.75, null, 7, 13)]
 	Zone214 = 214,
 	[LabelledItem("", "", "", "", "", 218, -21600, -18000, 0.75, null, 7, 13)]
@@ -139,7 +139,7 @@ public enum ZoneId : short
 	[LabelledItem("", "", "", "", "", 232, 8836, 10800, 0.197178937, null, 7, 13)]
 	Zone232 = 232,
 	[LabelledItem("", "", "", "", "", 233, 3600, 14400, 0.9, null, 7, 13)]
-	Zone233 = 233,
+	Estonia = 233,
 	[LabelledItem("", "", "", "", "", 234, -1624, 3600, 1.0, null, 7, 13)]
 	Zone234 = 234,
 	[LabelledItem("", "", "", "", "", 238, -14400, -7200, 1.0, null, 7, 13)]
@@ -147,13 +147,13 @@ public enum ZoneId : short
 	[LabelledItem("", "", "", "", "", 239, -7200, -7200, 1.0, null, 7, 13)]
 	Zone239 = 239,
 	[LabelledItem("", "", "", "", "", 242, 42944, 46800, 0.500502947, null, 7, 13)]
-	Zone242 = 242,
+	Fiji = 242,
 	[LabelledItem("", "", "", "", "", 246, 5989, 10800, 1.0, null, 7, 13)]
-	Zone246 = 246,
+	Finland = 246,
 	[LabelledItem("", "", "", "", "", 248, 5989, 10800, 1.0, null, 7, 13)]
 	Zone248 = 248,
 	[LabelledItem("", "", "", "", "", 250, 0, 7200, 1.0, null, 7, 13)]
-	Zone250 = 250,
+	France = 250,
 	[LabelledItem("", "", "", "", "", 254, -14400, -10800, 1.0, null, 7, 13)]
 	Zone254 = 254,
 	[LabelledItem("", "", "", "", "", 258, -36000, -32388, 1.0, null, 7, 13)]
@@ -171,19 +171,19 @@ public enum ZoneId : short
 	[LabelledItem("", "", "", "", "", 275, 7200, 10800, 1.0, null, 7, 13)]
 	Zone275 = 275,
 	[LabelledItem("", "", "", "", "", 276, 3600, 10800, 1.0, null, 7, 13)]
-	Zone276 = 276,
+	Germany = 276,
 	[LabelledItem("", "", "", "", "", 288, -52, 1200, 0.28001999, null, 7, 13)]
-	Zone288 = 288,
+	Ghana = 288,
 	[LabelledItem("", "", "", "", "", 292, 0, 7200, 1.0, null, 7, 13)]
 	Zone292 = 292,
 	[LabelledItem("", "", "", "", "", 296, -43200, 50400, 0.268093233, null, 7, 13)]
-	Zone296 = 296,
+	Kiribati = 296,
 	[LabelledItem("", "", "", "", "", 300, 3600, 10800, 0.9, null, 7, 13)]
-	Zone300 = 300,
+	Greece = 300,
 	[LabelledItem("", "", "", "", "", 304, -16508, 0, 1.0, null, 7, 13)]
 	Zone304 = 304,
 	[LabelledItem("", "", "", "", "", 308, -14764, -14400, 0.620918057, null, 7, 13)]
-	Zone308 = 308,
+	Grenada = 308,
 	[LabelledItem("", "", "", "", "", 312, -14764, -14400, 1.0, null, 7, 13)]
 	Zone312 = 312,
 	[LabelledItem("", "", "", "", "", 316, 36000, 36000, 1.0, null, 7, 13)]
@@ -193,7 +193,7 @@ public enum ZoneId : short
 	[LabelledItem("", "", "", "", "", 324, -968, 0, 0.177737551, null, 7, 13)]
 	Zone324 = 324,
 	[LabelledItem("", "", "", "", "", 328, -14400, -10800, 0.450929423, null, 7, 13)]
-	Zone328 = 328,
+	Guyana = 328,
 	[LabelledItem("", "", "", "", "", 332, -18000, -14400, 0.203942533, null, 7, 13)]
 	Zone332 = 332,
 	[LabelledItem("", "", "", "", "", 334, 0, 0, 1.0, null, 7, 13)]
@@ -205,11 +205,11 @@ public enum ZoneId : short
 	[LabelledItem("", "", "", "", "", 344, 27402, 32400, 1.0, null, 7, 13)]
 	Zone344 = 344,
 	[LabelledItem("", "", "", "", "", 348, 3600, 7200, 0.9, null, 7, 13)]
-	Zone348 = 348,
+	Hungary = 348,
 	[LabelledItem("", "", "", "", "", 352, -5280, 0, 1.0, null, 7, 13)]
-	Zone352 = 352,
+	Iceland = 352,
 	[LabelledItem("", "", "", "", "", 356, 19800, 23400, 0.65, null, 7, 8)]
-	Zone356 = 356,
+	India = 356,
 	[LabelledItem("", "", "", "", "", 360, 25200, 34200, 0.65, null, 7, 4)]
 	Zone360 = 360,
 	[LabelledItem("", "", "", "", "", 364, 12344, 18000, 0.65, null, 7, 13)]
@@ -217,15 +217,15 @@ public enum ZoneId : short
 	[LabelledItem("", "", "", "", "", 368, 10656, 14400, 0.65, null, 7, 13)]
 	Zone368 = 368,
 	[LabelledItem("", "", "", "", "", 372, -1521, 3600, 1.0, "", 7, 13)]
-	Zone372 = 372,
+	Ireland = 372,
 	[LabelledItem("", "", "", "", "", 376, 7200, 14400, 1.0, null, 7, 13)]
 	Zone376 = 376,
 	[LabelledItem("", "", "", "", "", 380, 3600, 7200, 1.0, null, 7, 17)]
-	Zone380 = 380,
+	Italy = 380,
 	[LabelledItem("", "", "", "", "", 384, -968, 0, 0.279184462, null, 7, 13)]
 	Zone384 = 384,
 	[LabelledItem("", "", "", "", "", 388, -18431, -14400, 0.47772893, null, 7, 13)]
-	Zone388 = 388,
+	Jamaica = 388,
 	[LabelledItem("", "", "", "", "", 392, 32400, 36000, 1.0, null, 8, 4)]
 	Zone392 = 392,
 	[LabelledItem("", "", "", "", "", 398, 12064, 25200, 0.85, null, 7, 13)]
@@ -233,7 +233,7 @@ public enum ZoneId : short
 	[LabelledItem("", "", "", "", "", 400, 7200, 10800, 0.50628772, null, 7, 13)]
 	Zone400 = 400,
 	[LabelledItem("", "", "", "", "", 404, 8836, 10800, 0.297935701, null, 7, 13)]
-	Zone404 = 404,
+	Kenya = 404,
 	[LabelledItem("", "", "", "", "", 408, 30180, 32400, 1.0, null, 8, 4)]
 	Zone408 = 408,
 	[LabelledItem("", "", "", "", "", 410, 30472, 36000, 0.942040648, null, 8, 4)]
@@ -247,9 +247,9 @@ public enum ZoneId : short
 	[LabelledItem("", "", "", "", "", 422, 7200, 10800, 0.676077294, null, 7, 13)]
 	Zone422 = 422,
 	[LabelledItem("", "", "", "", "", 426, 5400, 10800, 0.217112805, null, 7, 13)]
-	Zone426 = 426,
+	Lesotho = 426,
 	[LabelledItem("", "", "", "", "", 428, 3600, 14400, 0.9, null, 7, 13)]
-	Zone428 = 428,
+	Latvia = 428,
 	[LabelledItem("", "", "", "", "", 430, -2670, 0, 0.152581074, null, 7, 13)]
 	Zone430 = 430,
 	[LabelledItem("", "", "", "", "", 434, 3164, 7200, 0.522722796, null, 7, 13)]
@@ -257,29 +257,29 @@ public enum ZoneId : short
 	[LabelledItem("", "", "", "", "", 438, 3600, 7200, 1.2, null, 7, 13)]
 	Zone438 = 438,
 	[LabelledItem("", "", "", "", "", 440, 3600, 14400, 0.9, null, 7, 13)]
-	Zone440 = 440,
+	Lithuania = 440,
 	[LabelledItem("", "", "", "", "", 442, 0, 7200, 1.0, null, 7, 13)]
-	Zone442 = 442,
+	Luxembourg = 442,
 	[LabelledItem("", "", "", "", "", 446, 27260, 32400, 1.0, null, 8, 4)]
 	Zone446 = 446,
 	[LabelledItem("", "", "", "", "", 450, 8836, 10800, 0.166374096, null, 7, 13)]
 	Zone450 = 450,
 	[LabelledItem("", "", "", "", "", 454, 7200, 7820, 0.130498854, null, 7, 13)]
-	Zone454 = 454,
+	Malawi = 454,
 	[LabelledItem("", "", "", "", "", 458, 24925, 32400, 0.85, null, 8, 4)]
-	Zone458 = 458,
+	Malaysia = 458,
 	[LabelledItem("", "", "", "", "", 462, 17640, 18000, 0.619518326, null, 7, 13)]
 	Zone462 = 462,
 	[LabelledItem("", "", "", "", "", 466, -968, 0, 0.223163765, null, 7, 13)]
 	Zone466 = 466,
 	[LabelledItem("", "", "", "", "", 470, 3600, 7200, 1.0, null, 7, 13)]
-	Zone470 = 470,
+	Malta = 470,
 	[LabelledItem("", "", "", "", "", 474, -14660, -10800, 1.0, null, 7, 13)]
 	Zone474 = 474,
 	[LabelledItem("", "", "", "", "", 478, -968, 0, 0.250845095, null, 7, 13)]
 	Zone478 = 478,
 	[LabelledItem("", "", "", "", "", 480, 13800, 18000, 0.623356174, null, 7, 13)]
-	Zone480 = 480,
+	Mauritius = 480,
 	[LabelledItem("", "", "", "", "", 484, -28800, -14400, 0.75, null, 7, 13)]
 	Zone484 = 484,
 	[LabelledItem("", "", "", "", "", 492, 0, 7200, 1.5, null, 7, 13)]
@@ -289,23 +289,23 @@ public enum ZoneId : short
 	[LabelledItem("", "", "", "", "", 498, 3600, 14400, 0.65, null, 7, 13)]
 	Zone498 = 498,
 	[LabelledItem("", "", "", "", "", 499, 3600, 7200, 0.75, null, 7, 13)]
-	Zone499 = 499,
+	Montenegro = 499,
 	[LabelledItem("", "", "", "", "", 500, -14764, -14400, 1.0, null, 7, 13)]
 	Zone500 = 500,
 	[LabelledItem("", "", "", "", "", 504, -1820, 3600, 0.65, null, 7, 13)]
 	Zone504 = 504,
 	[LabelledItem("", "", "", "", "", 508, 7200, 7820, 0.180870072, null, 7, 13)]
-	Zone508 = 508,
+	Mozambique = 508,
 	[LabelledItem("", "", "", "", "", 512, 13272, 14400, 1.0, null, 7, 13)]
 	Zone512 = 512,
 	[LabelledItem("", "", "", "", "", 516, 3600, 10800, 0.479212218, null, 7, 13)]
-	Zone516 = 516,
+	Namibia = 516,
 	[LabelledItem("", "", "", "", "", 520, 32400, 43200, 1.0, null, 7, 13)]
-	Zone520 = 520,
+	Nauru = 520,
 	[LabelledItem("", "", "", "", "", 524, 19800, 20700, 0.227680601, null, 7, 13)]
 	Zone524 = 524,
 	[LabelledItem("", "", "", "", "", 528, 1172, 7200, 1.0, null, 7, 13)]
-	Zone528 = 528,
+	Netherlands = 528,
 	[LabelledItem("", "", "", "", "", 531, -16547, -14400, 1.0, null, 7, 13)]
 	Zone531 = 531,
 	[LabelledItem("", "", "", "", "", 533, -16547, -14400, 1.0, null, 7, 13)]
@@ -317,21 +317,21 @@ public enum ZoneId : short
 	[LabelledItem("", "", "", "", "", 540, 39600, 43200, 1.0, null, 7, 13)]
 	Zone540 = 540,
 	[LabelledItem("", "", "", "", "", 548, 39600, 43200, 0.379631675, null, 7, 13)]
-	Zone548 = 548,
+	Vanuatu = 548,
 	[LabelledItem("", "", "", "", "", 554, 41400, 49500, 1.0, "", 7, 13)]
-	Zone554 = 554,
+	NewZealand = 554,
 	[LabelledItem("", "", "", "", "", 558, -21600, -18000, 0.5, null, 7, 13)]
 	Zone558 = 558,
 	[LabelledItem("", "", "", "", "", 562, 3600, 3600, 0.166399656, null, 7, 13)]
 	Zone562 = 562,
 	[LabelledItem("", "", "", "", "", 566, 3600, 3600, 0.75, null, 7, 13)]
-	Zone566 = 566,
+	Nigeria = 566,
 	[LabelledItem("", "", "", "", "", 570, -41400, -39600, 1.0, null, 7, 13)]
 	Zone570 = 570,
 	[LabelledItem("", "", "", "", "", 574, 39600, 45000, 1.0, null, 7, 13)]
 	Zone574 = 574,
 	[LabelledItem("", "", "", "", "", 578, 3600, 7200, 1.1, null, 7, 13)]
-	Zone578 = 578,
+	Norway = 578,
 	[LabelledItem("", "", "", "", "", 580, 36000, 36000, 1.0, null, 7, 13)]
 	Zone580 = 580,
 	[LabelledItem("", "", "", "", "", 581, -40968, 43200, 1.0, null, 7, 13)]
@@ -343,11 +343,11 @@ public enum ZoneId : short
 	[LabelledItem("", "", "", "", "", 585, 32400, 32400, 0.787853764, null, 7, 13)]
 	Zone585 = 585,
 	[LabelledItem("", "", "", "", "", 586, 16092, 23400, 0.351585137, null, 7, 13)]
-	Zone586 = 586,
+	Pakistan = 586,
 	[LabelledItem("", "", "", "", "", 591, -19176, -18000, 0.85, null, 7, 13)]
 	Zone591 = 591,
 	[LabelledItem("", "", "", "", "", 598, 32400, 39600, 0.3190777, null, 7, 13)]
-	Zone598 = 598,
+	PapuaNewGuinea = 598,
 	[LabelledItem("", "", "", "", "", 600, -14400, -10800, 0.424702573, null, 7, 13)]
 	Zone600 = 600,
 	[LabelledItem("", "", "", "", "", 604, -18516, -14400, 0.75, null, 7, 13)]
@@ -357,9 +357,9 @@ public enum ZoneId : short
 	[LabelledItem("", "", "", "", "", 612, -30600, -28800, 1.0, null, 7, 13)]
 	Zone612 = 612,
 	[LabelledItem("", "", "", "", "", 616, 3600, 10800, 0.9, null, 7, 13)]
-	Zone616 = 616,
+	Poland = 616,
 	[LabelledItem("", "", "", "", "", 620, -7200, 7200, 1.0, null, 7, 13)]
-	Zone620 = 620,
+	Portugal = 620,
 	[LabelledItem("", "", "", "", "", 624, -3740, 0, 0.1724772, null, 7, 13)]
 	Zone624 = 624,
 	[LabelledItem("", "", "", "", "", 626, 28800, 32400, 0.30325617, null, 7, 13)]
@@ -371,27 +371,27 @@ public enum ZoneId : short
 	[LabelledItem("", "", "", "", "", 638, 13312, 14400, 1.0, null, 7, 13)]
 	Zone638 = 638,
 	[LabelledItem("", "", "", "", "", 642, 6264, 10800, 0.85, null, 7, 13)]
-	Zone642 = 642,
+	Romania = 642,
 	[LabelledItem("", "", "", "", "", 643, 3600, 50400, 0.85, null, 7, 13)]
-	Zone643 = 643,
+	Russia = 643,
 	[LabelledItem("", "", "", "", "", 646, 7200, 7820, 0.2032199, null, 7, 13)]
-	Zone646 = 646,
+	Rwanda = 646,
 	[LabelledItem("", "", "", "", "", 652, -14764, -14400, 1.0, null, 7, 13)]
 	Zone652 = 652,
 	[LabelledItem("", "", "", "", "", 654, -968, 0, 1.0, null, 7, 13)]
 	Zone654 = 654,
 	[LabelledItem("", "", "", "", "", 659, -14764, -14400, 1.0, null, 7, 13)]
-	Zone659 = 659,
+	SaintKittsAndNevis = 659,
 	[LabelledItem("", "", "", "", "", 660, -14764, -14400, 1.0, null, 7, 13)]
 	Zone660 = 660,
 	[LabelledItem("", "", "", "", "", 662, -14764, -14400, 0.588334862, null, 7, 13)]
-	Zone662 = 662,
+	SaintLucia = 662,
 	[LabelledItem("", "", "", "", "", 663, -14764, -14400, 1.0, null, 7, 13)]
 	Zone663 = 663,
 	[LabelledItem("", "", "", "", "", 666, -14400, -7200, 1.0, null, 7, 13)]
 	Zone666 = 666,
 	[LabelledItem("", "", "", "", "", 670, -14764, -14400, 0.555389471, null, 7, 13)]
-	Zone670 = 670,
+	SaintVincentAndTheGrenadines = 670,
 	[LabelledItem("", "", "", "", "", 674, 3600, 7200, 1.0, null, 7, 13)]
 	Zone674 = 674,
 	[LabelledItem("", "", "", "", "", 678, -968, 0, 0.296136135, null, 7, 13)]
@@ -401,27 +401,27 @@ public enum ZoneId : short
 	[LabelledItem("", "", "", "", "", 686, -968, 0, 0.230614727, null, 7, 13)]
 	Zone686 = 686,
 	[LabelledItem("", "", "", "", "", 688, 3600, 7200, 0.8, null, 7, 13)]
-	Zone688 = 688,
+	Serbia = 688,
 	[LabelledItem("", "", "", "", "", 690, 13308, 14400, 1.0, null, 7, 13)]
-	Zone690 = 690,
+	Seychelles = 690,
 	[LabelledItem("", "", "", "", "", 694, -968, 0, 0.180584853, null, 7, 13)]
-	Zone694 = 694,
+	SierraLeone = 694,
 	[LabelledItem("", "", "", "", "", 702, 24925, 32400, 1.2, null, 7, 13)]
-	Zone702 = 702,
+	Singapore = 702,
 	[LabelledItem("", "", "", "", "", 703, 3600, 7200, 0.9, null, 7, 13)]
-	Zone703 = 703,
+	Slovakia = 703,
 	[LabelledItem("", "", "", "", "", 704, 25200, 32400, 0.369068169, null, 8, 4)]
 	Zone704 = 704,
 	[LabelledItem("", "", "", "", "", 705, 3600, 7200, 1.0, null, 7, 13)]
-	Zone705 = 705,
+	Slovenia = 705,
 	[LabelledItem("", "", "", "", "", 706, 8836, 10800, 1.0, null, 7, 13)]
 	Zone706 = 706,
 	[LabelledItem("", "", "", "", "", 710, 5400, 10800, 0.9, null, 7, 13)]
-	Zone710 = 710,
+	SouthAfrica = 710,
 	[LabelledItem("", "", "", "", "", 716, 7200, 7820, 0.238999325, null, 7, 13)]
 	Zone716 = 716,
 	[LabelledItem("", "", "", "", "", 724, -3696, 7200, 1.0, null, 7, 13)]
-	Zone724 = 724,
+	Spain = 724,
 	[LabelledItem("", "", "", "", "", 728, 7200, 10800, 0.1, null, 7, 13)]
 	Zone728 = 728,
 	[LabelledItem("", "", "", "", "", 729, 7200, 10800, 0.346920426, null, 7, 13)]
@@ -433,11 +433,11 @@ public enum ZoneId : short
 	[LabelledItem("", "", "", "", "", 744, 3600, 7200, 1.0, null, 7, 13)]
 	Zone744 = 744,
 	[LabelledItem("", "", "", "", "", 748, 5400, 10800, 0.362035626, null, 7, 13)]
-	Zone748 = 748,
+	Eswatini = 748,
 	[LabelledItem("", "", "", "", "", 752, 3600, 7200, 1.0, null, 7, 13)]
-	Zone752 = 752,
+	Sweden = 752,
 	[LabelledItem("", "", "", "", "", 756, 3600, 7200, 1.0, null, 7, 13)]
-	Zone756 = 756,
+	Switzerland = 756,
 	[LabelledItem("", "", "", "", "", 760, 7200, 10800, 0.373337857, null, 7, 13)]
 	Zone760 = 760,
 	[LabelledItem("", "", "", "", "", 762, 16512, 25200, 0.196013625, null, 7, 13)]
@@ -449,9 +449,9 @@ public enum ZoneId : short
 	[LabelledItem("", "", "", "", "", 772, -39600, 46800, 1.0, null, 7, 13)]
 	Zone772 = 772,
 	[LabelledItem("", "", "", "", "", 776, 44400, 50400, 0.434215688, null, 7, 13)]
-	Zone776 = 776,
+	Tonga = 776,
 	[LabelledItem("", "", "", "", "", 780, -14764, -14400, 0.8018204, null, 7, 13)]
-	Zone780 = 780,
+	TrinidadAndTobago = 780,
 	[LabelledItem("", "", "", "", "", 784, 13272, 14400, 1.2, null, 7, 13)]
 	Zone784 = 784,
 	[LabelledItem("", "", "", "", "", 788, 561, 7200, 0.65, null, 7, 13)]
@@ -463,17 +463,17 @@ public enum ZoneId : short
 	[LabelledItem("", "", "", "", "", 796, -18431, -14400, 1.0, null, 7, 13)]
 	Zone796 = 796,
 	[LabelledItem("", "", "", "", "", 798, 43200, 43200, 0.382662693, null, 7, 13)]
-	Zone798 = 798,
+	Tuvalu = 798,
 	[LabelledItem("", "", "", "", "", 800, 8836, 10800, 0.21810578, null, 7, 13)]
-	Zone800 = 800,
+	Uganda = 800,
 	[LabelledItem("", "", "", "", "", 804, 3600, 14400, 0.85, null, 7, 13)]
-	Zone804 = 804,
+	Ukraine = 804,
 	[LabelledItem("", "", "", "", "", 807, 3600, 7200, 0.85, null, 7, 13)]
-	Zone807 = 807,
+	NorthMacedonia = 807,
 	[LabelledItem("", "", "", "", "", 818, 7200, 10800, 0.75, null, 7, 13)]
 	Zone818 = 818,
 	[LabelledItem("", "", "", "", "", 826, 0, 7200, 1.0, "", 7, 13)]
-	Zone826 = 826,
+	UnitedKingdom = 826,
 	[LabelledItem("", "", "", "", "", 831, 0, 7200, 1.0, null, 7, 13)]
 	Zone831 = 831,
 	[LabelledItem("", "", "", "", "", 832, 0, 7200, 1.0, null, 7, 13)]
@@ -481,9 +481,9 @@ public enum ZoneId : short
 	[LabelledItem("", "", "", "", "", 833, 0, 7200, 1.0, null, 7, 13)]
 	Zone833 = 833,
 	[LabelledItem("", "", "", "", "", 834, 8836, 10800, 0.26124402, null, 7, 13)]
-	Zone834 = 834,
+	Tanzania = 834,
 	[LabelledItem("", "", "", "", "", 840, -39600, -14400, 1.0, "", 7, 13)]
-	Zone840 = 840,
+	UnitedStates = 840,
 	[LabelledItem("", "", "", "", "", 850, -14764, -14400, 1.0, null, 7, 13)]
 	Zone850 = 850,
 	[LabelledItem("", "", "", "", "", 854, -968, 0, 0.203125088, null, 7, 13)]
@@ -497,11 +497,11 @@ public enum ZoneId : short
 	[LabelledItem("", "", "", "", "", 876, 43200, 43200, 1.0, null, 7, 13)]
 	Zone876 = 876,
 	[LabelledItem("", "", "", "", "", 882, -41400, 50400, 0.455395049, null, 7, 13)]
-	Zone882 = 882,
+	Samoa = 882,
 	[LabelledItem("", "", "", "", "", 887, 10800, 11212, 0.274259705, null, 7, 13)]
 	Zone887 = 887,
 	[LabelledItem("", "", "", "", "", 891, 0, 0, 0.9, null, 7, 13)]
 	Zone891 = 891,
 	[LabelledItem("", "", "", "", "", 894, 7200, 7820, 0.248998173, null, 7, 13)]
-	Zone894 = 894
+	Zambia = 894
 }

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks a type that holds a value of <typeparamref name="T"/>.
+/// </summary>
+public interface IValueHolder<T>
+{
+}
