@@ -46,5 +46,5 @@ public abstract class ObserverBase<T> : ObservableSource<T>
         if (dispose) subscribers.Dispose();
     }
 
-    protected override IDisposable SubscribeCore(Observer<T> observer) => subscribers.Subscribe(observer);
+    protected override IDisposable SubscribeCore(Observer<T> observer) => subscribers.Subscribe(observer.OnNext, observer.OnErrorResume, observer.OnCompleted);
 }

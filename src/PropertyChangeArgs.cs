@@ -58,7 +58,7 @@ public class NamedChangeArgs<T> :
 
 	private readonly string propertyName;
 
-	public NamedChangeArgs(object sender, string propertyName, T value, T oldValue = default!) : base(value, oldValue)
+	public NamedChangeArgs(object sender, string propertyName, T value, T oldValue = default!) : base(sender, propertyName, value, oldValue)
 	{
 		ArgumentNullException.ThrowIfNull(sender);
 		this.sender = sender;
