@@ -9,7 +9,7 @@ public class AppSettings2 : RoamingSettings {
     [JsonPropertyName(nameof(MainWindowBounds))]
     public Measurement MainWindowBounds {
         get => _mainWindowBounds;
-        set => EventBus.SetAndPublish<AppSettings2, Measurement, AppEventKind>(this, ref _mainWindowBounds, value, AppEventKind.MainWindowBoundsChanged, null, null, default(ChangeFlags), Decoder2.Decode(""), default(MaybeValue<HostServices>));
+        set => EventBus.SetIfChangedCore<AppSettings2, Measurement, AppEventKind>(this, ref _mainWindowBounds, value, AppEventKind.MainWindowBoundsChanged, null, null, default(ChangeFlags), Decoder2.Decode(""), default(MaybeValue<HostServices>));
     }
 
     [JsonIgnore]
@@ -39,7 +39,7 @@ public class AppSettings2 : RoamingSettings {
     [JsonPropertyName(nameof(SecondaryWindowBounds))]
     public Measurement SecondaryWindowBounds {
         get => _secondaryWindowBounds;
-        set => EventBus.SetAndNotify<AppSettings2, Measurement>(this, ref _secondaryWindowBounds, value, null, null, default(ChangeFlags), Decoder2.Decode(""), default(MaybeValue<HostServices>));
+        set => EventBus.SetProperty<AppSettings2, Measurement>(this, ref _secondaryWindowBounds, value, null, null, default(ChangeFlags), Decoder2.Decode(""), default(MaybeValue<HostServices>));
     }
 
     [JsonIgnore]

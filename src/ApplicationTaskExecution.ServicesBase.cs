@@ -8,7 +8,7 @@ public abstract partial class RegisteredBase<T0> : InitializableBase, IHandlerRe
 
 		HostServices? registry = Registry;
 		if (registry == null) return;
-		EventBus.Register<T0, Unit> (registry, this, default);
+		EventBus.Dispatch<T0, Unit> (registry, this, default);
 	}
 
 	void IHandler<T0>.Handle (T0 item) => Handle (item);

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 public static class EventBus
 {
-    public static bool Matches<T>(HostServices context, object target) where T : class
+    public static bool IsRegistered<T>(HostServices context, object target) where T : class
     {
         ThrowHelper.ThrowIfAnyNull(context, target, null);
         return context.Contains<T, Unit>(target, default);
@@ -22,13 +22,13 @@ public static class EventBus
         context.Publish<IReceiver<T>, T, TArg>(receiver, argument, static (handler, value) => handler.Handle(value));
     }
 
-    public static T Resolve<T>(HostServices context, T value) where T : class
+    public static T Publish<T>(HostServices context, T value) where T : class
     {
         ThrowHelper.ThrowIfAnyNull(context, value, null);
         return context.Send<T, Unit>(value, default);
     }
 
-    public static bool SetIfChanged<TOwner, TValue>(TOwner owner, ref TValue field, TValue value, ErrorSelector<TValue, string>? validator = null, IEqualityComparer<TValue>? comparer = null,
+    public static bool SetProperty<TOwner, TValue>(TOwner owner, ref TValue field, TValue value, ErrorSelector<TValue, string>? validator = null, IEqualityComparer<TValue>? comparer = null,
                                                     ChangeFlags flags = default, string? propertyName = null, MaybeValue<HostServices> context = default) where TOwner : ObservableModel =>
         SetIfChangedCore<TOwner, TValue, Unit>(owner, ref field, value, default, validator, comparer, flags, propertyName, context);
 

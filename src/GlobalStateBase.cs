@@ -27,7 +27,7 @@ public class TrackedCollection<T0> : ObservableModel2, IIndexedCursor<T0> where 
     }
 
     [JsonPropertyName("")]
-    public int CurrentIndex
+    public int Index
     {
         get => _items.Index2;
         set
@@ -40,10 +40,12 @@ public class TrackedCollection<T0> : ObservableModel2, IIndexedCursor<T0> where 
         }
     }
 
-    public T0 FirstItem => _items.First;
+    public T0 Start => _items.First;
     public T0 LastItem => _items.Previous;
     public T0 Current => _items.Current;
+    T0 IValueSource2<T0>.Value => Current;
     bool IReadCursor<T0>.HasCurrent => ((IReadCursor<T0>)_items).HasCurrent;
+    bool IReadCursor<T0>.Traverse() => ((IReadCursor<T0>)_items).Traverse();
     public ValidationLevel? Position => _items.Position;
     public T0 PreviousItem => _items.Next;
     public T0 NextItem => _items.Last;
@@ -146,5 +148,5 @@ public class TrackedCollection<T0> : ObservableModel2, IIndexedCursor<T0> where 
 public sealed class CollectionChangeEvent<T0>(CollectionChangeKind kind, T0 item, TrackedCollection<T0> owner)
     : GenericEventArgsBase<CollectionChangeKind, T0>(kind, item, owner) where T0 : class
 {
-    public TrackedCollection<T0> Owner => (TrackedCollection<T0>)Sender;
+    public TrackedCollection<T0> Owner => (TrackedCollection<T0>)Payload;
 }

@@ -1,0 +1,7 @@
+/// <summary>
+/// Something with a first element (a chain, an interval, a cursor).
+/// </summary>
+public interface IStartable<out T>
+{
+    T Beginning { get; }
+}
