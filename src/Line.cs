@@ -2,9 +2,9 @@ using System.Text.Json.Serialization;
 
 public abstract partial class ValidatedField : IToggleable, IFlag, IRefreshable, IRefreshStatus, IToggleable2, IBaseToggle, IProvider<object>, IFlagState, IFocusTarget
 {
-	private BindingSource __Binding;
+	private AppSettings2 __Binding;
 
-	protected ValidatedField(BindingSource binding = null, object source = null, Notice status = default, BindingOptions options = default)
+	protected ValidatedField(AppSettings2 binding = null, object source = null, Notice status = default, BindingOptions options = default)
 	{
 		__Binding = binding;
 		Source = source;
@@ -24,7 +24,7 @@ public abstract partial class ValidatedField : IToggleable, IFlag, IRefreshable,
 	private bool __IsValidationing;
 	public bool IsBusy => __IsValidationing;
 
-	bool IFlag.IsValid
+	bool IFlag.Flagged
 	{
 		get => __IsValidationing;
 		set
@@ -74,7 +74,7 @@ public abstract partial class ValidatedField : IToggleable, IFlag, IRefreshable,
 		__hasKey = StringHelpers.HasText(__key);
 		if (__hasKey)
 		{
-			__useCached = !(__Binding?.CheckOutcome(__key, out __cached) ?? true);
+			__useCached = !(__Binding?.TryGetEntry(__key, out __cached) ?? true);
 		}
 		if (__useCached && !EnumHelpers.HasFlags(options, BindingOptions.SkipCache) && __cached.HasValue)
 		{
@@ -87,7 +87,7 @@ public abstract partial class ValidatedField : IToggleable, IFlag, IRefreshable,
 		__IsValidationing = false;
 		if (__hasKey)
 		{
-			__Binding?.StoreOutcome(__key, __result, __save);
+			__Binding?.SetEntry(__key, __result, __save);
 		}
 		return Outcome = __result;
 	}
@@ -120,7 +120,7 @@ public abstract partial class ValidatedField : IToggleable, IFlag, IRefreshable,
 
 public abstract class ValidatedValueField<T> : ValidatedField, IReadOnlyHolder<T>
 {
-	protected ValidatedValueField(T value, BindingSource binding = null, object source = null, Notice status = default, BindingOptions options = default)
+	protected ValidatedValueField(T value, AppSettings2 binding = null, object source = null, Notice status = default, BindingOptions options = default)
 		: base(binding, source, status, options)
 	{
 		Value5 = value;
@@ -131,4 +131,6 @@ public abstract class ValidatedValueField<T> : ValidatedField, IReadOnlyHolder<T
 	/// </summary>
 	[JsonPropertyName("")]
 	public T Value5 { get; init; }
+
+	T IReadOnlyHolder<T>.Value => Value5;
 }

@@ -20,7 +20,7 @@ public readonly record struct TaggedValue2<T>([property: System.Text.Json.Serial
 
 public abstract class ComponentBase3 : ValidatedValueField<ValidationMessage>
 {
-    protected ComponentBase3(ValidationMessage _template, BindingSource _inline = null, object? _tag = null, Notice _measure = default, BindingOptions _style = 0)
+    protected ComponentBase3(ValidationMessage _template, AppSettings2 _inline = null, object? _tag = null, Notice _measure = default, BindingOptions _style = 0)
         : base(_template, _inline, _tag, _measure, _style)
     {
     }
