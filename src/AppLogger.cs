@@ -37,8 +37,8 @@ public abstract partial class AppLogger : IHostConfiguration, Microsoft.Extensio
 			mode = initialMode;
 			if (appSettings.IsActive)
 			{
-				var registry = new ServiceRegistry();
-				HostServices.Current = registry;
+				var registry = new MessageRegistry();
+				HostServices.Default = registry;
 				this.hostServices = registry;
 			}
 			settings = appSettings;
@@ -51,7 +51,7 @@ public abstract partial class AppLogger : IHostConfiguration, Microsoft.Extensio
 
 	public virtual AppSettings4 Options => settings;
 
-	public HostServices Services => this.hostServices ?? (this.hostServices = HostServices.Current);
+	public HostServices Services => this.hostServices ?? (this.hostServices = HostServices.Default);
 
 	protected virtual void RunApplication()
 	{
