@@ -2,9 +2,9 @@
 // flags it reports through its interfaces (all of them, like the others in src/Line.cs, tell whether a check runs).
 public abstract partial class ValidatedField
 {
-    protected abstract DialogOutcome ValidateCore(object source, Notice status, BindingOptions options, ref bool save);
+    protected abstract DialogOutcome ShowCore(object? source, Notice status, BindingOptions options, ref bool save);
 
-    protected virtual DialogOutcome GetDefaultOutcome() => default;
+    protected virtual DialogOutcome GetDefaultResult() => default;
 
     bool IFlagState.IsActive => __IsValidationing;
 

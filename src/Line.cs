@@ -83,7 +83,7 @@ public abstract partial class ValidatedField : IToggleable, IFlag, IRefreshable,
 		}
 		__save = __hasKey && !EnumHelpers.HasFlags(options, BindingOptions.SkipCache);
 		__IsValidationing = true;
-		__result = ValidateCore(source, status, options, ref __save);
+		__result = ShowCore(source, status, options, ref __save);
 		__IsValidationing = false;
 		if (__hasKey)
 		{
@@ -94,7 +94,7 @@ public abstract partial class ValidatedField : IToggleable, IFlag, IRefreshable,
 
 	public void ResetOutcome()
 	{
-		Outcome = GetDefaultOutcome();
+		Outcome = GetDefaultResult();
 	}
 
 	public virtual void Reset()

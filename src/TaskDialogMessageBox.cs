@@ -4,7 +4,7 @@ using System.Windows.Forms;
 /// <inheritdoc cref="ComponentBase3"/>
 public class TaskDialogMessageBox:ComponentBase3 {
     TaskDialogButton? defaultButton;
-	public TaskDialogMessageBox(ValidationMessage message, BindingSource? source=null, IWin32Window?owner=null, Notice notice=default, BindingOptions options=default) : base(message, source, owner, notice, options){}
+	public TaskDialogMessageBox(ValidationMessage message, AppSettings2? source=null, IWin32Window?owner=null, Notice notice=default, BindingOptions options=default) : base(message, source, owner, notice, options){}
     protected override DialogOutcome ShowCore(object? owner, Notice notice, BindingOptions options, ref bool verify){
         var page=new TaskDialogPage {
             Caption=Value5.Hint,
