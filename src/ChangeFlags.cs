@@ -1,9 +1,11 @@
-/// <summary>Options for setting a property value.</summary>
-[System.Flags]
+/// <summary>
+/// Options of a property set (<see cref="ObservableModel"/>, <see cref="ChangeTrackingBase"/>, <see cref="EventBus"/>).
+/// </summary>
+[Flags]
 public enum ChangeFlags
 {
     None = 0,
-    Force = 1,
+    Force = 1 << 0,
     Silent = 1 << 1,
     IgnoreSuspension = 1 << 2,
     SkipValidation = 1 << 3,

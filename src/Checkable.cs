@@ -1,4 +1,6 @@
-/// <summary>A value that can be empty.</summary>
+/// <summary>
+/// A value that can be empty (read by <c>CoreHelpers.ChooseIfEmpty</c>).
+/// </summary>
 public interface Checkable
 {
     bool IsEmpty { get; }

@@ -16,4 +16,10 @@ public static partial class EnumHelpers
 		4 => Unsafe.As<T0, uint>(ref value),
 		_ => Unsafe.As<T0, ulong>(ref value),
 	};
+
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public static bool AreEqual<T0>(T0 left, T0 right) where T0 : struct, Enum => EqualityComparer<T0>.Default.Equals(left, right);
+
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public static bool HasFlags<T0>(T0 value, T0 flags) where T0 : struct, Enum => value.HasFlag(flags);
 }

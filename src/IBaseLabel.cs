@@ -1,4 +1,5 @@
-/// <summary>Carries a label.</summary>
+// Contract markers the models and the change arguments list (src/Localize.cs,
+// src/TransientObservablePropertyException.cs, src/FileHelper.cs and many more); no member of them is called.
 public interface IBaseLabel
 {
 }
@@ -55,4 +56,36 @@ public interface IAttributed
 public interface ITimestamped
 {
     System.DateTime? OptionalTimestamp { get; }
+}
+
+public interface IColorAdjustment
+{
+}
+
+public interface IDisplayable
+{
+}
+
+public interface IIdentified<T>
+{
+}
+
+public interface IOrderable<T>
+{
+}
+
+public interface IOrderable2<T>
+{
+}
+
+public interface IStructuralTuple<T>
+{
+}
+
+public interface IBoundsPair<T1, T2>
+{
+}
+
+public interface IColorChannels<T>
+{
 }

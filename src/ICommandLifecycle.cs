@@ -1,4 +1,4 @@
-/// <summary>Takes part in a command's life cycle.</summary>
+// Markers of the commands and subjects (src/AsyncRelayCommand.cs, src/AsyncCommand_TArg.cs, src/SubjectBase.cs, ...).
 public interface ICommandLifecycle
 {
 }
@@ -35,5 +35,9 @@ public interface IRectangleBase<T>
 
 /// <summary>Has an offset.</summary>
 public interface IOffsettable<T>
+{
+}
+
+public interface IRaiseNotifier
 {
 }

@@ -1,4 +1,6 @@
-/// <summary>Has a beginning.</summary>
+/// <summary>
+/// Something with a first element (a chain, an interval, a cursor).
+/// </summary>
 public interface IStartable<out T>
 {
     T Beginning { get; }
