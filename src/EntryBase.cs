@@ -11,13 +11,13 @@ public abstract partial class EntryBase : PathEntryBase, IDocumentRoot, IEntryFi
 
 	INodeOwner IDocumentRoot.Root => TreeParent;
 
-	DateTime? INullableTimestamps.Created
+	DateTime? INullableTimestamps.StartedAt
 	{
 		get => CreationTime;
 		set => CreationTime = value;
 	}
 
-	DateTime? INullableTimestamps.Modified
+	DateTime? INullableTimestamps.EndedAt
 	{
 		get => LastWriteTime;
 		set => LastWriteTime = value;

@@ -116,6 +116,7 @@ public enum ViewOptions : short
 public enum DisplayMode : ushort
 {
     None = 0,
+    BuiltInLinks = None,
     Alpha = 1,
     Beta = 2,
     Gamma = 4,
@@ -150,6 +151,7 @@ public enum ColorModel : int
     Triple = 7,
     Quad = 31,
     Full = 255,
+    All = Full,
 }
 
 public enum AccessLevel : int
@@ -203,12 +205,14 @@ public enum BufferState : int
 public enum PathStyle : byte
 {
     None = 0,
+    Regular = None,
     [FormattedText("", "", 'S', default(CodeKind))]
-    Sql = 1,
+    Link = 1,
+    SymbolicLink = Link,
     [FormattedText("", "", 'J', default(CodeKind))]
-    Json = 2,
+    Junction = 2,
     [FormattedText("", "", 'R', default(CodeKind))]
-    Raw = 3,
+    Other = 3,
 }
 
 public enum WorkerState : byte
@@ -241,12 +245,14 @@ public enum FileSignature : int
 public enum AccessMode : int
 {
     None = 0,
-    Read = 1,
-    Write = 2,
-    Execute = 4,
+    Links = 1,
+    FollowLink = 2,
+    Final = 4,
     Delete = 8,
-    ReadWrite = 3,
-    Full = 7,
+    AnyLink = 3,
+    RecurseLinks = 7,
+    ResolveDirectoryLink = Links,
+    ResolveSymbolicLink = FollowLink,
     Admin = 11,
     Maximum = 15,
 }
@@ -296,11 +302,12 @@ public enum Level2 : int
 
 public enum Mode : int
 {
-    Default = 0,
-    Standard = 0,
-    Strict = 1,
-    Loose = 2,
-    Custom = 3,
+    PreOrder = 0,
+    Any = PreOrder,
+    PostOrder = 1,
+    DirectoriesOnly = PostOrder,
+    BreadthFirst = 2,
+    InOrder = 3,
 }
 
 public enum BorderStyle : byte
@@ -386,19 +393,19 @@ public enum Category2 : int
 public enum RenderFlags2 : short
 {
     None = 0,
-    Bold = 1,
-    Italic = 2,
-    Underline = 4,
-    Strike = 8,
-    Shadow = 16,
-    Outline = 32,
-    Blur = 64,
-    Glow = 128,
-    Smooth = 256,
-    Sharp = 512,
-    Dither = 1024,
-    Antialias = 2048,
-    Clip = 4096,
+    Root = 1,
+    Home = 2,
+    DriveRelative = 4,
+    Drive = 8,
+    Unc = 16,
+    Device = 32,
+    LongDrive = 64,
+    LongUnc = 128,
+    LongDevice = 256,
+    Current = 512,
+    Parent = 1024,
+    Name = 2048,
+    Stream = 4096,
     Mask = 8192,
     ClipMask = 12800,
     Styled = 16160,
@@ -501,15 +508,15 @@ public enum KeyCode : byte
 public enum Channel3 : byte
 {
     None = 0,
-    Mono = 1,
-    Stereo = 2,
-    Quad = 4,
+    File = 1,
+    Directory = 2,
+    UnixStyle = 4,
     Triple = 3,
-    Surround = 8,
-    Six = 16,
-    Eight = 32,
-    Ten = 64,
-    Twelve = 128,
+    TrailingSeparator = 8,
+    Rooted = 16,
+    DriveRooted = 32,
+    Relative = 64,
+    Simple = 128,
     Fourteen = 40,
 }
 

@@ -1,5 +1,6 @@
 public enum FeatureFlags2 : ulong {
     None = 0ul,
+    All = ulong.MaxValue,
     [FormattedText("", "", 'R', default(CodeKind), Hint = "", Priority = 12)]
     Bit0 = 1ul,
     [FormattedText("", "", 'H', default(CodeKind), Hint = "", Priority = 6)]

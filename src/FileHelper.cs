@@ -14,9 +14,9 @@ using Microsoft.Win32.SafeHandles;
 
 public partial class AppPath : FileSystemEntry, IDocumentRoot, IEntryFilter, IDisposableEntry, IAnnotated, IRecordSource<FilePath, EntryKey>, IIndexed<string>, ILabelled, IBaseLabel, IAttributed, ITimestamped, INullableTimestamps, IScheduleWindow, IToggleable3, IMarked, IAttributedValue, ITimestampedValue, IMomentStamp, ITimestamp, IDateStamp, ICountdown, IPathRoot, IFileInfo
 {
-    static ColorModel ITimestamped.CreationModel => ColorModel.Full;
+    static ColorModel ITimestamped.ReadableTimestamps => ColorModel.Full;
 
-    static ColorModel ITimestamped.WriteModel => ColorModel.Full;
+    static ColorModel ITimestamped.WritableTimestamps => ColorModel.Full;
 
     static FileAttributes IAttributed.SupportedAttributes
         => FileAttributes.ReadOnly | FileAttributes.Hidden | FileAttributes.System | FileAttributes.Archive
@@ -35,7 +35,7 @@ public partial class AppPath : FileSystemEntry, IDocumentRoot, IEntryFilter, IDi
     /// <inheritdoc />
     public AppPath(System.IO.FileInfo info) : base(new FilePath(((System.IO.FileSystemInfo)info).FullName, Priority3.File, false))
     {
-        fileInfo = info;
+        fileSystemInfo = info;
     }
 
     /// <inheritdoc />
@@ -45,7 +45,7 @@ public partial class AppPath : FileSystemEntry, IDocumentRoot, IEntryFilter, IDi
 
     public System.IO.FileInfo UnderlyingFileInfo { get => RefreshedInfo as System.IO.FileInfo; }
 
-    public ByteSize Length => ByteSize.FromLong(((System.IO.FileSystemInfo)CoreHelpers.AssignOut<System.IO.FileInfo>(UnderlyingFileInfo, out var info)).Exists ? info.Length : 0L);
+    public ByteSize Length => new ByteSize(((System.IO.FileSystemInfo)CoreHelpers.AssignOut<System.IO.FileInfo>(UnderlyingFileInfo, out var info)).Exists ? info.Length : 0L);
 
     public override DirectoryEntry Parent => base.Parent;
 
@@ -270,7 +270,7 @@ public static class FileHandleReader
         var code = errorCode ?? System.Runtime.InteropServices.Marshal.GetLastWin32Error();
         Exception exception = ToReparseError(code) == default
             ? new System.IO.IOException(FilePath.ToStringOrEmpty(path), System.Runtime.InteropServices.Marshal.GetExceptionForHR(System.Runtime.InteropServices.Marshal.GetHRForLastWin32Error()))
-            : new ErrorInfo(ErrorCode.ReparsePoint, path, "") { Position = code };
+            : new ErrorInfo(ErrorInfo.ErrorCode.ReparsePoint, path, "") { Position = code };
         throw exception;
     }
 }

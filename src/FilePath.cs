@@ -1943,7 +1943,7 @@ public partial struct FilePath : IOrderable2<FilePath>, IOrderable<FilePath>, IC
 		}
 
 		[UnscopedRef]
-		public ref PathSegment Current => ref segmentView;
+		public ref PathSegment Current => ref Unsafe.Add(ref segmentView, position - 1);
 
 		[MethodImpl(MethodImplOptions.AggressiveInlining)]
 		public void Dispose2()

@@ -81,7 +81,7 @@ public partial class FileSystemGateway: PatternMatcher, ITextTransform, IGlobSou
     public override IEnumerable <string> EnumerateEntries(FilePath root, NodeKey key = default) {
         return EnumeratePaths(root, key, Priority3.Files, root.IsEmpty);
     }
-    public IEnumerable <AppPath> __ne9e8b9a85e2d958cface30be(FilePath root, NodeKey key = default, IDirectoryFilter <AppPath> filter = null) {
+    public IEnumerable <AppPath> EnumerateFileEntries(FilePath root, NodeKey key = default, IDirectoryFilter <AppPath> filter = null) {
         return ToEntries <AppPath> (EnumerateEntries(root, key), filter);
     }
     private static IEnumerable <string> EnumeratePaths(FilePath root, NodeKey key, Priority3 kinds, bool isEmptyRoot = false) {
@@ -92,7 +92,7 @@ public partial class FileSystemGateway: PatternMatcher, ITextTransform, IGlobSou
         IEnumerable <TEntry> entries = paths.Select (ConverterCache<TEntry>.Selector ?? (ConverterCache<TEntry>.Selector = ConverterCache<TEntry>.Instance.rul));
         return filter != null ? entries.Where (filter.Validate): entries;
     }
-    public string __n718b4ed4ccef07d31ddc69b2() {
+    public string Build() {
         return FilePath.ToStringOrEmpty (DirectoryEntry.CurrentPath);
     }
     public string Combine(string path, string basePath = null) {

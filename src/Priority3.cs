@@ -1,8 +1,14 @@
 public enum Priority3 : byte
 {
-	Low = 0,
+	Unknown = 0,
 	Default = 0,
-	Normal = 1,
-	High = 2,
-	Critical = 3
+	File = 1,
+	Directory = 2,
+	Both = 3,
+	Files = File,
+	Directories = Directory,
+	First = Directory,
+	FilesAndLinksOnly = Files,
+	DirectoriesAndLinksOnly = Directories,
+	FilesDirectoriesAndLinks = Both
 }

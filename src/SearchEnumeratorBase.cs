@@ -38,7 +38,7 @@ public abstract class SearchEnumeratorBase : MatchSpec, IAddressable
                     this.CaseSensitive = path.IsRelativeNamed && validatePath;
                     if (path.IsEmpty)
                     {
-                        this.Root = FilePath.FromString(transform?.__n718b4ed4ccef07d31ddc69b2() ?? "/");
+                        this.Root = FilePath.FromString(transform?.Build() ?? "/");
                     }
                 }
 

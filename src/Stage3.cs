@@ -8,11 +8,11 @@ public enum Stage3
 {
     None,
 
-    Loading,
+    Links,
 
-    Ready,
+    Audio,
 
-    Running,
+    Visual,
 
     Finished,
 }

@@ -20,9 +20,8 @@ public struct TagValue : IPathRoot, IRecordSource<FilePath, EntryKey>, IIndexed<
             text = value;
         }
     }
-    [System.Runtime.CompilerServices.SpecialName]
-    FilePath IRecordSource<FilePath, EntryKey>.__nca6c53cd1feb925eaf507418() {
-        return FilePath.FromString(Text);
+    FilePath IRecordSource<FilePath, EntryKey>.Record {
+        get {return FilePath.FromString(Text);}
     }
     [System.Text.Json.Serialization.JsonPropertyNameAttribute("")]
     public System.Nullable<PathStyle> Weight {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Runtime.CompilerServices;
 
-public interface IFileSystemEntry: IDocumentRoot, IEntryFilter, IDisposableEntry, IAnnotated, IRecordSource<FilePath, EntryKey>, IIndexed<string>, ILabelled, IBaseLabel, IAttributed, ITimestamped, INullableTimestamps, IScheduleWindow, IToggleable3, INodeOwner, Checkable, System.Collections.IEnumerable, IAttributedValue, ITimestampedValue, IMomentStamp, ITimestamp, IDateStamp, ICountdown, IPathRoot {
+public interface IFileSystemEntry: IDocumentRoot, IEntryFilter, IDisposableEntry, IAnnotated, IRecordSource<FilePath, EntryKey>, IIndexed<string>, ILabelled, IBaseLabel, IAttributed, ITimestamped, INullableTimestamps, IScheduleWindow, IToggleable3, INodeOwner, Checkable, System.Collections.IEnumerable, IAttributedValue, ITimestampedValue, IMomentStamp, ITimestamp, IDateStamp, ICountdown, IPathRoot, ITreeNode<DirectoryEntry> {
     IEnumerable <DirectoryEntry> ITreeNode<DirectoryEntry>.Children  {
         get {return ((IPairCollection <DirectoryEntry, AppPath>) this).Left;}
     }

@@ -26,7 +26,7 @@ partial class DirectoryEntry
 		AttributesToSkip = 0,
 	};
 
-	public static DirectoryEntry FromPathString(string src)
+	public static DirectoryEntry FromPath(string src)
 		=> new(src);
 
 	public static DirectoryEntry FromEntryPath(FilePath src)

@@ -1,0 +1,5 @@
+/// <summary>A language.</summary>
+public enum CodeKind : byte
+{
+	None = 0,
+}

@@ -1,0 +1,28 @@
+using System.IO;
+
+public static class FileUtilities
+{
+	/// <summary>Gives <paramref name="target"/> the attributes and time stamps of <paramref name="source"/>.</summary>
+	/// <param name="what">Nothing is copied when none.</param>
+	/// <param name="options">With <see cref="LayoutFlags.ClearReadOnly"/> (and <see cref="LayoutFlags.Force"/>), a read-only target is made writable first.</param>
+	public static void CompareAttributes(INodeOwner source, FileSystemEntry target, FeatureFlags2 what, LayoutFlags options)
+	{
+		if (what == FeatureFlags2.None || source == null || target == null || !target.Exists)
+			return;
+
+		if (FileSystemEntry.ClearReadOnly(target.FullPath, options) == false)
+			return;
+
+		if (source is INullableTimestamps times)
+		{
+			((INullableTimestamps)target).StartedAt = times.StartedAt;
+			((INullableTimestamps)target).EndedAt = times.EndedAt;
+		}
+
+		if (source is ITimestamped accessed)
+			((ITimestamped)target).Accessed = accessed.Accessed;
+
+		if (source is IAttributed attributed)
+			((IAttributed)target).Attributes = attributed.Attributes;
+	}
+}

@@ -1,0 +1,3 @@
+public interface IBoundsPair<T1, T2>
+{
+}

@@ -1,0 +1,4 @@
+public interface IEnd<T>
+{
+	T End { get; }
+}

@@ -1,0 +1,4 @@
+/// <summary>Compares and tells equality of values.</summary>
+public interface IFullComparer<T> : IComparerBridge<T>, IEqualityBridge<T>
+{
+}

@@ -1,0 +1,4 @@
+public interface IHasStart<T>
+{
+	T Start { get; }
+}

@@ -1,0 +1,6 @@
+using System;
+
+public interface IOrderable<T> : IComparable<T>, IEquatable<T>
+	where T : allows ref struct
+{
+}

@@ -1,0 +1,3 @@
+public interface IOrderable2<T> : IOrderable<T>, IComparableBridge<T>
+{
+}

@@ -1,0 +1,4 @@
+public interface IStartable<out T>
+{
+	T Beginning { get; }
+}
