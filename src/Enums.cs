@@ -56,6 +56,7 @@ public enum SortOrder2 : byte
 {
     [FormattedText("", "", '\u200B', default(CodeKind))]
     Default = 0,
+    Both = 3,
     [FormattedText("", "", '&', default(CodeKind), Priority = 1)]
     [StringValue("")]
     Ascending = 1,
