@@ -8,66 +8,66 @@ using Microsoft.Extensions.FileProviders.Physical;
 
 public partial class DirectoryNode :
     FileSystemNode,
-    INodeWithParent,
-    IPathItem,
-    IFileSystemEntry,
-    IPathHolder,
-    IPathSource<EntryPath, PathResult>,
-    INamed<string>,
-    IDescribedItem,
-    IComparableItem,
+    IDocumentRoot,
+    IEntryFilter,
+    IDisposableEntry,
+    IAnnotated,
+    IRecordSource<FilePath, EntryKey>,
+    IIndexed<string>,
+    ILabelled,
+    IBaseLabel,
     IAttributed,
     ITimestamped,
-    ICreationTimed,
-    ITimeSupplier,
-    IMetadataItem,
-    INodeBase,
-    IItemSource,
+    INullableTimestamps,
+    IScheduleWindow,
+    IToggleable3,
+    INodeOwner,
+    Checkable,
     IEnumerable,
-    IDirectoryEntry,
-    IEntryWithChildren,
-    IPathFormattable,
-    IComparableItem2,
-    IChildrenProvider,
+    IAttributedValue,
+    ITimestampedValue,
+    IDateStamp,
+    ICountdown,
+    IPathRoot,
     IEnumerable<IFileInfo>,
-    IDirectoryBrowsable
+    IStringBuilderVisitor
 {
     private static Func<string> _rootDirectoryProvider;
     private static Func<string> _currentDirectoryProvider;
-    private static EntryPath? _root;
+    private static FilePath? _root;
     private static DirectoryNode _cachedRootNode;
     private static readonly EnumerationOptions RecursiveEnumeration;
     private static readonly EnumerationOptions NonRecursiveEnumeration;
 
     private DirectoryNode _resolvedDirectory;
 
-    static NodeKind ITimestamped.ReadableKinds => NodeKind.All;
+    static ColorModel ITimestamped.ReadableTimestamps => ColorModel.All;
 
-    static NodeKind ITimestamped.WritableKinds => NodeKind.All;
+    static ColorModel ITimestamped.WritableTimestamps => ColorModel.All;
 
     static FileAttributes IAttributed.SupportedAttributes =>
         FileAttributes.ReadOnly | FileAttributes.Hidden | FileAttributes.System | FileAttributes.Archive |
         FileAttributes.Normal | FileAttributes.Temporary | FileAttributes.NotContentIndexed;
 
-    public static DirectoryNode Empty => new(EntryPath.Empty, false);
+    public static DirectoryNode Empty => new(FilePath.Empty, false);
 
     public DirectoryNode(string path) : this(path, false) { }
 
-    public DirectoryNode(string path, bool resolve) : this(EntryPath.FromString(path), resolve) { }
+    public DirectoryNode(string path, bool resolve) : this(FilePath.FromString(path), resolve) { }
 
     public DirectoryInfo DirectoryInfo => RefreshedInfo as DirectoryInfo;
 
-    public int SubdirectoryCount => IsAccessible ? Directory.EnumerateDirectories(EntryPath.ToFullString(PathValue), "*", NonRecursiveEnumeration).Count() : 0;
+    public int SubdirectoryCount => IsAccessible ? Directory.EnumerateDirectories(FilePath.ToStringOrEmpty(PathValue), "*", NonRecursiveEnumeration).Count() : 0;
 
     public bool HasFilesAndFolders =>
-        CollectionHelpers.HasItems(Directory.EnumerateFiles(EntryPath.ToFullString(PathValue), "*", SearchOption.TopDirectoryOnly)) &&
-        CollectionHelpers.HasItems(Directory.EnumerateDirectories(EntryPath.ToFullString(PathValue), "*", SearchOption.TopDirectoryOnly));
+        !CoreHelpers.IsNullOrEmpty(Directory.EnumerateFiles(FilePath.ToStringOrEmpty(PathValue), "*", SearchOption.TopDirectoryOnly)) &&
+        !CoreHelpers.IsNullOrEmpty(Directory.EnumerateDirectories(FilePath.ToStringOrEmpty(PathValue), "*", SearchOption.TopDirectoryOnly));
 
     protected override string ResolveLinkTarget(bool? checkExists = default)
     {
         if (!(checkExists ?? Exists)) return null;
 
-        if (!DarkModeSupport.IsWindows) return SystemInfo.LinkTarget;
+        if (!PlatformInfo.Windows) return SystemInfo.LinkTarget;
 
         if ((SystemInfo.Attributes & FileAttributes.ReparsePoint) != FileAttributes.ReparsePoint) return null;
 
@@ -79,32 +79,32 @@ public partial class DirectoryNode :
         return _resolvedDirectory ??= this.ResolveAs<DirectoryNode, DirectoryInfo>(resolveLinks);
     }
 
-    public override bool Delete(DeleteOptions options = default)
+    public override bool Delete(LayoutFlags options = default)
     {
         try
         {
-            var cleared = TryClearReadOnly(Path.Value, options);
+            var cleared = TryClearReadOnly(Path.path, options);
 
             if (cleared == false) return false;
 
-            Directory.Delete(EntryPath.ToFullString(PathValue), EnumUtil.HasFlag(options, DeleteOptions.Recursive));
+            Directory.Delete(FilePath.ToStringOrEmpty(PathValue), EnumUtil.HasFlag(options, LayoutFlags.Recursive));
             return true;
         }
-        catch when (EnumUtil.HasFlag(options, DeleteOptions.DoNotThrow))
+        catch when (EnumUtil.HasFlag(options, LayoutFlags.Silent))
         {
             return false;
         }
     }
 
-    public DirectoryNode EnsureCreated(INodeBase template = null, CreateFlags flags = CreateFlags.DirectoryDefaults, bool allAncestors = false, DeleteOptions options = default)
+    public DirectoryNode EnsureCreated(INodeOwner template = null, FeatureFlags2 flags = FeatureFlags2.All, bool allAncestors = false, LayoutFlags options = default)
     {
         try
         {
             var exists = Exists;
 
-            flags &= CreateFlags.DirectoryDefaults;
+            flags &= FeatureFlags2.All;
 
-            if (template != null && flags != 0 && string.Equals(Name, ((IDescribedItem)template).ItemName, EntryPath.Comparison))
+            if (template != null && flags != 0 && string.Equals(Name, ((ILabelled)template).Label, FilePath.DefaultStringComparison))
             {
                 // Count how many ancestors do not exist yet
                 var missing = 0;
@@ -112,13 +112,13 @@ public partial class DirectoryNode :
                 {
                     if (!allAncestors)
                     {
-                        for (var s = PathValue.Value; TextUtil.HasContent(s) && !Directory.Exists(s); s = System.IO.Path.GetDirectoryName(s))
+                        for (var s = PathValue.path; TextUtil.HasContent(s) && !Directory.Exists(s); s = System.IO.Path.GetDirectoryName(s))
                         {
                             missing++;
                         }
                     }
 
-                    _systemInfo = Directory.CreateDirectory(EntryPath.ToFullString(PathValue));
+                    _systemInfo = Directory.CreateDirectory(FilePath.ToStringOrEmpty(PathValue));
                 }
 
                 if (allAncestors || missing > 0)
@@ -127,19 +127,19 @@ public partial class DirectoryNode :
                     var target = this;
 
                     for (var level = 0;
-                         source != null && target != null && (allAncestors || level < missing) && string.Equals(((IDescribedItem)source).ItemName, target.Name, EntryPath.Comparison);
-                         source = ((INodeWithParent)source).ParentEntry, target = target.ParentDirectory)
+                         source != null && target != null && (allAncestors || level < missing) && string.Equals(((ILabelled)source).Label, target.Name, FilePath.DefaultStringComparison);
+                         source = ((IDocumentRoot)source).Root, target = target.ParentDirectory)
                     {
-                        NodeOperations.Apply(source, target, flags, level++ >= missing ? DeleteOptions.ClearReadOnlyIfNeeded | DeleteOptions.KeepIfExists : default);
+                        FileUtilities.CompareAttributes(source, target, flags, level++ >= missing ? LayoutFlags.ClearReadOnly | LayoutFlags.Force : default);
                     }
                 }
             }
             else if (!exists)
             {
-                _systemInfo = Directory.CreateDirectory(EntryPath.ToFullString(PathValue));
+                _systemInfo = Directory.CreateDirectory(FilePath.ToStringOrEmpty(PathValue));
             }
         }
-        catch when ((options & DeleteOptions.DoNotThrow) != 0)
+        catch when ((options & LayoutFlags.Silent) != 0)
         {
         }
 
@@ -164,9 +164,9 @@ public partial class DirectoryNode :
 
     public static Func<string> CurrentDirectoryProvider => _currentDirectoryProvider;
 
-    public static EntryPath CurrentPath()
+    public static FilePath CurrentPath()
     {
-        return EntryPath.FromString(CurrentDirectoryProvider?.Invoke() ?? Directory.GetCurrentDirectory());
+        return FilePath.FromString(CurrentDirectoryProvider?.Invoke() ?? Directory.GetCurrentDirectory());
     }
 
     /// <summary>Gets the temporary path without its trailing directory separator</summary>
@@ -186,7 +186,7 @@ public partial class DirectoryNode :
     }
 
     /// <summary>Defaults to the temporary path without its trailing directory separator, unless overridden by <see cref="RootDirectoryProvider"/></summary>
-    public static EntryPath GetRootPath()
+    public static FilePath GetRootPath()
     {
         var path = RootDirectoryProvider?.Invoke();
         if (path == null)
@@ -195,10 +195,10 @@ public partial class DirectoryNode :
             path = temp.Substring(0, temp.Length - 1);
         }
 
-        return EntryPath.FromString(path);
+        return FilePath.FromString(path);
     }
 
-    public static EntryPath Root
+    public static FilePath Root
     {
         get
         {
@@ -216,12 +216,12 @@ public partial class DirectoryNode :
         set => _cachedRootNode = value;
     }
 
-    public IEnumerable<string> SubdirectoryPaths => IsAccessible ? Directory.EnumerateDirectories(PathValue.Value, "*", NonRecursiveEnumeration)
+    public IEnumerable<string> SubdirectoryPaths => IsAccessible ? Directory.EnumerateDirectories(PathValue.path, "*", NonRecursiveEnumeration)
                                                                  : Array.Empty<string>();
 
     public IEnumerable<DirectoryNode> Subdirectories => SubdirectoryPaths.Select(c => new DirectoryNode(c));
 
-    public IEnumerable<string> FilePaths => IsAccessible ? Directory.EnumerateFiles(PathValue.Value, "*", NonRecursiveEnumeration)
+    public IEnumerable<string> FilePaths => IsAccessible ? Directory.EnumerateFiles(PathValue.path, "*", NonRecursiveEnumeration)
                                                          : Array.Empty<string>();
 
     public IEnumerable<PhysicalFileInfo> Files => FilePaths.Select(c => new PhysicalFileInfo(c));
@@ -249,14 +249,14 @@ public partial class DirectoryNode :
             yield return s;
     }
 
-    IEnumerable<FileSystemNode> IChildSource<FileSystemNode>.Children =>
+    IEnumerable<FileSystemNode> ITreeNode<FileSystemNode>.Children =>
         Exists
-            ? ChildrenCombiner.Combine<FileSystemNode, DirectoryNode, PhysicalFileInfo>(EntryTarget.Both, () => Subdirectories, () => Files)
+            ? ISourceMerger.SelectSources<FileSystemNode, DirectoryNode, PhysicalFileInfo>(Priority3.Both, () => Subdirectories, () => Files)
             : Array.Empty<FileSystemNode>();
 
     IEnumerator<FileSystemNode> IEnumerable<FileSystemNode>.GetEnumerator()
     {
-        return ((IChildSource<FileSystemNode>)this).Children.GetEnumerator();
+        return ((ITreeNode<FileSystemNode>)this).Children.GetEnumerator();
     }
 
     IEnumerator<IFileInfo> IEnumerable<IFileInfo>.GetEnumerator()
@@ -268,12 +268,12 @@ public partial class DirectoryNode :
 
     public PhysicalFileProvider CreatePhysicalFileProvider(ExclusionFilters exclusions = ExclusionFilters.None)
     {
-        return new PhysicalFileProvider(EntryPath.ToFullString(PathValue), exclusions);
+        return new PhysicalFileProvider(FilePath.ToStringOrEmpty(PathValue), exclusions);
     }
 
     public override bool Equals(object obj)
     {
-        return obj is DirectoryNode other && EntryPath.AreEqual(other.PathValue, PathValue);
+        return obj is DirectoryNode other && FilePath.IsSamePath(other.PathValue, PathValue);
     }
 
     public static DirectoryNode FromPath(string path)
@@ -281,7 +281,7 @@ public partial class DirectoryNode :
         return new DirectoryNode(path);
     }
 
-    public static DirectoryNode FromFilePath(EntryPath path)
+    public static DirectoryNode FromFilePath(FilePath path)
     {
         return new DirectoryNode(path, false);
     }
@@ -306,7 +306,7 @@ public partial class DirectoryNode :
         return new DirectoryNode(path);
     }
 
-    public static DirectoryNode FromPathValue(EntryPath path)
+    public static DirectoryNode FromPathValue(FilePath path)
     {
         return new DirectoryNode(path, false);
     }
@@ -331,18 +331,18 @@ public partial class DirectoryNode :
         return CombineSpan(directory, relative.AsSpan());
     }
 
-    public static DirectoryNode CombineWithPath(DirectoryNode directory, EntryPath relative)
+    public static DirectoryNode CombineWithPath(DirectoryNode directory, FilePath relative)
     {
-        return CombineSpan(directory, relative.Span);
+        return CombineSpan(directory, relative.PathSpan);
     }
 
     public static DirectoryNode CombineSpan(DirectoryNode directory, ReadOnlySpan<char> relative)
     {
         if (directory is null) return null;
 
-        return EntryPath.IsNullOrBlank(relative, PathCheckKind.NullOrWhitespace)
+        return FilePath.IsEmptyOrSeparator(relative, SearchMode.All)
             ? directory
-            : new DirectoryNode(directory.Path.Join(relative, EntryTarget.Directory, false), false);
+            : new DirectoryNode(directory.Path.JoinSpan(relative, Priority3.First, false), false);
     }
 
     static DirectoryNode()

@@ -3,73 +3,73 @@ using System.Collections.Generic;
 using System.IO;
 using System.Runtime.CompilerServices;
 
-public class EntryEnumerator : EntryEnumeratorBase<FileSystemProvider, FileSystemNode, DirectoryNode, PhysicalFileInfo>
+public class EntryEnumerator : TypedSearchEnumerator<FileSystemProvider, FileSystemNode, DirectoryNode, PhysicalFileInfo>
 {
     private EnumerationOptions recursiveDirectoryOptions;
     private EnumerationOptions directoryOptions;
     private EnumerationOptions recursiveFileOptions;
     private EnumerationOptions fileOptions;
 
-    public EntryEnumerator(EntryPath path, EnumerationFilter filter, EnumerationContext context, bool throwErrors = true)
+    public EntryEnumerator(FilePath path, GlobPattern filter, Capabilities2 context, bool throwErrors = true)
         : base(FileSystemProvider.Instance, path, filter, context, throwErrors)
     {
     }
 
-    protected override bool IsDirectoryMatch(EntryResult entry)
+    protected override bool IsEntryVisible(TagValue entry)
     {
-        return SpanHelper.MatchDirectory(FilterKind, entry.Path, false, entry.LinkTarget);
+        return MatchFlagHelpers.rbz(Kind, entry.Text, false, entry.Weight);
     }
 
-    protected override bool IsFileMatch(EntryResult entry)
+    protected override bool IsEntryMatch(TagValue entry)
     {
-        return SpanHelper.MatchFile(FilterKind, entry.Path, false, entry.LinkTarget);
+        return MatchFlagHelpers.rca(Kind, entry.Text, false, entry.Weight);
     }
 
-    protected override bool ReturnSpecialDirectories => true;
+    protected override bool IsFlatSearch => true;
 
-    protected override IEnumerable<string> EnumerateDirectories(string path, string pattern = null)
+    protected override IEnumerable<string> ListEntries(string path, string pattern = null)
     {
         try
         {
             return FileSystemProvider.EnumerateDirectoriesRaw(path, pattern ?? "*", DirectoryEnumerationOptions);
         }
-        catch (DirectoryNotFoundException) when (!ThrowErrors)
+        catch (DirectoryNotFoundException) when (!IsRecursive)
         {
         }
         return Array.Empty<string>();
     }
 
-    protected override IEnumerable<string> EnumerateFiles(string path, string pattern = null)
+    protected override IEnumerable<string> ListNestedEntries(string path, string pattern = null)
     {
         try
         {
             return FileSystemProvider.EnumerateFilesRaw(path, pattern ?? "*", FileEnumerationOptions);
         }
-        catch (DirectoryNotFoundException) when (!ThrowErrors)
+        catch (DirectoryNotFoundException) when (!IsRecursive)
         {
         }
         return Array.Empty<string>();
     }
 
-    protected override IEnumerable<string> EnumerateRecursiveDirectories(string path, string pattern = null)
+    protected override IEnumerable<string> ListSiblingEntries(string path, string pattern = null)
     {
         try
         {
             return FileSystemProvider.EnumerateDirectoriesRaw(path, pattern ?? "*", RecursiveDirectoryOptions);
         }
-        catch (DirectoryNotFoundException) when (!ThrowErrors)
+        catch (DirectoryNotFoundException) when (!IsRecursive)
         {
         }
         return Array.Empty<string>();
     }
 
-    protected override IEnumerable<string> EnumerateRecursiveFiles(string path, string pattern = null)
+    protected override IEnumerable<string> ListAllEntries(string path, string pattern = null)
     {
         try
         {
             return FileSystemProvider.EnumerateFilesRaw(path, pattern ?? "*", RecursiveFileOptions);
         }
-        catch (DirectoryNotFoundException) when (!ThrowErrors)
+        catch (DirectoryNotFoundException) when (!IsRecursive)
         {
         }
         return Array.Empty<string>();
@@ -78,15 +78,15 @@ public class EntryEnumerator : EntryEnumeratorBase<FileSystemProvider, FileSyste
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     private bool ShouldSkipReparsePoints(bool directories)
     {
-        if (!IgnoreLinks)
+        if (!HasAnyKind)
         {
             return false;
         }
-        if ((ushort)FilterKind == 0)
+        if ((ushort)Kind == 0)
         {
             return true;
         }
-        return directories ? IgnoreDirectoryLinks : IgnoreFileLinks;
+        return directories ? HasAllWildcard : HasAllDotFlags;
     }
 
     private EnumerationOptions RecursiveDirectoryOptions => recursiveDirectoryOptions ?? (recursiveDirectoryOptions = CreateOptions(true, true));
@@ -102,8 +102,8 @@ public class EntryEnumerator : EntryEnumeratorBase<FileSystemProvider, FileSyste
         return new EnumerationOptions
         {
             AttributesToSkip = ShouldSkipReparsePoints(directories) ? FileAttributes.ReparsePoint : default,
-            IgnoreInaccessible = !ThrowErrors,
-            MatchCasing = CaseSensitive ? MatchCasing.CaseSensitive : MatchCasing.PlatformDefault,
+            IgnoreInaccessible = !IsRecursive,
+            MatchCasing = IsCaseInsensitive ? MatchCasing.CaseSensitive : MatchCasing.PlatformDefault,
             ReturnSpecialDirectories = false,
             MatchType = MatchType.Simple,
             RecurseSubdirectories = recursive,

@@ -3,46 +3,46 @@ using System.IO;
 using System.Runtime.CompilerServices;
 using System.Text.Json.Serialization;
 
-///<summary>Represents all things that have an <see cref="EntryPath"/>, and can be thought of as a <i>file system entry</i></summary>
-public abstract class FileSystemNode :
+///<summary>Represents all things that have an <see cref="FilePath"/>, and can be thought of as a <i>file system entry</i></summary>
+public abstract partial class FileSystemNode :
     TypedNode<FileSystemProvider, FileSystemNode, DirectoryNode, PhysicalFileInfo>,
-    INodeWithParent,
-    IPathItem,
-    IFileSystemEntry,
-    IPathHolder,
-    IPathSource<EntryPath, PathResult>,
-    INamed<string>,
-    IDescribedItem,
-    IComparableItem,
+    IDocumentRoot,
+    IEntryFilter,
+    IDisposableEntry,
+    IAnnotated,
+    IRecordSource<FilePath, EntryKey>,
+    IIndexed<string>,
+    ILabelled,
+    IBaseLabel,
     IAttributed,
     ITimestamped,
-    ICreationTimed,
-    ITimeSupplier,
-    IMetadataItem,
-    IDirectoryEntry,
-    IEntryWithChildren,
-    IPathFormattable,
-    IComparableItem2,
-    IChildrenProvider
+    INullableTimestamps,
+    IScheduleWindow,
+    IToggleable3,
+    IAttributedValue,
+    ITimestampedValue,
+    IDateStamp,
+    ICountdown,
+    IPathRoot
 {
     protected FileSystemInfo _systemInfo;
     private DirectoryNode _parent;
     private string _linkTarget;
     private bool _linkTargetResolved;
-    private readonly TimedCache<FileSystemNode, (bool, bool)> _existenceCache;
+    private readonly ExpiringFunction<FileSystemNode, (bool, bool)> _existenceCache;
 
-    protected FileSystemNode(EntryPath p) : base(p)
+    protected FileSystemNode(FilePath p) : base(p)
     {
-        _existenceCache = new TimedCache<FileSystemNode, (bool, bool)>(
-            node => (CollectionHelpers.Capture(node.IsSymbolicLink, out var isLink),
+        _existenceCache = new ExpiringFunction<FileSystemNode, (bool, bool)>(
+            node => (CoreHelpers.AssignOut(node.IsSymbolicLink, out var isLink),
                 isLink
                     ? node.ResolveDirectory(true).Exists
                     : node.Exists), TimeSpan.FromSeconds(5));
     }
 
-    public FileSystemInfo SystemInfo => _systemInfo ??= this is not IFileNode
-                                                        ? new DirectoryInfo(EntryPath.ToFullString(PathValue))
-                                                        : new FileInfo(EntryPath.ToFullString(PathValue));
+    public FileSystemInfo SystemInfo => _systemInfo ??= this is not IFileEntry
+                                                        ? new DirectoryInfo(FilePath.ToStringOrEmpty(PathValue))
+                                                        : new FileInfo(FilePath.ToStringOrEmpty(PathValue));
 
     public FileSystemInfo RefreshedInfo
     {
@@ -77,10 +77,10 @@ public abstract class FileSystemNode :
     {
         get
         {
-            if (!DarkModeSupport.IsWindows)
+            if (!PlatformInfo.Windows)
                 return CachedLinkTarget != null;
 
-            return (int)CollectionHelpers.Capture(RefreshedInfo.Attributes, out FileAttributes attributes) >= 0
+            return (int)CoreHelpers.AssignOut(RefreshedInfo.Attributes, out FileAttributes attributes) >= 0
                 && (attributes & FileAttributes.ReparsePoint) == FileAttributes.ReparsePoint
                 && GetLinkTarget(true) != null;
         }
@@ -116,7 +116,7 @@ public abstract class FileSystemNode :
         return !(checkExists ?? Exists) ? null : SystemInfo.LinkTarget;
     }
 
-    public bool IsAccessible => _existenceCache.GetValue(this).Item2;
+    public bool IsAccessible => _existenceCache.Get(this).Item2;
 
     #region System.IO properties
 
@@ -202,16 +202,16 @@ public abstract class FileSystemNode :
 
     #endregion System.IO properties
 
-    public static bool? TryClearReadOnly(string path, DeleteOptions options)
+    public static bool? TryClearReadOnly(string path, LayoutFlags options)
     {
-        if ((options & DeleteOptions.ClearReadOnlyIfNeeded) == 0)
+        if ((options & LayoutFlags.ClearReadOnly) == 0)
             return null;
 
         var attributes = File.GetAttributes(path);
 
         var isReadOnly = (attributes & FileAttributes.ReadOnly) == FileAttributes.ReadOnly;
 
-        if (isReadOnly && (options & DeleteOptions.KeepIfExists) == 0)
+        if (isReadOnly && (options & LayoutFlags.Force) == 0)
             return false;
 
         if (isReadOnly)
@@ -222,18 +222,18 @@ public abstract class FileSystemNode :
 
     public override bool Equals(object obj)
     {
-        return obj is FileSystemNode other && EntryPath.AreEqual(other.PathValue, PathValue);
+        return obj is FileSystemNode other && FilePath.IsSamePath(other.PathValue, PathValue);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static bool NodesEqual(FileSystemNode left, FileSystemNode right)
-        => left is null && right is null || left is not null && right is not null && EntryPath.AreEqual(left.PathValue, right.PathValue);
+        => left is null && right is null || left is not null && right is not null && FilePath.IsSamePath(left.PathValue, right.PathValue);
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static bool NodesNotEqual(FileSystemNode left, FileSystemNode right)
-        => (left is not null || right is not null) && (left is null || right is null || !EntryPath.AreEqual(left.PathValue, right.PathValue));
+        => (left is not null || right is not null) && (left is null || right is null || !FilePath.IsSamePath(left.PathValue, right.PathValue));
 
     public static string FormatNode(FileSystemNode node) => node.ToString();
 
-    public static EntryPath GetPathValue(FileSystemNode node) => node.PathValue;
+    public static FilePath GetPathValue(FileSystemNode node) => node.PathValue;
 }

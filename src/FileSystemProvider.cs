@@ -2,53 +2,53 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 
-public class FileSystemProvider : FileSystemProviderBase, IDirectoryEntryProvider, IFileEntryProvider, IEntryProvider, IPathProvider, ChildrenCombiner
+public class FileSystemProvider : PatternMatcher, ITextTransform, IGlobSource, IProviderSet, IFileTypeResolver, ISourceMerger, INodeCore<FileSystemProvider, FileSystemNode, DirectoryNode, PhysicalFileInfo>
 {
     private static FileSystemProvider instance;
 
     public static FileSystemProvider Instance => instance ?? (instance = new FileSystemProvider());
 
-    public override EntryKind Kind => EntryKind.Physical;
+    public override Stage3 Source => Stage3.Links;
 
-    public override FeatureFlags SupportedFeatures
+    public override AccessFlags2 Capabilities
     {
         get
         {
-            if (!DarkModeSupport.IsWindows)
+            if (!PlatformInfo.Windows)
             {
-                return FeatureFlags.Read | FeatureFlags.Write | FeatureFlags.Enumerate | FeatureFlags.Watch | FeatureFlags.CaseSensitive | FeatureFlags.Links;
+                return AccessFlags2.FileNameLengthIsReparseDataSize;
             }
-            return FeatureFlags.Read | FeatureFlags.Write | FeatureFlags.Enumerate | FeatureFlags.Watch | FeatureFlags.CaseInsensitive | FeatureFlags.Links;
+            return AccessFlags2.PrivateDataStreamsAreReparsePoints;
         }
     }
 
-    public override PathCheckKind DefaultRoot => EntryPath.DefaultCheckKind;
+    public override SearchMode Diagnostics => FilePath.PlatformStyle;
 
-    public override bool IsDirectoryName(string path)
+    public override bool IsKnownName(string path)
     {
         return DirectoryNode.DirectoryExists(path);
     }
 
-    public override bool IsFileName(string path)
+    public override bool IsKnownExtension(string path)
     {
         return PhysicalFileInfo.Exists2(path);
     }
 
-    public override bool TryGetEntry(string path, EntryMode mode, out EntryResult result, bool checkExists = true)
+    public override bool __ncbe8920e023c6716ded61855(string path, AccessMode mode, out TagValue result, bool checkExists = true)
     {
-        return TryGetEntryInternal(path, EntryTarget.Directory, mode, out result, checkExists);
+        return __n2cbec6f4f63a3e4ab89d80b1(path, Priority3.Directories, mode, out result, checkExists);
     }
 
-    public override bool TryGetEntryInternal(string path, EntryTarget target, EntryMode mode, out EntryResult result, bool checkExists = true)
+    public override bool __n2cbec6f4f63a3e4ab89d80b1(string path, Priority3 target, AccessMode mode, out TagValue result, bool checkExists = true)
     {
-        if (string.IsNullOrEmpty(path) || target == EntryTarget.None)
+        if (string.IsNullOrEmpty(path) || target == Priority3.Unknown)
         {
-            result = new EntryResult(path ?? "", null, null, null, null);
+            result = new TagValue(path ?? "", null, null, null, null);
             return false;
         }
-        if (mode == EntryMode.None)
+        if (mode == AccessMode.None)
         {
-            result = new EntryResult(path, LinkKind.None, "", "", "");
+            result = new TagValue(path, PathStyle.None, "", "", "");
             return true;
         }
 
@@ -56,9 +56,9 @@ public class FileSystemProvider : FileSystemProviderBase, IDirectoryEntryProvide
         FileSystemInfo finalTarget = null;
         bool directoryExists = false;
         bool fileExists = false;
-        bool needsLink = EnumUtil.HasAnyFlag(mode, EntryMode.LinkTarget | EntryMode.ResolvedTarget | EntryMode.LinkType);
+        bool needsLink = EnumUtil.HasAnyFlag(mode, AccessMode.AnyLink);
         bool resolved = false;
-        if (EnumUtil.HasFlag(target, EntryTarget.Directory))
+        if (EnumUtil.HasFlag(target, Priority3.Directories))
         {
             if (checkExists && Directory.Exists(path))
             {
@@ -73,7 +73,7 @@ public class FileSystemProvider : FileSystemProviderBase, IDirectoryEntryProvide
                 }
                 if (!needsLink || link != null)
                 {
-                    if (EnumUtil.HasFlag(mode, EntryMode.FinalTarget))
+                    if (EnumUtil.HasFlag(mode, AccessMode.Final))
                     {
                         finalTarget = Directory.ResolveLinkTarget(path, true);
                         resolved = true;
@@ -81,7 +81,7 @@ public class FileSystemProvider : FileSystemProviderBase, IDirectoryEntryProvide
                 }
             }
         }
-        if (!resolved && EnumUtil.HasFlag(target, EntryTarget.File))
+        if (!resolved && EnumUtil.HasFlag(target, Priority3.Files))
         {
             if (checkExists && File.Exists(path))
             {
@@ -95,7 +95,7 @@ public class FileSystemProvider : FileSystemProviderBase, IDirectoryEntryProvide
                 }
                 if (!needsLink || link != null)
                 {
-                    if (EnumUtil.HasFlag(mode, EntryMode.FinalTarget))
+                    if (EnumUtil.HasFlag(mode, AccessMode.Final))
                     {
                         finalTarget = File.ResolveLinkTarget(path, true);
                     }
@@ -104,58 +104,58 @@ public class FileSystemProvider : FileSystemProviderBase, IDirectoryEntryProvide
         }
 
         string linkTarget = link?.FullName;
-        LinkKind? linkKind = null;
-        if (EnumUtil.HasFlag(mode, EntryMode.LinkType))
+        PathStyle? linkKind = null;
+        if (EnumUtil.HasFlag(mode, AccessMode.Links))
         {
-            linkKind = link == null ? LinkKind.None : LinkKind.SymbolicLink;
-            if (linkKind == LinkKind.SymbolicLink && DarkModeSupport.IsWindows && NativeFileReader.TryQueryStatus(EntryPath.Parse(path), out FileStatus status, false))
+            linkKind = link == null ? PathStyle.None : PathStyle.Link;
+            if (linkKind == PathStyle.Link && PlatformInfo.Windows && NativeFileReader.TryQueryStatus(FilePath.FromString(path), out ProjectFileInfo status, false))
             {
                 linkKind = NativeFileReader.ClassifyStatus(status);
             }
         }
 
         string resolvedTarget = null;
-        if (!string.IsNullOrEmpty(linkTarget) && EnumUtil.HasFlag(mode, EntryMode.ResolvedTarget))
+        if (!string.IsNullOrEmpty(linkTarget) && EnumUtil.HasFlag(mode, AccessMode.FollowLink))
         {
-            EntryPath entryPath = EntryPath.Parse(path);
-            resolvedTarget = EntryPath.IsFullPath(linkTarget, DefaultRoot)
+            FilePath entryPath = FilePath.FromString(path);
+            resolvedTarget = FilePath.IsRelativeLike(linkTarget, Diagnostics)
                 ? linkTarget
-                : EntryPath.Resolve(linkTarget, EntryPath.ToPathString(entryPath.Parent), PathCheckKind.None, false);
+                : FilePath.NormalizeFullPath(linkTarget, FilePath.ToStringOrEmpty(entryPath.Directory), SearchMode.NoTilde, false);
         }
 
-        result = new EntryResult(path, linkKind, linkTarget, resolvedTarget, finalTarget?.FullName);
+        result = new TagValue(path, linkKind, linkTarget, resolvedTarget, finalTarget?.FullName);
         return true;
     }
 
-    public override IEnumerable<string> EnumerateDirectoryPaths(EntryPath path, EnumerationOptionsArg options = default)
+    public override IEnumerable<string> EnumerateMatches(FilePath path, NodeKey options = default)
     {
-        return EnumeratePaths(path, options, EntryTarget.Directory, path.ThrowErrors);
+        return EnumeratePaths(path, options, Priority3.Directories, path.IsEmpty);
     }
 
-    public IEnumerable<DirectoryNode> EnumerateFileEntries(EntryPath path, EnumerationOptionsArg options = default, IDirectoryValidator<DirectoryNode> validator = null)
+    public IEnumerable<DirectoryNode> EnumerateFileEntries(FilePath path, NodeKey options = default, IFileFilter<DirectoryNode> validator = null)
     {
-        return CreateEntries(EnumerateDirectoryPaths(path, options), validator);
+        return CreateEntries(EnumerateMatches(path, options), validator);
     }
 
-    public override IEnumerable<string> EnumerateFilePaths(EntryPath path, EnumerationOptionsArg options = default)
+    public override IEnumerable<string> EnumerateEntries(FilePath path, NodeKey options = default)
     {
-        return EnumeratePaths(path, options, EntryTarget.File, path.ThrowErrors);
+        return EnumeratePaths(path, options, Priority3.Files, path.IsEmpty);
     }
 
-    public IEnumerable<PhysicalFileInfo> EnumerateDirectoryEntries(EntryPath path, EnumerationOptionsArg options = default, IFileValidator<PhysicalFileInfo> validator = null)
+    public IEnumerable<PhysicalFileInfo> EnumerateDirectoryEntries(FilePath path, NodeKey options = default, IDirectoryFilter<PhysicalFileInfo> validator = null)
     {
-        return CreateEntries(EnumerateFilePaths(path, options), validator);
+        return CreateEntries(EnumerateEntries(path, options), validator);
     }
 
-    private static IEnumerable<string> EnumeratePaths(EntryPath path, EnumerationOptionsArg options, EntryTarget target, bool throwErrors = false)
+    private static IEnumerable<string> EnumeratePaths(FilePath path, NodeKey options, Priority3 target, bool throwErrors = false)
     {
-        IEntryEnumerator enumerator = new EntryEnumerator(path, options.Filter, options.Context, throwErrors);
+        SearchEnumeratorBase enumerator = new EntryEnumerator(path, options.Name, options.Flags, throwErrors);
         return enumerator.Enumerate(target);
     }
 
-    private static IEnumerable<T> CreateEntries<T>(IEnumerable<string> paths, IEntryValidator<T> validator = null) where T : FileSystemNode, IPathFactory<T>
+    private static IEnumerable<T> CreateEntries<T>(IEnumerable<string> paths, IEntryFilterBase<T> validator = null) where T : FileSystemNode, IEntryFactoryBase<T>
     {
-        IEnumerable<T> entries = paths.Select(entryPath => T.Create(entryPath));
+        IEnumerable<T> entries = paths.Select(entryPath => T.FromPath(entryPath));
         if (validator != null)
         {
             return entries.Where(validator.Validate);
@@ -163,14 +163,14 @@ public class FileSystemProvider : FileSystemProviderBase, IDirectoryEntryProvide
         return entries;
     }
 
-    public string GetCurrentDirectory()
+    public string Build()
     {
-        return EntryPath.ToPathString(DirectoryNode.CurrentPath());
+        return FilePath.ToStringOrEmpty(DirectoryNode.CurrentPath());
     }
 
-    public string CombinePath(string path, string basePath = null)
+    public string Combine(string path, string basePath = null)
     {
-        return EntryPath.Resolve(path, basePath, PathCheckKind.None, null);
+        return FilePath.NormalizeFullPath(path, basePath, SearchMode.NoTilde, null);
     }
 
     public static IEnumerable<string> EnumerateDirectoriesRaw(string path, string pattern, EnumerationOptions options)

@@ -5,12 +5,12 @@ public static class FileUtilities
 	/// <summary>Gives <paramref name="target"/> the attributes and time stamps of <paramref name="source"/>.</summary>
 	/// <param name="what">Nothing is copied when none.</param>
 	/// <param name="options">With <see cref="LayoutFlags.ClearReadOnly"/> (and <see cref="LayoutFlags.Force"/>), a read-only target is made writable first.</param>
-	public static void CompareAttributes(INodeOwner source, FileSystemEntry target, FeatureFlags2 what, LayoutFlags options)
+	public static void CompareAttributes(INodeOwner source, IDocumentRoot target, FeatureFlags2 what, LayoutFlags options)
 	{
-		if (what == FeatureFlags2.None || source == null || target == null || !target.Exists)
+		if (what == FeatureFlags2.None || source == null || target == null || !((IToggleable3)target).IsEnabled)
 			return;
 
-		if (FileSystemEntry.ClearReadOnly(target.FullPath, options) == false)
+		if (FileSystemEntry.ClearReadOnly(FilePath.ToStringOrEmpty(((IRecordSource<FilePath, EntryKey>)target).Record), options) == false)
 			return;
 
 		if (source is INullableTimestamps times)

@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 
-public interface IEntryCollection : INodeWithParent, IPathItem, IFileSystemEntry, IPathHolder, IPathSource<EntryPath, PathResult>, INamed<string>, IDescribedItem, IComparableItem, IAttributed, ITimestamped, ICreationTimed, ITimeSupplier, IMetadataItem, INodeBase, IItemSource, IEnumerable, IDirectoryEntry, IEntryWithChildren, IPathFormattable, IComparableItem2, IChildrenProvider
+public interface IEntryCollection : IDocumentRoot, IEntryFilter, IDisposableEntry, IAnnotated, IRecordSource<FilePath, EntryKey>, IIndexed<string>, ILabelled, IBaseLabel, IAttributed, ITimestamped, INullableTimestamps, IScheduleWindow, IToggleable3, INodeOwner, Checkable, IEnumerable, IAttributedValue, ITimestampedValue, IDateStamp, ICountdown, IPathRoot, ITreeNode<DirectoryNode>
 {
-    IEnumerable<DirectoryNode> IChildSource<DirectoryNode>.Children => ((IDirectoryContent<DirectoryNode, PhysicalFileInfo>)this).Directories;
+    IEnumerable<DirectoryNode> ITreeNode<DirectoryNode>.Children => ((IPairCollection<DirectoryNode, PhysicalFileInfo>)this).Left;
 }

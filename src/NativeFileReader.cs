@@ -10,10 +10,10 @@ public static partial class NativeFileReader
 
 	private const uint FSCTL_GET_REPARSE_POINT = 0x000900A8;
 
-	public static bool TryQueryStatus(EntryPath path, out ReparseTag result, bool forceRefresh = false)
+	public static bool TryQueryStatus(FilePath path, out ProjectFileInfo result, bool forceRefresh = false)
 	{
-		result = ReparseTag.None;
-		var pooled = BufferPool.Rent<byte>(BUFFER_SIZE, out var buffer, null);
+		result = ProjectFileInfo.None;
+		var pooled = ArrayHelpers.RentWrapper<byte>(BUFFER_SIZE, out var buffer, null);
 		try
 		{
 			var hFile = OpenFileHandle(path, FileAccessRights.GenericRead, forceRefresh);
@@ -24,7 +24,7 @@ public static partial class NativeFileReader
 				{
 					return false;
 				}
-				result = exInfo.Tag;
+				result = exInfo.ReparseTag;
 				return true;
 			}
 			finally
@@ -34,13 +34,13 @@ public static partial class NativeFileReader
 		}
 		finally
 		{
-			pooled.Release();
+			pooled.Dispose();
 		}
 	}
 
-	public static string? ReadAllText(EntryPath path, bool forceRefresh = false)
+	public static string? ReadAllText(FilePath path, bool forceRefresh = false)
 	{
-		var pooled = BufferPool.Rent<byte>(BUFFER_SIZE, out var buffer, null);
+		var pooled = ArrayHelpers.RentWrapper<byte>(BUFFER_SIZE, out var buffer, null);
 		try
 		{
 			var hFile = OpenFileHandle(path, FileAccessRights.GenericRead, forceRefresh);
@@ -51,11 +51,11 @@ public static partial class NativeFileReader
 				{
 					return null;
 				}
-				if (exInfo.Tag != ReparseTag.MountPoint)
+				if (exInfo.ReparseTag != ProjectFileInfo.MountPoint)
 				{
 					return null;
 				}
-				var slice = SpanReader.Cast<char>(rest.Slice(exInfo.PathInfo.PrintNameOffset, exInfo.PathInfo.PrintNameLength));
+				var slice = SpanCast.Cast<char>(rest.Slice(exInfo.PrintName.Offset, exInfo.PrintName.Length));
 				if (MemoryExtensions.StartsWith(slice, @"UNC\".AsSpan()))
 				{
 					slice = slice.Slice(@"UNC\".Length);
@@ -69,25 +69,25 @@ public static partial class NativeFileReader
 		}
 		finally
 		{
-			pooled.Release();
+			pooled.Dispose();
 		}
 	}
 
-	public static bool TryGetReparseData(PathHandle<SafeFileHandle> handle, [In] ref Span<byte> scratch,
-		out ReparseData result, out ReadOnlySpan<byte> rest, bool forceRefresh = false)
+	public static bool TryGetReparseData(ScopedResource<SafeFileHandle> handle, [In] ref Span<byte> scratch,
+		out ReparseDataHeader result, out ReadOnlySpan<byte> rest, bool forceRefresh = false)
 	{
 		result = default;
 		rest = default;
-		if (!handle.TryGetHandle(out var hFile))
+		if (!handle.TryGetResource(out var hFile))
 		{
 			return false;
 		}
-		if (NativeMethods.DeviceIoControl(hFile, FSCTL_GET_REPARSE_POINT, IntPtr.Zero, 0u,
-			StatusJoiner.GetReference(scratch), (uint)BUFFER_SIZE, out _, IntPtr.Zero))
+		if (ConsoleInterop.DeviceIoControl(hFile, FSCTL_GET_REPARSE_POINT, IntPtr.Zero, 0u,
+			SpanUtilities.PinnedAddress<byte>(scratch), (uint)BUFFER_SIZE, out _, IntPtr.Zero))
 		{
-			if (SpanReader.TryRead(scratch, out result))
+			if (SpanCast.TryRead<ReparseDataHeader>(scratch, out result))
 			{
-				rest = StatusJoiner.AsReadOnly(scratch.Slice(result.ExtendedOffset));
+				rest = SpanUtilities.ReadOnlyViewOf<byte>(scratch.Slice((int)result.DataOffset));
 				return true;
 			}
 			return false;
@@ -95,15 +95,15 @@ public static partial class NativeFileReader
 
 		if (forceRefresh)
 		{
-			ThrowLastError(handle.Path, null);
+			ThrowLastError(handle.Root, null);
 		}
 		return false;
 	}
 
-	public static PathHandle<SafeFileHandle> OpenFileHandle(EntryPath path, FileAccessRights access, bool forceRefresh = false)
+	public static ScopedResource<SafeFileHandle> OpenFileHandle(FilePath path, FileAccessRights access, bool forceRefresh = false)
 	{
-		SafeFileHandle? hFile = NativeMethods.CreateFile(EntryPath.ToPath(path), access, FileShare.ReadWrite | FileShare.Delete,
-			IntPtr.Zero, FileMode.Open, FileFlags.BackupSemantics | FileFlags.OpenReparsePoint, IntPtr.Zero);
+		SafeFileHandle? hFile = ConsoleInterop.CreateFile(FilePath.ToStringOrEmpty(path), access, FileShare.ReadWrite | FileShare.Delete,
+			IntPtr.Zero, FileMode.Open, FileFlagsAndAttributes.BackupSemantics | FileFlagsAndAttributes.OpenReparsePoint, IntPtr.Zero);
 		if (hFile is null || hFile.IsInvalid)
 		{
 			hFile?.Dispose();
@@ -113,7 +113,7 @@ public static partial class NativeFileReader
 				ThrowLastError(path, null);
 			}
 		}
-		return new PathHandle<SafeFileHandle>(path, hFile);
+		return new ScopedResource<SafeFileHandle>(path, hFile);
 	}
 
 	[MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -121,11 +121,11 @@ public static partial class NativeFileReader
 		errorCode < 4390 || errorCode > 4395 ? default : (ReparseError)errorCode;
 
 	[MethodImpl(MethodImplOptions.AggressiveInlining)]
-	public static LinkKind ClassifyStatus(ReparseTag tag) => tag switch
+	public static PathStyle ClassifyStatus(ProjectFileInfo tag) => tag switch
 	{
-		ReparseTag.None => LinkKind.None,
-		ReparseTag.MountPoint => LinkKind.Junction,
-		ReparseTag.Symlink or ReparseTag.LxSymlink => LinkKind.Symlink,
-		_ => LinkKind.Unknown,
+		ProjectFileInfo.None => PathStyle.None,
+		ProjectFileInfo.MountPoint => PathStyle.Junction,
+		ProjectFileInfo.SymbolicLink or ProjectFileInfo.LinuxSymbolicLink => PathStyle.SymbolicLink,
+		_ => PathStyle.Other,
 	};
 }

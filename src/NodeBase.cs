@@ -4,37 +4,37 @@ using System.Runtime.CompilerServices;
 
 public abstract partial class NodeBase :
     PathNode,
-    INodeWithParent,
-    IPathItem,
-    IFileSystemEntry,
-    IPathHolder,
-    IPathSource<EntryPath, PathResult>,
-    INamed<string>,
-    IDescribedItem,
-    IComparableItem,
+    IDocumentRoot,
+    IEntryFilter,
+    IDisposableEntry,
+    IAnnotated,
+    IRecordSource<FilePath, EntryKey>,
+    IIndexed<string>,
+    ILabelled,
+    IBaseLabel,
     IAttributed,
     ITimestamped,
-    ICreationTimed,
-    ITimeSupplier,
-    IMetadataItem
+    INullableTimestamps,
+    IScheduleWindow,
+    IToggleable3
 {
-    protected NodeBase(EntryPath path) : base(path) { }
+    protected NodeBase(FilePath path) : base(path) { }
 
-    INodeBase INodeWithParent.ParentEntry => ParentNode;
+    INodeOwner IDocumentRoot.Root => ParentNode;
 
-    DateTime? ICreationTimed.CreationTime
+    DateTime? INullableTimestamps.StartedAt
     {
         get => CreationTimeOrNull;
         set => CreationTimeOrNull = value;
     }
 
-    DateTime? ICreationTimed.LastWriteTime
+    DateTime? INullableTimestamps.EndedAt
     {
         get => LastWriteTimeOrNull;
         set => LastWriteTimeOrNull = value;
     }
 
-    DateTime? ITimestamped.LastAccessTime
+    DateTime? ITimestamped.Accessed
     {
         get => LastAccessTimeOrNull;
         set => LastAccessTimeOrNull = value;
@@ -47,11 +47,11 @@ public abstract partial class NodeBase :
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public override bool Equals(object obj) => obj is INodeWithParent other && EntryPath.AreEqual(((IPathSource<EntryPath, PathResult>)other).SourcePath, PathValue);
+    public override bool Equals(object obj) => obj is IDocumentRoot other && FilePath.IsSamePath(((IRecordSource<FilePath, EntryKey>)other).Record, PathValue);
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public static bool PathsEqual(NodeBase left, NodeBase right) => EntryPath.AreEqual(left.PathValue, right.PathValue);
+    public static bool PathsEqual(NodeBase left, NodeBase right) => FilePath.IsSamePath(left.PathValue, right.PathValue);
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public static bool PathsNotEqual(NodeBase left, NodeBase right) => EntryPath.AreNotEqual(left.PathValue, right.PathValue);
+    public static bool PathsNotEqual(NodeBase left, NodeBase right) => FilePath.IsNotSamePath(left.PathValue, right.PathValue);
 }

@@ -2,43 +2,43 @@ using System;
 using System.Runtime.CompilerServices;
 
 public partial class PathNode :
-    IPathItem,
-    IFileSystemEntry,
-    IPathHolder,
-    IPathSource<EntryPath, PathResult>,
-    INamed<string>,
-    IDescribedItem,
-    IComparableItem,
+    IEntryFilter,
+    IDisposableEntry,
+    IAnnotated,
+    IRecordSource<FilePath, EntryKey>,
+    IIndexed<string>,
+    ILabelled,
+    IBaseLabel,
     IEquatable<string>,
-    IEquatable<EntryPath>
+    IEquatable<FilePath>
 {
-    protected internal readonly EntryPath PathValue;
+    protected internal readonly FilePath PathValue;
 
-    public PathNode(EntryPath path)
+    public PathNode(FilePath path)
     {
         PathValue = path;
     }
 
-    public EntryPath Path => PathValue;
+    public FilePath Path => PathValue;
 
-    public virtual string Name => EntryPath.GetFileName(PathValue.Value).ToString();
+    public virtual string Name => FilePath.GetFileName(PathValue.path).ToString();
 
-    public string FileNameWithoutExtension => System.IO.Path.GetFileNameWithoutExtension(PathValue.Value) ?? "";
+    public string FileNameWithoutExtension => System.IO.Path.GetFileNameWithoutExtension(PathValue.path) ?? "";
 
-    public string FullPath => PathValue.Value;
-
-    [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public override bool Equals(object obj) => obj is IPathItem other && EntryPath.AreEqual(((IPathSource<EntryPath, PathResult>)other).SourcePath, PathValue);
+    public string FullPath => PathValue.path;
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public static bool AreEqual(PathNode left, PathNode right) => EntryPath.AreEqual(left.PathValue, right.PathValue);
+    public override bool Equals(object obj) => obj is IEntryFilter other && FilePath.IsSamePath(((IRecordSource<FilePath, EntryKey>)other).Record, PathValue);
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public static bool AreNotEqual(PathNode left, PathNode right) => EntryPath.AreNotEqual(left.PathValue, right.PathValue);
+    public static bool AreEqual(PathNode left, PathNode right) => FilePath.IsSamePath(left.PathValue, right.PathValue);
+
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
+    public static bool AreNotEqual(PathNode left, PathNode right) => FilePath.IsNotSamePath(left.PathValue, right.PathValue);
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static string ToText(PathNode node) => node.ToString();
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public static EntryPath GetPath(PathNode node) => node.PathValue;
+    public static FilePath GetPath(PathNode node) => node.PathValue;
 }

@@ -4,58 +4,58 @@ using System.IO;
 /// <summary>
 /// Represents a file system file.
 /// </summary>
-public class PhysicalFileInfo :
+public partial class PhysicalFileInfo :
     FileSystemNode,
-    INodeWithParent,
-    IPathItem,
-    IFileSystemEntry,
-    IPathHolder,
-    IPathSource<EntryPath, PathResult>,
-    INamed<string>,
-    IDescribedItem,
-    IComparableItem,
+    IDocumentRoot,
+    IEntryFilter,
+    IDisposableEntry,
+    IAnnotated,
+    IRecordSource<FilePath, EntryKey>,
+    IIndexed<string>,
+    ILabelled,
+    IBaseLabel,
     IAttributed,
     ITimestamped,
-    ICreationTimed,
-    ITimeSupplier,
-    IMetadataItem,
-    IFileEntry,
-    IDirectoryEntry,
-    IEntryWithChildren,
-    IPathFormattable,
-    IComparableItem2,
-    IChildrenProvider,
+    INullableTimestamps,
+    IScheduleWindow,
+    IToggleable3,
+    IMarked,
+    IAttributedValue,
+    ITimestampedValue,
+    IDateStamp,
+    ICountdown,
+    IPathRoot,
     IFileInfo
 {
     private FileInfo? fileInfo;
 
     private PhysicalFileInfo? cachedInfo;
 
-    static NodeKind ITimestamped.Kind => NodeKind.File;
+    static ColorModel ITimestamped.ReadableTimestamps => ColorModel.Full;
 
-    static NodeKind ITimestamped.TargetKind => NodeKind.File;
+    static ColorModel ITimestamped.WritableTimestamps => ColorModel.Full;
 
     static FileAttributes IAttributed.SupportedAttributes =>
         FileAttributes.ReadOnly | FileAttributes.Hidden | FileAttributes.System | FileAttributes.Archive |
         FileAttributes.Normal | FileAttributes.Temporary | FileAttributes.SparseFile | FileAttributes.NotContentIndexed;
 
-    public PhysicalFileInfo(string location) : base(new EntryPath(location, EntryTarget.File, false)) { }
+    public PhysicalFileInfo(string location) : base(new FilePath(location, Priority3.Files, false)) { }
 
-    public PhysicalFileInfo(EntryPath location) : base(location.Normalize()) { }
+    public PhysicalFileInfo(FilePath location) : base(location.AsRooted()) { }
 
-    public PhysicalFileInfo(FileInfo file) : base(new EntryPath(file.FullName, EntryTarget.File, false))
+    public PhysicalFileInfo(FileInfo file) : base(new FilePath(file.FullName, Priority3.Files, false))
     {
         fileInfo = file;
     }
 
-    public PhysicalFileInfo(FileStream stream) : base(new EntryPath(stream.Name, EntryTarget.File, false)) 
+    public PhysicalFileInfo(FileStream stream) : base(new FilePath(stream.Name, Priority3.Files, false)) 
     { 
     }
 
     public FileInfo? FileInfo => RefreshedInfo as FileInfo;
 
-    public SummaryOptions Length =>
-        SummaryOptions.FromBytes(CollectionHelpers.Assign(FileInfo, out var info).Exists ? info.Length : 0L);
+    public ByteSize Length =>
+        new ByteSize(CoreHelpers.AssignOut(FileInfo, out var info).Exists ? info.Length : 0L);
 
     public override DirectoryNode Parent => base.Parent;
 
@@ -73,12 +73,12 @@ public class PhysicalFileInfo :
 
     public static bool Exists2(string path) => File.Exists(path);
 
-    public override bool Delete(DeleteOptions options = default) =>
-        DeleteAt(EntryPath.ToPath(Location), options);
+    public override bool Delete(LayoutFlags options = default) =>
+        DeleteAt(FilePath.ToStringOrEmpty(Location), options);
 
-    public static bool DeleteAt(string location, DeleteOptions options = default)
+    public static bool DeleteAt(string location, LayoutFlags options = default)
     {
-        if (TextUtil.IsNullOrEmpty(location) || EnumUtil.HasFlag(options, DeleteOptions.Ignore) && !File.Exists(location))
+        if (TextUtil.IsNullOrEmpty(location) || EnumUtil.HasFlag(options, LayoutFlags.MissingIsSuccess) && !File.Exists(location))
         {
             return true;
         }
@@ -99,7 +99,7 @@ public class PhysicalFileInfo :
         }
         catch
         {
-            if (EnumUtil.HasFlag(options, DeleteOptions.Silence))
+            if (EnumUtil.HasFlag(options, LayoutFlags.VerifyOnFailure))
             {
                 try
                 {
@@ -115,14 +115,14 @@ public class PhysicalFileInfo :
         }
     }
 
-    public override bool Equals(object? obj) => obj is PhysicalFileInfo file && EntryPath.AreEqual(file.Location, Location);
+    public override bool Equals(object? obj) => obj is PhysicalFileInfo file && FilePath.IsSamePath(file.Location, Location);
 
     public FileStream Open(FileMode mode, FileAccess access, FileShare share = FileShare.Read,
         FileOptions options = FileOptions.None)
     {
         if (options is not FileOptions.None)
         {
-            return File.Open(EntryPath.ToPath(Location), new FileStreamOptions
+            return File.Open(FilePath.ToStringOrEmpty(Location), new FileStreamOptions
             {
                 Mode = mode,
                 Access = access,
@@ -130,7 +130,7 @@ public class PhysicalFileInfo :
                 Options = options
             });
         }
-        return File.Open(EntryPath.ToPath(Location), mode, access, share);
+        return File.Open(FilePath.ToStringOrEmpty(Location), mode, access, share);
     }
 
     public FileStream OpenRead(FileShare share = FileShare.Read) =>
@@ -141,7 +141,7 @@ public class PhysicalFileInfo :
 
     public static PhysicalFileInfo FromPath(string path) => new(path);
 
-    public static PhysicalFileInfo FromLocation(EntryPath location) => new(location);
+    public static PhysicalFileInfo FromLocation(FilePath location) => new(location);
 
     public static PhysicalFileInfo? FromFileInfo(FileInfo? file) => file is not null ? new PhysicalFileInfo(file) : null;
 
@@ -149,7 +149,7 @@ public class PhysicalFileInfo :
 
     public static PhysicalFileInfo? FromPathOrNull(string? path) => path is not null ? new PhysicalFileInfo(path) : null;
 
-    public static PhysicalFileInfo Wrap(EntryPath location) => new(location);
+    public static PhysicalFileInfo Wrap(FilePath location) => new(location);
 
     public static PhysicalFileInfo? FromFileInfoOrNull(FileInfo? file) => FromFileInfo(file);
 
