@@ -29,6 +29,7 @@ public class FileSystemTests : IDisposable
         Assert.Equal(new[] { "c.txt", Path.Combine("sub", "a.txt"), Path.Combine("sub", "deep", "d.txt") },
             Relative(gateway.EnumerateEntries(rootPath, new NodeKey(GlobPattern.Create("**/*.txt"), Capabilities2.MatchFullPath))));
         Assert.Equal(new[] { Path.Combine("sub", "a.txt") }, Relative(gateway.EnumerateEntries(rootPath, new NodeKey(GlobPattern.Create("sub/a*")))));
+        Assert.Equal(new[] { "c.txt" }, Relative(FileSystemProvider.Instance.EnumerateEntries(rootPath, new NodeKey(GlobPattern.Create("*.txt")))));
     }
 
     [Fact]
