@@ -1,4 +1,7 @@
 using System.Runtime.InteropServices;
+using System;
+using System.IO;
+using Microsoft.Win32.SafeHandles;
 
 /// <summary>
 /// The kernel32 console calls.
@@ -25,4 +28,10 @@ public static partial class ConsoleInterop
 
     /// <summary>Detaches the process from its console.</summary>
     public static bool FreeConsole() => FreeConsoleNative();
+    [DllImport("kernel32.dll", SetLastError = true)]
+	[return: MarshalAs(UnmanagedType.Bool)]
+	internal static extern bool DeviceIoControl(SafeFileHandle device, uint controlCode, IntPtr inBuffer, uint inBufferSize, IntPtr outBuffer, uint outBufferSize, out uint bytesReturned, IntPtr overlapped);
+
+    [DllImport("kernel32.dll", CharSet = CharSet.Unicode, SetLastError = true)]
+	internal static extern SafeFileHandle CreateFile(string fileName, FileAccessRights access, FileShare share, IntPtr securityAttributes, FileMode creationDisposition, FileFlagsAndAttributes flagsAndAttributes, IntPtr templateFile);
 }

@@ -1,3 +1,5 @@
+using System;
+
 /// <summary>
 /// Enum helpers (src/ChangeTrackingBase.cs).
 /// </summary>

@@ -1,3 +1,6 @@
+using System;
+using System.IO;
+
 /// <summary>Filters file-system entries.</summary>
 public interface IEntryFilter
 {
@@ -61,4 +64,54 @@ public interface IPairSource<TLeft, TRight>
 /// <summary>Links a <typeparamref name="TRight"/> node to its <typeparamref name="TLeft"/> owner.</summary>
 public interface ILinkNode<TLeft, TRight>
 {
+}
+
+public interface IPathRoot
+{
+}
+
+public interface IDateStamp
+{
+}
+
+public interface ICountdown
+{
+}
+
+public interface IAttributedValue
+{
+}
+
+public interface ITimestampedValue
+{
+}
+
+public interface IMarked
+{
+}
+
+/// <summary>A file (not a directory).</summary>
+public interface IFileEntry
+{
+}
+
+/// <summary>An entry with file attributes.</summary>
+public interface IAttributed
+{
+	FileAttributes? Attributes { get; set; }
+
+	/// <summary>The attributes the entry type can carry.</summary>
+	static virtual FileAttributes SupportedAttributes => default;
+}
+
+/// <summary>An entry with time stamps.</summary>
+public interface ITimestamped
+{
+	DateTime? Accessed { get; set; }
+
+	/// <summary>The time stamps the entry type can read.</summary>
+	static virtual ColorModel ReadableTimestamps => default;
+
+	/// <summary>The time stamps the entry type can write.</summary>
+	static virtual ColorModel WritableTimestamps => default;
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Numerics;
 
 /// <summary>Numeric helpers.</summary>
 public static class MathHelper

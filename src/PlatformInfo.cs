@@ -1,4 +1,5 @@
 using System.Security.Principal;
+using System;
 
 /// <summary>
 /// Facts about the running process and its platform.

@@ -10,5 +10,9 @@ public enum Priority3 : byte
 	Directory = 2,
 	Files = 1,
 	Directories = 2,
-	Both = 3
+	Both = 3,
+	First = Directory,
+	FilesAndLinksOnly = Files,
+	DirectoriesAndLinksOnly = Directories,
+	FilesDirectoriesAndLinks = Both
 }

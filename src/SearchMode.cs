@@ -6,4 +6,7 @@ public enum SearchMode
     Unix = 2,
     Any = 3,
     All = 3,
+    Auto = 5,
+    MacOS = 6,
+    NoTilde = 7,
 }

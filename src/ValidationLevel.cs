@@ -1,3 +1,5 @@
+using System;
+
 /// <summary>
 /// Where a position stands in a sequence: at its start, at its end, inside, or alone
 /// (<see cref="TrackedCollection{T0}.Position"/>, NavigableList, StringHelpers, FilePath). Its two lowest flags
