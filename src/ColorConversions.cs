@@ -39,7 +39,7 @@ public static partial class ColorConversions
 	/// settings are processed in that model's components. Unlisted models throw.
 	/// </summary>
 	public static TypedNativeBuffer<TElement, TValue> ApplyAdjustment<TElement, TValue>(Stage2 space, TypedNativeBuffer<TElement, TValue> buffer, Mode2 mode, float amount = 0.5f, float strength = 0.5f, Axis axis = default, BorderStyle border = default)
-		where TElement : struct, IPixel<TElement, TValue>, INumericSet<TValue>
+		where TElement : unmanaged, IPixel<TElement, TValue>, INumericSet<TValue>
 		where TValue : struct, INumber<TValue>, IMinMaxValue<TValue>
 	{
 		return space switch
@@ -70,7 +70,7 @@ public static partial class ColorConversions
 	/// defaults to Mirror here but to the enum default in ApplyAdjustment.
 	/// </summary>
 	public static TypedNativeBuffer<TElement, TValue> BlendColors<TElement, TValue>(Stage2 space, TypedNativeBuffer<TElement, TValue> buffer, Mode2 from, Mode2 to, float amount = 0.5f, BorderStyle border = BorderStyle.Mirror)
-		where TElement : struct, IPixel<TElement, TValue>, INumericSet<TValue>
+		where TElement : unmanaged, IPixel<TElement, TValue>, INumericSet<TValue>
 		where TValue : struct, INumber<TValue>, IMinMaxValue<TValue>
 	{
 		return space switch

@@ -1,3 +1,4 @@
+using System.Diagnostics.CodeAnalysis;
 using System;
 using System.Numerics;
 using System.Runtime.CompilerServices;
@@ -73,7 +74,7 @@ public partial struct ColorConversions2 :
         // Channel range 0 to 100 with unit scale. This profile is shared, and it is also used as
         // the second channel of the set below.
         LightnessProfile = new CssLength(
-            FeatureFlags.Index2 | FeatureFlags.Number | FeatureFlags.Range | FeatureFlags.Percent | FeatureFlags.Scaled | FeatureFlags.Channel,
+            (FeatureFlags)0x1_8000_0000_0132,
             FloatPair<float>.FromValueTuple((0f, 100f)),
             null,
             1f);
@@ -812,4 +813,16 @@ public partial struct ColorConversions2 :
     /// <returns>A value indicating whether the conversion succeeded.</returns>
     public static bool TryParse(ReadOnlySpan<char> input, IFormatProvider? provider, out ColorConversions2 value) =>
          ColorParser.TryParseComponents<ColorConversions2, float>(input, out value, ",", provider, default, default, default, 0f);
+
+    #region Interface members under the names this version gives them
+    static ColorSet IProvider2.Default => Channels;
+    [UnscopedRef] ref Vector3 IVector3Tuple.Vector => ref backingVector;
+    RgbColor IDescribedValue.Descriptor => AsXyz;
+    string IDescribedValue.Format(ColorFormat2 format, IFormatProvider provider) => ToString(format, provider);
+    static void IVector3Factory<ColorConversions2>.ConvertToRgb(Vector3 vector, out RgbColor color) => XyzToRgb(vector, out color);
+    static RgbaColor IFactory2<RgbaColor, ColorConversions2>.Create(ColorConversions2 source) => ToRgbaColor(source);
+    static (float, float, float) IFactory2<(float, float, float), ColorConversions2>.Create(ColorConversions2 source) => ToValueTuple(source);
+    static bool IParser<ColorConversions2, float>.TryParse(ReadOnlySpan<float> text, out ColorConversions2 result) => TryParseVector(text, out result);
+    bool ISpanSearcher<float>.TryFind(Span<float> span, out int index) => TryCopyTo(span, out index);
+    #endregion
 }

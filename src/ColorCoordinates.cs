@@ -1,3 +1,4 @@
+using System.Diagnostics.CodeAnalysis;
 using System;
 using System.Drawing;
 using System.Numerics;
@@ -330,6 +331,20 @@ public partial struct ColorCoordinates : IPercentUnit, IProvider2, ISplittable, 
     public static bool TryParse(ReadOnlySpan<char> s, IFormatProvider? provider,
         out ColorCoordinates result)
         => ColorParser.TryParse<ColorCoordinates, float>(s, out result, ",", provider);
+
+    #region Interface members under the names this version gives them
+    static ColorSet IProvider2.Default => Descriptor4();
+    static ColorCoordinates IMinMaxValue<ColorCoordinates>.MinValue => Zero();
+    static ColorCoordinates IMinMaxValue<ColorCoordinates>.MaxValue => One();
+    [UnscopedRef] ref Vector3 IVector3Tuple.Vector => ref data;
+    RgbColor IDescribedValue.Descriptor => Rgb;
+    string IDescribedValue.Format(ColorFormat2 format, IFormatProvider provider) => ToString(format, provider);
+    static void IVector3Factory<ColorCoordinates>.ConvertToRgb(Vector3 vector, out RgbColor color) => ToClampedRgb(vector, out color);
+    static RgbaColor IFactory2<RgbaColor, ColorCoordinates>.Create(ColorCoordinates source) => ToVector4(source);
+    static (float, float, float) IFactory2<(float, float, float), ColorCoordinates>.Create(ColorCoordinates source) => ToTuple(source);
+    static bool IParser<ColorCoordinates, float>.TryParse(ReadOnlySpan<float> text, out ColorCoordinates result) => TryFromSpan(text, out result);
+    bool ISpanSearcher<float>.TryFind(Span<float> span, out int index) => TryCopyTo(span, out index);
+    #endregion
 }
 
 [StructLayout(LayoutKind.Explicit)]
@@ -596,4 +611,18 @@ public partial struct ScaledColorCoordinates : IPercentUnit, IProvider2, ISplitt
         => ColorParser.TryParse<ScaledColorCoordinates, float>(s, out ScaledColorCoordinates value, ",", provider) ? value : default;
     public static bool TryParse(ReadOnlySpan<char> s, IFormatProvider? provider, out ScaledColorCoordinates value)
         => ColorParser.TryParse<ScaledColorCoordinates, float>(s, out value, ",", provider);
+
+    #region Interface members under the names this version gives them
+    static ColorSet IProvider2.Default => Descriptor5();
+    static ScaledColorCoordinates IMinMaxValue<ScaledColorCoordinates>.MinValue => Zero();
+    static ScaledColorCoordinates IMinMaxValue<ScaledColorCoordinates>.MaxValue => One();
+    [UnscopedRef] ref Vector3 IVector3Tuple.Vector => ref data;
+    RgbColor IDescribedValue.Descriptor => Rgb;
+    string IDescribedValue.Format(ColorFormat2 format, IFormatProvider provider) => ToString(format, provider);
+    static void IVector3Factory<ScaledColorCoordinates>.ConvertToRgb(Vector3 vector, out RgbColor color) => ToClampedRgb(vector, out color);
+    static RgbaColor IFactory2<RgbaColor, ScaledColorCoordinates>.Create(ScaledColorCoordinates source) => ToVector4(source);
+    static (float, float, float) IFactory2<(float, float, float), ScaledColorCoordinates>.Create(ScaledColorCoordinates source) => ToTuple(source);
+    static bool IParser<ScaledColorCoordinates, float>.TryParse(ReadOnlySpan<float> text, out ScaledColorCoordinates result) => TryFromSpan(text, out result);
+    bool ISpanSearcher<float>.TryFind(Span<float> span, out int index) => TryCopyTo(span, out index);
+    #endregion
 }

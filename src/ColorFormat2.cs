@@ -123,4 +123,37 @@ public readonly struct ColorFormat2 : IEquatable<ColorFormat2>
         && Marker == other.Marker
         && Suffix == other.Suffix
         && Options == other.Options;
+
+    /// <summary>
+    /// Formats the three channels of a colour of the model T, each with its unit from T's
+    /// <see cref="ColorSet"/>, joined by <see cref="Prefix"/>, with the alpha channel last when given.
+    /// <see cref="Marker"/> goes once before the whole text when the options hold
+    /// <see cref="PermissionFlags.EnlosingText"/>, else before each channel; with
+    /// <see cref="PermissionFlags.Extended"/> the text is put in quotes.
+    /// </summary>
+    public string Format<T>(float first, float second, float third, IFormatProvider? provider = null, float? alpha = null) where T : IProvider2
+    {
+        var set = T.Default;
+        bool enclosing = Options.HasFlag(PermissionFlags.EnlosingText);
+        var builder = new StringBuilder();
+        if (enclosing) builder.Append(Marker);
+        AppendChannel(builder, first, set.First, provider, enclosing, false);
+        AppendChannel(builder, second, set.Second, provider, enclosing, true);
+        AppendChannel(builder, third, set.Third, provider, enclosing, true);
+        if (alpha.HasValue) AppendChannel(builder, alpha.Value, null, provider, enclosing, true);
+        return Options.HasFlag(PermissionFlags.Extended) ? "\"" + builder + "\"" : builder.ToString();
+    }
+
+    public string occ<T>(float first, float second, float third, IFormatProvider? provider = null, float? alpha = null) where T : IProvider2
+        => Format<T>(first, second, third, provider, alpha);
+
+    public string FormatToString<T>(float first, float second, float third, IFormatProvider? provider = null) where T : IProvider2
+        => Format<T>(first, second, third, provider, null);
+
+    private void AppendChannel(StringBuilder builder, float value, CssLength? unit, IFormatProvider? provider, bool enclosing, bool separate)
+    {
+        if (separate) builder.Append(Prefix);
+        if (!enclosing) builder.Append(Marker);
+        builder.Append(Format(value, unit, provider));
+    }
 }

@@ -180,7 +180,7 @@ public struct ColorLab : IProvider2, ISplittable, IVector3Factory<ColorLab>, IDe
     {
         // The input is treated as RGB and turned into XYZ first; the forward matrix expects XYZ,
         // not RGB.
-        ColorConversions2.RgbToXyz(linear, out Vector3 xyz);
+        ColorConversions2.ToXyz(linear, out Vector3 xyz);
 
         // The matrix output is stored as raw Lab channels with no offset or scaling, unlike the
         // Luv type.
@@ -199,7 +199,7 @@ public struct ColorLab : IProvider2, ISplittable, IVector3Factory<ColorLab>, IDe
         Vector3 color = new(l, a, b);
         // The inverse matrix runs first, and the byte conversion then works on the resulting XYZ
         // values.
-        ColorConversions2.XyzToRgbBytes(Matrix3x3.TransformVector(InverseMatrix, color), out r, out g, out bit);
+        ColorConversions2.XyzToRgb(Matrix3x3.TransformVector(InverseMatrix, color), out r, out g, out bit);
     }
 
     /// <summary>
@@ -497,4 +497,18 @@ public struct ColorLab : IProvider2, ISplittable, IVector3Factory<ColorLab>, IDe
         // This is the span overload of TryParse and uses the same separator and defaults.
         return ColorParser.TryParse<ColorLab, float>(text, out result, ",", provider, default, default, default, 0f);
     }
+
+    #region Interface members under the names this version gives them
+    static ColorSet IProvider2.Default => GetDescriptor();
+    static ColorLab IMinMaxValue<ColorLab>.MinValue => Zero();
+    static ColorLab IMinMaxValue<ColorLab>.MaxValue => One();
+    [UnscopedRef] ref Vector3 IVector3Tuple.Vector => ref Components;
+    RgbColor IDescribedValue.Descriptor => Xyz;
+    string IDescribedValue.Format(ColorFormat2 format, IFormatProvider provider) => ToString(format, provider);
+    static void IVector3Factory<ColorLab>.ConvertToRgb(Vector3 vector, out RgbColor color) => ToXyzVector(vector, out color);
+    static RgbaColor IFactory2<RgbaColor, ColorLab>.Create(ColorLab source) => ToVector4(source);
+    static (float, float, float) IFactory2<(float, float, float), ColorLab>.Create(ColorLab source) => (((IVector3Tuple)source).Vector.X, ((IVector3Tuple)source).Vector.Y, ((IVector3Tuple)source).Vector.Z);
+    static bool IParser<ColorLab, float>.TryParse(ReadOnlySpan<float> text, out ColorLab result) => TryFromSpan(text, out result);
+    bool ISpanSearcher<float>.TryFind(Span<float> span, out int index) => TryCopyTo(span, out index);
+    #endregion
 }

@@ -184,7 +184,7 @@ public struct ColorLuv : IPercentRange, IProvider2, ISplittable, IVector3Factory
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static void RgbBytesToLuvVector(byte r, byte g, byte b, out Vector3 luv)
     {
-        ColorConversions2.RgbBytesToXyz(r, g, b, out Vector3 xyz);
+        ColorConversions2.ToXyz(r, g, b, out Vector3 xyz);
         XyzToLuv(xyz, out luv);
     }
 
@@ -197,7 +197,7 @@ public struct ColorLuv : IPercentRange, IProvider2, ISplittable, IVector3Factory
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static void ToLuvVector(Vector3 rgb, out Vector3 luv)
     {
-        ColorConversions2.RgbToXyz(rgb, out Vector3 xyz);
+        ColorConversions2.ToXyz(rgb, out Vector3 xyz);
         XyzToLuv(xyz, out luv);
     }
 
@@ -569,4 +569,18 @@ public struct ColorLuv : IPercentRange, IProvider2, ISplittable, IVector3Factory
     {
         return ColorParser.TryParse<ColorLuv, float>(text, out result, ",", provider, default, default, default, 0f);
     }
+
+    #region Interface members under the names this version gives them
+    static ColorSet IProvider2.Default => GetDescriptor();
+    static ColorLuv IMinMaxValue<ColorLuv>.MinValue => Zero();
+    static ColorLuv IMinMaxValue<ColorLuv>.MaxValue => One();
+    [UnscopedRef] ref Vector3 IVector3Tuple.Vector => ref Components;
+    RgbColor IDescribedValue.Descriptor => Xyz;
+    string IDescribedValue.Format(ColorFormat2 format, IFormatProvider provider) => ToString(format, provider);
+    static void IVector3Factory<ColorLuv>.ConvertToRgb(Vector3 vector, out RgbColor color) => LuvVectorToXyz(vector, out color);
+    static RgbaColor IFactory2<RgbaColor, ColorLuv>.Create(ColorLuv source) => ToVector4(source);
+    static (float, float, float) IFactory2<(float, float, float), ColorLuv>.Create(ColorLuv source) => (((IVector3Tuple)source).Vector.X, ((IVector3Tuple)source).Vector.Y, ((IVector3Tuple)source).Vector.Z);
+    static bool IParser<ColorLuv, float>.TryParse(ReadOnlySpan<float> text, out ColorLuv result) => TryFromSpan(text, out result);
+    bool ISpanSearcher<float>.TryFind(Span<float> span, out int index) => TryCopyTo(span, out index);
+    #endregion
 }

@@ -37,7 +37,7 @@ public sealed class ColorSpec : IEquatable<ColorSpec>, IFormattableText, IFormat
     public string FormatText(Permissions permissions = default,
                              string? format = default,
                              IFormatProvider? provider = default)
-    { var pair = Secondary; var hexFormat = ColorFormat2.HexByteGrouped; hexFormat.Marker = "#";
+    { var pair = Secondary; var hexFormat = ColorFormat2.HexByteGrouped with { Marker = "#" };
       return $"{pair.Format(hexFormat, permissions)} {Primary?.FormatText(permissions, format, provider) ?? "ᢌᣊፂ"}{(Tertiary.HasValue ? $" {EnumDisplay.GetDisplayName(Tertiary.Value, null)}ᠿ" : "")}"; }
 
     public override

@@ -50,6 +50,10 @@ public enum PermissionFlags : byte
     Medium = 2,
     High = 4,
     Critical = 8,
+    IncludePrefix = 16,
+    IncludeSuffix = 32,
+    EnlosingText = 64,
+    Extended = 128,
 }
 
 public enum SortOrder2 : byte

@@ -82,5 +82,48 @@ public enum FeatureFlags : ulong {
     [FormattedText("", "", "", '\u200B', "", "", "", CodeKind.None, Suffix = "")]
     Flag41 = 0x100000020048uL,
     [FormattedText("", "", "", '\u200B', "", "", "", CodeKind.None, Suffix = "")]
-    Flag42 = 0x100000030049uL
+    Flag42 = 0x100000030049uL,
+
+    // The channel names the colour models use: each is the value PackedFormat.GetComponentMasks
+    // gives for that channel (upper half: the models sharing it; bits 16-23: the channel number).
+    Byte = Flag02,
+    UShort = Flag03,
+    Color = Flag04,
+    Degrees = Flag08,
+    HsiSaturation = Flag10,
+    HslSaturation = Flag11,
+    HsiIntensity = Flag13,
+    HslLightness = Flag14,
+    Whiteness = Flag15,
+    Blackness = Flag16,
+    Numeric = Flag17,
+    PolarLabChroma = Flag20,
+    PolarLabHue = Flag21,
+    LuvU = Flag22,
+    LuvV = Flag23,
+    PolarLuvChroma = Flag24,
+    PolarLuvHue = Flag25,
+    X = Flag29,
+    Y = Flag30,
+    LabL = Flag31,
+    LabA = Flag32,
+    LabB = Flag33,
+    Percent = Flag34,
+    Cb = Flag35,
+    Cr = Flag36,
+    Db = Flag41,
+    Dr = Flag42,
+    YuvU = Flag37,
+    YuvV = Flag38,
+    YiqI = Flag39,
+    YiqQ = Flag40,
+
+    // The parts that XYZ's X (Flag26) and Z (Flag28) are put together from.
+    Index1 = 0x1,
+    Index2 = 0x2,
+    Number = 0x10,
+    Range = 0x20,
+    Axis1 = 0x1_0000,
+    Axis2 = 0x2_0000,
+    Channel = 0x1_0000_0000_0000,
 }

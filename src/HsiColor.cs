@@ -386,4 +386,18 @@ public struct HsiColor :
             IHueConverter.DegreeUnit,
             new CssLength(FeatureFlags.HsiSaturation, default(FloatPair<float>?), "%", 1f),
             new CssLength(FeatureFlags.HsiIntensity, default(FloatPair<float>?), "%", 1f));
+
+    #region Interface members under the names this version gives them
+    static ColorSet IProvider2.Default => ColorSpace;
+    static HsiColor IMinMaxValue<HsiColor>.MinValue => Black;
+    static HsiColor IMinMaxValue<HsiColor>.MaxValue => White;
+    [UnscopedRef] ref Vector3 IVector3Tuple.Vector => ref ComponentsRef;
+    RgbColor IDescribedValue.Descriptor => Rgb;
+    string IDescribedValue.Format(ColorFormat2 format, IFormatProvider provider) => ToString(format, provider);
+    static void IVector3Factory<HsiColor>.ConvertToRgb(Vector3 vector, out RgbColor color) => HsvToRgbVector(vector, out color);
+    static RgbaColor IFactory2<RgbaColor, HsiColor>.Create(HsiColor source) => ToVector4(source);
+    static (float, float, float) IFactory2<(float, float, float), HsiColor>.Create(HsiColor source) => ToTuple(source);
+    static bool IParser<HsiColor, float>.TryParse(ReadOnlySpan<float> text, out HsiColor result) => TryFromSpan(text, out result);
+    bool ISpanSearcher<float>.TryFind(Span<float> span, out int index) => TryCopyTo(span, out index);
+    #endregion
 }

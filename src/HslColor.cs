@@ -354,4 +354,18 @@ public struct HslColor :
             IHueConverter.DegreeUnit,
             new CssLength(FeatureFlags.HslSaturation, default(FloatPair<float>?), "%", 1f),
             new CssLength(FeatureFlags.HslLightness, default(FloatPair<float>?), "%", 1f));
+
+    #region Interface members under the names this version gives them
+    static ColorSet IProvider2.Default => ColorSpace;
+    static HslColor IMinMaxValue<HslColor>.MinValue => Black;
+    static HslColor IMinMaxValue<HslColor>.MaxValue => White;
+    [UnscopedRef] ref Vector3 IVector3Tuple.Vector => ref ComponentsRef;
+    RgbColor IDescribedValue.Descriptor => Rgb;
+    string IDescribedValue.Format(ColorFormat2 format, IFormatProvider provider) => ToString(format, provider);
+    static void IVector3Factory<HslColor>.ConvertToRgb(Vector3 vector, out RgbColor color) => HslToRgbVector(vector, out color);
+    static RgbaColor IFactory2<RgbaColor, HslColor>.Create(HslColor source) => ToVector4(source);
+    static (float, float, float) IFactory2<(float, float, float), HslColor>.Create(HslColor source) => ToTuple(source);
+    static bool IParser<HslColor, float>.TryParse(ReadOnlySpan<float> text, out HslColor result) => TryFromSpan(text, out result);
+    bool ISpanSearcher<float>.TryFind(Span<float> span, out int index) => TryCopyTo(span, out index);
+    #endregion
 }

@@ -343,4 +343,16 @@ public partial struct HsvColor : IHueConverter, IProvider2, ISplittable, IHueRan
     }
 
     #endregion
+
+    #region Interface members under the names this version gives them
+    static ColorSet IProvider2.Default => GetDescriptor;
+    [UnscopedRef] ref Vector3 IVector3Tuple.Vector => ref Components;
+    RgbColor IDescribedValue.Descriptor => Hwb;
+    string IDescribedValue.Format(ColorFormat2 format, IFormatProvider provider) => ToString(format, provider);
+    static void IVector3Factory<HsvColor>.ConvertToRgb(Vector3 vector, out RgbColor color) => VectorToHwb(vector, out color);
+    static RgbaColor IFactory2<RgbaColor, HsvColor>.Create(HsvColor source) => ToRgba(source);
+    static (float, float, float) IFactory2<(float, float, float), HsvColor>.Create(HsvColor source) => (((IVector3Tuple)source).Vector.X, ((IVector3Tuple)source).Vector.Y, ((IVector3Tuple)source).Vector.Z);
+    static bool IParser<HsvColor, float>.TryParse(ReadOnlySpan<float> text, out HsvColor result) => TryFromSpan(text, out result);
+    bool ISpanSearcher<float>.TryFind(Span<float> span, out int index) => TryCopyTo(span, out index);
+    #endregion
 }

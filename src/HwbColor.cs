@@ -98,7 +98,7 @@ public struct HwbColor : IHueConverter, IProvider2, ISplittable, IVector3Factory
 
     /// <inheritdoc />
     public override string ToString() {
-        ref ColorFormat2 format = ref ColorFormat2.Angle;
+        ref readonly ColorFormat2 format = ref ColorFormat2.Angle;
         return format.Format<HwbColor>(_hue, _whiteness, _blackness, null, null);
     }
 
@@ -370,4 +370,18 @@ public struct HwbColor : IHueConverter, IProvider2, ISplittable, IVector3Factory
         IHueConverter.DegreeUnit,
         new CssLength(FeatureFlags.Whiteness, default(FloatPair<float>?), "%", 1f),
         new CssLength(FeatureFlags.Blackness, default(FloatPair<float>?), "%", 1f));
+
+    #region Interface members under the names this version gives them
+    static ColorSet IProvider2.Default => GetColorSpace();
+    static HwbColor IMinMaxValue<HwbColor>.MinValue => Black();
+    static HwbColor IMinMaxValue<HwbColor>.MaxValue => White();
+    [UnscopedRef] ref Vector3 IVector3Tuple.Vector => ref Components;
+    RgbColor IDescribedValue.Descriptor => Hsv;
+    string IDescribedValue.Format(ColorFormat2 format, IFormatProvider provider) => ToString(format, provider);
+    static void IVector3Factory<HwbColor>.ConvertToRgb(Vector3 vector, out RgbColor color) => ToHsv(vector, out color);
+    static RgbaColor IFactory2<RgbaColor, HwbColor>.Create(HwbColor source) => ToColorVector(source);
+    static (float, float, float) IFactory2<(float, float, float), HwbColor>.Create(HwbColor source) => ToTuple(source);
+    static bool IParser<HwbColor, float>.TryParse(ReadOnlySpan<float> text, out HwbColor result) => TryFromSpan(text, out result);
+    bool ISpanSearcher<float>.TryFind(Span<float> span, out int index) => TryCopyTo(span, out index);
+    #endregion
 }

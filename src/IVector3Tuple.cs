@@ -1,3 +1,4 @@
+using System.Diagnostics.CodeAnalysis;
 using System.Numerics;
 using System.Runtime.CompilerServices;
 
@@ -5,6 +6,7 @@ using System.Runtime.CompilerServices;
 
 public interface IVector3Tuple : IColorChannels<float>, IBounded2, ISpanSearcher<float>, ITuple
 {
+    [UnscopedRef]
     ref Vector3 Vector { get; }
 
     [SpecialName]

@@ -289,7 +289,7 @@ public struct LabColor : IPercentRange, IProvider2, ISplittable, IVector3Factory
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static void RgbBytesToXyz(byte x, byte y, byte z, out Vector3 lab)
     {
-        ColorConversions2.pvj(x, y, z, out Vector3 tuple);
+        ColorConversions2.ToXyz(x, y, z, out Vector3 tuple);
         LinearToLab(tuple, out lab);
     }
 
@@ -299,7 +299,7 @@ public struct LabColor : IPercentRange, IProvider2, ISplittable, IVector3Factory
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static void XyzToLab(Vector3 X, out Vector3 lab)
     {
-        ColorConversions2.pvg(X, out Vector3 linear);
+        ColorConversions2.ToXyz(X, out Vector3 linear);
         LinearToLab(linear, out lab);
     }
 
@@ -352,7 +352,7 @@ public struct LabColor : IPercentRange, IProvider2, ISplittable, IVector3Factory
     public static void LabVectorToXyzValue(Vector3 vector1, out RgbColor hsl)
     {
         LabToLinear(vector1, out Vector3 vector2);
-        ColorConversions2.pvs(vector2, out hsl);
+        ColorConversions2.XyzToRgb(vector2, out hsl);
     }
 
     /// <summary>
@@ -378,7 +378,7 @@ public struct LabColor : IPercentRange, IProvider2, ISplittable, IVector3Factory
 
         LabToLinear(lab, out Vector3 vector1);
 
-        ColorConversions2.pvs(vector1, out hsl2);
+        ColorConversions2.XyzToRgb(vector1, out hsl2);
     }
 
     /// <summary>
@@ -421,7 +421,7 @@ public struct LabColor : IPercentRange, IProvider2, ISplittable, IVector3Factory
 
         // float2 comes from a and is the X term, while float1 comes from L and is the Y term. That
         // is why the first two are swapped when the vector is built.
-        vector1 = Vector3.Multiply(left: new(x: float2, y: float1, z: float3), right: ColorConversions2.WhitePointD65Inverse);
+        vector1 = Vector3.Multiply(left: new Vector3(x: float2, y: float1, z: float3), right: ColorConversions2.WhitePointD65Inverse);
     }
 
     /// <summary>
@@ -672,4 +672,18 @@ public struct LabColor : IPercentRange, IProvider2, ISplittable, IVector3Factory
     {
         return ColorParser.mcq<LabColor, float>(s, out result, ",", provider, default(ReadOnlySpan<char>), default(ReadOnlySpan<char>), default(ReadOnlySpan<char>), 0f);
     }
+
+    #region Interface members under the names this version gives them
+    static ColorSet IProvider2.Default => GetDefaultSpace();
+    static LabColor IMinMaxValue<LabColor>.MinValue => Black();
+    static LabColor IMinMaxValue<LabColor>.MaxValue => White();
+    [UnscopedRef] ref Vector3 IVector3Tuple.Vector => ref ComponentsRef;
+    RgbColor IDescribedValue.Descriptor => Xyz;
+    string IDescribedValue.Format(ColorFormat2 format, IFormatProvider provider) => ToString(format, provider);
+    static void IVector3Factory<LabColor>.ConvertToRgb(Vector3 vector, out RgbColor color) => LabVectorToXyz(vector, out color);
+    static RgbaColor IFactory2<RgbaColor, LabColor>.Create(LabColor source) => ToRgbVector(source);
+    static (float, float, float) IFactory2<(float, float, float), LabColor>.Create(LabColor source) => (((IVector3Tuple)source).Vector.X, ((IVector3Tuple)source).Vector.Y, ((IVector3Tuple)source).Vector.Z);
+    static bool IParser<LabColor, float>.TryParse(ReadOnlySpan<float> text, out LabColor result) => TryRead(text, out result);
+    bool ISpanSearcher<float>.TryFind(Span<float> span, out int index) => TryWrite(span, out index);
+    #endregion
 }

@@ -356,4 +356,18 @@ public struct PolarLabColor : IPolarCoordinates, IPercentRange, IProvider2, ISpl
 	public static PolarLabColor Parse(ReadOnlySpan<char> s, IFormatProvider provider = default) => !ColorParser.TryParse<PolarLabColor, float>(s, out var _0, ",", provider, default, default, default, 0f) ? default : _0;
 
 	public static bool TryParse(ReadOnlySpan<char> s, IFormatProvider provider, out PolarLabColor result) => ColorParser.TryParse<PolarLabColor, float>(s, out result, ",", provider, default, default, default, 0f);
+
+    #region Interface members under the names this version gives them
+    static ColorSet IProvider2.Default => Metadata;
+    static PolarLabColor System.Numerics.IMinMaxValue<PolarLabColor>.MinValue => Black;
+    static PolarLabColor System.Numerics.IMinMaxValue<PolarLabColor>.MaxValue => White;
+    [System.Diagnostics.CodeAnalysis.UnscopedRef] ref System.Numerics.Vector3 IVector3Tuple.Vector => ref Components;
+    RgbColor IDescribedValue.Descriptor => Rgb;
+    string IDescribedValue.Format(ColorFormat2 format, IFormatProvider provider) => ToString(format, provider);
+    static void IVector3Factory<PolarLabColor>.ConvertToRgb(System.Numerics.Vector3 vector, out RgbColor color) => VectorToRgb(vector, out color);
+    static RgbaColor IFactory2<RgbaColor, PolarLabColor>.Create(PolarLabColor source) => ToVector4(source);
+    static (float, float, float) IFactory2<(float, float, float), PolarLabColor>.Create(PolarLabColor source) => ToTuple(source);
+    static bool IParser<PolarLabColor, float>.TryParse(ReadOnlySpan<float> text, out PolarLabColor result) => TryFromSpan(text, out result);
+    bool ISpanSearcher<float>.TryFind(Span<float> span, out int index) => TryCopyTo(span, out index);
+    #endregion
 }

@@ -126,7 +126,7 @@ public struct PolarLuvColor : IPolarCoordinates, IPercentRange, IProvider2, ISpl
 	public static void VectorToRgbSpace(byte r, byte g, byte b, out System.Numerics.Vector3 result)
 	{
 		System.Numerics.Vector3 xyz;
-		ColorConversions2.RgbBytesToXyz(r, g, b, out xyz);
+		ColorConversions2.ToXyz(r, g, b, out xyz);
 		System.Numerics.Vector3 luv;
 		ColorLuv.XyzToLuv(xyz, out luv);
 		ToPolarVector(luv, out result);
@@ -139,7 +139,7 @@ public struct PolarLuvColor : IPolarCoordinates, IPercentRange, IProvider2, ISpl
 	public static void ToVectorSpace(System.Numerics.Vector3 rgb, out System.Numerics.Vector3 result)
 	{
 		System.Numerics.Vector3 xyz;
-		ColorConversions2.RgbToXyz(rgb, out xyz);
+		ColorConversions2.ToXyz(rgb, out xyz);
 		System.Numerics.Vector3 luv;
 		ColorLuv.XyzToLuv(xyz, out luv);
 		ToPolarVector(luv, out result);
@@ -362,4 +362,18 @@ public struct PolarLuvColor : IPolarCoordinates, IPercentRange, IProvider2, ISpl
 	public static PolarLuvColor Parse(ReadOnlySpan<char> s, IFormatProvider provider = default) => !ColorParser.TryParse<PolarLuvColor, float>(s, out var _0, ",", provider, default, default, default, 0f) ? default : _0;
 
 	public static bool TryParse(ReadOnlySpan<char> s, IFormatProvider provider, out PolarLuvColor result) => ColorParser.TryParse<PolarLuvColor, float>(s, out result, ",", provider, default, default, default, 0f);
+
+    #region Interface members under the names this version gives them
+    static ColorSet IProvider2.Default => MetadataAlt;
+    static PolarLuvColor System.Numerics.IMinMaxValue<PolarLuvColor>.MinValue => Black;
+    static PolarLuvColor System.Numerics.IMinMaxValue<PolarLuvColor>.MaxValue => White;
+    [System.Diagnostics.CodeAnalysis.UnscopedRef] ref System.Numerics.Vector3 IVector3Tuple.Vector => ref Components;
+    RgbColor IDescribedValue.Descriptor => Rgb;
+    string IDescribedValue.Format(ColorFormat2 format, IFormatProvider provider) => ToString(format, provider);
+    static void IVector3Factory<PolarLuvColor>.ConvertToRgb(System.Numerics.Vector3 vector, out RgbColor color) => VectorToRgb(vector, out color);
+    static RgbaColor IFactory2<RgbaColor, PolarLuvColor>.Create(PolarLuvColor source) => ToVector4(source);
+    static (float, float, float) IFactory2<(float, float, float), PolarLuvColor>.Create(PolarLuvColor source) => ToTuple(source);
+    static bool IParser<PolarLuvColor, float>.TryParse(ReadOnlySpan<float> text, out PolarLuvColor result) => TryFromSpan(text, out result);
+    bool ISpanSearcher<float>.TryFind(Span<float> span, out int index) => TryCopyTo(span, out index);
+    #endregion
 }

@@ -112,7 +112,7 @@ public partial struct RgbColor
     #region Structure Accessor Requirements
     /// <inheritdoc />
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    readonly RgbColor IPoint3D.AsSelf() => this;
+    readonly RgbColor IPoint3D.ToRgbColor() => this;
     /// <inheritdoc />
     [UnscopedRef]
     public ref Vector3 VectorRef {
@@ -120,7 +120,7 @@ public partial struct RgbColor
         get => ref vec;
     }
     /// <inheritdoc />
-    readonly RgbColor IDescribedValue.AsColorSelf => this;
+    readonly RgbColor IDescribedValue.Descriptor => this;
     /// <inheritdoc />
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     readonly Vector3 IPoint3D.ToVector3() => vec;
@@ -336,7 +336,7 @@ public partial struct RgbColor
     #region ToString
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public override string ToString() {
-        ref ColorFormat2 format = ref ColorFormat2.HexByte;
+        ref readonly ColorFormat2 format = ref ColorFormat2.HexByte;
         return format.occ<RgbColor>(RedChannel, GreenChannel, BlueChannel, null, default(float?));
     }
     [MethodImpl(MethodImplOptions.AggressiveOptimization)]
@@ -530,4 +530,18 @@ public partial struct RgbColor
     public static class ColorPresets {
         public static readonly Vector3 PresetTint = new Vector3(0.5f, 0.419f, 0.081f);
     }
+
+    #region Interface members under the names this version gives them
+    float IPoint3D.X => RedChannel;
+    float IPoint3D.Y => GreenChannel;
+    float IPoint3D.Z => BlueChannel;
+    static ColorSet IProvider2.Default => GetSpec();
+    [UnscopedRef] ref Vector3 IVector3Tuple.Vector => ref VectorRef;
+    string IDescribedValue.Format(ColorFormat2 format, IFormatProvider provider) => ToString(format, provider);
+    static void IVector3Factory<RgbColor>.ConvertToRgb(Vector3 vector, out RgbColor color) => ReadVector(vector, out color);
+    static RgbaColor IFactory2<RgbaColor, RgbColor>.Create(RgbColor source) => WithAlpha(source);
+    static (float, float, float) IFactory2<(float, float, float), RgbColor>.Create(RgbColor source) => (((IVector3Tuple)source).Vector.X, ((IVector3Tuple)source).Vector.Y, ((IVector3Tuple)source).Vector.Z);
+    static bool IParser<RgbColor, float>.TryParse(ReadOnlySpan<float> text, out RgbColor result) => TryFromSpan(text, out result);
+    bool ISpanSearcher<float>.TryFind(Span<float> span, out int index) => TryCopyTo(span, out index);
+    #endregion
 }

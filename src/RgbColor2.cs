@@ -309,4 +309,16 @@ public partial struct RgbColor2 : IProvider2, ISplittable, IVector3Factory<RgbCo
     }
 
     #endregion
+
+    #region Interface members under the names this version gives them
+    static ColorSet IProvider2.Default => GetDescriptor;
+    [UnscopedRef] ref Vector3 IVector3Tuple.Vector => ref Components;
+    RgbColor IDescribedValue.Descriptor => Hwb;
+    string IDescribedValue.Format(ColorFormat2 format, IFormatProvider provider) => ToString(format, provider);
+    static void IVector3Factory<RgbColor2>.ConvertToRgb(Vector3 vector, out RgbColor color) => VectorToHwb(vector, out color);
+    static RgbaColor IFactory2<RgbaColor, RgbColor2>.Create(RgbColor2 source) => ToRgba(source);
+    static (float, float, float) IFactory2<(float, float, float), RgbColor2>.Create(RgbColor2 source) => (((IVector3Tuple)source).Vector.X, ((IVector3Tuple)source).Vector.Y, ((IVector3Tuple)source).Vector.Z);
+    static bool IParser<RgbColor2, float>.TryParse(ReadOnlySpan<float> text, out RgbColor2 result) => TryFromSpan(text, out result);
+    bool ISpanSearcher<float>.TryFind(Span<float> span, out int index) => TryCopyTo(span, out index);
+    #endregion
 }

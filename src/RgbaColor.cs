@@ -110,7 +110,7 @@ public struct RgbaColor : IPoint3D, IProvider2, ISplittable, IDescribedValue, IV
     Vector3 IPoint3D.ToVector3() => _rgb;
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    RgbColor IPoint3D.AsRgbColor() => _colourRgb;
+    RgbColor IPoint3D.ToRgbColor() => _colourRgb;
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     static void ISplittable.Split(float x, float y, float z, out float first, out float second, out float third)
@@ -450,4 +450,15 @@ public struct RgbaColor : IPoint3D, IProvider2, ISplittable, IDescribedValue, IV
     public uint ToUInt32(IFormatProvider? provider) => Argb;
 
     public ulong ToUInt64(IFormatProvider? provider) => Argb64;
+
+    #region Interface members under the names this version gives them
+    float IPoint3D.X => R;
+    float IPoint3D.Y => G;
+    float IPoint3D.Z => B;
+    [UnscopedRef] ref Vector3 IVector3Tuple.Vector => ref RgbVectorRef;
+    RgbColor IDescribedValue.Descriptor => Rgb;
+    string IDescribedValue.Format(ColorFormat2 format, IFormatProvider provider) => ToString(format, provider);
+    static bool IParser<RgbaColor, float>.TryParse(ReadOnlySpan<float> text, out RgbaColor result) => TryFromFloatSpan(text, out result);
+    bool ISpanSearcher<float>.TryFind(Span<float> span, out int index) => TryFormat(span, out index);
+    #endregion
 }

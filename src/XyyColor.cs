@@ -1,3 +1,4 @@
+using System.Diagnostics.CodeAnalysis;
 using System;
 using System.Numerics;
 using System.Runtime.CompilerServices;
@@ -89,7 +90,7 @@ public struct XyyColor :
   /// <summary>Returns a string that represents the current color.</summary>
   public override string ToString()
   {
-    ref ColorFormat2 local = ref ColorFormat2.Angle;
+    ref readonly ColorFormat2 local = ref ColorFormat2.Angle;
     float x = this._x;
     float y = this._y;
     float z = this._z;
@@ -159,7 +160,7 @@ public struct XyyColor :
   [MethodImpl(MethodImplOptions.AggressiveInlining)]
   public static void ConvertToChromaticity(Vector3 pixel, out Vector3 pixelNormalized)
   {
-    ColorConversions2.RgbToXyz(pixel, out pixelNormalized);
+    ColorConversions2.ToXyz(pixel, out pixelNormalized);
     float num = pixelNormalized.X + pixelNormalized.Y + pixelNormalized.Z;
     // Black gives X + Y + Z = 0, and dividing would yield NaN, so the white chromaticity with zero
     // luminance is used in its place and black keeps a defined hue.
@@ -191,7 +192,7 @@ public struct XyyColor :
   [MethodImpl(MethodImplOptions.AggressiveInlining)]
   public static void ConvertToChromaticity(byte r, byte g, byte b, out Vector3 chromaticity)
   {
-    ColorConversions2.BytesToXyz(r, g, b, out chromaticity);
+    ColorConversions2.ToXyz(r, g, b, out chromaticity);
     float num = chromaticity.X + chromaticity.Y + chromaticity.Z;
     // The byte path repeats the black fallback with the same literal values as _whiteChromaticity.
     // If one changes, change both so byte and float conversions agree.
@@ -246,7 +247,7 @@ public struct XyyColor :
     float pixelX = x * num;
     float pixelY = luminance;
     float pixelZ = (1f - x - y) * num;
-    ColorConversions2.XyzToBytes(new Vector3(pixelX, pixelY, pixelZ), out r, out g, out b);
+    ColorConversions2.XyzToRgb(new Vector3(pixelX, pixelY, pixelZ), out r, out g, out b);
   }
 
   /// <inheritdoc />
@@ -395,4 +396,16 @@ public struct XyyColor :
   }
 
   public static bool TryParse(ReadOnlySpan<char> s, IFormatProvider provider, out XyyColor result) => ColorParser.TryParse<XyyColor, float>(s, out result, ",", provider, default(ReadOnlySpan<char>), default(ReadOnlySpan<char>), default(ReadOnlySpan<char>), 0f);
+
+    #region Interface members under the names this version gives them
+    static ColorSet IProvider2.Default => DefaultColorSet;
+    [UnscopedRef] ref Vector3 IVector3Tuple.Vector => ref RawVector;
+    RgbColor IDescribedValue.Descriptor => Tristimulus;
+    string IDescribedValue.Format(ColorFormat2 format, IFormatProvider provider) => ToString(format, provider);
+    static void IVector3Factory<XyyColor>.ConvertToRgb(Vector3 vector, out RgbColor color) => ConvertToDenormalized(vector, out color);
+    static RgbaColor IFactory2<RgbaColor, XyyColor>.Create(XyyColor source) => ConvertToRgba(source);
+    static (float, float, float) IFactory2<(float, float, float), XyyColor>.Create(XyyColor source) => ConvertToTuple(source);
+    static bool IParser<XyyColor, float>.TryParse(ReadOnlySpan<float> text, out XyyColor result) => TryCreate(text, out result);
+    bool ISpanSearcher<float>.TryFind(Span<float> span, out int index) => TryWrite(span, out index);
+    #endregion
 }

@@ -103,7 +103,7 @@ public partial struct YiqColor : IPercentUnit, IProvider2, ISplittable, IVector3
 	/// </summary>
 	public override string ToString()
 	{
-		ref ColorFormat2 format = ref ColorFormat2.Angle;
+		ref readonly ColorFormat2 format = ref ColorFormat2.Angle;
 		return format.Format<YiqColor>(y, i, q, null);
 	}
 	/// <summary>
@@ -454,4 +454,18 @@ public partial struct YiqColor : IPercentUnit, IProvider2, ISplittable, IVector3
 	}
 
 	#endregion
+
+    #region Interface members under the names this version gives them
+    static ColorSet IProvider2.Default => GetColorSpace();
+    static YiqColor IMinMaxValue<YiqColor>.MinValue => CreateZero();
+    static YiqColor IMinMaxValue<YiqColor>.MaxValue => CreateOne();
+    [UnscopedRef] ref Vector3 IVector3Tuple.Vector => ref VectorRef;
+    RgbColor IDescribedValue.Descriptor => Rgb;
+    string IDescribedValue.Format(ColorFormat2 format, IFormatProvider provider) => ToString(format, provider);
+    static void IVector3Factory<YiqColor>.ConvertToRgb(Vector3 vector, out RgbColor color) => YiqVectorToRgb(vector, out color);
+    static RgbaColor IFactory2<RgbaColor, YiqColor>.Create(YiqColor source) => ToRgba(source);
+    static (float, float, float) IFactory2<(float, float, float), YiqColor>.Create(YiqColor source) => (((IVector3Tuple)source).Vector.X, ((IVector3Tuple)source).Vector.Y, ((IVector3Tuple)source).Vector.Z);
+    static bool IParser<YiqColor, float>.TryParse(ReadOnlySpan<float> text, out YiqColor result) => TryFromSpan(text, out result);
+    bool ISpanSearcher<float>.TryFind(Span<float> span, out int index) => ToFloatArray(span, out index);
+    #endregion
 }

@@ -78,7 +78,7 @@ public partial struct YuvColor : IPercentUnit, IProvider2, ISplittable, IVector3
 
 	public override string ToString()
 	{
-		ref ColorFormat2 format = ref ColorFormat2.Angle;
+		ref readonly ColorFormat2 format = ref ColorFormat2.Angle;
 		return format.Format<YuvColor>(y, u, v, null);
 	}
 
@@ -356,4 +356,18 @@ public partial struct YuvColor : IPercentUnit, IProvider2, ISplittable, IVector3
 	{
 		return ColorParser.TryParse<YuvColor, float>(s, out result, ",", provider);
 	}
+
+    #region Interface members under the names this version gives them
+    static ColorSet IProvider2.Default => GetColorSpace();
+    static YuvColor IMinMaxValue<YuvColor>.MinValue => CreateYuvZero();
+    static YuvColor IMinMaxValue<YuvColor>.MaxValue => CreateYuvOne();
+    [UnscopedRef] ref Vector3 IVector3Tuple.Vector => ref YuvVectorRef;
+    RgbColor IDescribedValue.Descriptor => Rgb;
+    string IDescribedValue.Format(ColorFormat2 format, IFormatProvider provider) => ToString(format, provider);
+    static void IVector3Factory<YuvColor>.ConvertToRgb(Vector3 vector, out RgbColor color) => YuvVectorToRgb(vector, out color);
+    static RgbaColor IFactory2<RgbaColor, YuvColor>.Create(YuvColor source) => ToRgba(source);
+    static (float, float, float) IFactory2<(float, float, float), YuvColor>.Create(YuvColor source) => (((IVector3Tuple)source).Vector.X, ((IVector3Tuple)source).Vector.Y, ((IVector3Tuple)source).Vector.Z);
+    static bool IParser<YuvColor, float>.TryParse(ReadOnlySpan<float> text, out YuvColor result) => TryFromSpan(text, out result);
+    bool ISpanSearcher<float>.TryFind(Span<float> span, out int index) => ToFloatArray(span, out index);
+    #endregion
 }

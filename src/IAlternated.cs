@@ -1,0 +1,4 @@
+public interface IAlternated
+{
+    string? Text { get; }
+}

@@ -1,0 +1,5 @@
+using System.Runtime.CompilerServices;
+
+public interface IColorChannels<T> : ITuple, IBounded2, ISpanSearcher<T>
+{
+}
