@@ -14,17 +14,17 @@ public static partial class ColorConversions
 		return space switch
 		{
 			Stage2.Rgb => RgbColor.GetSpec(),
-			Stage2.Rgb2 => RgbColor2.GetDescriptor(),
-			Stage2.Hsv => HsvColor.GetDescriptor(),
-			Stage2.Hsl => HslColor.get_ColorSpace(),
-			Stage2.Hsi => HsiColor.get_ColorSpace(),
+			Stage2.Rgb2 => RgbColor2.GetDescriptor,
+			Stage2.Hsv => HsvColor.GetDescriptor,
+			Stage2.Hsl => HslColor.ColorSpace,
+			Stage2.Hsi => HsiColor.ColorSpace,
 			Stage2.Hwb => HwbColor.GetColorSpace(),
 			Stage2.Lab => LabColor.GetDefaultSpace(),
-			Stage2.PolarLab => PolarLabColor.Metadata(),
+			Stage2.PolarLab => PolarLabColor.Metadata,
 			Stage2.Luv => ColorLuv.GetDescriptor(),
-			Stage2.PolarLuv => PolarLuvColor.MetadataAlt(),
+			Stage2.PolarLuv => PolarLuvColor.MetadataAlt,
 			Stage2.Conversions2 => ColorConversions2.GetDescriptor(),
-			Stage2.Xyy => XyyColor.GetDescriptor(),
+			Stage2.Xyy => XyyColor.DefaultColorSet,
 			Stage2.ColorLab => ColorLab.GetDescriptor(),
 			Stage2.Coordinates => ColorCoordinates.Descriptor4(),
 			Stage2.Yuv => YuvColor.GetColorSpace(),
@@ -145,8 +145,8 @@ public static partial class ColorConversions
 			case Stage2.PolarLab: components = PolarLabColor.FromVector<T>(color).Components; break;
 			case Stage2.Luv: components = ColorLuv.FromTriple<T>(color).Components; break;
 			case Stage2.PolarLuv: components = PolarLuvColor.FromVector<T>(color).Components; break;
-			case Stage2.Conversions2: components = ColorConversions2.FromVector<T>(color).Components; break;
-			case Stage2.Xyy: components = XyyColor.FromVector<T>(color).RawVector; break;
+			case Stage2.Conversions2: components = ColorConversions2.FromPoint<T>(color).Components; break;
+			case Stage2.Xyy: components = XyyColor.Create<T>(color).RawVector; break;
 			case Stage2.ColorLab: components = ColorLab.FromTriple<T>(color).Components; break;
 			case Stage2.Coordinates: components = ColorCoordinates.FromStruct<T>(color).ComponentsRef; break;
 			case Stage2.Yuv: components = YuvColor.FromColorStruct<T>(color).YuvVectorRef; break;
@@ -634,7 +634,7 @@ public static partial class ColorConversions
 			SlotKind.HsiIntensity => HsiColor.FromComponents<T>(color).Intensity,
 			SlotKind.HslLightness => HslColor.FromComponents<T>(color).Lightness,
 			SlotKind.FirstComponent => ColorCoordinates.FromStruct<T>(color).FirstComponentValue,
-			SlotKind.AltGreen => ColorConversions2.FromVector<T>(color).G,
+			SlotKind.AltGreen => ColorConversions2.FromPoint<T>(color).G,
 			SlotKind.LabLightness => LabColor.FromVector<T>(color).Lightness,
 			SlotKind.MidRange => (Math.Min(Math.Min(color.X, color.Y), color.Z) + Math.Max(Math.Max(color.X, color.Y), color.Z)) / 2f,
 			SlotKind.ChannelX => ColorLab.FromTriple<T>(color).ChannelX,

@@ -336,6 +336,7 @@ public partial struct ColorCoordinates : IPercentUnit, IProvider2, ISplittable, 
     static ColorSet IProvider2.Default => Descriptor4();
     static ColorCoordinates IMinMaxValue<ColorCoordinates>.MinValue => Zero();
     static ColorCoordinates IMinMaxValue<ColorCoordinates>.MaxValue => One();
+    [UnscopedRef] public ref Vector3 ComponentsRef => ref data;
     [UnscopedRef] ref Vector3 IVector3Tuple.Vector => ref data;
     RgbColor IDescribedValue.Descriptor => Rgb;
     string IDescribedValue.Format(ColorFormat2 format, IFormatProvider provider) => ToString(format, provider);
@@ -616,6 +617,7 @@ public partial struct ScaledColorCoordinates : IPercentUnit, IProvider2, ISplitt
     static ColorSet IProvider2.Default => Descriptor5();
     static ScaledColorCoordinates IMinMaxValue<ScaledColorCoordinates>.MinValue => Zero();
     static ScaledColorCoordinates IMinMaxValue<ScaledColorCoordinates>.MaxValue => One();
+    [UnscopedRef] public ref Vector3 ComponentsRef => ref data;
     [UnscopedRef] ref Vector3 IVector3Tuple.Vector => ref data;
     RgbColor IDescribedValue.Descriptor => Rgb;
     string IDescribedValue.Format(ColorFormat2 format, IFormatProvider provider) => ToString(format, provider);

@@ -219,4 +219,6 @@ class ColorFormat:ILabelled,IBaseLabel {
 		var rgb=PackedFormat.ReinterpretAs<RgbColor>(ref z);
 		return $"{rgb.RedByte:X2}{rgb.GreenByte:X2}{rgb.BlueByte:X2}";
 	});
+
+	string ILabelled.Label=>Label2;
 }

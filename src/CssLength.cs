@@ -80,4 +80,6 @@ public class CssLength : IEquatable<CssLength>, ILabelled, IBaseLabel
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static FeatureFlags ToUnit(CssLength length) => length.Unit;
+
+    string ILabelled.Label => Symbol;
 }

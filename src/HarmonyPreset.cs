@@ -197,4 +197,8 @@ internal class HarmonyPreset(string name, Func<RgbColor, RgbColor> transform, st
 	];
 
     #endregion
+
+    string ILabelled.Label => Name;
+    string IDescribed.Description => Description2;
+    string? IAlternated.Text => Description2;
 }

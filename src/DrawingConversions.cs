@@ -1,0 +1,22 @@
+using System;
+using System.Drawing;
+
+/// <summary>Conversions between the System.Drawing size and rectangle types.</summary>
+public static class DrawingConversions
+{
+    public static SizeF ToSizeF(Size size) => new SizeF(size.Width, size.Height);
+
+    public static Rectangle ToRectangleAt(Size size, int x, int y) => new Rectangle(x, y, size.Width, size.Height);
+
+    /// <summary>
+    /// Scales <paramref name="size"/> to fit in <paramref name="maxWidth"/> × <paramref name="maxHeight"/>
+    /// keeping its aspect ratio, and no smaller than <paramref name="minWidth"/> × <paramref name="minHeight"/>.
+    /// </summary>
+    public static Size AdjustSize(Size size, int maxWidth, int maxHeight, int minWidth, int minHeight)
+    {
+        if (size.Width <= 0 || size.Height <= 0)
+            return new Size(Math.Max(minWidth, maxWidth), Math.Max(minHeight, maxHeight));
+        double scale = Math.Min((double)maxWidth / size.Width, (double)maxHeight / size.Height);
+        return new Size(Math.Max(minWidth, (int)Math.Round(size.Width * scale)), Math.Max(minHeight, (int)Math.Round(size.Height * scale)));
+    }
+}
