@@ -23,7 +23,7 @@ public static partial class ColorConversions
 			Stage2.PolarLab => PolarLabColor.Metadata,
 			Stage2.Luv => ColorLuv.GetDescriptor(),
 			Stage2.PolarLuv => PolarLuvColor.MetadataAlt,
-			Stage2.Conversions2 => ColorConversions2.GetDescriptor(),
+			Stage2.Conversions2 => ColorConversions2.Channels,
 			Stage2.Xyy => XyyColor.DefaultColorSet,
 			Stage2.ColorLab => ColorLab.GetDescriptor(),
 			Stage2.Coordinates => ColorCoordinates.Descriptor4(),

@@ -277,9 +277,7 @@ public partial struct ColorConversions2 :
         where TPoint : struct, IPoint3D
     {
         ToXyz(point.X, point.Y, point.Z, out Vector3 result);
-        // This reinterpretation only holds while the struct is exactly one Vector3 wide. Adding an
-        // instance field would break it.
-        return Unsafe.As<Vector3, ColorConversions2>(ref result);
+        return FromLinearVector3(result);
     }
 
     /// <summary>
@@ -816,6 +814,7 @@ public partial struct ColorConversions2 :
 
     #region Interface members under the names this version gives them
     static ColorSet IProvider2.Default => Channels;
+    [UnscopedRef] public ref Vector3 Components => ref backingVector;
     [UnscopedRef] ref Vector3 IVector3Tuple.Vector => ref backingVector;
     RgbColor IDescribedValue.Descriptor => AsXyz;
     string IDescribedValue.Format(ColorFormat2 format, IFormatProvider provider) => ToString(format, provider);

@@ -411,10 +411,9 @@ public partial struct RgbColor
             @string = _span.Slice(_start, _span.Length - _start);
         }
 
-        // The 64-bit parse is tried before the 32-bit one, so any hex text that fits a ulong never
-        // reaches the uint branch below. "FF8000" parses as 0xFF8000, is shifted to 0xFF80000FFFF,
-        // and is then read as four 16-bit fields.
-        if (ulong.TryParse(@string, NumberStyles.HexNumber, provider, out var ulongValue)) {
+        // Text of more than 8 hex digits is read as 16-bit fields; shorter text as 8-bit fields
+        // below, so "FF8000" is 0xFF8000FF.
+        if (@string.Length > 8 && ulong.TryParse(@string, NumberStyles.HexNumber, provider, out var ulongValue)) {
             // Text with fewer than 16 digits is treated as having no last field, so it is shifted
             // up 16 bits and the low 16 bits are set to 0xFFFF.
             if (@string.Length < 16) {

@@ -110,10 +110,8 @@ public struct XyyColor :
       float r;
       float g;
       float b;
-      // This feeds the stored values straight into xyY to XYZ and does not undo the offset and
-      // scale applied by ConvertToNormalized. The result therefore depends on how the values were
-      // stored.
-      XyyColor.ConvertToDenormalized(this._x, this._y, this._z, out r, out g, out b);
+      // Undoes the offset and scale applied by ConvertToNormalized before xyY to XYZ.
+      XyyColor.ConvertToDenormalized(this._x / _chromaticityScale.X - _chromaticityOffset.X, this._y / _chromaticityScale.Y - _chromaticityOffset.Y, this._z, out r, out g, out b);
       return new RgbColor(r, g, b);
     }
   }

@@ -1,0 +1,72 @@
+// The colour model files build once the shared value types they rest on (FloatPair, PermissionFlags,
+// EnumHelpers, FormattedTextAttribute, EnumDisplay, TypedNativeBuffer) are in the build; until then
+// these tests are compiled out. Define COLOUR_MODELS (or drop this guard) to run them.
+#if COLOUR_MODELS
+using System.Globalization;
+using System.Numerics;
+using Xunit;
+
+public class ColourTests
+{
+    static readonly RgbColor Orange = new(0xFF8000FFu);
+    static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
+
+    static void Near(float expected, float actual, float tolerance = 1f / 255f) => Assert.InRange(actual, expected - tolerance, expected + tolerance);
+
+    [Fact]
+    public void KnownColoursGoToEveryModelAndBack()
+    {
+        var hsl = HslColor.FromRgbColor(Orange);
+        Near(30f / 360f, hsl.Hue); Near(1f, hsl.Saturation); Near(0.5f, hsl.Lightness);
+        var hsv = HsvColor.FromVector(Orange);
+        Near(1f, hsv.Saturation); Near(1f, hsv.Value);
+        Near(0.6705f, LabColor.FromVector(Orange).Lightness, 0.001f);
+
+        foreach (var colour in new[] { Orange, RgbColor.White, new RgbColor(0x336699FFu) })
+            foreach (var model in Enum.GetValues<Stage2>().Distinct())
+            {
+                ColorConversions.SplitComponents(colour, model, out var a, out var b, out var c);
+                var back = ColorConversions.ToColorValue(model, new Vector3(a, b, c));
+                Near(colour.RedChannel, back.RedChannel); Near(colour.GreenChannel, back.GreenChannel); Near(colour.BlueChannel, back.BlueChannel);
+            }
+    }
+
+    [Fact]
+    public void AdjustmentsAndHarmoniesOfAKnownColour()
+    {
+        // Orange's hue is 30 degrees; the split complement adds 150, giving cyan.
+        var split = ColorConversions.SplitComplementHue(Orange, Direction.Forward);
+        Near(0f, split.RedChannel); Near(1f, split.GreenChannel); Near(1f, split.BlueChannel);
+        var grey = ColorConversions.CreateGray(Orange, SlotKind.Weighted);
+        Near((1f + 128f / 255f) / 3f, grey.RedChannel);
+        Assert.Equal(grey.RedChannel, grey.BlueChannel);
+        Near(0.5f, HsvColor.FromVector(ColorConversions.Desaturate(Orange, 0.5f)).Saturation);
+    }
+
+    [Fact]
+    public void ColoursAreFormattedAndParsedBack()
+    {
+        Assert.Equal("FF8000", Orange.ToString(ColorFormat2.HexByte, Inv));
+        Assert.Equal("255, 128, 0", Orange.ToString(ColorFormat2.DecimalList, Inv));
+        Assert.True(RgbColor.TryParse("#FF8000", Inv, out var hex));
+        Assert.Equal(Orange, hex);
+        Assert.True(RgbColor.TryParse("1, 0.5019608, 0", Inv, out var list));
+        Near(Orange.GreenChannel, list.GreenChannel);
+        Assert.True(RgbaColor.TryParseString("#FF800080", Inv, out var rgba));
+        Near(128f / 255f, rgba.A);
+        Assert.True(HslColor.TryParse("0.5, 1, 0.5", Inv, out var hsl));
+        Near(1f, hsl.Rgb.GreenChannel); Near(0f, hsl.Rgb.RedChannel);
+    }
+
+    [Fact]
+    public void BadTextAndOutOfRangeValuesAreRefused()
+    {
+        Assert.False(RgbColor.TryParse("not a colour", Inv, out _));
+        Assert.False(RgbColor.TryParse("1, 0.5", Inv, out _));
+        Assert.False(HslColor.TryParse("0.5, x, 0.5", Inv, out _));
+        Assert.False(RgbaColor.TryParseString("12", Inv, out _));
+        Assert.Throws<ArgumentOutOfRangeException>(() => ColorConversions.CreateColorSpace((Stage2)99));
+        Assert.Throws<ArgumentOutOfRangeException>(() => PackedFormat.GetChannelLayout((FeatureFlags)0x4_0000));
+    }
+}
+#endif
