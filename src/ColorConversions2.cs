@@ -142,6 +142,7 @@ public partial struct ColorConversions2 :
     /// Gets the description of the three channels.
     /// </summary>
     public static ColorSet Channels => channelSet;
+    public static ColorSet GetDescriptor() => channelSet;
 
     /// <summary>
     /// Gets the smallest value, all components zero.

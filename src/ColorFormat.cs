@@ -199,7 +199,7 @@ class ColorFormat:ILabelled,IBaseLabel {
 
 	internal static readonly ColorFormat HslFunction=new(Decoder2.Decode(""), z=> {
 
-		var hsl=new HslColor(z);
+		var hsl=HslColor.FromRgbColor(PackedFormat.ReinterpretAs<RgbColor>(ref z));
 		return $"dB.{hsl.Hue*360f:0.},{hsl.Saturation:P0},{hsl.Lightness:P0})";
 	});
 
@@ -221,4 +221,11 @@ class ColorFormat:ILabelled,IBaseLabel {
 	});
 
 	string ILabelled.Label=>Label2;
+
+	/// <summary>Formats a colour of any model: a custom format gets its RGB components, the others its own channels.</summary>
+	public string ToString<T>(T value) where T : IDescribedValue {
+
+		var rgb=value.Descriptor;
+		return HasFormatter ? Formatter(rgb.VectorRef) : value.Format(Options, null);
+	}
 }

@@ -160,14 +160,14 @@ internal class CoordinateFormat : ILabelled, IBaseLabel
                 name: ""),
             [Stage2.XYZ] = new(
                 ColorConversions2.GetDescriptor(),
-                (RgbColor x, ColorFormat y) => y.ToString<ColorConversions2>(ColorConversions2.FromRgb(x)),
-                (RgbColor x) => ColorConversions2.FromRgb(x).Components,
+                (RgbColor x, ColorFormat y) => y.ToString<ColorConversions2>(ColorConversions2.FromRgbColor(x)),
+                (RgbColor x) => ColorConversions2.FromRgbColor(x).Components,
                 (Vector3 x) => new ColorConversions2(x).AsXyz,
                 name: ""),
             [Stage2.XYY] = new(
                 XyyColor.GetDescriptor(),
-                (RgbColor x, ColorFormat y) => y.ToString<XyyColor>(XyyColor.FromXyz(x)),
-                (RgbColor x) => XyyColor.FromXyz(x).RawVector,
+                (RgbColor x, ColorFormat y) => y.ToString<XyyColor>(XyyColor.Create(x)),
+                (RgbColor x) => XyyColor.Create(x).RawVector,
                 (Vector3 x) => new XyyColor(x).Tristimulus,
                 name: ""),
             [Stage2.LAB2] = new(
@@ -196,4 +196,6 @@ internal class CoordinateFormat : ILabelled, IBaseLabel
                 (RgbColor x) => ScaledColorCoordinates.FromRgb(x).ComponentsRef,
                 (Vector3 x) => new ScaledColorCoordinates(x).Rgb),
         }.ToFrozenDictionary();
+
+    string ILabelled.Label => Name;
 }

@@ -26,7 +26,7 @@ public partial struct HsvColor : IHueConverter, IProvider2, ISplittable, IHueRan
     [FieldOffset(8)]
     private float b;
 
-    public static ColorSet GetDescriptor => _colorSet;
+    public static ColorSet GetDescriptor() => _colorSet;
     public static HsvColor Black => new(Vector3.Zero);
     public static HsvColor White => new(Vector3.One);
     static HsvColor IMinMaxValue<HsvColor>.MinValue => Black;
@@ -345,7 +345,7 @@ public partial struct HsvColor : IHueConverter, IProvider2, ISplittable, IHueRan
     #endregion
 
     #region Interface members under the names this version gives them
-    static ColorSet IProvider2.Default => GetDescriptor;
+    static ColorSet IProvider2.Default => GetDescriptor();
     [UnscopedRef] ref Vector3 IVector3Tuple.Vector => ref Components;
     RgbColor IDescribedValue.Descriptor => Hwb;
     string IDescribedValue.Format(ColorFormat2 format, IFormatProvider provider) => ToString(format, provider);

@@ -24,7 +24,7 @@ public struct PolarLabColor : IPolarCoordinates, IPercentRange, IProvider2, ISpl
 	/// </summary>
 	private static readonly System.Numerics.Vector3 denormalizeScale = new System.Numerics.Vector3(100f, 133.814f, 6.2831855f);
 
-	public static ColorSet Metadata => metadata;
+	public static ColorSet Metadata() => metadata;
 
 	public static PolarLabColor Black => new(System.Numerics.Vector3.Zero);
 
@@ -358,7 +358,7 @@ public struct PolarLabColor : IPolarCoordinates, IPercentRange, IProvider2, ISpl
 	public static bool TryParse(ReadOnlySpan<char> s, IFormatProvider provider, out PolarLabColor result) => ColorParser.TryParse<PolarLabColor, float>(s, out result, ",", provider, default, default, default, 0f);
 
     #region Interface members under the names this version gives them
-    static ColorSet IProvider2.Default => Metadata;
+    static ColorSet IProvider2.Default => Metadata();
     static PolarLabColor System.Numerics.IMinMaxValue<PolarLabColor>.MinValue => Black;
     static PolarLabColor System.Numerics.IMinMaxValue<PolarLabColor>.MaxValue => White;
     [System.Diagnostics.CodeAnalysis.UnscopedRef] ref System.Numerics.Vector3 IVector3Tuple.Vector => ref Components;

@@ -29,7 +29,7 @@ public struct PolarLuvColor : IPolarCoordinates, IPercentRange, IProvider2, ISpl
 	/// </summary>
 	private static readonly System.Numerics.Vector3 denormalizeScale = new System.Numerics.Vector3(100f, 179.07874f, 6.2831855f);
 
-	public static ColorSet MetadataAlt => metadata;
+	public static ColorSet MetadataAlt() => metadata;
 
 	public static PolarLuvColor Black => new(System.Numerics.Vector3.Zero);
 
@@ -364,7 +364,7 @@ public struct PolarLuvColor : IPolarCoordinates, IPercentRange, IProvider2, ISpl
 	public static bool TryParse(ReadOnlySpan<char> s, IFormatProvider provider, out PolarLuvColor result) => ColorParser.TryParse<PolarLuvColor, float>(s, out result, ",", provider, default, default, default, 0f);
 
     #region Interface members under the names this version gives them
-    static ColorSet IProvider2.Default => MetadataAlt;
+    static ColorSet IProvider2.Default => MetadataAlt();
     static PolarLuvColor System.Numerics.IMinMaxValue<PolarLuvColor>.MinValue => Black;
     static PolarLuvColor System.Numerics.IMinMaxValue<PolarLuvColor>.MaxValue => White;
     [System.Diagnostics.CodeAnalysis.UnscopedRef] ref System.Numerics.Vector3 IVector3Tuple.Vector => ref Components;

@@ -24,7 +24,7 @@ public partial struct RgbColor2 : IProvider2, ISplittable, IVector3Factory<RgbCo
     [FieldOffset(8)]
     private float b;
 
-    public static ColorSet GetDescriptor => _colorSet;
+    public static ColorSet GetDescriptor() => _colorSet;
     public static RgbColor2 Black => new(Vector3.Zero);
     public static RgbColor2 White => new(Vector3.One);
     static RgbColor2 IMinMaxValue<RgbColor2>.MinValue => Black;
@@ -311,7 +311,7 @@ public partial struct RgbColor2 : IProvider2, ISplittable, IVector3Factory<RgbCo
     #endregion
 
     #region Interface members under the names this version gives them
-    static ColorSet IProvider2.Default => GetDescriptor;
+    static ColorSet IProvider2.Default => GetDescriptor();
     [UnscopedRef] ref Vector3 IVector3Tuple.Vector => ref Components;
     RgbColor IDescribedValue.Descriptor => Hwb;
     string IDescribedValue.Format(ColorFormat2 format, IFormatProvider provider) => ToString(format, provider);

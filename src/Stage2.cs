@@ -28,7 +28,7 @@ public enum Stage2
     Xyz = Conversions2,
     YCbCr = Coordinates,
     YDbDr = ScaledCoordinates,
-    RGB = Rgb, HSV = Hsv, HSL = Hsl, HSI = Hsi, HWB = Hwb, LAB = Lab, LCH = PolarLab, LUV = Luv, LCHuv = PolarLuv,
+    RGB = Rgb2, HSV = Hsv, HSL = Hsl, HSI = Hsi, HWB = Hwb, LAB = Lab, LCH = PolarLab, LUV = Luv, LCHuv = PolarLuv,
     LAB2 = ColorLab, YIQ = Yiq, YUV = Yuv, XYY = Xyy, XYZ = Conversions2,
 
     Luminance_5 = Rgb, Luminance_6 = Rgb2,

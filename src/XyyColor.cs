@@ -55,6 +55,7 @@ public struct XyyColor :
 
   /// <summary>The channel description of this color.</summary>
   public static ColorSet DefaultColorSet => _colorSet;
+  public static ColorSet GetDescriptor() => _colorSet;
   /// <summary>A value containing all zeroes.</summary>
   public static XyyColor MinValue => new XyyColor(Vector3.Zero);
   /// <summary>A value containing all ones.</summary>
