@@ -89,4 +89,6 @@ public sealed class ColorSpec : IEquatable<ColorSpec>, IFormattableText, IFormat
     public override
     bool Equals(object? obj) => Equals(obj as ColorSpec);
 
+    string IFormattable.ToString(string? format, IFormatProvider? provider) => FormatText(default, format, provider);
+
 }

@@ -143,6 +143,12 @@ public class FormattedTextAttribute : KeyedAttribute, IColorAdjustment, ILabelle
 
     public string Description7 => description;
 
+    string ILabelled.Label => Primary;
+
+    string IDescribed.Description => Description7;
+
+    string? IAlternated.Text => Alternate;
+
     [JsonPropertyName("")]
     public CodeKind Options
     {

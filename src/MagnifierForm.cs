@@ -512,7 +512,7 @@ public partial class MagnifierForm : PositionTrackingForm
         this.zoomTrackBar.SmallChange = 1;
         this.zoomTrackBar.LargeChange = 1;
         this.zoomTrackBar.Name = Decoder2.Decode("");
-        this.zoomTrackBar.Orientation = Orientation.Vertical;
+        this.zoomTrackBar.Orientation = System.Windows.Forms.Orientation.Vertical;
         this.zoomTrackBar.Size = new Size(48, 233);
         this.zoomTrackBar.TabIndex = 1;
         this.zoomTrackBar.TickStyle = TickStyle.Both;
