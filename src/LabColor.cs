@@ -16,7 +16,7 @@ public struct LabColor : IPercentRange, IProvider2, ISplittable, IVector3Factory
     /// described space and the normalisation disagree.
     /// </summary>
     private static readonly ColorSet defaultSpace = new(
-        Stage2.Second | Stage2.Third,
+        Stage2.Lab,
         IPercentRange.PercentRange,
         new CssLength((FeatureFlags)274878038050ul, FloatPair<float>.FromValueTuple((-86.19f, 98.25099f)), null, 1f),
         new CssLength((FeatureFlags)274878103587ul, FloatPair<float>.FromValueTuple((-107.863f, 94.482994f)), null, 1f)

@@ -37,6 +37,4 @@ public enum Stage2
     Chromacity_10 = ColorLab, Chromacity_11 = Coordinates, Chromacity_12 = ScaledCoordinates,
     Chromacity_13 = Yiq, Chromacity_14 = Yuv, Chromacity_15 = Xyy, Chromacity_16 = Conversions2,
 
-    Second = 2,
-    Third = 4,
 }
