@@ -16,8 +16,8 @@ public static partial class ColorConversions
 			Stage2.Rgb => RgbColor.GetSpec(),
 			Stage2.Rgb2 => RgbColor2.GetDescriptor(),
 			Stage2.Hsv => HsvColor.GetDescriptor(),
-			Stage2.Hsl => HslColor.get_ColorSpace(),
-			Stage2.Hsi => HsiColor.get_ColorSpace(),
+			Stage2.Hsl => HslColor.ColorSpace,
+			Stage2.Hsi => HsiColor.ColorSpace,
 			Stage2.Hwb => HwbColor.GetColorSpace(),
 			Stage2.Lab => LabColor.GetDefaultSpace(),
 			Stage2.PolarLab => PolarLabColor.Metadata(),
@@ -39,7 +39,7 @@ public static partial class ColorConversions
 	/// settings are processed in that model's components. Unlisted models throw.
 	/// </summary>
 	public static TypedNativeBuffer<TElement, TValue> ApplyAdjustment<TElement, TValue>(Stage2 space, TypedNativeBuffer<TElement, TValue> buffer, Mode2 mode, float amount = 0.5f, float strength = 0.5f, Axis axis = default, BorderStyle border = default)
-		where TElement : struct, IPixel<TElement, TValue>, INumericSet<TValue>
+		where TElement : unmanaged, IPixel<TElement, TValue>, INumericSet<TValue>
 		where TValue : struct, INumber<TValue>, IMinMaxValue<TValue>
 	{
 		return space switch
@@ -70,7 +70,7 @@ public static partial class ColorConversions
 	/// defaults to Mirror here but to the enum default in ApplyAdjustment.
 	/// </summary>
 	public static TypedNativeBuffer<TElement, TValue> BlendColors<TElement, TValue>(Stage2 space, TypedNativeBuffer<TElement, TValue> buffer, Mode2 from, Mode2 to, float amount = 0.5f, BorderStyle border = BorderStyle.Mirror)
-		where TElement : struct, IPixel<TElement, TValue>, INumericSet<TValue>
+		where TElement : unmanaged, IPixel<TElement, TValue>, INumericSet<TValue>
 		where TValue : struct, INumber<TValue>, IMinMaxValue<TValue>
 	{
 		return space switch
@@ -145,8 +145,8 @@ public static partial class ColorConversions
 			case Stage2.PolarLab: components = PolarLabColor.FromVector<T>(color).Components; break;
 			case Stage2.Luv: components = ColorLuv.FromTriple<T>(color).Components; break;
 			case Stage2.PolarLuv: components = PolarLuvColor.FromVector<T>(color).Components; break;
-			case Stage2.Conversions2: components = ColorConversions2.FromVector<T>(color).Components; break;
-			case Stage2.Xyy: components = XyyColor.FromVector<T>(color).RawVector; break;
+			case Stage2.Conversions2: components = ColorConversions2.FromPoint<T>(color).Components; break;
+			case Stage2.Xyy: components = XyyColor.Create<T>(color).RawVector; break;
 			case Stage2.ColorLab: components = ColorLab.FromTriple<T>(color).Components; break;
 			case Stage2.Coordinates: components = ColorCoordinates.FromStruct<T>(color).ComponentsRef; break;
 			case Stage2.Yuv: components = YuvColor.FromColorStruct<T>(color).YuvVectorRef; break;
@@ -634,7 +634,7 @@ public static partial class ColorConversions
 			SlotKind.HsiIntensity => HsiColor.FromComponents<T>(color).Intensity,
 			SlotKind.HslLightness => HslColor.FromComponents<T>(color).Lightness,
 			SlotKind.FirstComponent => ColorCoordinates.FromStruct<T>(color).FirstComponentValue,
-			SlotKind.AltGreen => ColorConversions2.FromVector<T>(color).G,
+			SlotKind.AltGreen => ColorConversions2.FromPoint<T>(color).G,
 			SlotKind.LabLightness => LabColor.FromVector<T>(color).Lightness,
 			SlotKind.MidRange => (Math.Min(Math.Min(color.X, color.Y), color.Z) + Math.Max(Math.Max(color.X, color.Y), color.Z)) / 2f,
 			SlotKind.ChannelX => ColorLab.FromTriple<T>(color).ChannelX,

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.Numerics;
 
 /// <summary>Parses values made of delimited numeric components, such as "1,2" or "(0.5, 0.25, 1)".</summary>
 public static class ColorParser
@@ -67,4 +69,23 @@ public static class ColorParser
             throw new FormatException();
         return (first, second);
     }
+    TSelf, TChar}"/>).
+/// </summary>
+public static class ColorParser
+{
+    const int MaxComponents = 16;
+
+    /// <summary>
+    /// Parses <paramref name="text"/>: an optional <paramref name="prefix"/> and <paramref name="suffix"/>
+    /// (for example "rgb(" and ")") are removed, the rest is split at <paramref name="separator"/>, each
+    /// part is trimmed of white space and of the characters in <paramref name="trim"/> and read as a
+    /// number; an empty part gives <paramref name="empty"/>.
+    /// </summary>
+    public static bool TryParse<T, TScalar>(ReadOnlySpan<char> text, out T result, string separator, IFormatProvider? provider,
+        ReadOnlySpan<char> prefix = default, ReadOnlySpan<char> suffix = default, ReadOnlySpan<char> trim = default, TScalar empty = default)
+        where T : IParser<T, TScalar>
+        where TScalar : struct, INumber<TScalar>
+        => TryParse(text, MaxComponents, out result, separator, provider, prefix, suffix, trim, empty);
+
+    /// <summary>As <see cref="TryParse{T, TScalar}
 }

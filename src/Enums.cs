@@ -55,11 +55,11 @@ public enum PermissionFlags : byte
     Medium = 2,
     High = 4,
     Critical = 8,
-    IncludePrefix = 1,
-    IncludeSuffix = 2,
-    EnlosingText = 4,
+    IncludePrefix = 16,
+    IncludeSuffix = 32,
+    EnlosingText = 64,
     Abbreviated = 8,
-    Extended = 16,
+    Extended = 128,
 }
 
 public enum SortOrder2 : byte

@@ -5,6 +5,9 @@ using System.Runtime.CompilerServices;
 public interface IBounded2
 {
     static abstract int GetCount();
+    static virtual int ComponentCount => 0;
+
+    static virtual int __n414a707c9f6230c706675fa1() => 0;
 }
 
 /// <summary>A tuple of components of type <typeparamref name="T"/>.</summary>

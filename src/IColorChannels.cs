@@ -1,3 +1,5 @@
+using System.Runtime.CompilerServices;
+
 public interface IColorChannels<T>
 {
 }
