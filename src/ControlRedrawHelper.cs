@@ -35,11 +35,11 @@ public static partial class ControlRedrawHelper {
     public static void ApplyTextAndImage(this Control? control,string text,Image? image=null) {
         if (control is null) return;
         if(StringHelpers.HasText(text)){
-            vad ??= ControlHooks.vec?.Invoke();
+            vad ??= ControlHooks.TextSetterFactory?.Invoke();
             vad?.Invoke(control,text);
         }
         if(image is not null){
-            vae ??= ControlHooks.ved?.Invoke();
+            vae ??= ControlHooks.ImageSetterFactory?.Invoke();
             vae?.Invoke(control,image);
         }
     }

@@ -23,7 +23,7 @@ public sealed class MessageFilter:IMessageFilter {
     public bool PreFilterMessage(ref Message message) {
         if (Array.IndexOf(messageIds, message.Msg) > -1) {
             var args = new MessageEventArgs(message);messageReceived?.Invoke(this, args);
-            return args.vbu;
+            return args.Handled;
         }return false;
     }
 }
