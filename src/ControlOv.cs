@@ -55,7 +55,7 @@ public sealed class StyledProgressBar : ProgressBar {
 		progressStyle = ProgressBarStyle.Normal;
 	}
 }
-public class NonClientDragForm : bdc {
+public class NonClientDragForm : Form {
 	private bid hitTester = new();
 	public virtual bid NonClientHitTester => hitTester;
 	public void UpdateDragRegion() {

@@ -19,10 +19,10 @@ public class PopupComboBox
     bool closedUnderCursor;
     Size savedContainerSize;
     ToolStripControlHost controlHost;
-    Rank dropDownState;
+    PopupState dropDownState;
     string text;
     Size dropDownSize;
-    TreeBranch dropDownAlignment;
+    LeftRightAlignment dropDownAlignment;
     bool dropDownAutoSize;
     Rectangle textBounds;
     bool isPressed;
@@ -74,7 +74,7 @@ public class PopupComboBox
     /// <summary>
     /// Состояние диалога
     /// </summary>
-    protected Rank DropDownState
+    protected PopupState DropDownState
     {
         get => dropDownState;
         private set => dropDownState = value;
@@ -106,7 +106,7 @@ public class PopupComboBox
         dropDownAutoSize =
             false;
         DropDownState =
-            Rank.None;
+            PopupState.None;
         ContainerSize =
             dropDownSize;
         textBounds =
@@ -156,7 +156,7 @@ public class PopupComboBox
     /// Свойство получения/установки привязки списка
     /// </summary>
     [JsonPropertyName("")]
-    public TreeBranch DropDownAlignment
+    public LeftRightAlignment DropDownAlignment
     {
         get => dropDownAlignment;
         set => dropDownAlignment = value;
@@ -286,14 +286,14 @@ public class PopupComboBox
             this,
             EventArgs.Empty);
         DropDownState =
-            Rank.DropDown;
+            PopupState.DropDown;
         DropDownHost.Show(
             PointToScreen(
                 new(
                     0,
                     Height)));
         DropDownState =
-            Rank.DroppedDown;
+            PopupState.DroppedDown;
         Invalidate();
     }
 
@@ -303,7 +303,7 @@ public class PopupComboBox
     public void HideDropDown()
     {
         DropDownState =
-            Rank.Closing;
+            PopupState.Closing;
         DropDownHost.Close(
             ToolStripDropDownCloseReason.CloseCalled);
         isDroppedDown =
@@ -322,13 +322,13 @@ public class PopupComboBox
                 ClientRectangle).Contains(
                     Cursor.Position);
         DropDownState =
-            Rank.None;
+            PopupState.None;
         Invalidate();
     }
 
     protected virtual Point GetDropDownLocation()
     {
-        if (DropDownAlignment == TreeBranch.Right)
+        if (DropDownAlignment == LeftRightAlignment.Right)
         {
             return
                 Parent?.PointToScreen(
