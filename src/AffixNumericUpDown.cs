@@ -4,6 +4,7 @@ using System.Globalization;
 using System.Text;
 using System.Text.Json.Serialization;
 using System.Windows.Forms;
+using Timer = System.Windows.Forms.Timer;
 
 #pragma warning disable
 

@@ -13,4 +13,8 @@ public enum Priority : byte
     High = 0b_10,
 
     Critical = 0b_11,
+
+    Primary = 0b_01,
+
+    Tertiary = 0b_11,
 }
