@@ -57,7 +57,7 @@ public static class ComboBoxHelper
 		}
 		if (capturingComboBox != null && textCapture != 0)
 		{
-			capturingComboBox.CapturedTexts = capturedItems!.Select(item => item.Text).ToArray();
+			capturingComboBox.ListItems = capturedItems!.Select(item => item.Text).ToArray();
 		}
 		comboBox.SelectedIndex = MathHelper.AtLeast(collector.IndexOfItem(selectedValue, -1), 0);
 		return collector;

@@ -79,6 +79,8 @@ public partial class ItemCollector<T0> {
 		if (position >= 0) return position + offset;
 		return fallback;
 	}
+	public int GetIndex (T0 item, int fallback = -1) => IndexOfItem (item, fallback);
+	public T0 GetValue (int index, T0 fallback = default) => GetAt (index, fallback);
 
 	public void RemoveItems (IList list, IEnumerable<T0> items) {
 		if (list == null || CoreHelpers.IsNullOrEmpty<T0> (items)) return;

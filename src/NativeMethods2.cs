@@ -18,4 +18,13 @@ internal static partial class NativeMethods2
     /// <summary>PrintWindow: draws the window into a device context.</summary>
     [DllImport("user32.dll", EntryPoint = "PrintWindow")]
     public static extern bool xbd(nint hWnd, nint hdc, uint flags);
+
+    [DllImport("user32.dll")]
+    public static extern nint SendMessage(nint hWnd, int msg, int wParam, nint lParam);
+
+    [DllImport("user32.dll")]
+    public static extern bool GetWindowRect(nint hWnd, ref IntRect rect);
+
+    [DllImport("user32.dll")]
+    public static extern bool RedrawWindow(nint hWnd, nint updateRect, nint updateRegion, NativeWindowFlags flags);
 }

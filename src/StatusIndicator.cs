@@ -6,7 +6,7 @@ using System.Windows.Forms;
 
 public sealed class StatusIndicator : UserControl
 {
-    private StatusCode status;
+    private IndicatorStatus status;
     private bool isBold;
     private IContainer components;
     internal Label CaptionLabel;
@@ -20,7 +20,7 @@ public sealed class StatusIndicator : UserControl
 
     public string Caption { set => CaptionLabel.Text = value; }
 
-    public StatusCode Status
+    public IndicatorStatus Status
     {
         set
         {
@@ -29,22 +29,22 @@ public sealed class StatusIndicator : UserControl
             switch (status)
             {
                 case 0: IconBox.Image = null; break;
-                case StatusCode.enabled:
+                case IndicatorStatus.enabled:
                     IconBox.Image = IconList.Images[0];
                     CaptionLabel.Font = new Font(CaptionLabel.Font, FontStyle.Bold);
                     break;
-                case StatusCode.working:
+                case IndicatorStatus.working:
                     IconBox.Image = IconList.Images[1];
                     break;
-                case StatusCode.waiting:
+                case IndicatorStatus.waiting:
                     IconBox.Image = IconList.Images[2];
                     break;
-                case StatusCode.disabled:
+                case IndicatorStatus.disabled:
                     IconBox.Image = null;
                     break;
-                case StatusCode.complete:
-                case StatusCode.warn:
-                case StatusCode.error: break;
+                case IndicatorStatus.complete:
+                case IndicatorStatus.warn:
+                case IndicatorStatus.error: break;
             }
         }
     }
@@ -89,7 +89,7 @@ public sealed class StatusIndicator : UserControl
         CaptionLabel = new Label();
         IconBox = new PictureBox();
         IconList = new ImageList(components);
-        IconBox.BeginInit();
+        ((ISupportInitialize)IconBox).BeginInit();
         base.SuspendLayout();
         CaptionLabel.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
         CaptionLabel.BackColor = Color.Transparent;
@@ -119,7 +119,7 @@ public sealed class StatusIndicator : UserControl
         base.Controls.Add(CaptionLabel);
         base.Name = "UC_ActionsStep";
         base.Size = new Size(150, 29);
-        IconBox.EndInit();
+        ((ISupportInitialize)IconBox).EndInit();
         base.ResumeLayout(false);
     }
 }
