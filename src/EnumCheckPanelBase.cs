@@ -30,7 +30,7 @@ public abstract class EnumCheckPanelBase<T> : ContainerControl where T : struct,
 		SuspendLayout();
 		Width = 400;
 		var collection = new ayr<T>(source ?? ayp<T>.yww, values.ToArray());
-		entries = collection.__n981ea0eaec6669bf8deeca85().ToArray();
+		entries = collection.GetEntries().ToArray();
 
 		Controls.Add(borderPanel);
 		borderPanel.Dock = DockStyle.Fill;
@@ -51,7 +51,7 @@ public abstract class EnumCheckPanelBase<T> : ContainerControl where T : struct,
 			checkBoxes.Add(checkBox);
 			if (!(i == 0 && skipFirst)) {
 				ConfigureCheckBox(checkBox);
-				ControlTextBinder.ttw(checkBox, tipText, icon);
+				ControlRedrawHelper.ApplyTextAndImage(checkBox, tipText, icon);
 				checkBox.CheckStateChanged += (sender, args) => {
 					if (refreshing) { return; }
 					if (sender is not CheckBox box) { return; }

@@ -1,0 +1,34 @@
+using System.Collections.Generic;
+using System.Linq;
+
+// The entry sources of the enum check panels (src/EnumCheckPanelBase.cs, src/ColorMaskControl.cs).
+
+/// <summary>Where an enum check panel takes its entries (one check box each) from.</summary>
+public abstract class ayo<T> where T : struct, Enum
+{
+    public abstract IEnumerable<EnumEntry<T>> Entries { get; }
+}
+
+/// <summary>The default source: every field of the enum.</summary>
+public sealed class ayp<T> : ayo<T> where T : struct, Enum
+{
+    public static readonly ayp<T> yww = new();
+
+    public override IEnumerable<EnumEntry<T>> Entries => EnumEntry<T>.Enumerate();
+}
+
+/// <summary>The entries of a source, only those of the given values when there are any.</summary>
+public sealed class ayr<T> where T : struct, Enum
+{
+    private readonly ayo<T> source;
+    private readonly T[] values;
+
+    public ayr(ayo<T> source, T[] values)
+    {
+        this.source = source;
+        this.values = values;
+    }
+
+    public IEnumerable<EnumEntry<T>> GetEntries() =>
+        values.Length == 0 ? source.Entries : source.Entries.Where(entry => Array.IndexOf(values, entry.Value) >= 0);
+}
