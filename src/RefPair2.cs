@@ -1,28 +1,25 @@
 /// <summary>
-/// Holds a reference to a field: sets it on creation and, on <see cref="Restore"/>, puts back the value to restore.
+/// Sets a field for the length of a scope: the constructor writes the new value into the field, and
+/// <see cref="Restore"/> writes back the value to restore.
 /// </summary>
 public ref struct RefPair2<T>
 {
-    private readonly ref T field;
-    private readonly T restoreValue;
+    private readonly ref T _field;
+    private readonly T _restoreValue;
 
-    /// <summary>Sets <paramref name="field"/> to <paramref name="value"/>; <see cref="Restore"/> puts back its old value.</summary>
+    /// <summary>Writes <paramref name="value"/> into <paramref name="field"/>; <see cref="Restore"/> brings back the field's present value.</summary>
     public RefPair2(ref T field, T value)
+        : this(ref field, value, field)
     {
-        this.field = ref field;
-        restoreValue = field;
-        field = value;
     }
 
-    /// <summary>Sets <paramref name="field"/> to <paramref name="original"/>; <see cref="Restore"/> sets it to <paramref name="newValue"/>.</summary>
-    public RefPair2(ref T field, T original, T newValue)
+    /// <summary>Writes <paramref name="value"/> into <paramref name="field"/>; <see cref="Restore"/> writes <paramref name="restoreValue"/>.</summary>
+    public RefPair2(ref T field, T value, T restoreValue)
     {
-        this.field = ref field;
-        restoreValue = newValue;
-        field = original;
+        _field = ref field;
+        _restoreValue = restoreValue;
+        _field = value;
     }
 
-    public void Restore() => field = restoreValue;
-
-    public void Dispose() => Restore();
+    public void Restore() => _field = _restoreValue;
 }
