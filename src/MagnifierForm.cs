@@ -684,6 +684,7 @@ public partial class MagnifierForm : PositionTrackingForm
         this.directionEditor.ShowSwapOption = true;
         this.directionEditor.ShowAlpha = false;
         this.directionEditor.TabIndex = 0;
+        this.directionEditor.EditorChanged += new EventHandler<EventArgs>(this.OnDirectionEditorChanged);
         this.settingsTabPage.Controls.Add(this.applyButton);
         this.settingsTabPage.Controls.Add(this.formatGroupBox);
         this.settingsTabPage.Controls.Add(this.intervalGroupBox);
