@@ -72,7 +72,7 @@ public sealed partial class EnumTriStatePanel<T> : EnumCheckPanelBase<T>, IValue
 		checkBox.ThreeState = true;
 	}
 	protected override void PrepareItem(EnumEntry<T> item) {
-		States?.Add(item.yym, false);
+		States?.Add(item.Value, false);
 	}
 	[JsonPropertyName("")] public Dictionary<T, bool>? States {
 		get => states;

@@ -43,10 +43,10 @@ public abstract class EnumCheckPanelBase<T> : ContainerControl where T : struct,
 		var maxw = 0;
 		for (var i = 0; i < entries.Length; i++) {
 			EnumEntry<T> entry = entries[i];
-			_ = entry.yym;
+			_ = entry.Value;
 			PrepareItem(entry);
-			var label = entry.xux;
-			var tipText = entry.Text;
+			var label = entry.DisplayName;
+			var tipText = entry.Description;
 			var checkBox = new CheckBox { CheckState = CheckState.Indeterminate, Text = label, Tag = i };
 			checkBoxes.Add(checkBox);
 			if (!(i == 0 && skipFirst)) {
@@ -55,7 +55,7 @@ public abstract class EnumCheckPanelBase<T> : ContainerControl where T : struct,
 				checkBox.CheckStateChanged += (sender, args) => {
 					if (refreshing) { return; }
 					if (sender is not CheckBox box) { return; }
-					var value = entries[(int)box.Tag].yym;
+					var value = entries[(int)box.Tag].Value;
 					UpdateValue(box, value);
 					if (!suppressValueChanged) {
 						ValueChanged?.Invoke(this, EventArgs.Empty);
@@ -96,7 +96,7 @@ public abstract class EnumCheckPanelBase<T> : ContainerControl where T : struct,
 	public void HandleCheckChanged(object sender, EventArgs e) {
 		if (refreshing) { return; }
 		if (sender is not CheckBox box) { return; }
-		var value = entries[(int)box.Tag].yym;
+		var value = entries[(int)box.Tag].Value;
 		UpdateValue(box, value);
 		if (!suppressValueChanged) {
 			ValueChanged?.Invoke(this, EventArgs.Empty);
@@ -109,7 +109,7 @@ public abstract class EnumCheckPanelBase<T> : ContainerControl where T : struct,
 	protected void RefreshCheckStates() {
 		refreshing = true;
 		for (var i = 0; i < checkBoxes.Count; i++) {
-			ApplyCheckState(checkBoxes[i], entries[i].yym);
+			ApplyCheckState(checkBoxes[i], entries[i].Value);
 		}
 		refreshing = false;
 		if (!suppressValueChanged) {

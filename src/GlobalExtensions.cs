@@ -140,9 +140,6 @@ public struct EnumEntry<T0> : IValueHolder<T0>, IIndexed<string>, IEquatable<Enu
 	public string?                  Key => key;
 	public string                   DisplayName => Attribute?.Primary ?? FieldInfo.Name;
 	public string?                  Description8 => Attribute?.Alternate;
-	public T0                       yym => Value;
-	public string                   xux => DisplayName;
-	public string?                  Text => Description8;
 	public bool Equals(EnumEntry<T0> other) => Field.Equals(other.Field) && Key == other.Key;
 	public bool Equals(EnumField<T0> other) => Field.Equals(other);
 	public bool Equals(T0 other) => EnumHelpers.ValueEquals(Value, other);
