@@ -2,12 +2,12 @@ using System.Drawing;
 
 // The constructors of the list and tri-state panels of src/ColorMaskControl.cs (as EnumFlagsCheckPanel's).
 
-public sealed partial class EnumListCheckPanel<T>
+public sealed partial class EnumListCheckPanel<T> where T : struct, Enum
 {
 	public EnumListCheckPanel(ayo<T>? source, Image? icon = null, bool skipFirst = false, ReadOnlySpan<T> values = default) : base(source, icon, skipFirst, values) { }
 }
 
-public sealed partial class EnumTriStatePanel<T>
+public sealed partial class EnumTriStatePanel<T> where T : struct, Enum
 {
 	public EnumTriStatePanel(ayo<T>? source, Image? icon = null, bool skipFirst = false, ReadOnlySpan<T> values = default) : base(source, icon, skipFirst, values) { }
 }
