@@ -25,7 +25,7 @@ public class TextCapturingComboBox : System.Windows.Forms.ComboBox, IControlStat
 
     private static readonly Bitmap s_pathActiveImage = ImageResources.Bitmap05;
     private static readonly Bitmap s_pathImage = ImageResources.Bitmap04;
-    private static readonly Func<Font> s_defaultFontFactory = () => Control.DefaultFont;
+    public static Func<Font> DefaultFontFactory = () => Control.DefaultFont;
     private static readonly Bitmap s_primaryHoverImage = ImageResources.Bitmap03;
     private static readonly Bitmap s_primaryImage = ImageResources.Bitmap02;
     private static readonly Bitmap s_newItemImage = ImageResources.Bitmap20;
@@ -173,7 +173,7 @@ public class TextCapturingComboBox : System.Windows.Forms.ComboBox, IControlStat
 
     public bool[] TopItemEnabledFlags { get; }
 
-    public Font PinnedFont { get; } = s_defaultFontFactory();
+    public Font PinnedFont { get; } = DefaultFontFactory();
 
     [JsonPropertyName("")]
     public bool ShowNewItemIcon { get; set; } = true;
