@@ -5,6 +5,7 @@ using System.Numerics;
 using System.Runtime.CompilerServices;
 using System.Text.Json.Serialization;
 using System.Windows.Forms;
+using PartKind = FormattedTextAttribute.PartKind;
 
 public class DirectionEditor : UserControlBase, IBindable<RgbaColor>, IBounded<RgbaColor>, IValueHolder<RgbaColor> {
     private bool _axesSwapped;
@@ -380,7 +381,7 @@ public class DirectionEditor : UserControlBase, IBindable<RgbaColor>, IBounded<R
         SuspendLayout();
         mode_combobox.DrawBorder=false;
         mode_combobox.DrawShadow=false;
-        mode_combobox.ShowImages=false;
+        mode_combobox.ShowItemImages=false;
         mode_combobox.AutoAdjustDropDown=true;
         mode_combobox.ShowSeparator=true;
         mode_combobox.NullText="";
@@ -396,8 +397,8 @@ public class DirectionEditor : UserControlBase, IBindable<RgbaColor>, IBounded<R
         mode_combobox.ItemHeight=18;
         mode_combobox.HideIncompatible=false;
         mode_combobox.RefreshMode=PartKind.Suffix;
-        mode_combobox.ColorSpaceStringAlignment= StringAlignment.Near;
-        mode_combobox.ColorSpaceLineAlignment= StringAlignment.Center;
+        mode_combobox.HorizontalAlignment= StringAlignment.Near;
+        mode_combobox.VerticalAlignment= StringAlignment.Center;
         mode_combobox.ItemSpacing=0;
         mode_combobox.Location=new Point(7, 9);
         mode_combobox.DisableReferences=false;

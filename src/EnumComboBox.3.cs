@@ -16,7 +16,7 @@ public abstract partial class EnumComboBox<T>
 	private FormattedTextAttribute.PartKind refreshMode;
 	private T selectedValue;
 	private readonly T defaultValue;
-	private readonly string? nullText;
+	private string? nullText;
 	private readonly T[]? allowedValues;
 	private string? capturedText;
 	private T[]? enumValues;
@@ -28,6 +28,20 @@ public abstract partial class EnumComboBox<T>
 
 	/// <summary>The control state (<see cref="IControlState.UiControlState"/>) of the combo.</summary>
 	private ref LoadState loadState => ref ((IControlState)this).UiControlState;
+
+	/// <summary>The tag the item texts are formatted with (see <see cref="ComboBoxHelper.BindEnumComboBox"/>).</summary>
+	public string? NullText
+	{
+		get => nullText;
+		set
+		{
+			if (nullText != value)
+			{
+				nullText = value;
+				Refresh();
+			}
+		}
+	}
 
 	private void InitializeControl() => DropDownStyle = ComboBoxStyle.DropDownList;
 }
