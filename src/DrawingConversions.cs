@@ -1,8 +1,25 @@
+using System;
 using System.Drawing;
 
-/// <summary>Conversions and arithmetic on the System.Drawing geometry types (only the members the controls use).</summary>
+/// <summary>Conversions between the System.Drawing size and rectangle types.</summary>
 public static class DrawingConversions
 {
+    public static SizeF ToSizeF(Size size) => new SizeF(size.Width, size.Height);
+
+    public static Rectangle ToRectangleAt(Size size, int x, int y) => new Rectangle(x, y, size.Width, size.Height);
+
+    /// <summary>
+    /// Scales <paramref name="size"/> to fit in <paramref name="maxWidth"/> × <paramref name="maxHeight"/>
+    /// keeping its aspect ratio, and no smaller than <paramref name="minWidth"/> × <paramref name="minHeight"/>.
+    /// </summary>
+    public static Size AdjustSize(Size size, int maxWidth, int maxHeight, int minWidth, int minHeight)
+    {
+        if (size.Width <= 0 || size.Height <= 0)
+            return new Size(Math.Max(minWidth, maxWidth), Math.Max(minHeight, maxHeight));
+        double scale = Math.Min((double)maxWidth / size.Width, (double)maxHeight / size.Height);
+        return new Size(Math.Max(minWidth, (int)Math.Round(size.Width * scale)), Math.Max(minHeight, (int)Math.Round(size.Height * scale)));
+    }
+
     /// <summary>The number of pixels of the rectangle (0 for an empty or inverted one).</summary>
     public static long GetArea(Rectangle rectangle) => rectangle.Width <= 0 || rectangle.Height <= 0 ? 0 : (long)rectangle.Width * rectangle.Height;
 

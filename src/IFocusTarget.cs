@@ -1,6 +1,6 @@
-global using IFocusable = IFocusTarget;
-
-/// <summary>Something that can tell whether it has the focus.</summary>
+/// <summary>
+/// Something that can hold the input focus.
+/// </summary>
 public interface IFocusTarget
 {
     bool IsFocused { get; }

@@ -1,7 +1,4 @@
-/// <summary>
-/// One of the three components of a colour model: X, Y, Z, which for the hue models are hue, saturation and
-/// brightness (the value is the component's index).
-/// </summary>
+/// <summary>A channel (axis) of a three-channel colour; cast from the channel index.</summary>
 public enum Mode2
 {
     X = 0,

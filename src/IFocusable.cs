@@ -1,0 +1,2 @@
+// The other version's name of IFocusTarget.
+global using IFocusable = IFocusTarget;
