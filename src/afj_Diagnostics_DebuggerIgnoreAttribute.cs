@@ -40,6 +40,12 @@ public struct Rgb24 :
     public static int Length()
     => 3;
 
+    static RenderFlags ILabeled.Label => Sentinel();
+
+    static int ILabeled.Limit => ComponentCount();
+
+    int ITuple.Length => Length();
+
     static ColorSet IProvider2.Default => RgbColor.GetSpec();
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
