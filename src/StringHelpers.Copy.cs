@@ -1,5 +1,5 @@
 // A copy of the members of src/StringHelpers.cs the controls use, until that file is built; drop it then.
-public static class StringHelpers
+public static partial class StringHelpers
 {
     public static Boolean IsNullOrEmptyText(this String text) => String.IsNullOrEmpty(text);
 
