@@ -9,4 +9,8 @@ public static class ArrayHelpers
 		array = pool.Rent(minimumLength);
 		return new PooledArray<T>(pool, array, clearOnReturn);
 	}
+    public static bool IsNullOrEmptyArray<T>(T[]? array) => array is null || array.Length == 0;
+
+    /// <summary>An array that holds just <paramref name="item"/>.</summary>
+	public static T[] Single<T>(T item) => [item];
 }

@@ -19,4 +19,11 @@ public static class DrawingConversions
         double scale = Math.Min((double)maxWidth / size.Width, (double)maxHeight / size.Height);
         return new Size(Math.Max(minWidth, (int)Math.Round(size.Width * scale)), Math.Max(minHeight, (int)Math.Round(size.Height * scale)));
     }
+    /// <summary>The number of pixels of the rectangle (0 for an empty or inverted one).</summary>
+    public static long GetArea(Rectangle rectangle) => rectangle.Width <= 0 || rectangle.Height <= 0 ? 0 : (long)rectangle.Width * rectangle.Height;
+
+    /// <summary>The part two rectangles share (empty when they do not meet).</summary>
+    public static Rectangle IntersectRectangles(Rectangle first, Rectangle second) => Rectangle.Intersect(first, second);
+
+    public static RectangleF ToRectangleF(Rectangle rectangle) => rectangle;
 }

@@ -1,4 +1,6 @@
 using System;
+using System.Numerics;
+using System.Runtime.CompilerServices;
 
 /// <summary>
 /// Enum helpers (src/ChangeTrackingBase.cs).

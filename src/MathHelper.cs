@@ -60,4 +60,42 @@ public static class MathHelper
             return fallback;
         }
     }
+    /// <summary>The value of a digit character in bases up to 36, or -1 when it is no digit.</summary>
+	public static int DigitValue(char c) => c switch {
+		>= '0' and <= '9' => c - '0',
+		>= 'a' and <= 'z' => c - 'a' + 10,
+		>= 'A' and <= 'Z' => c - 'A' + 10,
+		_ => -1,
+	};
+
+    /// <summary>Adds up the digits again and again until the sum is at most <paramref name="max"/> (with 9 and base 10: the digital root).</summary>
+	public static int ReduceDigits(int value, uint max, int radix) {
+		var current = (uint)Math.Abs((long)value);
+		while (current > max) {
+			uint sum = 0;
+			for (; current > 0; current /= (uint)radix) sum += current % (uint)radix;
+			current = sum;
+		}
+		return (int)current;
+	}
+
+    public static int ParseInt32(ReadOnlySpan<char> text, int fallback, int radix, bool throwOnError)
+		=> TryParseDigits(text, radix, out var value) && value is >= int.MinValue and <= int.MaxValue ? (int)value
+			: throwOnError ? throw new FormatException() : fallback;
+
+    private static bool TryParseDigits(ReadOnlySpan<char> text, int radix, out long value) {
+		value = 0;
+		text = text.Trim();
+		var negative = text.Length > 0 && text[0] == '-';
+		if (negative || text.Length > 0 && text[0] == '+') text = text[1..];
+		if (text.IsEmpty) return false;
+		foreach (var c in text) {
+			var digit = DigitValue(c);
+			if (digit < 0 || digit >= radix) return false;
+			try { value = checked(value * radix + digit); }
+			catch (OverflowException) { return false; }
+		}
+		if (negative) value = -value;
+		return true;
+	}
 }

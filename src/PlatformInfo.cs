@@ -26,4 +26,5 @@ public static class PlatformInfo
             return new WindowsPrincipal(identity).IsInRole(WindowsBuiltInRole.Administrator);
         }
     }
+    public static bool WindowsVistaOrLater => OperatingSystem.IsWindowsVersionAtLeast(6);
 }
