@@ -4,6 +4,3 @@ public interface IBindable<T>
 {
 }
 
-public interface IBounded<T>
-{
-}

@@ -37,8 +37,3 @@ public interface IFactory<TSource, TSelf> where TSelf : IFactory<TSource, TSelf>
 {
 }
 
-/// <summary>Splits three components into three others.</summary>
-public interface ISplittable
-{
-    static abstract void Split(float x, float y, float z, out float first, out float second, out float third);
-}

@@ -40,10 +40,6 @@ public interface IValueChange<T>
 {
 }
 
-public interface IValueSource<T>
-{
-}
-
 public interface IHasContext<TContext>
 {
 }

@@ -3,16 +3,6 @@ public interface ICommandLifecycle
 {
 }
 
-/// <summary>Can be edited.</summary>
-public interface IEditable
-{
-}
-
-/// <summary>Can undo its edits.</summary>
-public interface IUndoable
-{
-}
-
 /// <summary>Can be displayed.</summary>
 public interface IDisplayable
 {
@@ -20,11 +10,6 @@ public interface IDisplayable
 
 /// <summary>Bounded by values of <typeparamref name="T"/>.</summary>
 public interface IBounded<T>
-{
-}
-
-/// <summary>Can be bound to a <typeparamref name="T"/>.</summary>
-public interface IBindable<T>
 {
 }
 

@@ -26,11 +26,6 @@ public interface INodeOwner
 {
 }
 
-/// <summary>Finds entries by glob patterns.</summary>
-public interface IGlobSource
-{
-}
-
 /// <summary>A set of providers.</summary>
 public interface IProviderSet
 {
@@ -38,21 +33,6 @@ public interface IProviderSet
 
 /// <summary>Resolves file types.</summary>
 public interface IFileTypeResolver
-{
-}
-
-/// <summary>Merges entry sources.</summary>
-public interface ISourceMerger
-{
-}
-
-/// <summary>Contains <typeparamref name="TRight"/> items.</summary>
-public interface IContainer2<TLeft, TRight>
-{
-}
-
-/// <summary>Enumerates through a cursor.</summary>
-public interface IEnumerableCursor<T>
 {
 }
 
@@ -86,10 +66,6 @@ public interface ITimestampedValue
 {
 }
 
-public interface IMarked
-{
-}
-
 /// <summary>A file (not a directory).</summary>
 public interface IFileEntry
 {
@@ -114,4 +90,5 @@ public interface ITimestamped
 
 	/// <summary>The time stamps the entry type can write.</summary>
 	static virtual ColorModel WritableTimestamps => default;
+    System.DateTime? OptionalTimestamp { get; }
 }

@@ -21,14 +21,6 @@ public interface IGlobSource
 	bool __ncbe8920e023c6716ded61855(string path, AccessMode mode, out TagValue info, bool checkExists = true);
 }
 
-public interface IProviderSet
-{
-}
-
-public interface IFileTypeResolver
-{
-}
-
 public interface ISourceMerger
 {
 	/// <summary>The directories, the files or both, as entries.</summary>

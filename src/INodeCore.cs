@@ -49,10 +49,3 @@ public interface IContainer2<TLeft, TRight>
 {
 }
 
-public interface IPairSource<TLeft, TRight>
-{
-}
-
-public interface ILinkNode<TLeft, TRight>
-{
-}

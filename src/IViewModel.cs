@@ -32,10 +32,3 @@ public interface ISuspendable
 {
 }
 
-public interface IUndoable
-{
-}
-
-public interface IEditable
-{
-}

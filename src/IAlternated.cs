@@ -1,4 +1,0 @@
-public interface IAlternated
-{
-    string? Text { get; }
-}

@@ -1,5 +1,0 @@
-using System.Runtime.CompilerServices;
-
-public interface IColorChannels<T>
-{
-}

@@ -1,4 +1,0 @@
-public interface IEnd<T>
-{
-	T End { get; }
-}

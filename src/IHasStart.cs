@@ -1,4 +1,0 @@
-public interface IHasStart<T>
-{
-	T Start { get; }
-}

@@ -1,3 +1,0 @@
-public interface IOrderable2<T> : IOrderable<T>, IComparableBridge<T>
-{
-}
