@@ -5,13 +5,4 @@ partial class AppPath : IEntryFactoryBase<AppPath>, INodeSink<FileSystemGateway,
 {
 	private AppPath cachedInfo;
 
-	long IFileInfo.Length => UnderlyingFileInfo is { Exists: true } info ? info.Length : -1;
-
-	string IFileInfo.PhysicalPath => FullPath;
-
-	string IFileInfo.Name => EntryName;
-
-	DateTimeOffset IFileInfo.LastModified => LastWriteTimeUtc;
-
-	bool IFileInfo.IsDirectory => false;
 }

@@ -1,7 +1,7 @@
-using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.Numerics;
+using System;
+using System.Collections.Generic;
 
 /// <summary>Parses values made of delimited numeric components, such as "1,2" or "(0.5, 0.25, 1)".</summary>
 public static class ColorParser
@@ -69,10 +69,7 @@ public static class ColorParser
             throw new FormatException();
         return (first, second);
     }
-    TSelf, TChar}"/>).
-/// </summary>
-public static class ColorParser
-{
+
     const int MaxComponents = 16;
 
     /// <summary>
@@ -87,5 +84,50 @@ public static class ColorParser
         where TScalar : struct, INumber<TScalar>
         => TryParse(text, MaxComponents, out result, separator, provider, prefix, suffix, trim, empty);
 
-    /// <summary>As <see cref="TryParse{T, TScalar}
+    /// <summary>As <see cref="TryParse{T, TScalar}(ReadOnlySpan{char}, out T, string, IFormatProvider?, ReadOnlySpan{char}, ReadOnlySpan{char}, ReadOnlySpan{char}, TScalar)"/>, reading at most <paramref name="count"/> numbers.</summary>
+    public static bool TryParse<T, TScalar>(ReadOnlySpan<char> text, int count, out T result, string separator, IFormatProvider? provider,
+        ReadOnlySpan<char> prefix = default, ReadOnlySpan<char> suffix = default, ReadOnlySpan<char> trim = default, TScalar empty = default)
+        where T : IParser<T, TScalar>
+        where TScalar : struct, INumber<TScalar>
+    {
+        result = default!;
+        text = text.Trim();
+        if (!prefix.IsEmpty && text.StartsWith(prefix, StringComparison.OrdinalIgnoreCase))
+            text = text[prefix.Length..];
+        if (!suffix.IsEmpty && text.EndsWith(suffix, StringComparison.OrdinalIgnoreCase))
+            text = text[..^suffix.Length];
+        if (text.IsEmpty || string.IsNullOrEmpty(separator))
+            return false;
+
+        var values = new TScalar[MaxComponents];
+        int n = 0;
+        while (n < Math.Min(count, MaxComponents))
+        {
+            int at = text.IndexOf(separator.AsSpan());
+            var part = (at < 0 ? text : text[..at]).Trim();
+            if (!trim.IsEmpty)
+                part = part.Trim(trim).Trim();
+            if (part.IsEmpty)
+                values[n] = empty;
+            else if (!TScalar.TryParse(part, NumberStyles.Float | NumberStyles.AllowThousands, provider ?? CultureInfo.InvariantCulture, out values[n]))
+                return false;
+            n++;
+            if (at < 0)
+                break;
+            text = text[(at + separator.Length)..];
+        }
+        return T.TryParse(values.AsSpan(0, n), out result);
+    }
+
+    public static bool mcq<T, TScalar>(ReadOnlySpan<char> text, out T result, string separator, IFormatProvider? provider,
+        ReadOnlySpan<char> prefix = default, ReadOnlySpan<char> suffix = default, ReadOnlySpan<char> trim = default, TScalar empty = default)
+        where T : IParser<T, TScalar>
+        where TScalar : struct, INumber<TScalar>
+        => TryParse(text, out result, separator, provider, prefix, suffix, trim, empty);
+
+    public static bool TryParseComponents<T, TScalar>(ReadOnlySpan<char> text, out T result, string separator, IFormatProvider? provider,
+        ReadOnlySpan<char> prefix = default, ReadOnlySpan<char> suffix = default, ReadOnlySpan<char> trim = default, TScalar empty = default)
+        where T : IParser<T, TScalar>
+        where TScalar : struct, INumber<TScalar>
+        => TryParse(text, out result, separator, provider, prefix, suffix, trim, empty);
 }

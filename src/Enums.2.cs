@@ -4,10 +4,6 @@ public enum ParseMode : int {
     CollapseSegments = 2,
     AllowAboveRoot = 65536,
     Strict = 3,
-    None = 0,
-    ReplaceSeparators = 1,
-    CollapseSegments = 2,
-    AllowAboveRoot = 65536,
 }
 
 public enum ResultCode : int {
@@ -49,21 +45,6 @@ public enum ResultCode : int {
     Reset = 27,
     Drained = 28,
     Closed = 29,
-    None = 0,
-    TooLong = 1,
-    InvalidColon = 2,
-    IncompleteRoot = 3,
-    HomeMisplaced = 4,
-    EmptySegment = 5,
-    TooManySegments = 6,
-    RootHasNoParent = 7,
-    PrependToRooted = 8,
-    ParentOutOfRoot = 9,
-    NotAppendable = 10,
-    HomeNotAllowed = 11,
-    DriveNotAllowed = 12,
-    BackslashNotAllowed = 13,
-    AppendToFile = 14,
 }
 
 public enum SyncState : int {
@@ -104,13 +85,6 @@ public enum FlagSet : byte {
     HighPair = 12,
     Triple = 13,
     Quad = 15,
-    Leading = 1,
-    Root = 2,
-    Navigation = 4,
-    Named = 8,
-    Stream = 16,
-    Last = 32,
-    BeforeLast = 64,
 }
 
 public enum LevelKind : byte {

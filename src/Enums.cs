@@ -428,19 +428,6 @@ public enum RenderFlags2 : short
     Compact = 142,
     Expanded = 15872,
     Complete = 16289,
-    Current = 1,
-    Parent = 2,
-    Name = 4,
-    Stream = 8,
-    Root = 16,
-    Home = 32,
-    DriveRelative = 64,
-    Drive = 128,
-    Unc = 256,
-    Device = 512,
-    LongDrive = 1024,
-    LongUnc = 2048,
-    LongDevice = 4096,
 }
 
 public enum Stage5 : int
@@ -557,14 +544,6 @@ public enum Channel3 : byte
     Relative = 64,
     Simple = 128,
     Fourteen = 40,
-    File = 1,
-    Directory = 2,
-    UnixStyle = 4,
-    TrailingSeparator = 8,
-    Rooted = 16,
-    DriveRooted = 32,
-    Simple = 64,
-    Relative = 128,
 }
 
 public enum Alias : byte

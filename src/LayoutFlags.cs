@@ -12,8 +12,4 @@ public enum LayoutFlags
 	Hidden = 128,
 	Locked = 256,
 	Disabled = 512,
-	Recursive = 1024,
-	Quiet = 2048,
-	Silent = 4096,
-	Force = 8192
 }

@@ -24,13 +24,4 @@ public ref struct RefPair2<T>
     {
         field = original;
     }
-    private readonly ref T _field;
-
-    private readonly T _restoreValue;
-
-    /// <summary>Writes <paramref name="value"/> into <paramref name="field"/>; <see cref="Restore"/> brings back the field's present value.</summary>
-    public RefPair2(ref T field, T value)
-        : this(ref field, value, field)
-    {
-    }
 }
