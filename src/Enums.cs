@@ -198,6 +198,8 @@ public enum BufferState : int
     Reserved = 16,
     Extended = 24,
     Overflow = 32,
+    IncludeTokens = 1,
+    AllowZeroLength = 2,
 }
 
 public enum PathStyle : byte
@@ -301,6 +303,10 @@ public enum Mode : int
     Strict = 1,
     Loose = 2,
     Custom = 3,
+    PreOrder = 0,
+    InOrder = 1,
+    PostOrder = 2,
+    BreadthFirst = 3,
 }
 
 public enum BorderStyle : byte

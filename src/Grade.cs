@@ -10,4 +10,6 @@ public enum Grade : byte
     Eight = 8,
     Ten = 10,
     Fifteen = 15,
+    Overwrite = 1,
+    PreventOverwrite = 2,
 }

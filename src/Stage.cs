@@ -4,4 +4,6 @@ public enum Stage : int
     Second = 1,
     Third = 2,
     Fourth = 3,
+    Ignore = 1,
+    UpdateAlways = 2,
 }
