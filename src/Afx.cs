@@ -316,6 +316,8 @@ public class MutablePair<T0> : IPair<T0>, IUniformPair<T0>, IValuePair<T0, T0>, 
         First2 = first;
         Second2 = second;
     }
+    T0? IPair<T0>.First => First2;
+    T0? IPair<T0>.Second => Second2;
     public T0? Second2
     {
         get
@@ -369,6 +371,8 @@ public struct ValuePair<T0> : IPair<T0>, IUniformPair<T0>, IValuePair<T0, T0>, S
         this.first = first;
         this.second = second;
     }
+    T0? IPair<T0>.First => First3;
+    T0? IPair<T0>.Second => Second3;
     public T0? Second3
     {
         get

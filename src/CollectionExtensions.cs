@@ -326,5 +326,42 @@ public static partial class CollectionExtensions
                    ?? "";
         }
 
+        /// <summary>
+        /// Appends the items within <paramref name="validateRange"/> to <paramref name="builder"/> (a new one when null),
+        /// separated by <paramref name="separator"/>; null items are skipped unless <paramref name="enableNull"/>, and
+        /// <paramref name="defaultResult"/> is appended when nothing else was.
+        /// </summary>
+        private static System.Text.StringBuilder? JoinCore<TElement>(
+            IEnumerable<TElement>? source,
+            System.Text.StringBuilder? builder,
+            string? separator,
+            ValueSelector<TElement, string>? itemSelector,
+            IntegerRange<int> validateRange,
+            bool enableNull,
+            string? defaultResult)
+        {
+            builder ??= new System.Text.StringBuilder();
+            var initialLength = builder.Length;
+            IReadOnlyList<TElement>? items = source as IReadOnlyList<TElement> ?? source?.ToList();
+
+            if (items is not null
+                && CoreHelpers.TryGetValidRange<int, TElement, IReadOnlyList<TElement>>(ref validateRange, items, out var start, out var end, out _))
+            {
+                var first = true;
+                for (var index = start; index <= end; index++)
+                {
+                    var item = items[index];
+                    if (item is null && !enableNull) continue;
+
+                    if (!first) builder.Append(separator);
+                    builder.Append(itemSelector is null ? item?.ToString() : itemSelector(index, item));
+                    first = false;
+                }
+            }
+
+            if (builder.Length == initialLength && defaultResult is not null) builder.Append(defaultResult);
+            return builder;
+        }
+
         #endregion
     }

@@ -34,7 +34,7 @@ public interface IJsonTypedObject : IJsonOnDeserialized, IJsonOnDeserializing, I
 
 public interface ISpanSearcher<T>
 {
-    bool TryFind(Span<T> span, out int index);
+    bool TryCopyTo(Span<T> destination, out int written);
 }
 
 public interface IValueSource2<out T>

@@ -506,4 +506,44 @@ public static class CoreHelpers
 	[MethodImpl(MethodImplOptions.AggressiveInlining)]
 	public static (int, int) UnpackPair(this Pattern version)
 		=> (((int) (uint) version >>> 16), (int) (uint) version & 0xFFFF);
+
+	/// <summary>
+	/// Resolves <paramref name="range"/> against <paramref name="count"/> items into the first index, the last index
+	/// (inclusive) and the number of items; false when there are no items or the range takes none.
+	/// </summary>
+	private static bool TryGetRangeOf<T>(ref IntegerRange<T> range, int count, out T start, out T end, out T length)
+		where T : struct, System.Numerics.IBinaryInteger<T>, System.Numerics.IMinMaxValue<T>, System.Numerics.ISignedNumber<T>
+	{
+		if (count < 1)
+		{
+			start = end = length = T.Zero;
+			return false;
+		}
+		return range.TryDecompose(T.CreateChecked(count), out start, out end, out length);
+	}
+
+	public static bool TryGetRange<T>(ref IntegerRange<T> range, string? text, out T start, out T end, out T length)
+		where T : struct, System.Numerics.IBinaryInteger<T>, System.Numerics.IMinMaxValue<T>, System.Numerics.ISignedNumber<T>
+		=> TryGetRangeOf(ref range, text?.Length ?? 0, out start, out end, out length);
+
+	public static bool jrz<T>(ref IntegerRange<T> range, string? text, out T start, out T end, out T length)
+		where T : struct, System.Numerics.IBinaryInteger<T>, System.Numerics.IMinMaxValue<T>, System.Numerics.ISignedNumber<T>
+		=> TryGetRangeOf(ref range, text?.Length ?? 0, out start, out end, out length);
+
+	public static bool jrx<T, TItem>(ref IntegerRange<T> range, TItem[]? items, out T start, out T end, out T length)
+		where T : struct, System.Numerics.IBinaryInteger<T>, System.Numerics.IMinMaxValue<T>, System.Numerics.ISignedNumber<T>
+		=> TryGetRangeOf(ref range, items?.Length ?? 0, out start, out end, out length);
+
+	public static bool jrv<T, TItem>(ref IntegerRange<T> range, IReadOnlyList<TItem>? items, out T start, out T end, out T length)
+		where T : struct, System.Numerics.IBinaryInteger<T>, System.Numerics.IMinMaxValue<T>, System.Numerics.ISignedNumber<T>
+		=> TryGetRangeOf(ref range, items?.Count ?? 0, out start, out end, out length);
+
+	public static bool TryGetValidRange<T, TItem, TList>(ref IntegerRange<T> range, TList? list, out T start, out T end, out T length)
+		where T : struct, System.Numerics.IBinaryInteger<T>, System.Numerics.IMinMaxValue<T>, System.Numerics.ISignedNumber<T>
+		where TList : IReadOnlyList<TItem>
+		=> TryGetRangeOf(ref range, list is null ? 0 : list.Count, out start, out end, out length);
+
+	public static bool TryGetValidRange<T, TItem>(ref IntegerRange<T> range, IList<TItem>? list, out T start, out T end, out T length)
+		where T : struct, System.Numerics.IBinaryInteger<T>, System.Numerics.IMinMaxValue<T>, System.Numerics.ISignedNumber<T>
+		=> TryGetRangeOf(ref range, list?.Count ?? 0, out start, out end, out length);
 }

@@ -30,4 +30,15 @@ public enum ChannelKind : int {
     [FormattedText("", "", "", '\u200B', "", "", "", default(CodeKind), Key = "")]
     Fourth = 3,
     FourthAlias = 3,
+    ThrowOnOverflow = 0,
+    ClampToOffsets = 1,
+    ReturnSameValueOnOverflow = 2,
+    SwapToWorkingRange = 3,
+    Inclusive = 4,
+    Length = 5,
+    EndIndex = 6,
+    EndExclusive = 7,
+    Propagate = 8,
+    IgnoreError = 9,
+    ActionOnException = 10,
 }

@@ -22,6 +22,16 @@ public sealed partial class SecureRandom : RandomBase
     public static ulong NextRawUInt64() => Generate<ulong>();
 
     /// <summary>
+    /// A value of <typeparamref name="T"/> with every byte drawn from the per-thread secure generator.
+    /// </summary>
+    private static T Generate<T>() where T : unmanaged
+    {
+        T value = default;
+        ThreadRandom.GetBytes(System.Runtime.InteropServices.MemoryMarshal.AsBytes(new Span<T>(ref value)));
+        return value;
+    }
+
+    /// <summary>
     /// Draws from the secure source directly rather than the base bit buffer.
     /// </summary>
     public override int Next()

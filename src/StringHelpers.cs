@@ -648,7 +648,7 @@ public static partial class StringHelpers
         return SpanUtilities.AsReadOnlySpanRange(buffer, 0, length);
     }
 
-    public static String ReplaceAnyOf(this String text, ReadOnlySpan<Char> replacement) => lwp(text, default, replacement);
+    public static String ReplaceAnyOf(this String text, ReadOnlySpan<Char> replacement) => ReplaceWithMap(text, default, replacement);
 
     public static String ReplaceRange(this String text, Int32 start, Int32 end, ReadOnlySpan<Char> replacement)
     {

@@ -541,7 +541,7 @@ public struct StringSegment : IOrderable<StringSegment>, IComparable<StringSegme
     /// <param name="destination"></param>
     /// <param name="charsWritten"></param>
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    bool ISpanSearcher<int>.TryWriteBounds(Span<int> destination, out int charsWritten)
+    bool ISpanSearcher<int>.TryCopyTo(Span<int> destination, out int charsWritten)
     {
         charsWritten = 0;
         if (destination.Length < 2) return false;
