@@ -88,7 +88,7 @@ public interface IFilterOptions
 
 public interface IParser<TSelf, TChar> where TSelf : IParser<TSelf, TChar>
 {
-    static abstract bool TryParse(ReadOnlySpan<TChar> text, out TSelf result);
+    static abstract bool TryFromSpan(ReadOnlySpan<TChar> text, out TSelf result);
 }
 
 public interface IDefaultProvider<T> where T : allows ref struct
