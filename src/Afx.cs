@@ -482,6 +482,7 @@ public struct MaybeValue<T0> : Checkable, IValueHolder<T0>, IDefaultProvider<May
     {
         return MaybeValue<T0>.empty;
     }
+    static MaybeValue<T0> IDefaultProvider<MaybeValue<T0>>.Default => empty;
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
     public MaybeValue(T0? value)
     {

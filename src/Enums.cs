@@ -243,6 +243,8 @@ public enum FileSignature : int
     Rar = 774254119,
     Mp3 = 587735817,
     Ogg = 587866891,
+    AngleBrackets = 3932222,
+    UseColonBrackets = 5963869,
 }
 
 public enum AccessMode : int

@@ -31,7 +31,7 @@ public static partial class EnumHelpers {
 				         .ToFrozenDictionary(static pair => pair.value, static pair => pair.fields);
 			}
 			public static T0[] Values {
-				get => ArrayHelpers.SelectRange(Fields, static field => field.Value, default(IntegerRange<int>));
+				get => ArrayHelpers.SelectRange(Fields, static @field => @field.Value, default(IntegerRange<int>));
 			}
 		}
 		public static class NameLookup {
@@ -41,7 +41,7 @@ public static partial class EnumHelpers {
 					var lookup = lookupCache;
 					if (lookup is not null) return lookup;
 					var names = new Dictionary<string, T0>(StringComparer.OrdinalIgnoreCase);
-					lookup = CoreHelpers.FillDictionary(names, ArrayHelpers.SelectRange(Fields, static field => (field.Name, field.Value), default(IntegerRange<int>)), static pair => pair.Item1, static pair => pair.Item2, default(Stage))
+					lookup = CoreHelpers.FillDictionary(names, ArrayHelpers.SelectRange(Fields, static @field => (@field.Name, @field.Value), default(IntegerRange<int>)), static pair => pair.Item1, static pair => pair.Item2, default(Stage))
 					                    .ToFrozenDictionary(StringComparer.OrdinalIgnoreCase);
 					lookupCache = lookup;
 					return lookup;
@@ -139,7 +139,9 @@ public struct EnumEntry<T0> : IValueHolder<T0>, IIndexed<string>, IEquatable<Enu
 	public FormattedTextAttribute?  Attribute => attribute;
 	public string?                  Key => key;
 	public string                   DisplayName => Attribute?.Primary ?? FieldInfo.Name;
-	public string?                  Description8 => Attribute?.Alternate;
+	public string?                  Description => Attribute?.Alternate;
+	string                          ILabelled.Label => DisplayName;
+	string?                         IAlternated.Text => Attribute?.Alternate;
 	public bool Equals(EnumEntry<T0> other) => Field.Equals(other.Field) && Key == other.Key;
 	public bool Equals(EnumField<T0> other) => Field.Equals(other);
 	public bool Equals(T0 other) => EnumHelpers.ValueEquals(Value, other);

@@ -7,5 +7,5 @@ public interface ICountable : Checkable
     int Count { get; }
 
     [SpecialName]
-    public bool IsEmpty() => Count == 0;
+    bool Checkable.IsEmpty => Count == 0;
 }

@@ -266,6 +266,14 @@ public partial struct NumberRange<T> : IEnumerator<T>, IEnumerator, IDisposable 
         started = false;
     }
 
+    /// <summary>The first call gives <see cref="Start"/>; each later one adds <see cref="Step"/>, up to <see cref="End"/>.</summary>
+    public bool MoveNext()
+    {
+        Current = started ? Current + Step : Start;
+        started = true;
+        return inclusive ? Current <= End : Current < End;
+    }
+
     object? IEnumerator.Current => Current;
 
     public partial struct NumberRangeEnumerator :
@@ -316,6 +324,14 @@ public partial struct NumberRange<T> : IEnumerator<T>, IEnumerator, IDisposable 
         {
             Current = Start;
             started = false;
+        }
+
+        /// <summary>The first call gives <see cref="Start"/>; each later one adds <see cref="Step"/>, up to and with <see cref="End"/>.</summary>
+        public bool MoveNext()
+        {
+            Current = started ? Current + Step : Start;
+            started = true;
+            return Current <= End;
         }
 
         object? IEnumerator.Current => Current;

@@ -1,0 +1,34 @@
+/// <summary>Carries a date stamp (the timestamp chain: ITimestamp, IMomentStamp, the entries).</summary>
+public interface IDateStamp
+{
+}
+
+/// <summary>Counts down from a timestamp (the timers and the entries).</summary>
+public interface ICountdown
+{
+}
+
+/// <summary>Listed with ILabelled, IDescribed and IAlternated on the labelled entries and attributes.</summary>
+public interface IColorAdjustment
+{
+}
+
+/// <summary>A read-only list view.</summary>
+public interface IListView<T> : IReadOnlyList<T>
+{
+}
+
+/// <summary>A collection whose items can be reached by index.</summary>
+public interface IIndexedCollection<T> : IList<T>
+{
+}
+
+/// <summary>A type with one shared instance of <typeparamref name="T"/>.</summary>
+public interface IEnumeratorSource<T>
+{
+}
+
+/// <summary>Marks the program's own exceptions.</summary>
+public interface IExceptionTag
+{
+}
