@@ -3,6 +3,7 @@
 using System;
 using System.Text.Json.Serialization;
 
+[AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
 public class FormattedTextAttribute : KeyedAttribute, IColorAdjustment, ILabelled, IBaseLabel, IDescribed, IAlternated, IDescribable, IFootered, IDefaultable<string>, IDescribed2, IRanked<int>
 {
     public static readonly FormattedTextAttribute Default = new FormattedTextAttribute();
@@ -142,6 +143,12 @@ public class FormattedTextAttribute : KeyedAttribute, IColorAdjustment, ILabelle
     }
 
     public string Description7 => description;
+
+    string ILabelled.Label => Primary;
+
+    string IDescribed.Description => Description7;
+
+    string? IAlternated.Text => Alternate;
 
     [JsonPropertyName("")]
     public CodeKind Options

@@ -32,3 +32,18 @@ public interface IEnumeratorSource<T>
 public interface IExceptionTag
 {
 }
+
+/// <summary>Carries a footer text (FormattedTextAttribute, the loggers, SelectItem).</summary>
+public interface IFootered
+{
+}
+
+/// <summary>Listed beside IDescribed on SelectItem and FormattedTextAttribute.</summary>
+public interface IDescribed2
+{
+}
+
+/// <summary>Has a rank of type <typeparamref name="T"/> (SelectItem, FormattedTextAttribute).</summary>
+public interface IRanked<T>
+{
+}
