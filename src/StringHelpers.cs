@@ -447,7 +447,7 @@ public static partial class StringHelpers
         Func<Char, Boolean> predicate = CharUtil.IsUpperCaseChar;
         // Inserts a space before each uppercase character, skipping index 0 so a leading capital
         // gets no space in front of it.
-        return InsertAroundMatches(source, separator, position, predicate, IntegerRange<Int32>.lqu(1));
+        return InsertAroundMatches(source, separator, position, predicate, IntegerRange<Int32>.From(1, null));
     }
 
     public static unsafe String InsertAroundMatches(this String text, String insert, ValidationLevel position, Func<Char, Boolean> predicate, IntegerRange<Int32> range = default)
