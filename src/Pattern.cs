@@ -1,6 +1,4 @@
-/// <summary>
-/// Two 16-bit numbers packed into one value: the first in the upper half, the second in the lower half.
-/// </summary>
+/// <summary>Two 16-bit values packed in one: the first in the upper and the second in the lower 16 bits.</summary>
 public enum Pattern : uint
 {
 }
