@@ -39,3 +39,47 @@ public class HelpersTests
         Assert.Null(ExceptionProvider.GetException(ExceptionProvider.FromMessage("no instance")));
     }
 }
+
+public class RandomAndTextHelpersTests
+{
+    [Fact]
+    public void SeededXorShiftRepeatsItsSequence()
+    {
+        var first = new XorShiftRandom(42);
+        var second = new XorShiftRandom(42);
+        var a = Enumerable.Range(0, 8).Select(_ => first.Next(1000)).ToArray();
+        var b = Enumerable.Range(0, 8).Select(_ => second.Next(1000)).ToArray();
+        Assert.Equal(a, b);
+        Assert.All(a, value => Assert.InRange(value, 0, 999));
+        Assert.NotEqual(a, Enumerable.Range(0, 8).Select(_ => new XorShiftRandom(43).Next(1000)).ToArray());
+    }
+
+    [Fact]
+    public void BoundedDrawsCheckTheirBounds()
+    {
+        var random = new XorShiftRandom(7);
+        Assert.Equal(5, random.Next(5, 5));
+        Assert.InRange(random.Next(-3, 3), -3, 2);
+        Assert.Throws<ArgumentOutOfRangeException>(() => random.Next(-1));
+        Assert.Throws<ArgumentOutOfRangeException>(() => random.Next(4, 2));
+    }
+
+    [Fact]
+    public void ShuffleKeepsEveryItemAndRandomStringUsesTheAlphabet()
+    {
+        Assert.Equal(Enumerable.Range(0, 256).Select(value => (byte)value), Randoms.AllBytes.OrderBy(value => value));
+        var text = Randoms.RandomString(12, "ab".ToCharArray());
+        Assert.Equal(12, text.Length);
+        Assert.All(text, c => Assert.Contains(c, "ab"));
+        Assert.Equal("", Randoms.RandomString(0));
+    }
+
+    [Fact]
+    public void StringHelpersSplitAndGroupRealText()
+    {
+        Assert.Equal("Color Picker Pro", "ColorPickerPro".SplitCamelCase());
+        Assert.Equal("ABCD-EFGH-IJ", "ABCDEFGHIJ".InsertEvery("-", 4));
+        Assert.Equal("-ABCD-EFGH-", "ABCDEFGH".InsertEvery("-", 4, ValidationLevel.Start | ValidationLevel.End));
+        Assert.Equal("abc", "abc".InsertEvery("-", 0));
+    }
+}
