@@ -54,7 +54,7 @@ public abstract partial class DataEntity : ObservableModel2, IEditable, IUndoabl
     #endregion
 
     #region Set Backing Fields
-    protected override bool ValidateChange<T>( T newValue , T oldValue , ErrorSelector<T , string> validator = null , ChangeFlags flags = default , string propertyName = null )
+    protected override bool ValidateChange<T>( T newValue , T oldValue , ValidateFunc<T , string> validator = null , ChangeFlags flags = default , string propertyName = null )
     {
         Result2<string> result = ( flags & ChangeFlags.SkipValidation ) == 0 && validator != null
             ? validator.Invoke( newValue )

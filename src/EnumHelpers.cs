@@ -76,6 +76,10 @@ public static partial class EnumHelpers {
 
 	public static int klh<T0>(T0 value) where T0 : struct, Enum => GetOrdinal(value);
 
+	/// <summary>Each single-bit value of the enum that is set in <paramref name="value"/>, with its ordinal.</summary>
+	public static IEnumerable<EnumByteValue<T0>> SplitFlags<T0>(T0 value) where T0 : struct, Enum
+		=> Enum.GetValues<T0>().Distinct().Where(flag => BitOperations.IsPow2(Bits(flag)) && HasFlag(value, flag)).Select(static flag => new EnumByteValue<T0>(flag));
+
 	public static string kkz<T0>(T0 value) where T0 : struct, Enum => value.ToString();
 
 	/// <summary>Formats the value: its name for an empty format, the symbol chosen by <paramref name="symbol"/> for "S", else as <see cref="Enum.ToString(string)"/>.</summary>

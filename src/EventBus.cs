@@ -28,11 +28,11 @@ public static class EventBus
         return context.Send<T, Unit>(value, default);
     }
 
-    public static bool SetIfChanged<TOwner, TValue>(TOwner owner, ref TValue field, TValue value, ErrorSelector<TValue, string>? validator = null, IEqualityComparer<TValue>? comparer = null,
+    public static bool SetIfChanged<TOwner, TValue>(TOwner owner, ref TValue field, TValue value, ValidateFunc<TValue, string>? validator = null, IEqualityComparer<TValue>? comparer = null,
                                                     ChangeFlags flags = default, string? propertyName = null, MaybeValue<ChangeContext> context = default) where TOwner : ObservableModel =>
         SetIfChangedCore<TOwner, TValue, Unit>(owner, ref field, value, default, validator, comparer, flags, propertyName, context);
 
-    public static bool SetIfChangedCore<TOwner, TValue, TArg>(TOwner owner, ref TValue field, TValue value, TArg argument, ErrorSelector<TValue, string>? validator = null,
+    public static bool SetIfChangedCore<TOwner, TValue, TArg>(TOwner owner, ref TValue field, TValue value, TArg argument, ValidateFunc<TValue, string>? validator = null,
                                                               IEqualityComparer<TValue>? comparer = null, ChangeFlags flags = default, string? propertyName = null,
                                                               MaybeValue<ChangeContext> context = default) where TOwner : ObservableModel
     {
@@ -48,7 +48,7 @@ public static class EventBus
     }
 
     static bool TrySet<TOwner, TValue>(TOwner owner, ref TValue field, TValue value, IEqualityComparer<TValue>? comparer, out bool notify,
-                                       ErrorSelector<TValue, string>? validator = null, ChangeFlags flags = default, string? propertyName = null) where TOwner : ObservableModel
+                                       ValidateFunc<TValue, string>? validator = null, ChangeFlags flags = default, string? propertyName = null) where TOwner : ObservableModel
     {
         var changed = (flags & ChangeFlags.SkipEqualityCheck) != 0 || !(comparer ?? EqualityComparer<TValue>.Default).Equals(field, value);
         notify = changed;

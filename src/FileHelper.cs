@@ -303,7 +303,7 @@ public static class TaskHelpers
 public partial class ValidatedProperty<T0> : ValueSubject<T0>, IEnumerable, Checkable, ICommandLifecycle, IValueHolder<T0>, IBindable<T0>, IBounded<T0>, IObserver<T0>, INotifyPropertyChanged, INotifyDataErrorInfo, IDisposable
 {
     /// <inheritdoc />
-    public ValidatedProperty(T0 value, ErrorSelector<T0, string> validator = null, SubjectOptions options = SubjectOptions.Default) : base(value, options)
+    public ValidatedProperty(T0 value, ValidateFunc<T0, string> validator = null, SubjectOptions options = SubjectOptions.Default) : base(value, options)
         => this.validator = validator;
 
     /// <inheritdoc />
@@ -478,7 +478,7 @@ public static class RetryHelper
 
 public abstract partial class ObservableModel : NotifyingObject, IObservableModelBase
 {
-    protected virtual bool ValidateValue<T0>(T0 newValue, T0 oldValue, ErrorSelector<T0, string> validator = null,
+    protected virtual bool ValidateValue<T0>(T0 newValue, T0 oldValue, ValidateFunc<T0, string> validator = null,
                                              ChangeFlags flags = default(ChangeFlags), string propertyName = null)
     {
         if ((flags & ChangeFlags.SkipValidation) == 0 && !Result2<string>.IsOkValue(validator != null ? validator(newValue) : Result2<string>.FromFlag(true)))
@@ -490,17 +490,17 @@ public abstract partial class ObservableModel : NotifyingObject, IObservableMode
     protected virtual bool ShouldRaiseChanged<T0>(T0 newValue, T0 oldValue, ChangeFlags flags = default(ChangeFlags), string propertyName = null)
         => true;
 
-    protected internal bool SetField<T0>(ref T0 field, T0 value, ErrorSelector<T0, string> validator = null, ChangeFlags flags = default(ChangeFlags), string propertyName = null) where T0 : struct, System.IEquatable<T0>
+    protected internal bool SetField<T0>(ref T0 field, T0 value, ValidateFunc<T0, string> validator = null, ChangeFlags flags = default(ChangeFlags), string propertyName = null) where T0 : struct, System.IEquatable<T0>
         => (flags & ChangeFlags.Force) != 0 || !field.Equals(value)
                 ? this.SetValueCore<T0>(ref field, value, validator, flags, propertyName, out _)
                 : false;
 
-    protected internal bool SetEnumField<T0>(ref T0 field, [In] ref T0 value, ErrorSelector<T0, string> validator = null, ChangeFlags flags = default(ChangeFlags), string propertyName = null, uint discriminator = default) where T0 : struct, Enum
+    protected internal bool SetEnumField<T0>(ref T0 field, [In] ref T0 value, ValidateFunc<T0, string> validator = null, ChangeFlags flags = default(ChangeFlags), string propertyName = null, uint discriminator = default) where T0 : struct, Enum
         => (flags & ChangeFlags.Force) != 0 || !EnumHelpers.AreEqual<T0>(field, value)
                 ? this.SetValueCore<T0>(ref field, value, validator, flags, propertyName, out _)
                 : false;
 
-    protected internal bool SetReferenceField<T0>(ref T0 field, T0 value, ErrorSelector<T0, string> validator = null, ChangeFlags flags = default(ChangeFlags), string propertyName = null, int discriminator = default(int))
+    protected internal bool SetReferenceField<T0>(ref T0 field, T0 value, ValidateFunc<T0, string> validator = null, ChangeFlags flags = default(ChangeFlags), string propertyName = null, int discriminator = default(int))
         where T0 : class
         => ((flags & ChangeFlags.Force) == 0
                     && (field is not null
@@ -509,7 +509,7 @@ public abstract partial class ObservableModel : NotifyingObject, IObservableMode
                 ? false
                 : this.SetValueCore<T0>(ref field, value, validator, flags, propertyName, out _);
 
-    internal bool SetValueCore<T0>(ref T0 field, T0 value, ErrorSelector<T0, string> validator, ChangeFlags flags, string propertyName, out bool changed)
+    internal bool SetValueCore<T0>(ref T0 field, T0 value, ValidateFunc<T0, string> validator, ChangeFlags flags, string propertyName, out bool changed)
     {
         var assigned = this.TryAssign<T0>(ref field, value, validator, flags, propertyName, out changed, out var oldValue);
         if (changed)
@@ -517,7 +517,7 @@ public abstract partial class ObservableModel : NotifyingObject, IObservableMode
         return assigned;
     }
 
-    private bool TryAssign<T0>(ref T0 field, T0 value, ErrorSelector<T0, string> validator, ChangeFlags flags, string propertyName, out bool changed, out T0 oldValue)
+    private bool TryAssign<T0>(ref T0 field, T0 value, ValidateFunc<T0, string> validator, ChangeFlags flags, string propertyName, out bool changed, out T0 oldValue)
     {
         changed = false;
         oldValue = field;

@@ -17,7 +17,7 @@ public abstract partial class NotifyingModel :
 
     private static readonly LazyCache<string, PropertyChangingEventArgs>? ChangingArgsCache;
 
-    private static readonly ConcurrentLazyCache<string, PropertyChangedEventArgs> ChangedArgsCache;
+    private static readonly ConcurrentFactoryDictionary<string, PropertyChangedEventArgs> ChangedArgsCache;
 
     internal static readonly PropertyChangedEventArgs ValueChangedArgs;
 
@@ -35,7 +35,7 @@ public abstract partial class NotifyingModel :
         ChangingArgsCache = changingNotificationsDisabled
             ? null
             : new LazyCache<string, PropertyChangingEventArgs>(name => new PropertyChangingEventArgs(name), StringComparer.Ordinal, false);
-        ChangedArgsCache = new ConcurrentLazyCache<string, PropertyChangedEventArgs>(name => new PropertyChangedEventArgs(name),
+        ChangedArgsCache = new ConcurrentFactoryDictionary<string, PropertyChangedEventArgs>(name => new PropertyChangedEventArgs(name),
             StringComparer.Ordinal, false);
         ValueChangedArgs = new PropertyChangedEventArgs(Localizer.Get(""));
         HasErrorsChangedArgs = new PropertyChangedEventArgs(Localizer.Get(""));

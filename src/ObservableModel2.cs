@@ -11,7 +11,7 @@ public abstract class ObservableModel2 : ObservableModel, IViewModel, INotifyObj
 {
 	protected sealed override bool ValidateValue<T>(
 			T value, T previousValue,
-			ErrorSelector<T, string>? errorValidator = null, ChangeFlags options = default, string? propertyName = null)
+			ValidateFunc<T, string>? errorValidator = null, ChangeFlags options = default, string? propertyName = null)
 	{
 		if (!this.ValidateChange(value, previousValue,
 			errorValidator, options, propertyName))
@@ -28,7 +28,7 @@ public abstract class ObservableModel2 : ObservableModel, IViewModel, INotifyObj
 		RaisePropertyChanging(e);
 		return !e.IsCancelled;
 	}
-	protected virtual bool ValidateChange<T>(T value, T previousValue, ErrorSelector<T, string>? errorValidator = null, ChangeFlags options = default, string? propertyName = null)
+	protected virtual bool ValidateChange<T>(T value, T previousValue, ValidateFunc<T, string>? errorValidator = null, ChangeFlags options = default, string? propertyName = null)
 		=> Result2<string>.IsOkValue(errorValidator != null ? errorValidator(value) : Result2<string>.FromFlag(true));
 	[XmlIgnore]
 	[JsonIgnore]

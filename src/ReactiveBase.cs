@@ -12,7 +12,7 @@ public abstract class ReactiveBase : DataEntity, IViewModel, IReactiveSource
     public static GroupingDictionary<Type, Type> TypeMap => _typeMap;
 
     protected static ValidatedProperty<T> CreateObservable<T>(T? initialValue, Action<ValidatedProperty<T>>? configure = null,
-        ErrorSelector<T?, string?> errorSelector = null,
+        ValidateFunc<T?, string?> errorSelector = null,
         ObservableOptions markInMutation = ObservableOptions.MarkInMutation)
     {
         ValidatedProperty<T> cValue = new(initialValue!, errorSelector, markInMutation);
@@ -22,7 +22,7 @@ public abstract class ReactiveBase : DataEntity, IViewModel, IReactiveSource
 
     protected static ValidatedProperty<T> CreateObservableWith<T, TState>(T? initialValue, TState state,
         Action<ValidatedProperty<T>, TState>? configure = null,
-        ErrorSelector<T, string?> errorSelector = null, ObservableOptions markInMutation = ObservableOptions.MarkInMutation)
+        ValidateFunc<T, string?> errorSelector = null, ObservableOptions markInMutation = ObservableOptions.MarkInMutation)
     {
         ValidatedProperty<T> cValue = new(initialValue!, errorSelector, markInMutation);
         configure?.Invoke(cValue, state);
