@@ -363,5 +363,40 @@ public static partial class CollectionExtensions
             return builder;
         }
 
+        /// <summary>
+        /// Formats the first <paramref name="rows"/> × <paramref name="columns"/> items, row by row, as a table whose
+        /// columns line up on <paramref name="decimalSeparator"/>: the parts before it are padded on the left and the
+        /// parts from it on the right with <paramref name="padding"/>.
+        /// </summary>
+        public static string ctp<TMatrix, TElement>(TMatrix matrix, int rows, int columns, string? format, IFormatProvider? provider,
+            char decimalSeparator, string columnSeparator, string rowSeparator, char padding)
+            where TMatrix : IEnumerable<TElement>
+            where TElement : IFormattable
+        {
+            var cells = matrix.Take(rows * columns).Select(item => item.ToString(format, provider)).ToArray();
+            var heads = new int[columns];
+            var tails = new int[columns];
+            for (var index = 0; index < cells.Length; index++)
+            {
+                var split = cells[index].IndexOf(decimalSeparator);
+                var head = split < 0 ? cells[index].Length : split;
+                heads[index % columns] = Math.Max(heads[index % columns], head);
+                tails[index % columns] = Math.Max(tails[index % columns], cells[index].Length - head);
+            }
+
+            var builder = new System.Text.StringBuilder();
+            for (var index = 0; index < cells.Length; index++)
+            {
+                var column = index % columns;
+                if (column == 0 && index > 0) builder.Append(rowSeparator);
+                else if (column > 0) builder.Append(columnSeparator);
+
+                var split = cells[index].IndexOf(decimalSeparator);
+                var head = split < 0 ? cells[index].Length : split;
+                builder.Append(padding, heads[column] - head).Append(cells[index]).Append(padding, tails[column] - (cells[index].Length - head));
+            }
+            return builder.ToString();
+        }
+
         #endregion
     }
