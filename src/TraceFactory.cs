@@ -445,7 +445,7 @@ public abstract class TraceFactory : IAppCommandHost, ILogger
                 proceed = HostOptions.CommandLine.AllowUnmatchedTokens;
                 if (!proceed || HostOptions.CommandLine.ReportUnmatchedTokens)
                 {
-                    LogMessage(string.Concat("", ListFormatter.Join(context.ParseResult.Errors, "; ", error => error.Message, default(JoinOptions<int>), false, null), ".", proceed ? "" : ""),
+                    LogMessage(string.Concat("", CollectionExtensions.JoinToString(context.ParseResult.Errors, "; ", error => error.Message, default(IntegerRange<int>), false, null), ".", proceed ? "" : ""),
                         proceed ? LogLevel.Warning : LogLevel.Error);
                 }
             }
@@ -1455,7 +1455,7 @@ public abstract class TraceFactory : IAppCommandHost, ILogger
             };
         }
         startInfo.FileName = PhysicalFileInfo.ToPathString(ExecutableLocation);
-        startInfo.Arguments = arguments ?? TextUtil.Join(Environment.GetCommandLineArgs(), " ", default(JoinOptions<int>));
+        startInfo.Arguments = arguments ?? StringHelpers.JoinRange(Environment.GetCommandLineArgs(), " ", default(IntegerRange<int>));
         if (!elevated.HasValue && DarkModeSupport.IsElevated || CollectionHelpers.ValueOr(elevated, false))
         {
             startInfo.Verb = "";

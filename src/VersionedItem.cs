@@ -87,7 +87,7 @@ public abstract partial class VersionedItem : LabeledItem
 
     public string HeaderLine => $"{Details.FormatName(FormatFlags.Full, null, null)} {(HasEntries ? Localizer.Get("") : Localizer.Get(""))}{Localizer.Get("")}";
 
-    public string EntriesText => HasEntries ? ListFormatter.Join(Entries, "\r\n", (ItemBase entry) => $"{Localizer.Get("")}{entry}", default(JoinOptions<int>), true) : "";
+    public string EntriesText => HasEntries ? CollectionExtensions.JoinToString(Entries, "\r\n", (ItemBase entry) => $"{Localizer.Get("")}{entry}", default(IntegerRange<int>), true) : "";
 
     public override string Label => Description;
 
