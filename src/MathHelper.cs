@@ -40,6 +40,16 @@ public static class MathHelper {
 		return result;
 	}
 
+	/// <summary>
+	/// Converts <paramref name="value"/> to <typeparamref name="TTo"/>, saturating at its limits; a target without
+	/// fractions gets the value rounded to the nearest whole number (halves away from zero) for
+	/// <see cref="StepState.Nearest"/>, and truncated otherwise.
+	/// </summary>
+	public static TTo ConvertRounded<TFrom, TTo>(TFrom value, StepState rounding) where TFrom : IFloatingPoint<TFrom> where TTo : INumber<TTo> {
+		var wholeOnly = TTo.IsZero(TTo.CreateTruncating(TFrom.CreateChecked(0.5)));
+		return TTo.CreateSaturating(wholeOnly && rounding == StepState.Nearest ? TFrom.Round(value, MidpointRounding.AwayFromZero) : value);
+	}
+
 	/// <summary>The middle one of three values.</summary>
 	public static T Median<T>(T a, T b, T c) where T : INumber<T> => T.Max(T.Min(a, b), T.Min(T.Max(a, b), c));
 

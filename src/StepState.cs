@@ -2,4 +2,5 @@ public enum StepState : int {
     Pending = 0,
     Running = 1,
     Finished = 2,
+    Nearest = 0,
 }
