@@ -1200,7 +1200,7 @@ public partial struct FilePath : IOrderable2<FilePath>, IOrderable<FilePath>, IC
 
 	public FilePath Slice3(IntegerRange<int> range)
 	{
-		if (range.HasEnd)
+		if (range.IsFull)
 		{
 			return this;
 		}
@@ -1823,6 +1823,8 @@ public partial struct FilePath : IOrderable2<FilePath>, IOrderable<FilePath>, IC
 		{
 			[MethodImpl(MethodImplOptions.AggressiveInlining)] get => Kind == RenderFlags2.None;
 		}
+
+		bool Checkable.IsEmpty => IsNone;
 
 		public int Length
 		{
