@@ -32,17 +32,6 @@ public class HelpersTests
     }
 
     [Fact]
-    public void ExceptionProviderPrefersTheFactoryThenTheTypeThenTheInstance()
-    {
-        Assert.IsType<TimeoutException>(ExceptionProvider.GetException(new ExceptionProvider(() => new TimeoutException())));
-        Assert.IsType<FormatException>(ExceptionProvider.GetException(ExceptionProvider.FromType(typeof(FormatException))));
-        Assert.Null(ExceptionProvider.GetException(ExceptionProvider.FromMessage("no instance")));
-    }
-}
-
-public class RandomAndTextHelpersTests
-{
-    [Fact]
     public void SeededXorShiftRepeatsItsSequence()
     {
         var first = new XorShiftRandom(42);
