@@ -195,6 +195,7 @@ public class FormattedTextAttribute : KeyedAttribute, IColorAdjustment, ILabelle
     public enum PartKind
     {
         None = 0,
+        Name = 0,
         Primary = 1,
         Secondary = 2,
         Suffix = 3,

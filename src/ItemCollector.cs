@@ -32,6 +32,12 @@ public partial class ItemCollector<T0> {
 	[JsonPropertyName ("")]
 	public bool UseCache { get; init; } = true;
 
+	/// <summary>Orders the items by the comparison <see cref="Mode"/> names; a mode without one leaves them as they are.</summary>
+	private IEnumerable<TypedSelectItem<T0>> Sort (IEnumerable<TypedSelectItem<T0>> items) {
+		Func<TypedSelectItem<T0>, TypedSelectItem<T0>, int>? comparison = ComparerFactory.GetComparer<T0> (Mode);
+		return comparison == null ? items : System.Linq.Enumerable.Order (items, Comparer<TypedSelectItem<T0>>.Create ((x, y) => comparison (x, y)));
+	}
+
 	public void Populate (IList list, List<TypedSelectItem<T0>>? added = null) {
 		StopwatchScope.TimedScope<string> scope = StopwatchScope.Start (Decoder2.Decode (""));
 		try {
