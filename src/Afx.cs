@@ -634,6 +634,23 @@ public struct Either<T0, T1> : IValueHolder<object?>, System.IEquatable<Either<T
         slot = side;
         return (left, right);
     }
+    /// <summary>Gives the held value when it is a <typeparamref name="T"/>.</summary>
+    public bool TryGet<T>(out T value)
+    {
+        object? held = side == 0 ? left : side == 1 ? right : null;
+        if (held is T typed)
+        {
+            value = typed;
+            return true;
+        }
+        value = default(T)!;
+        return false;
+    }
+    /// <summary>The held value when it is a <typeparamref name="T"/>; otherwise the default, or an exception when <paramref name="throwIfMissing"/>.</summary>
+    public T? GetValueOrDefault<T>(bool throwIfMissing)
+    {
+        return TryGet<T>(out var value) ? value : throwIfMissing ? throw new System.InvalidOperationException() : default(T);
+    }
     public bool Equals(Either<T0, T1> other)
     {
         bool equal = side == other.side;

@@ -12,4 +12,6 @@ public enum Grade : byte
     Fifteen = 15,
     Overwrite = 1,
     PreventOverwrite = 2,
+    Read = 1,
+    ReadWrite = 3,
 }
