@@ -141,7 +141,9 @@ public struct EnumEntry<T0> : IValueHolder<T0>, IIndexed<string>, IEquatable<Enu
 	public string                   DisplayName => Attribute?.Primary ?? FieldInfo.Name;
 	public string?                  Description => Attribute?.Alternate;
 	string                          ILabelled.Label => DisplayName;
-	string?                         IAlternated.Text => Attribute?.Alternate;
+	public string?                  Text => Attribute?.Alternate;
+	public T0                       yym => Value;
+	public string                   xux => DisplayName;
 	public bool Equals(EnumEntry<T0> other) => Field.Equals(other.Field) && Key == other.Key;
 	public bool Equals(EnumField<T0> other) => Field.Equals(other);
 	public bool Equals(T0 other) => EnumHelpers.ValueEquals(Value, other);
