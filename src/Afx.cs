@@ -316,6 +316,8 @@ public class MutablePair<T0> : IPair<T0>, IUniformPair<T0>, IValuePair<T0, T0>, 
         First2 = first;
         Second2 = second;
     }
+    T0? IPair<T0>.First => First2;
+    T0? IPair<T0>.Second => Second2;
     public T0? Second2
     {
         get
@@ -369,6 +371,8 @@ public struct ValuePair<T0> : IPair<T0>, IUniformPair<T0>, IValuePair<T0, T0>, S
         this.first = first;
         this.second = second;
     }
+    T0? IPair<T0>.First => First3;
+    T0? IPair<T0>.Second => Second3;
     public T0? Second3
     {
         get
@@ -478,6 +482,7 @@ public struct MaybeValue<T0> : Checkable, IValueHolder<T0>, IDefaultProvider<May
     {
         return MaybeValue<T0>.empty;
     }
+    static MaybeValue<T0> IDefaultProvider<MaybeValue<T0>>.Default => empty;
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
     public MaybeValue(T0? value)
     {
@@ -629,22 +634,22 @@ public struct Either<T0, T1> : IValueHolder<object?>, System.IEquatable<Either<T
         slot = side;
         return (left, right);
     }
-    // The held value when it is a TValue.
-    public bool TryGet<TValue>(out TValue value)
+    /// <summary>Gives the held value when it is a <typeparamref name="T"/>.</summary>
+    public bool TryGet<T>(out T value)
     {
         object? held = side == 0 ? left : side == 1 ? right : null;
-        if (held is TValue match)
+        if (held is T typed)
         {
-            value = match;
+            value = typed;
             return true;
         }
-        value = default!;
+        value = default(T)!;
         return false;
     }
-    // The held value when it is a TValue (with exact: of exactly that type), else the default.
-    public TValue? GetValueOrDefault<TValue>(bool exact)
+    /// <summary>The held value when it is a <typeparamref name="T"/>; otherwise the default, or an exception when <paramref name="throwIfMissing"/>.</summary>
+    public T? GetValueOrDefault<T>(bool throwIfMissing)
     {
-        return TryGet<TValue>(out var value) && (!exact || value!.GetType() == typeof(TValue)) ? value : default;
+        return TryGet<T>(out var value) ? value : throwIfMissing ? throw new System.InvalidOperationException() : default(T);
     }
     public bool Equals(Either<T0, T1> other)
     {

@@ -11,7 +11,7 @@ public abstract partial class ChangeTrackingBase : NotifyingObject, ISuspendable
 	{
 	}
 
-	protected virtual bool ShouldApplyChange<T>(T newValue, T oldValue, ErrorSelector<T, string>? validator = null,
+	protected virtual bool ShouldApplyChange<T>(T newValue, T oldValue, ValidateFunc<T, string>? validator = null,
 		ChangeFlags flags = default, string? propertyName = null)
 	{
 		if ((flags & ChangeFlags.SkipValidation) == 0)
@@ -26,15 +26,15 @@ public abstract partial class ChangeTrackingBase : NotifyingObject, ISuspendable
 
 	protected virtual bool ShouldNotify<T>(T newValue, T oldValue, ChangeFlags flags = default, string? propertyName = null) => true;
 
-	protected internal bool SetStruct<T>(ref T field, T value, ErrorSelector<T, string>? validator = null,
+	protected internal bool SetStruct<T>(ref T field, T value, ValidateFunc<T, string>? validator = null,
 		ChangeFlags flags = default, string? propertyName = null) where T : struct, IEquatable<T> =>
 		((flags & ChangeFlags.Force) != 0 || !field.Equals(value)) && ApplyChange(ref field, value, validator, flags, propertyName, out _);
 
-	protected internal bool SetEnum<T>(ref T field, in T value, ErrorSelector<T, string>? validator = null,
+	protected internal bool SetEnum<T>(ref T field, in T value, ValidateFunc<T, string>? validator = null,
 		ChangeFlags flags = default, string? propertyName = null, uint reserved = 0u) where T : struct, Enum =>
 		((flags & ChangeFlags.Force) != 0 || !EnumUtil.AreEqual(field, value)) && ApplyChange(ref field, value, validator, flags, propertyName, out _);
 
-	protected internal bool SetReference<T>(ref T field, T value, ErrorSelector<T, string>? validator = null,
+	protected internal bool SetReference<T>(ref T field, T value, ValidateFunc<T, string>? validator = null,
 		ChangeFlags flags = default, string? propertyName = null, int reserved = 0) where T : class
 	{
 		if ((flags & ChangeFlags.Force) == 0)
@@ -63,7 +63,7 @@ public abstract partial class ChangeTrackingBase : NotifyingObject, ISuspendable
 		return ApplyChange(ref field, value, validator, flags, propertyName, out _);
 	}
 
-	internal bool ApplyChange<T>(ref T field, T value, ErrorSelector<T, string>? validator, ChangeFlags flags,
+	internal bool ApplyChange<T>(ref T field, T value, ValidateFunc<T, string>? validator, ChangeFlags flags,
 		string? propertyName, out bool notified)
 	{
 		bool applied = TryApply(ref field, value, validator, flags, propertyName, out notified, out var oldValue);
@@ -74,7 +74,7 @@ public abstract partial class ChangeTrackingBase : NotifyingObject, ISuspendable
 		return applied;
 	}
 
-	private bool TryApply<T>(ref T field, T value, ErrorSelector<T, string>? validator, ChangeFlags flags,
+	private bool TryApply<T>(ref T field, T value, ValidateFunc<T, string>? validator, ChangeFlags flags,
 		string? propertyName, out bool notify, out T oldValue)
 	{
 		notify = false;

@@ -326,5 +326,77 @@ public static partial class CollectionExtensions
                    ?? "";
         }
 
+        /// <summary>
+        /// Appends the items within <paramref name="validateRange"/> to <paramref name="builder"/> (a new one when null),
+        /// separated by <paramref name="separator"/>; null items are skipped unless <paramref name="enableNull"/>, and
+        /// <paramref name="defaultResult"/> is appended when nothing else was.
+        /// </summary>
+        private static System.Text.StringBuilder? JoinCore<TElement>(
+            IEnumerable<TElement>? source,
+            System.Text.StringBuilder? builder,
+            string? separator,
+            ValueSelector<TElement, string>? itemSelector,
+            IntegerRange<int> validateRange,
+            bool enableNull,
+            string? defaultResult)
+        {
+            builder ??= new System.Text.StringBuilder();
+            var initialLength = builder.Length;
+            IReadOnlyList<TElement>? items = source as IReadOnlyList<TElement> ?? source?.ToList();
+
+            if (items is not null
+                && CoreHelpers.TryGetValidRange<int, TElement, IReadOnlyList<TElement>>(ref validateRange, items, out var start, out var end, out _))
+            {
+                var first = true;
+                for (var index = start; index <= end; index++)
+                {
+                    var item = items[index];
+                    if (item is null && !enableNull) continue;
+
+                    if (!first) builder.Append(separator);
+                    builder.Append(itemSelector is null ? item?.ToString() : itemSelector(index, item));
+                    first = false;
+                }
+            }
+
+            if (builder.Length == initialLength && defaultResult is not null) builder.Append(defaultResult);
+            return builder;
+        }
+
+        /// <summary>
+        /// Formats the first <paramref name="rows"/> × <paramref name="columns"/> items, row by row, as a table whose
+        /// columns line up on <paramref name="decimalSeparator"/>: the parts before it are padded on the left and the
+        /// parts from it on the right with <paramref name="padding"/>.
+        /// </summary>
+        public static string ctp<TMatrix, TElement>(TMatrix matrix, int rows, int columns, string? format, IFormatProvider? provider,
+            char decimalSeparator, string columnSeparator, string rowSeparator, char padding)
+            where TMatrix : IEnumerable<TElement>
+            where TElement : IFormattable
+        {
+            var cells = matrix.Take(rows * columns).Select(item => item.ToString(format, provider)).ToArray();
+            var heads = new int[columns];
+            var tails = new int[columns];
+            for (var index = 0; index < cells.Length; index++)
+            {
+                var split = cells[index].IndexOf(decimalSeparator);
+                var head = split < 0 ? cells[index].Length : split;
+                heads[index % columns] = Math.Max(heads[index % columns], head);
+                tails[index % columns] = Math.Max(tails[index % columns], cells[index].Length - head);
+            }
+
+            var builder = new System.Text.StringBuilder();
+            for (var index = 0; index < cells.Length; index++)
+            {
+                var column = index % columns;
+                if (column == 0 && index > 0) builder.Append(rowSeparator);
+                else if (column > 0) builder.Append(columnSeparator);
+
+                var split = cells[index].IndexOf(decimalSeparator);
+                var head = split < 0 ? cells[index].Length : split;
+                builder.Append(padding, heads[column] - head).Append(cells[index]).Append(padding, tails[column] - (cells[index].Length - head));
+            }
+            return builder.ToString();
+        }
+
         #endregion
     }

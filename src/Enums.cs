@@ -213,6 +213,8 @@ public enum BufferState : int
     Reserved = 16,
     Extended = 24,
     Overflow = 32,
+    IncludeTokens = 1,
+    AllowZeroLength = 2,
 }
 
 public enum PathStyle : byte
@@ -254,6 +256,7 @@ public enum FileSignature : int
     Mp3 = 587735817,
     Ogg = 587866891,
     AngleBrackets = 3932222,
+    UseColonBrackets = 5963869,
 }
 
 public enum AccessMode : int
@@ -316,12 +319,17 @@ public enum Level2 : int
 
 public enum Mode : int
 {
+    Default = 0,
+    Standard = 0,
+    Strict = 1,
+    Loose = 2,
+    Custom = 3,
     PreOrder = 0,
     Any = PreOrder,
-    PostOrder = 1,
+    InOrder = 1,
+    PostOrder = 2,
     DirectoriesOnly = PostOrder,
-    BreadthFirst = 2,
-    InOrder = 3,
+    BreadthFirst = 3,
 }
 
 public enum BorderStyle : byte

@@ -3,6 +3,7 @@
 using System;
 using System.Text.Json.Serialization;
 
+[AttributeUsage(AttributeTargets.All, AllowMultiple = true)]
 public class FormattedTextAttribute : KeyedAttribute, IColorAdjustment, ILabelled, IBaseLabel, IDescribed, IAlternated, IDescribable, IFootered, IDefaultable<string>, IDescribed2, IRanked<int>
 {
     public static readonly FormattedTextAttribute Default = new FormattedTextAttribute();
@@ -194,6 +195,7 @@ public class FormattedTextAttribute : KeyedAttribute, IColorAdjustment, ILabelle
     public enum PartKind
     {
         None = 0,
+        Name = 0,
         Primary = 1,
         Secondary = 2,
         Suffix = 3,

@@ -1,7 +1,11 @@
 /// <summary>
-/// The program's localized strings. The strings are hidden: <see cref="Get"/> hands each key back as it is.
+/// Looks up the program's hidden strings. Like <see cref="Decoder2"/>, it hands each one back as it is.
 /// </summary>
 public static class Localizer
 {
-    public static string Get(string key) => key;
+    public static string Get(string value) => value;
+
+    public static string GetString(string value) => value;
+
+    public static string bkj(string value) => value;
 }

@@ -47,7 +47,7 @@ public abstract partial class NotifyingModel :
     {
     }
 
-    protected sealed override bool ShouldApplyChange<T>(T newValue, T oldValue, ErrorSelector<T, string>? validator = null,
+    protected sealed override bool ShouldApplyChange<T>(T newValue, T oldValue, ValidateFunc<T, string>? validator = null,
         ChangeFlags flags = default, string? propertyName = null)
     {
         if (!IsValidValue(newValue, oldValue, validator, flags, propertyName))
@@ -63,7 +63,7 @@ public abstract partial class NotifyingModel :
         return !changing.IsCancelled;
     }
 
-    protected virtual bool IsValidValue<T>(T newValue, T oldValue, ErrorSelector<T, string>? validator = null,
+    protected virtual bool IsValidValue<T>(T newValue, T oldValue, ValidateFunc<T, string>? validator = null,
         ChangeFlags flags = default, string? propertyName = null) =>
         Result2<string>.IsOkValue(validator != null ? validator.Invoke(newValue) : Result2<string>.FromFlag(true));
 

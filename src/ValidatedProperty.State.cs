@@ -4,7 +4,7 @@ using System.ComponentModel;
 // The rest of ValidatedProperty<T0> (src/FileHelper.cs): its validator, its last error and its events.
 public partial class ValidatedProperty<T0>
 {
-    private readonly ErrorSelector<T0, string> validator;
+    private readonly ValidateFunc<T0, string> validator;
     private Result2<string> lastError;
     private PropertyChangedEventHandler propertyChangedHandler;
     private EventHandler<DataErrorsChangedEventArgs> errorsChangedHandler;

@@ -1,8 +1,22 @@
 using System;
 
 /// <summary>
-/// Where a position stands in a sequence: at its start, at its end, inside, or alone
-/// (<see cref="TrackedCollection{T0}.Position"/>, NavigableList, StringHelpers, FilePath). Its two lowest flags
+/// Which edges of a text or a list a position means: the start, the end, or both.
+/// </summary>
+[Flags]
+public enum ValidationLevel
+{
+    None = 0,
+    Start = 1,
+    End = 2,
+    First = Start,
+    AtStart = Start,
+    AtEnd = End,
+    Single = Start | End,
+    Inner = 4,
+    DARK = Start,
+    LIGHT = End,
+    T0}.Position"/>, NavigableList, StringHelpers, FilePath). Its two lowest flags
 /// also read as dark and light (CoreHelpers.DecodeFlags).
 /// </summary>
 [Flags]

@@ -1,0 +1,74 @@
+using Xunit;
+
+public class HelpersTests
+{
+    [Fact]
+    public void FirstMismatchGivesTheDifferingIndexOrTheLengthMismatch()
+    {
+        int[] left = [1, 2, 3], same = [1, 2, 3], other = [1, 5, 3], shorter = [1, 2];
+        var comparer = EqualityComparer<int>.Default;
+
+        Assert.True(CompareHelper.FindFirstMismatch(comparer, ref left[0], 3, ref same[0], 3).IsNonPositiveKind);
+        var item = CompareHelper.FindFirstMismatch(comparer, ref left[0], 3, ref other[0], 3);
+        Assert.Equal((StepState2.ItemMismatch, 1), (item.Kind, item.Column));
+        Assert.Equal(StepState2.LengthMismatch, CompareHelper.FindFirstMismatch(comparer, ref left[0], 3, ref shorter[0], 2).Kind);
+    }
+
+    [Fact]
+    public void ValueEntryCountsItsUsesAndKnowsWhenItIsTouched()
+    {
+        var entry = new ValueEntry<int>();
+        Assert.True(((Checkable)entry).IsEmpty);
+
+        entry.Set(7, toucheed: true);
+        entry.IsSet = true;
+        Assert.Equal((7, 2), (entry.Value, entry.Count));
+        Assert.False(entry.IsPermanent);
+        Assert.False(entry.IsRemovable);
+
+        entry.IsSet = false;
+        Assert.True(((Checkable)entry).IsEmpty);
+        Assert.True(entry.IsRemovable);
+    }
+
+    [Fact]
+    public void SeededXorShiftRepeatsItsSequence()
+    {
+        var first = new XorShiftRandom(42);
+        var second = new XorShiftRandom(42);
+        var a = Enumerable.Range(0, 8).Select(_ => first.Next(1000)).ToArray();
+        var b = Enumerable.Range(0, 8).Select(_ => second.Next(1000)).ToArray();
+        Assert.Equal(a, b);
+        Assert.All(a, value => Assert.InRange(value, 0, 999));
+        Assert.NotEqual(a, Enumerable.Range(0, 8).Select(_ => new XorShiftRandom(43).Next(1000)).ToArray());
+    }
+
+    [Fact]
+    public void BoundedDrawsCheckTheirBounds()
+    {
+        var random = new XorShiftRandom(7);
+        Assert.Equal(5, random.Next(5, 5));
+        Assert.InRange(random.Next(-3, 3), -3, 2);
+        Assert.Throws<ArgumentOutOfRangeException>(() => random.Next(-1));
+        Assert.Throws<ArgumentOutOfRangeException>(() => random.Next(4, 2));
+    }
+
+    [Fact]
+    public void ShuffleKeepsEveryItemAndRandomStringUsesTheAlphabet()
+    {
+        Assert.Equal(Enumerable.Range(0, 256).Select(value => (byte)value), Randoms.AllBytes.OrderBy(value => value));
+        var text = Randoms.RandomString(12, "ab".ToCharArray());
+        Assert.Equal(12, text.Length);
+        Assert.All(text, c => Assert.Contains(c, "ab"));
+        Assert.Equal("", Randoms.RandomString(0));
+    }
+
+    [Fact]
+    public void StringHelpersSplitAndGroupRealText()
+    {
+        Assert.Equal("Color Picker Pro", "ColorPickerPro".SplitCamelCase());
+        Assert.Equal("ABCD-EFGH-IJ", "ABCDEFGHIJ".InsertEvery("-", 4));
+        Assert.Equal("-ABCD-EFGH-", "ABCDEFGH".InsertEvery("-", 4, ValidationLevel.Start | ValidationLevel.End));
+        Assert.Equal("abc", "abc".InsertEvery("-", 0));
+    }
+}
