@@ -1,20 +1,9 @@
-<<<<<<< HEAD
-using System;
-=======
 #nullable enable
 
->>>>>>> helpers
 using System.Numerics;
 using System.Runtime.CompilerServices;
 
 /// <summary>
-<<<<<<< HEAD
-/// Enum helpers (src/ChangeTrackingBase.cs).
-/// </summary>
-public static class EnumUtil
-{
-    public static bool AreEqual<T>(T left, T right) where T : struct, Enum => EqualityComparer<T>.Default.Equals(left, right);
-=======
 /// Flag tests and bit conversions for enum values of any underlying type.
 /// </summary>
 public static class EnumUtil {
@@ -71,5 +60,4 @@ public static class EnumUtil {
 	}
 
 	public static bool AreEqual<T>(T left, T right) where T : struct, Enum => jky(left) == jky(right);
->>>>>>> helpers
 }
