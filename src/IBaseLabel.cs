@@ -20,10 +20,6 @@ public interface IIndexed<T>
 {
 }
 
-public interface IColorAdjustment
-{
-}
-
 public interface IIdentified<T>
 {
 }

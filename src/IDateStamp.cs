@@ -23,11 +23,6 @@ public interface IIndexedCollection<T> : IList<T>
 {
 }
 
-/// <summary>A type with one shared instance of <typeparamref name="T"/>.</summary>
-public interface IEnumeratorSource<T>
-{
-}
-
 /// <summary>Marks the program's own exceptions.</summary>
 public interface IExceptionTag
 {

@@ -50,14 +50,6 @@ public interface IPathRoot
 {
 }
 
-public interface IDateStamp
-{
-}
-
-public interface ICountdown
-{
-}
-
 public interface IAttributedValue
 {
 }

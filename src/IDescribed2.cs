@@ -1,3 +1,0 @@
-public interface IDescribed2
-{
-}

@@ -1,6 +1,0 @@
-/// <summary>
-/// Marker interface.
-/// </summary>
-public interface IFootered
-{
-}
