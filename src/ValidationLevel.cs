@@ -1,5 +1,3 @@
-using System;
-
 /// <summary>
 /// Which edges of a text or a list a position means: the start, the end, or both.
 /// </summary>
@@ -16,20 +14,4 @@ public enum ValidationLevel
     Inner = 4,
     DARK = Start,
     LIGHT = End,
-    T0}.Position"/>, NavigableList, StringHelpers, FilePath). Its two lowest flags
-/// also read as dark and light (CoreHelpers.DecodeFlags).
-/// </summary>
-[Flags]
-public enum ValidationLevel
-{
-    None = 0,
-    Start = 1 << 0,
-    End = 1 << 1,
-    DARK = Start,
-    LIGHT = End,
-    First = Start,
-    AtStart = Start,
-    AtEnd = End,
-    Single = Start | End,
-    Inner = 1 << 2,
 }
