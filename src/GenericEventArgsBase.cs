@@ -2,5 +2,7 @@ public partial class GenericEventArgsBase<TKind, TValue> : EventArgsBase<TValue>
 {
     public GenericEventArgsBase(TKind kind, TValue value, object? payload = null) : base(value, payload) => Kind = kind;
 
+    private TKind kind;
+
     private TKind Kind { set => kind = value; }
 }

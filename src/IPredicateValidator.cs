@@ -8,7 +8,7 @@ public interface IPredicateValidator<T> : IValidator2, IInputPolicy, ICommandLif
 
     bool IValidator<T, bool>.Validate(T value)
     {
-        if (!((IValidator2)this).__nb92e75fbab7f622c3b1568cd<T>(value))
+        if (!((IValidator2)this).Validate<T>(value))
         {
             return false;
         }

@@ -1,4 +1,6 @@
 public interface IRefreshable2 : IToggleable, IFlag, IRefreshable, IRefreshStatus, IToggleable2, IBaseToggle, IProvider<object>, IFlagState
 {
+    void Validate();
+
     void Revalidate() => Validate();
 }

@@ -1,4 +1,4 @@
-public abstract class InitializableBase : SettingsRoot, ILicenseHost, IServiceComponent, IInitializable {
+public abstract class InitializableBase : SettingsRoot, ILicenseHost, IServiceComponent, IRegistrable, IInitializable {
 	private readonly HostServices? registry;
 	private bool initialized;
 

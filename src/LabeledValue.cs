@@ -22,4 +22,6 @@ public class LabeledValue<T>
 
   [JsonPropertyName("")]
   public string? Label4 { get; init; }
+
+  string INamed.Name3 => Name!;
 }

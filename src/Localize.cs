@@ -67,6 +67,9 @@ public abstract class ValueEntryBase
     ProcessingOptions IValueEntry.Flags => Flags3;
     MajorMinor? IValueEntry.Since => Since2;
     MajorMinor? IValueEntry.Until => Until2;
+    string ILabelled.Label => DisplayName!;
+    string IDescribed.Description => Description6!;
+    string? IAlternated.Text => Title;
 
     public abstract Tier2 ValueType { get; }
 
@@ -120,6 +123,10 @@ public sealed class Tier3(string label, int key, string? subtitle = null, string
     public override bool Equals(object? obj) => obj is Tier3 tier && Equals(tier);
 
     public override string ToString() => Label3;
+
+    string ILabelled.Label => Label3;
+    string IDescribed.Description => Subtitle!;
+    string? IAlternated.Text => Note;
 
     public override int GetHashCode() => Key;
 }

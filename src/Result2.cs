@@ -56,6 +56,10 @@ public readonly struct Result2<T> : IAddressable, IDescribed, IAlternated, IValu
         return ErrorText ?? "Ok";
     }
 
+    string IDescribed.Description => ToString();
+    string? IAlternated.Text => ErrorText;
+    static T IFactory2<T, Result2<T>>.Create(Result2<T> source) => source.error;
+
     public bool Equals(T other)
     {
         if (error == null && other == null)

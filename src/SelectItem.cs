@@ -62,6 +62,8 @@ public class SelectItem : Message2, IDescribable, IBaseLabel, IAlternated, ILabe
 
 	public bool IsChecked => (Flags & ItemFlags.Checked) != 0;
 
+	bool IToggleable.IsEnabled3 => IsVisible;
+
 	[JsonPropertyName("")]
 	public ColorSpec Group { get; init; }
 

@@ -6,6 +6,10 @@ public readonly partial struct TaggedValue<T> : IValueHolder<T>, Checkable, IDes
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
     public TaggedValue(T item, global::System.String code, global::System.String? text = default) => (value, detail) = (item, new ErrorDetail(code, text));
     public T Value2 => value;
+    public global::System.String? Text => detail.Text;
+    bool Checkable.IsEmpty => ((Checkable)detail).IsEmpty;
+    public global::System.String FormatText(Permissions permissions = Permissions.Default, global::System.String? format = default, global::System.IFormatProvider? provider = default) => detail.FormatText(permissions, format, provider);
+    static T IFactory2<T, TaggedValue<T>>.Create(TaggedValue<T> source) => source.value;
     public bool IsDefault { get; }
     public global::System.String Code { get; }
     public global::System.String Message { get; }

@@ -15,6 +15,9 @@ public class ChangedEventArgs<T>(
 	private readonly object _sender = sender ?? throw new ArgumentNullException(nameof(sender));
 	public T Value { get; } = value;
 	public T PreviousValue { get; } = previousValue;
+	string ILabelled.Label => PropertyName!;
+	T? IPair<T>.First => Value;
+	T? IPair<T>.Second => PreviousValue;
 }
 
 
@@ -34,6 +37,7 @@ public class ValueChangeArgs<T> : MutablePair<T>, ILabelled, IBaseLabel, IValueH
 	private readonly object _sender;
 
 	public string? PropertyName { get; }
+	string ILabelled.Label => PropertyName!;
 }
 
 
@@ -66,4 +70,7 @@ public class ChangingEventArgs<T>(
 	public T Value { get; } = value;
 	public T PreviousValue { get; } = previousValue;
 	public bool IsCancelled { get; }
+	string ILabelled.Label => PropertyName!;
+	T? IPair<T>.First => Value;
+	T? IPair<T>.Second => PreviousValue;
 }

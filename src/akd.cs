@@ -15,6 +15,9 @@ public readonly struct ErrorDetail : Checkable, IDescribable, IBaseLabel, IAlter
     public global::System.String Code => code;
     public global::System.String? Text => text;
     public global::System.String Summary => !StringHelpers.IsNullOrEmptyText(Text) ? Code + ": " + Text : Code;
+    bool Checkable.IsEmpty => IsComplete;
+    public global::System.String FormatText(Permissions permissions = Permissions.Default, global::System.String? format = default, IFormatProvider? provider = default) => Summary;
+    static ErrorDetail IDefaultProvider<ErrorDetail>.Default => empty;
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public bool Equals(ErrorDetail other) => Code == other.Code && Text == other.Text;
@@ -50,7 +53,7 @@ public abstract class ComponentBase2 : IClosable
 
 public abstract class FormattableBase : ComponentBase2, IClosable, IFormattableText, IFormattable
 {
-    public virtual global::System.String FormatText(Permissions permissions = Permissions.npj, global::System.String? format = default, IFormatProvider? provider = default) => ToString() ?? "";
+    public virtual global::System.String FormatText(Permissions permissions = Permissions.Default, global::System.String? format = default, IFormatProvider? provider = default) => ToString() ?? "";
     protected FormattableBase() { }
 }
 
@@ -63,12 +66,13 @@ public class Message2 : FormattableBase, IMessage, IClosable, IFormattableText, 
     public virtual global::System.String Prefix { get => prefix; set => prefix = value; }
     public virtual global::System.String Text { get => text; set => text = value; }
     public virtual global::System.String DisplayText => text ?? prefix ?? "";
+    bool Checkable.IsEmpty => HasPrefixAndText;
     public bool HasPrefixAndText => StringHelpers.IsNullOrEmptyText(prefix) && StringHelpers.IsNullOrEmptyText(text);
     public bool HasAnyPrefix => StringHelpers.HasText(prefix) && StringHelpers.HasText(text);
 
-    public override string FormatText(Permissions permissions = Permissions.npj, string? format = default, IFormatProvider? provider = default)
+    public override string FormatText(Permissions permissions = Permissions.Default, string? format = default, IFormatProvider? provider = default)
     {
-        var usePrefix = (permissions & Permissions.npk) != default && StringHelpers.HasText(prefix);
+        var usePrefix = (permissions & Permissions.Abbreviated) != default && StringHelpers.HasText(prefix);
         return usePrefix ? prefix : DisplayText;
     }
     public override string ToString() => DisplayText;
@@ -76,6 +80,6 @@ public class Message2 : FormattableBase, IMessage, IClosable, IFormattableText, 
 
 public interface IMessage : IClosable, IFormattableText, IFormattable, IDescribable, IBaseLabel, IAlternated, IReadOnlyHolder<global::System.String>, Checkable
 {
-    global::System.String IReadOnlyHolder<global::System.String>.Value => ((IAlternated)this).Text ?? zbk ?? "";
+    global::System.String IReadOnlyHolder<global::System.String>.Value => ((IAlternated)this).Text ?? FormatText() ?? "";
     public global::System.String Format(Permissions permissions, global::System.String format, IFormatProvider? provider) => ((IReadOnlyHolder<global::System.String>)this).Value ?? "";
 }

@@ -1,0 +1,10 @@
+using System.ComponentModel;
+
+public partial interface IContextHolder
+{
+    AppSettings Settings { get; }
+
+    ISynchronizeInvoke Invoker { get; }
+
+    AppContextBase GetSharedContext();
+}

@@ -1,0 +1,4 @@
+/// <summary>Marker of an item shown with a label.</summary>
+public interface ILabelled2
+{
+}

@@ -1,0 +1,6 @@
+public partial interface IProfileHolder
+{
+    ApplicationBase Host { get; }
+
+    SettingsContainer? ProfileSettings { get; }
+}

@@ -1,0 +1,4 @@
+/// <summary>Marker of a list view.</summary>
+public interface IReadOnlyListView<T>
+{
+}

@@ -1,0 +1,4 @@
+/// <summary>Marker of a component of the services.</summary>
+public interface IServiceComponent
+{
+}
