@@ -1,6 +1,7 @@
 public enum AccessFlags : int
 {
     None = 0,
+    Default = None,
     Read = 1,
     Write = 2,
     Execute = 4,

@@ -1,25 +1,19 @@
 using System.Collections.Generic;
-using System.IO;
-using System.Text;
 
 partial class DirectoryEntry : IEntryFactoryBase<DirectoryEntry>, ITreeNode2<FileSystemGateway, FileSystemEntry, DirectoryEntry, AppPath>, IEnumerableCursor<DirectoryEntry>, IEnumerable<AppPath>, IContainer2<DirectoryEntry, AppPath>, IPairSource<DirectoryEntry, AppPath>
 {
-	/// <param name="resolve">Whether the path is made a full path first.</param>
-	public DirectoryEntry(FilePath path, bool resolve)
-		: base((resolve ? FilePath.FromString(FilePath.NormalizeFullPath(FilePath.ToStringOrEmpty(path))) : path).AsAbsolute())
+	/// <summary>The directory at <paramref name="path"/>; <paramref name="rooted"/> makes the path a full one.</summary>
+	public DirectoryEntry(FilePath path, bool rooted)
+		: base(rooted ? path.AsRooted() : path)
 	{
 	}
 
-	/// <param name="resolve">Whether the path is made a full path first.</param>
-	public DirectoryEntry(DirectoryInfo info, bool resolve)
-		: this(new FilePath(info), resolve)
+	/// <summary>The directory that <paramref name="info"/> describes.</summary>
+	public DirectoryEntry(System.IO.DirectoryInfo info, bool rooted)
+		: this(new FilePath(info), rooted)
 	{
 		fileSystemInfo = info;
 	}
 
-	bool IStringBuilderVisitor.WriteTo(StringBuilder builder)
-	{
-		builder.Append(FullPath);
-		return true;
-	}
+	bool IStringBuilderVisitor.WriteTo(System.Text.StringBuilder builder) => ((IStringBuilderVisitor)entryPath).WriteTo(builder);
 }

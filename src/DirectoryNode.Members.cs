@@ -17,6 +17,8 @@ partial class DirectoryNode : IEntryFactoryBase<DirectoryNode>, ITreeNode2<FileS
 		_systemInfo = info;
 	}
 
+	bool Checkable.IsEmpty => !IsAccessible || CoreHelpers.IsNullOrEmpty(Directory.EnumerateFileSystemEntries(FilePath.ToStringOrEmpty(PathValue), "*", SearchOption.TopDirectoryOnly));
+
 	bool IStringBuilderVisitor.WriteTo(StringBuilder builder)
 	{
 		builder.Append(FullPath);

@@ -18,4 +18,6 @@ partial class EntryBase
 	protected abstract FileAttributes? Attributes2 { get; set; }
 
 	bool IToggleable3.IsEnabled => Exists;
+
+	DateTime? ITimestamped.OptionalTimestamp => LastWriteTime;
 }

@@ -18,4 +18,6 @@ partial class NodeBase
 	protected abstract FileAttributes? AttributesOrNull { get; set; }
 
 	bool IToggleable3.IsEnabled => Exists;
+
+	DateTime? ITimestamped.OptionalTimestamp => LastWriteTimeOrNull;
 }
