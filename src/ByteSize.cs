@@ -70,6 +70,10 @@ public struct ByteSize
         Bytes = bytes;
     }
 
+    public static ByteSize FromLong(long bytes) => new(bytes);
+
+    public static ByteSize FromInt(int bytes) => new(bytes);
+
     /// <summary>Represents the smallest possible value that can be represented by the <see cref="ByteSize"/> type.</summary>
     public static ByteSize MinValue
     {

@@ -122,6 +122,14 @@ public enum ViewOptions : short
     Corners = 384,
     Edges = 7680,
     Everything = 8127,
+    // The log line parts, numbered as ZLogger's IncludeProperties (the formatter casts them).
+    Timestamp = 1,
+    LogLevel = 2,
+    CategoryName = 4,
+    EventIdValue = 8,
+    EventIdName = 16,
+    Exception = 64,
+    All = 4095,
 }
 
 public enum DisplayMode : ushort

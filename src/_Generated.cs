@@ -75,7 +75,7 @@ Instance=current;
 return settings;
 }
 finally {
-scope.Release();
+scope.Dispose();
 }
 }
 public bool IsValid2()=>HasStoredData()&User.HasStoredData()&Roaming.HasStoredData()&Machine.HasStoredData();
