@@ -14,4 +14,7 @@ public enum AccessFlags : int
     Archive = 512,
     Mutate = 60,
     All = 963,
+    User = 1024,
+    Roaming = 2048,
+    Machine = 4096,
 }

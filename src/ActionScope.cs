@@ -17,6 +17,8 @@ public ref struct ActionScope : IDisposable, IDefaultProvider<ActionScope>
   public static ActionScope Empty()
     => new ActionScope(static () => { });
 
+  static ActionScope IDefaultProvider<ActionScope>.Default => Empty();
+
   [MethodImpl(AggressiveInlining)]
   public void Dispose()
     => Core();

@@ -84,4 +84,6 @@ public struct ExpiringValue<T> : IFactory2<T, ExpiringValue<T>>, IValueHolder<T>
 
 	/// <inheritdoc cref="Value" />
 	public static T ValueOf(ExpiringValue<T> l) => l.Value;
+
+	static T IFactory2<T, ExpiringValue<T>>.Create(ExpiringValue<T> source) => source.Value;
 }

@@ -49,6 +49,7 @@ public class TrackedCollection<T0> : ObservableModel2, IIndexedCursor<T0> where 
     public ValidationLevel? Position => _items.Position;
     public T0 PreviousItem => _items.Next;
     public T0 NextItem => _items.Last;
+    T0 IEnd<T0>.End => _items.Last;
     public int Count => _items.Count;
     protected virtual int BaseOffset => 0;
 

@@ -12,5 +12,7 @@ public class TrueSpecification : ModelBase, IDefaultProvider<TrueSpecification>
         return _return;
     }
 
+    static TrueSpecification IDefaultProvider<TrueSpecification>.Default => GetInstance();
+
     public override bool IsSupported => true;
 }
