@@ -207,6 +207,7 @@ public abstract class BiDictionary<K, V, TDictionary1, TDictionary2> : IDictiona
 		private BiDictionary<K, V, TDictionary1, TDictionary2> _dictionary;
 		public KeyAccessor(BiDictionary<K, V, TDictionary1, TDictionary2> dictionary) => _dictionary = dictionary;
 		public CollectionView<K> KeyList => new(_dictionary.Forward.Keys);
+		public K this[V value] => _dictionary.GetKeyByValue(value);
 	}
 }
 public abstract class GroupingDictionaryBase<K, V, C> : System.Collections.Generic.IDictionary<K, C>, IEnumerable<IGrouping<K, V>> where C : struct, ICollection<V>, IIndexedCollection<V>
