@@ -1,3 +1,4 @@
+using System.ComponentModel.DataAnnotations;
 using System.Globalization;
 using System.Reflection;
 using R3;
@@ -45,5 +46,36 @@ public class ModelsTests
         subject.OnNext(2);
         Assert.Equal(new[] { 2 }, seen);
         Assert.Equal(2, ValueSubject<int>.GetCurrentValue(subject));
+    }
+
+    [Fact]
+    public void ValidationResultsCarryTheirMessageAndCompareByIt()
+    {
+        var refused = new Result2<string>(false, "too long");
+        Assert.False(refused.IsOk);
+        Assert.Equal("too long", refused.ToString());
+        Assert.True(Result2<string>.AreEqual(refused, new Result2<string>(false, "too long")));
+        Assert.True(Result2<string>.AreNotEqual(refused, Result2<string>.OkResult));
+        Assert.Equal("Ok", Result2<string>.OkResult.ToString());
+
+        var invalid = new Result2<ValidationResult>(false, "empty", ["Name"]);
+        Assert.True(invalid.Equals(new ValidationResult("empty")));
+        Assert.Throws<ArgumentException>(() => new Result2<Uri>(false, "no message type"));
+    }
+
+    [Fact]
+    public void PropertyMapFindsEntriesByIdAndByKeyAndForgetsRemovedOnes()
+    {
+        var map = new BiDictionary2<int, string, double>([(1, "width", 2.5), (2, "height", 4.0)]);
+        Assert.Equal(2.5, map[1]);
+        Assert.Equal(4.0, map["height"]);
+        Assert.True(map.TryGetValue("width", out var width) && width == 2.5);
+
+        Assert.True(map.Remove((1, "width", 2.5)));
+        Assert.False(map.ContainsKey("width"));
+        Assert.False(map.TryGetValue("width", out _));
+        Assert.Single(map);
+        map.Clear();
+        Assert.True(map.IsEmpty);
     }
 }
