@@ -10,5 +10,5 @@ public sealed partial class AppDefaults : IAsyncInvoker, IBaseAsync, IActionSche
 
     public void Invoke(Action action, HexDigit? priority = default, CancellationToken cancellationToken = default) => action();
 
-    public Task InvokeAsync(Action action, HexDigit? priority = default, CancellationToken cancellationToken = default) => Task.Run(action, cancellationToken);
+    public Task ScheduleAsync(Action action, HexDigit? priority = default, CancellationToken cancellationToken = default) => Task.Run(action, cancellationToken);
 }

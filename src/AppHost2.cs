@@ -6,7 +6,7 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 
-public abstract partial class AppHost2 : HostedCommandApp, IAppContext
+public abstract partial class AppHost2 : HostedCommandApp, IAppContext, BaseMessageHost
 {
 	public static AppHost2 Current3 => s_Instance;
 
@@ -18,7 +18,7 @@ public abstract partial class AppHost2 : HostedCommandApp, IAppContext
 		s_Instance = this;
 	}
 
-	public override SettingsContainer Settings
+	public override SettingsContainer Factory
 		=> _settings ??= AppSettings5.LoadAll<SettingsContainer, AppSettings, AppSettings2, RenderingSettings>(true, null, null, null, null);
 
 	protected ApplicationContextBase ActiveHost
@@ -27,16 +27,18 @@ public abstract partial class AppHost2 : HostedCommandApp, IAppContext
 		private set
 		{
 			_activeHost = value;
-			if (value is { } host)
+			if (value is IAsyncInvoker host)
 			{
 				CurrentContext = host;
 			}
 		}
 	}
 
-	public static IAsyncInvoker CurrentContext { get; private set; } = AppDefaults.Invoker;
+	public static IAsyncInvoker CurrentContext { get; private set; } = AppDefaults.Instance;
 
 	IAsyncInvoker IAppContext.Invoker => CurrentContext;
+
+	AppSettings5 IAppContext.SettingsSource => Factory;
 
 	protected UiThreadHostedService HostedServiceInstance { get; private set; }
 
@@ -181,7 +183,7 @@ public abstract partial class AppHost2 : HostedCommandApp, IAppContext
 			return ActiveHost;
 		}
 
-		Flags2 |= Options.HostCreated;
+		Flags2 |= global::Options.HostCreated;
 		return ActiveHost = IsStarting ? CreateHost() : null;
 	}
 
@@ -204,6 +206,30 @@ public abstract partial class AppHost2 : HostedCommandApp, IAppContext
 	}
 
 	protected virtual bool ShouldStart() => true;
+
+	protected virtual ApplicationContextBase CreateHost() => null;
+
+	protected internal virtual void RunHost(CancellationToken cancellationToken)
+	{
+	}
+
+	protected virtual void RequestHostExit(ResultCode2 code, ExportMode mode) => base.RequestExit(code, mode);
+
+	protected void Terminate(bool stopHost)
+	{
+		if (stopHost)
+		{
+			Terminate(ResultCode2.FromInt(Environment.ExitCode), default);
+		}
+	}
+
+	private void RaiseExiting(CancelEventArgs e, object sender) => OnStopping(e);
+
+	public virtual HostForm __n77c50dab7718eb0f750193d6() => null;
+
+	public virtual ClipboardService DefaultTheme() => null;
+
+	public virtual bool __n8abcecd80a08ecf6399e891e(bool enabled) => false;
 
 	protected void ClearPendingFlag()
 	{
@@ -322,7 +348,7 @@ public abstract partial class AppHost2 : HostedCommandApp, IAppContext
 	protected void FinishShutdown()
 	{
 		OnShutdownCompleted();
-		Terminate(!Flags2.HasFlag(Options.StopRequested) || Flags2.HasFlag(Options.Forced));
+		Terminate(!Flags2.HasFlag(global::Options.StopRequested) || Flags2.HasFlag(global::Options.Forced));
 	}
 
 	protected bool ConfirmExit(CancelEventArgs e = null, object sender = null)
@@ -407,7 +433,7 @@ public abstract partial class AppHost2 : HostedCommandApp, IAppContext
 			return Task.CompletedTask;
 		}
 
-		Flags2 |= Options.StopRequested;
+		Flags2 |= global::Options.StopRequested;
 		ExitCode = DefaultLevel;
 		return HostedServiceInstance.StopAsync(default);
 	}
@@ -416,7 +442,7 @@ public abstract partial class AppHost2 : HostedCommandApp, IAppContext
 	{
 		using var _ = AppLogger.EnterLogScope(Decoder2.Decode(""), Decoder2.Decode(""), null, null, true, null, null);
 
-		Flags2 |= Options.ExitRequested | (mode.HasFlag(ExportMode.Force) ? Options.Forced : default);
+		Flags2 |= global::Options.ExitRequested | (mode.HasFlag(ExportMode.Force) ? global::Options.Forced : default);
 
 		if (IsHostActive2)
 		{

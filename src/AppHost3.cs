@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using ColorPickerPro;
 
 public sealed class AppHost3 : AppStartupBase
 {
@@ -47,7 +48,7 @@ public sealed class AppHost3 : AppStartupBase
 	public static void Run(string[] args)
 	{
 		instance = new AppHost3(args);
-		instance.__n6296429408e9f390050affed();
+		instance.RunApplication();
 	}
 
 	private AppHost3(string[] args)
@@ -76,9 +77,9 @@ public sealed class AppHost3 : AppStartupBase
 		}
 	}
 
-	public override ParserOptions __n3edcfe07a7dcb0a84be9972f()
+	public override ParserOptions Factory
 	{
-		return parserOptions ?? (parserOptions = AppSettings5.LoadAll<ParserOptions, ReaderOptions, DefaultSettings, PlainControl>(true, null, null, null, null));
+		get => parserOptions ?? (parserOptions = AppSettings5.LoadAll<ParserOptions, ReaderOptions, DefaultSettings, PlainControl>(true, null, null, null, null));
 	}
 
 	protected override void OnInitialize(HostBuilderWrapper builder)
@@ -105,13 +106,17 @@ public sealed class AppHost3 : AppStartupBase
 
 	static AppHost3()
 	{
-		ClientRequest clientRequest = new ClientRequest(Defaults.DefaultOptions, (Mask)7);
-		clientRequest.AllowRetry = true;
+		ClientRequest clientRequest = new ClientRequest(Defaults.DefaultOptions, (Mask)7)
+		{
+			AllowRetry = true
+		};
 		request = clientRequest;
-		DefaultAppSettings settings = new DefaultAppSettings();
-		settings.IsVerbose = true;
-		settings.IsEnabled = false;
-		settings.IsQuiet = false;
+		DefaultAppSettings settings = new DefaultAppSettings
+		{
+			IsVerbose = true,
+			IsEnabled = false,
+			IsQuiet = false
+		};
 		defaultSettings = settings;
 	}
 }

@@ -11,8 +11,16 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 
-public abstract partial class AppStartupBase : ApplicationHost
+public abstract partial class AppStartupBase : ApplicationHost, IProfileHolder
 {
+	private static AppStartupBase current;
+	private Icon appIcon;
+	private DisplayItem productInfo;
+	private Version assemblyVersion;
+	private AppDataLocations appDataLocations;
+	private AboutDialog aboutDialog;
+	private TrialNoticeDialogs noticeDialogs;
+
 	public static AppStartupBase Current4 => current;
 
 	protected AppStartupBase(string[] args, DefaultAppSettings settings)
@@ -23,16 +31,22 @@ public abstract partial class AppStartupBase : ApplicationHost
 		ControlHooks.TextSetterFactory = () => TooltipManager.defaultInstance.SetTargetTextOnly;
 		ControlHooks.ImageSetterFactory = () => (control, image) =>
 		{
-			TooltipManager.defaultInstance.GetTarget(control).Image = image;
+			TooltipManager.defaultInstance.GetOrCreateContent(control).Image = image;
 			TooltipManager.defaultInstance.RefreshTarget(control);
 		};
 		TextCapturingComboBox.DefaultFontFactory = () => ScreenHelper.CreateFont(8f, FontStyle.Regular);
 	}
 
-	public override AppDataLocations GetAppDataLocations()
+	public override AppDataLocations Factory
 	{
-		return appDataLocations ?? (appDataLocations = AppSettings5.LoadAll<AppDataLocations, DefaultOptions, TooltipOptions, ExtraOptions>(true, null, null, null, null));
+		get => appDataLocations ?? (appDataLocations = AppSettings5.LoadAll<AppDataLocations, DefaultOptions, TooltipOptions, ExtraOptions>(true, null, null, null, null));
 	}
+
+	protected ApplicationBase HostApp => GetFrame();
+
+	public abstract ApplicationBase GetFrame();
+
+	SettingsContainer IProfileHolder.ProfileSettings => Factory;
 
 	ApplicationBase IProfileHolder.Host
 	{
@@ -85,7 +99,7 @@ public abstract partial class AppStartupBase : ApplicationHost
 		}
 	}
 
-	protected override void RemoveExcludedOptions(Dictionary<string, (PropertyInfo Property, CliOption Option)> options)
+	protected override void RemoveExcludedOptions(Dictionary<string, (PropertyInfo, CliOption)> options)
 	{
 		RefCursor scope = AppLogger.EnterLogScope(Decoder2.Decode(""), Decoder2.Decode(""), null, null, true, null, null);
 		try
@@ -163,7 +177,7 @@ public abstract partial class AppStartupBase : ApplicationHost
 		}
 	}
 
-	protected sealed override StartPhase Prepare(CommandInput input)
+	protected sealed override StartPhase GetStartPhase(CommandInput input)
 	{
 		RefCursor scope = AppLogger.EnterLogScope(Decoder2.Decode(""), Decoder2.Decode(""), null, null, true, null, null);
 		try

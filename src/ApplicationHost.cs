@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
+using ServiceRegistration = Microsoft.Extensions.DependencyInjection.ServiceDescriptor;
 
 /// <summary>
 /// Provides a base class for hosting a Windows Forms application.
@@ -16,6 +17,11 @@ public abstract class ApplicationHost : AppHost2
     private static ApplicationHost _instance = null!;
     private static HashSet<Type>? _formsBeingCreated;
     private HostForm? _hostForm;
+    private bool tpl;
+    private AppPath? dsb;
+    private Version? dsd;
+
+    private bool tpj => _isShuttingDownCalled;
 
     /// <summary>
     /// Gets the running <see cref="ApplicationHost"/> instance.
@@ -33,10 +39,11 @@ public abstract class ApplicationHost : AppHost2
     }
 
     /// <inheritdoc />
-    protected sealed override ApplicationContextBase EnsureDispatcher()
+    protected sealed override ApplicationContextBase CreateHost()
     {
         if (Dispatcher == null)
         {
+            (Options as AppOptions)?.ApplyDpiSettings(HighDpiSetting);
             Dispatcher = UiDispatcher.Instance;
             ConfigureDispatcher(Dispatcher);
         }
@@ -135,7 +142,7 @@ public abstract class ApplicationHost : AppHost2
     protected sealed override bool ShouldStart() => ((BaseMessageHost)this).ApplyTheme(this);
 
     /// <inheritdoc />
-    protected internal sealed override void __n24259ecaf3b1cbee3e43b3b7(CancellationToken cancellationToken)
+    protected internal sealed override void OnReady(CancellationToken cancellationToken)
     {
         OnStarting2();
         if (IsTerminating)
@@ -145,7 +152,7 @@ public abstract class ApplicationHost : AppHost2
         }
 
         // Instantiate the main window
-        MainWindow = __na76c273b88084905c9316bd2(HostedCommandApp.Services2);
+        MainWindow = GetMainWindow(HostedCommandApp.Services2);
         StateFlags |= HostFlags.MainWindowCreated;
 
         // Register an event handler for the
@@ -157,7 +164,7 @@ public abstract class ApplicationHost : AppHost2
         // gets loaded, unless its start is deferred
         MainWindow.Load += (sender, e) =>
         {
-            if (MainWindow is not IStartupService service || !EnumHelpers.klm(service.aayi, DisplayModeKind.Deferred))
+            if (MainWindow is not IStartupService service || !EnumHelpers.HasFlag(service.aayi, DisplayModeKind.Deferred))
                 SignalEvent(sender);
         };
 
@@ -178,7 +185,7 @@ public abstract class ApplicationHost : AppHost2
     /// <summary>
     /// Called when a new host form is being created; return <see langword="null"/> to create none.
     /// </summary>
-    protected virtual HostForm? CreateHostForm(IServiceProvider services) => null;
+    protected virtual System.Windows.Forms.Form? GetMainWindow(IServiceProvider services) => null;
 
     /// <summary>
     /// Called after the main window has been created.
@@ -188,8 +195,10 @@ public abstract class ApplicationHost : AppHost2
     }
 
     /// <inheritdoc />
-    protected internal sealed override void RunMessageLoop(CancellationToken cancellationToken)
+    protected internal sealed override void RunHost(CancellationToken cancellationToken)
     {
+        System.Windows.Forms.Application.ApplicationExit += OnApplicationExit;
+        System.Windows.Forms.Application.ThreadException += OnThreadException;
         StateFlags |= HostFlags.MessageLoopRunning;
         if (MainWindow is not null)
         {
@@ -201,10 +210,10 @@ public abstract class ApplicationHost : AppHost2
     }
 
     /// <inheritdoc />
-    protected internal override void __n811a7503b8ec8fbea0aed699()
+    protected internal override void RequestShutdown()
     {
         CloseAllForms();
-        base.__n811a7503b8ec8fbea0aed699();
+        base.RequestShutdown();
     }
 
     private void CloseAllForms()
@@ -229,7 +238,7 @@ public abstract class ApplicationHost : AppHost2
     }
 
     /// <inheritdoc />
-    protected override void HandleExit(ResultCode2 exitCode, ExportMode mode)
+    protected override void RequestHostExit(ResultCode2 exitCode, ExportMode mode)
     {
         IsCancelled = true;
         System.Environment.ExitCode = ResultCode2.ToInt(exitCode);
@@ -338,6 +347,11 @@ public abstract class ApplicationHost : AppHost2
 
         return result;
     }
+
+    /// <summary>
+    /// Creates the about dialog of the application.
+    /// </summary>
+    public virtual AboutDialog CreateRenderer() => null;
 
     /// <inheritdoc />
     public override ClipboardService DefaultTheme() => ClipboardService.Instance;

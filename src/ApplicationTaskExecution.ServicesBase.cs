@@ -12,4 +12,8 @@ public abstract partial class RegisteredBase<T0> : InitializableBase, IHandlerRe
 	}
 
 	void IHandler<T0>.Handle (T0 item) => Handle (item);
+
+	void IReceiver<T0>.Handle (T0 item) => Handle (item);
+
+	protected virtual void Handle (T0 item) { }
 }

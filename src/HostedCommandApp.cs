@@ -183,6 +183,8 @@ public abstract partial class HostedCommandApp : AppLogger {
 
 	protected virtual void OnStopping() { }
 
+	protected virtual void ConfigureServices(HostBuilderContext context, IServiceCollection services) { }
+
 	protected virtual void OnHostStarting(IHost startingHost) {
 		RefCursor scope = EnterLogScope(Decoder2.Decode(""), Decoder2.Decode(""), null, null, true, null, null);
 

@@ -1,4 +1,8 @@
 public partial interface IProfileHolder
 {
+    ApplicationBase Host { get; }
+
+    SettingsContainer ProfileSettings { get; }
+
     SettingsContainer? Profile() => ProfileSettings;
 }

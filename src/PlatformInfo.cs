@@ -27,4 +27,6 @@ public static class PlatformInfo
         }
     }
     public static bool WindowsVistaOrLater => OperatingSystem.IsWindowsVersionAtLeast(6);
+
+    public static bool Windows10Build17763 => OperatingSystem.IsWindowsVersionAtLeast(10, 0, 17763);
 }

@@ -26,6 +26,9 @@ internal class PluginLoaderOptions : IFilterOptions
     public IList<string> PrimaryPaths => _privateSearchPaths;
     public IList<string> SecondaryPaths => _sharedSearchPaths;
     public bool IsInitialized => _preferSharedTypes;
+    IList<string> IFilterOptions.Include => _sharedSearchPaths;
+    IList<string> IFilterOptions.Exclude => _privateSearchPaths;
+    Func<string, bool> IFilterOptions.Predicate => _isTypeProviderAssemblyFile;
 
     public PluginLoaderOptions()
     {

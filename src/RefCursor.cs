@@ -14,6 +14,10 @@ public ref struct RefCursor {
             _value++;
     }
 
+    public void Exit() => Dispose();
+
+    public void Release() => Dispose();
+
     public void Dispose() {
         if (_flag)
             System.Threading.Interlocked.Decrement(ref _value);

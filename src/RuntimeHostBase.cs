@@ -1,5 +1,7 @@
 public abstract class RuntimeHostBase : NotifyingModel
 {
+    private static RuntimeHostBase PrivateInternalHandlerProvider;
+
     protected RuntimeHostBase()
     {
         var scope =

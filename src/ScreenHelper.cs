@@ -5,6 +5,8 @@ using System.Windows.Forms;
 
 static public class ScreenHelper
 {
+    public static System.Drawing.Font CreateFont(float size, System.Drawing.FontStyle style) => new System.Drawing.Font(Control.DefaultFont.FontFamily, size, style);
+
     static RectangleValue<int>? ResolveWorkingArea(Form form, GenericPoint<int>? location, SizeValue<int> size) => location switch
     {
         null => (FormHelper.TryGetFormScreen(form, out var screen) ? screen : Screen.PrimaryScreen) is { } target ? (RectangleValue<int>?)DrawingConversions.ToGenericRectangle(target.WorkingArea) : null,

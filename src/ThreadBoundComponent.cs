@@ -4,7 +4,7 @@ using System.Text.Json.Serialization;
 using System.Threading;
 using System.Threading.Tasks;
 
-public abstract partial class ThreadBoundComponent<T0> : DisposableBase, IAsyncInvoker, IBaseAsync, IActionScheduler, ISynchronizeInvoke
+public abstract partial class ThreadBoundComponent<T0> : ApplicationContextBase, IAsyncInvoker, IBaseAsync, IActionScheduler, ISynchronizeInvoke
 	where T0 : AppHost2
 {
 	private Thread? thread;
@@ -16,8 +16,6 @@ public abstract partial class ThreadBoundComponent<T0> : DisposableBase, IAsyncI
 
 	[JsonPropertyName ("")]
 	public T0 Context { get; init; }
-
-	public bool IsRunning { get; protected set; }
 
 	public bool IsPaused {
 		get;
@@ -51,7 +49,7 @@ public abstract partial class ThreadBoundComponent<T0> : DisposableBase, IAsyncI
 		action ();
 	}
 
-	public Task BeginTaskInvoke (Action action, HexDigit? timeout = default, CancellationToken cancellation = default) {
+	public Task ScheduleAsync (Action action, HexDigit? timeout = default, CancellationToken cancellation = default) {
 		if (!IsPaused) return Task.Run (action, cancellation);
 		return HeadlessTaskBegin (action, timeout, cancellation);
 	}
@@ -138,6 +136,60 @@ public abstract partial class ThreadBoundComponent<T0> : DisposableBase, IAsyncI
 		completedGate!.Set ();
 		AppLogger.EnterLogScope (Decoder2.Decode (""), Decoder2.Decode (""), null, null, true, null, null).Dispose ();
 	}
+
+	protected ThreadBoundComponent (T0 context) => Context = context;
+
+	public override void StartUIThread (UiThreadHostedService service, CancellationToken cancellationToken) {
+		if (thread != null) throw new InvalidOperationException ();
+
+		HostService = service;
+		stopToken = cancellationToken;
+		resumeGate = new ManualResetEventSlim (false);
+		completedGate = new ManualResetEventSlim (false);
+		readyGate = new ManualResetEventSlim (false);
+		Setup ();
+
+		thread = new Thread (() => {
+			try {
+				RunThread ();
+			} finally {
+				IsRunning = false;
+				readyGate.Set ();
+				completedGate.Set ();
+			}
+		});
+		PrepareThread (thread);
+		IsRunning = true;
+		thread.Start ();
+		WaitUntilReady ();
+	}
+
+	public override void NotifyStarted () => Resume ();
+
+	public override void NotifyStopping () {
+		if (!IsRunning) return;
+		if (IsPaused) ExecuteAction (Context.RequestShutdown);
+		else Resume ();
+		if (Environment.CurrentManagedThreadId != threadId) WaitForCompletion ();
+	}
+
+	protected virtual void PrepareThread (Thread thread) { }
+
+	protected virtual void OnThreadStarting () { }
+
+	protected abstract void Setup ();
+
+	protected abstract void RunOnUiThread (Action callback, HexDigit? timeout = default, CancellationToken cancellationToken = default);
+
+	protected abstract Task RunOnUiThreadAsync (Action operation, HexDigit? timeout = default, CancellationToken cancellationToken = default);
+
+	protected abstract void PostOnUiThread (Action operation, HexDigit? timeout = default);
+
+	private void HeadlessInvoke (Action action, HexDigit? timeout, CancellationToken cancellation) => RunOnUiThread (action, timeout, cancellation);
+
+	private void HeadlessBegin (Action action, HexDigit? timeout) => PostOnUiThread (action, timeout);
+
+	private Task HeadlessTaskBegin (Action action, HexDigit? timeout, CancellationToken cancellation) => RunOnUiThreadAsync (action, timeout, cancellation);
 
 	protected sealed override bool TryDispose (bool disposing) {
 		resumeGate?.Dispose ();

@@ -339,7 +339,7 @@ public sealed partial class TooltipManager : Component, IExtenderProvider
 		}
 	}
 
-	private TooltipContent GetOrCreateContent(object target)
+	internal TooltipContent GetOrCreateContent(object target)
 	{
 		TooltipContent c;
 		if (this.targets.ContainsKey(target))

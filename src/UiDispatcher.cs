@@ -17,6 +17,16 @@ public sealed partial class UiDispatcher : ThreadBoundComponent<ApplicationHost>
     /// </summary>
     public static UiDispatcher Instance => field ??= new UiDispatcher(ApplicationHost.Instance);
 
+    private UiDispatcher(ApplicationHost host) : base(host)
+    {
+    }
+
+    /// <inheritdoc />
+    protected override void PrepareThread(System.Threading.Thread thread) => SetStaApartment(thread);
+
+    /// <inheritdoc />
+    protected override void OnThreadStarting() => InstallSyncContext();
+
     private static void SetStaApartment(System.Threading.Thread thread) => thread.SetApartmentState(System.Threading.ApartmentState.STA);
 
     private WindowsFormsSynchronizationContext FormsContext => field ??= System.Threading.SynchronizationContext.Current as WindowsFormsSynchronizationContext ?? new WindowsFormsSynchronizationContext();

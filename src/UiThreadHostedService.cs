@@ -8,7 +8,7 @@ public sealed partial class UiThreadHostedService : IHostedService {
 	private readonly AppHost2 host;
 	private bool iCanceled;
 	private bool enabled;
-	private ThreadBoundComponent<AppHost2>? client;
+	private ApplicationContextBase? client;
 
 	/// <param name="host">主应用程序</param>
 	public UiThreadHostedService (AppHost2 host) {
@@ -31,7 +31,7 @@ public sealed partial class UiThreadHostedService : IHostedService {
 				// 重复! 这个方法只能调用一次
 				throw new InvalidOperationException ();
 
-			if (iCanceled || cancellationToken.IsCancellationRequested || (client = host.EnsureHost ()) is null) {
+			if (iCanceled || StopRequested || cancellationToken.IsCancellationRequested || (client = host.EnsureHost ()) is null) {
 				host.Flags2 &= ~Options.UiThreadHosting;
 				return Task.CompletedTask;
 			}
@@ -40,6 +40,25 @@ public sealed partial class UiThreadHostedService : IHostedService {
 
 			// 启动一个额外的用户界面线程
 			client.StartUIThread (this, cancellationToken);
+			return Task.CompletedTask;
+		} finally {
+			scope.Dispose ();
+		}
+	}
+
+	/// <summary>在主机启动本服务之前请求停止</summary>
+	public static bool StopRequested { get; set; }
+
+	/// <summary>停止用户界面线程</summary>
+	/// <param name="cancellationToken">取消</param>
+	public Task StopAsync (CancellationToken cancellationToken) {
+		RefCursor scope = AppLogger.EnterLogScope (Decoder2.Decode (""), Decoder2.Decode (""), null, null, true, null, null);
+		try {
+			iCanceled = true;
+			if (client is null || !enabled) return Task.CompletedTask;
+
+			enabled = false;
+			client.NotifyStopping ();
 			return Task.CompletedTask;
 		} finally {
 			scope.Dispose ();

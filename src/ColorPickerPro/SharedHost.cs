@@ -3,6 +3,8 @@ namespace ColorPickerPro;
 
 internal sealed partial class SharedHost : SingletonHost
 {
+	private static SharedHost clv;
+
 	internal static SharedHost Current { get => clv; private set => clv = value; }
 
 	public SharedHost(): base()=>Current = this;

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks a host that the licence checks run against.
+/// </summary>
+public interface IHostCheck
+{
+}

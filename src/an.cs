@@ -1,0 +1,10 @@
+using System.Drawing;
+using System.Windows.Forms;
+
+/// <summary>
+/// The program's resources: its icon, taken from its executable.
+/// </summary>
+internal static class an
+{
+	internal static Icon xha => field ??= Icon.ExtractAssociatedIcon(Application.ExecutablePath);
+}
