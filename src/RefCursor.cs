@@ -18,6 +18,8 @@ public ref struct RefCursor {
 
     public void Release() => Dispose();
 
+    public void End() => Dispose();
+
     public void Dispose() {
         if (_flag)
             System.Threading.Interlocked.Decrement(ref _value);
