@@ -5,7 +5,7 @@ public enum Tier : int {
     Primary = 3,
     Secondary = 4,
     Fallback = 5,
-    Auto = 6,
+    Auto = 0,
     Default = 7,
     Silent = 8,
     Standard = 9,
