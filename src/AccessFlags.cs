@@ -1,7 +1,6 @@
 public enum AccessFlags : int
 {
     None = 0,
-    Default = None,
     Read = 1,
     Write = 2,
     Execute = 4,
