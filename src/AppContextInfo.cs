@@ -9,7 +9,7 @@ static public class AppContextInfo
 
     internal static ServiceApplicationBase AppState => AppStartupBase.Current4.yhs;
 
-    internal static BuildInfo ConfigStore => AppState.xxu;
+    internal static BuildInfo ConfigStore => AppState.Catalog;
 
 
     public static string BuildInfoString(bool includeMajor = true, bool includeMinor = true, bool includeBuild = true, bool includeTag = false, bool includeRevision = false) => LinkLauncher.BuildLocation(AppState, (PermissionFlags2)((includeMajor ? PermissionFlags2.Major : 0) | (includeMinor ? PermissionFlags2.Minor : 0) | (includeBuild ? PermissionFlags2.Build : 0) | (includeRevision ? PermissionFlags2.Revision : 0) | (includeTag ? PermissionFlags2.Tag : 0)), includeTag ? "" : null, null, false);

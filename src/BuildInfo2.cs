@@ -19,7 +19,7 @@ public static class BuildInfo2
 
     public static Subscription CurrentSubscription => Instance?.Session?.Connection ?? Subscription.Empty;
 
-    internal static BuildInfo CurrentManifest => Instance.xxu;
+    internal static BuildInfo CurrentManifest => Instance.Catalog;
 
     internal static ComponentId CurrentInfo => Instance.Environment;
 

@@ -92,6 +92,8 @@ public partial class PositionTrackingForm : StateForm
 
 public abstract partial class WindowHostBase : ApplicationBase
 {
+    private ReloadNotifier _reloadNotifier;
+
     protected WindowHostBase(ClientRequest request, AppHost2 host = null) : base(request, host) =>
         Profiler = this;
 

@@ -49,6 +49,6 @@ public class EditionPrice : ValueEntryBase
    public override string FormatPlain 
     (Stage4 edition)
       => this[edition].Text ?? this[edition].Code;
-   public override string FormatRaw(Stage4 edition, string? format = null, IFormatProvider? provider = null)
+   public override string UnformattedOrDefault(Stage4 edition, string? format = null, IFormatProvider? provider = null)
       => this[edition].Code;
 }

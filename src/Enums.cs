@@ -99,6 +99,10 @@ public enum Priority4 : int
     One = 1,
     Two = 2,
     Three = 3,
+    Normal = 4,
+    High = 5,
+    Elevated = 6,
+    Notify = 7,
 }
 
 public enum ViewOptions : short
@@ -360,6 +364,14 @@ public enum Permission : int
     Execute = 4,
     Delete = 8,
     ReadWrite = 7,
+    Notify = 16,
+    IncludeSession = 32,
+    Extended = 64,
+    External = 128,
+    Reference = 256,
+    Alternate = 512,
+    Standard = 1024,
+    Full = 2048,
 }
 
 public enum ErrorCode : int
@@ -590,6 +602,10 @@ public enum Mask : int
     Extended = 16,
     Lower = 7,
     Full = 31,
+    Size = 1,
+    Hash = 2,
+    Local = 4,
+    Remote = 8,
 }
 
 public enum Scope : int
@@ -605,6 +621,10 @@ public enum Result3 : int
     Success = 0,
     Partial = 1,
     Failure = 2,
+    Supported = 3,
+    Unsupported = 4,
+    Running = 5,
+    Failed = 6,
 }
 
 public enum Opcode : int
@@ -682,4 +702,9 @@ public enum Tier2 : short
     Tier3 = 3,
     Tier4 = 4,
     Tier5 = 5,
+    Boolean = 0,
+    Number = 6,
+    Minimum = 7,
+    Maximum = 8,
+    Price = 9,
 }

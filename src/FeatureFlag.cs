@@ -14,6 +14,8 @@ public class FeatureFlag
 
   public static FeatureFlag Empty() => empty;
 
+  static FeatureFlag IDefaultProvider<FeatureFlag>.Default => empty;
+
   public FeatureFlag
       (ushort id,
        string title,

@@ -8,7 +8,7 @@ public abstract class GateBase : ContextBase, IStatusProvider, IValidatable2, IL
     }
     public virtual bool IsReady()
     {
-        bool ready = Engine.Session.GateResult == Result3.Supported;
+        bool ready = Engine.Session.Phase == Result3.Supported;
         if (!ready)
         {
             OnDenied();
@@ -19,7 +19,7 @@ public abstract class GateBase : ContextBase, IStatusProvider, IValidatable2, IL
     public bool IsValid()
     {
         Result3 result = Evaluate();
-        Engine.Session.SetGateResult(result);
+        Engine.Session.SetPhase(result);
         return result == Result3.Supported;
     }
     protected abstract Result3 Evaluate();

@@ -18,7 +18,7 @@ public static class LinkLauncher
 
     public static string BuildLocation(ApplicationBase app, PermissionFlags2 flags = default, string prefix = null, string suffix = null, bool alwaysShowYear = false)
     {
-        BuildInfo info = app.xxu;
+        BuildInfo info = app.Catalog;
         if (flags == default)
         {
             return info.yke;
@@ -45,9 +45,9 @@ public static class LinkLauncher
                 }
             }
         }
-        if (app.fgk != null && EnumHelpers.klm(flags, PermissionFlags2.Protocol))
+        if (app.Session != null && EnumHelpers.klm(flags, PermissionFlags2.Protocol))
         {
-            StringHelpers.AppendSpaced(text, app.fgk.ProtocolName, 1u);
+            StringHelpers.AppendSpaced(text, app.Session.ProtocolName, 1u);
             if (EnumHelpers.klm(flags, PermissionFlags2.ProtocolSuffix))
             {
                 StringHelpers.AppendSpaced(text, Decoder2.Decode(""), 1u);
@@ -80,7 +80,7 @@ public static class LinkLauncher
 
     public static string ResolveName(Stage4 stage)
     {
-        return ApplicationBase.Current.xxu.ResultsByKey[stage].yvr;
+        return ApplicationBase.Current.Catalog.ResultsByKey[stage].yvr;
     }
 
     public static string BuildRequestUrl(ResultCode3 code, NotificationKind kind, string source = "", string page = "", string query = null, string anchor = "", Permission permission = Permission.IncludeSession | Permission.Extended)

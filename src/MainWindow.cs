@@ -1,5 +1,14 @@
 public sealed partial class MainWindow : ServiceApplicationBase
 {
+	private readonly ConnectionProfile bqk = ConnectionProfile.ProfileTable;
+
+	private static MainWindow bql;
+
+	public MainWindow(ClientRequest request) : base(request)
+	{
+		bql = this;
+	}
+
 	public override ConnectionProfile GetContext()
 	{
 		return bqk;

@@ -8,5 +8,18 @@ public enum PermissionFlags2
 	Share = 16,
 	Admin = 32,
 	Audit = 64,
-	Export = 128
+	Export = 128,
+	Major = 256,
+	Minor = 512,
+	Build = 1024,
+	Revision = 2048,
+	Tag = 4096,
+	Prefix = 8192,
+	Suffix = 16384,
+	Company = 32768,
+	Year = 65536,
+	Protocol = 131072,
+	ProtocolSuffix = 262144,
+	FullVersion = 524288,
+	ShortVersion = 1048576
 }

@@ -9,6 +9,8 @@ public static class PlatformInfo
     /// <summary>Whether the program runs on Windows.</summary>
     public static bool Windows => OperatingSystem.IsWindows();
 
+    public static string PlatformName => System.Runtime.InteropServices.RuntimeInformation.OSDescription;
+
     /// <summary>Whether the program runs on macOS.</summary>
     public static bool MacOs => OperatingSystem.IsMacOS();
 

@@ -1,5 +1,11 @@
 public abstract partial class ServiceApplicationBase : WindowHostBase
 {
+	private static ServiceApplicationBase instance;
+
+	private SettingsStore settingsStore;
+
+	private LicenseInfoProvider licenseInfoProvider;
+
 	protected ServiceApplicationBase(ClientRequest request, AppStartupBase startup = null)
 		: base(request, startup ?? AppStartupBase.Current4)
 	{
@@ -31,11 +37,11 @@ public abstract partial class ServiceApplicationBase : WindowHostBase
 		{
 			return TaggedValue2<object>.FromKind(DialogOutcome.None);
 		}
-		return AppGlobals.AppHost.Theme.ShowForProduct(entry, null, card);
+		return AppContextInfo.AppHost.Theme.ShowForProduct(entry, null, card);
 	}
 
 	protected override TaggedValue2<object> ShowOptions(CardData card)
 	{
-		return AppGlobals.AppHost.Theme.ShowWithOptions(card, null);
+		return AppContextInfo.AppHost.Theme.ShowWithOptions(card, null);
 	}
 }

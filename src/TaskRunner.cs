@@ -75,12 +75,12 @@ public static class TaskRunner
         {
             if (!fallback.HasValue)
             {
-                return source[default(Stage4)].yvo;
+                return source[default(Stage4)].Value;
             }
             return fallback.Value;
         }
         Stage4? plan = session?.Connection?.Plan;
-        return source[plan.GetValueOrDefault()].yvo;
+        return source[plan.GetValueOrDefault()].Value;
     }
 
     public static bool Matches<T>(this IRowSource<T> source, T expected, Priority4 priority = default, CardData card = default, object context = null, bool useCurrent = true) where T : IEquatable<T>, IComparable<T>

@@ -41,7 +41,7 @@ EditionValue
   public LocalizedValue<T>? EnterpriseValue { get; protected set; }
 
   [JsonPropertyName("")]
-  public LocalizedValue<T>? CustomValue { get; init; }
+  public LocalizedValue<T>? Fallback { get; init; }
 
   public LocalizedValue<T> this[Stage4 edition] =>
           edition switch { Stage4.Base => BaseValue,
@@ -57,7 +57,7 @@ EditionValue
   public override string FormatPlain
       (Stage4 edition) => this[edition].Text ?? "";
 
-  public override string FormatRaw
+  public override string UnformattedOrDefault
     (Stage4 edition, string? format = null, IFormatProvider? provider = null)
   {
     T value = this[edition].Value;
@@ -67,6 +67,6 @@ EditionValue
   }
 
   [JsonPropertyName("")]
-  public Func<IRowSource<T>, object, T>? Resolver
+  public Func<IRowSource<T>, object, T>? Selector
   { get; set; }
 }

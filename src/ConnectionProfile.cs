@@ -1,0 +1,15 @@
+/// <summary>The edition feature table: each feature or limit with its value per edition. The unlicensed (default) row gets the least.</summary>
+public sealed class ConnectionProfile : ProductBase
+{
+    private static ConnectionProfile profileTable;
+
+    public static ConnectionProfile ProfileTable => profileTable ??= new ConnectionProfile();
+
+    public FeatureFlag ZoomLevels { get; } = new FeatureFlag(1, "", "", "", LocalizedValue<bool>.Of(false), LocalizedValue<bool>.Of(true), LocalizedValue<bool>.Of(true), LocalizedValue<bool>.Of(true));
+
+    public FeatureFlag ScreenPicking { get; } = new FeatureFlag(2, "", "", "", LocalizedValue<bool>.Of(false), LocalizedValue<bool>.Of(true), LocalizedValue<bool>.Of(true), LocalizedValue<bool>.Of(true));
+
+    public LabeledValue<int> PresetCount { get; } = new LabeledValue<int>(3, "", "", "", LocalizedValue<int>.Of(1), LocalizedValue<int>.Of(0), LocalizedValue<int>.Of(0), LocalizedValue<int>.Of(0), ProcessingOptions.Numeric, Tier2.Number);
+
+    public LabeledValue<int> cmo { get; } = new LabeledValue<int>(4, "", "", "", LocalizedValue<int>.Of(1), LocalizedValue<int>.Of(0), LocalizedValue<int>.Of(0), LocalizedValue<int>.Of(0), ProcessingOptions.Numeric, Tier2.Number);
+}

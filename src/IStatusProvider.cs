@@ -1,0 +1,4 @@
+public interface IStatusProvider
+{
+    bool IsReady();
+}

@@ -1,0 +1,7 @@
+public enum StartPhase
+{
+    None,
+    Interactive,
+    Windowed,
+    Background,
+}
