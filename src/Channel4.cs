@@ -8,4 +8,8 @@ public enum Channel4 : byte
     Output = 1,
 
     Both = 2,
+
+    Base = 3,
+
+    Restricted = 4,
 }

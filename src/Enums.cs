@@ -457,6 +457,11 @@ public enum Stage5 : int
     Process = 2,
     Save = 3,
     Close = 4,
+    Unknown = 5,
+    Unstable = 6,
+    Mixed = 7,
+    PerPreview = 8,
+    PerStable = 9,
 }
 
 public enum Visibility : byte

@@ -13,5 +13,12 @@ public enum SegmentKind
 	[FormattedText("", "", '!', default(CodeKind))]
 	Bang = 16,
 	Both = 3,
-	All = 31
+	All = 31,
+	New = Plus,
+	Added = Plus,
+	Improved = Star,
+	Breaking = Star,
+	Fixed = Minus,
+	Changed = Tilde,
+	Removed = Bang
 }
