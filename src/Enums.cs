@@ -319,6 +319,11 @@ public enum Level2 : int
     Info = 4,
     Warning = 8,
     Error = 16,
+    Faulted = 32,
+    Inactive = 64,
+    Interactive = 128,
+    Is64Bit = 256,
+    Service = 512,
 }
 
 public enum Mode : int
@@ -354,6 +359,8 @@ public enum Phase3 : int
     Middle = 1,
     End = 2,
     Done = 3,
+    Secure = 4,
+    Licensed = 5,
 }
 
 public enum Permission : int
@@ -422,6 +429,13 @@ public enum Category2 : int
     Audio = 5,
     [FormattedText(Alternate = "")]
     Video = 6,
+    None = General,
+    Empty = Text,
+    TooShort = Number,
+    Malformed = Date,
+    Expired = Image,
+    CategoryMismatch = Audio,
+    VersionMismatch = Video,
 }
 
 public enum RenderFlags2 : short
@@ -595,6 +609,8 @@ public enum Flags : int
     Flag5 = 16,
     Flag6 = 32,
     Flag7 = 64,
+    Inactive = 128,
+    Failed = 256,
 }
 
 public enum Mask : int

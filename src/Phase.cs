@@ -7,4 +7,5 @@ public enum Phase : int {
     Middle = 2,
     [FormattedText("", "", "", '\u200B', "", "", "", default(CodeKind))]
     End = 3,
+    Final = 4,
 }

@@ -5,4 +5,12 @@ public enum Priority5 : byte {
     High = 11,
     Urgent = 14,
     Critical = 15,
+    Count = Low,
+    Date = High,
+    Quota = Urgent,
+    Days = 1,
+    Hours = 2,
+    Months = 3,
+    DayIndex = 4,
+    Expiry = 5,
 }

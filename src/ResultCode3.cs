@@ -39,4 +39,5 @@ public enum ResultCode3 : ushort {
     Code53 = 53,
     Code55 = 55,
     Code1001 = 1001,
+    None = Code0,
 }
