@@ -44,7 +44,7 @@ public static partial class QueryStrings
         }
         else
         {
-            StringHelpers.AppendSegment(sb, urlSegment.Slice(0, fragment.Start, ChannelKind.EndIndex));
+            StringHelpers.AppendSegment(sb, urlSegment.Slice(0, fragment.Start - 1, ChannelKind.EndIndex));
         }
         sb.Append(querySegment.IsEmpty ? '?' : '&');
 
@@ -66,6 +66,17 @@ public static partial class QueryStrings
         }
 
         return sb.ToString();
+    }
+
+    private static StringSegment QueryIndexOf(StringSegment url)
+    {
+        int start = url.IsEmpty ? -1 : url.Source.IndexOf('?', url.Start, url.Length);
+        if (start < 0)
+        {
+            return StringSegment.Empty;
+        }
+        int fragment = url.Source.IndexOf('#', start, url.End - start + 1);
+        return new StringSegment(url.Source, start, (uint)((fragment < 0 ? url.End + 1 : fragment) - start));
     }
 
     public static string AppendQuery(string baseUrl, string? queryStr)
