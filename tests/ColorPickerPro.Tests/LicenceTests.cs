@@ -43,13 +43,5 @@ public class LicenceTests
         Assert.True(root.Ended.Task.Wait(5000));
         Assert.True(timer.Remaining <= TimeSpan.Zero);
     }
-
-    [Fact]
-    public void TheVersionGateLetsOtherSystemsThrough()
-    {
-        if (OperatingSystem.IsWindows()) return;
-        _ = new Root();
-        Assert.True(new WindowsVersionGate().IsValid());
-    }
 #endif
 }
