@@ -7,7 +7,7 @@ static public class AppContextInfo
 {
     internal static AppStartupBase AppHost => AppStartupBase.Current4;
 
-    internal static ServiceApplicationBase AppState => AppStartupBase.Current4.yhs;
+    internal static ServiceApplicationBase AppState => (ServiceApplicationBase)AppStartupBase.Current4.HostApp;
 
     internal static BuildInfo ConfigStore => AppState.Catalog;
 

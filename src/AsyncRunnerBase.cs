@@ -1,6 +1,6 @@
 public abstract partial class AsyncRunnerBase<TRequest, TResult> : ContextBase where TRequest : ApiRequestBase, IAsyncRequestHandler<TResult>, new() where TResult : ModelBase, IDefaultProvider<TResult>
 {
-    protected virtual ClientSession2 RuntimeSettings => Engine.Session.ClientSession;
+    protected virtual ClientSession2 RuntimeSettings => Engine.Session.Snapshot;
     protected virtual void OnStarting()
     {
     }

@@ -43,6 +43,8 @@ public class Manifest : ModelBase, IDefaultProvider<Manifest>
 
     public bool HasDependencies => Entries.Any(x => x.Added?.Count > 0);
 
+    static Manifest IDefaultProvider<Manifest>.Default => GetInstance();
+
     public static Manifest GetInstance()
     {
         return _return;

@@ -11,6 +11,10 @@ public static class PlatformInfo
 
     public static string PlatformName => System.Runtime.InteropServices.RuntimeInformation.OSDescription;
 
+    public static bool Is64Bit => Environment.Is64BitOperatingSystem;
+
+    public static bool X86Intrinsics => System.Runtime.Intrinsics.X86.Sse2.IsSupported;
+
     /// <summary>Whether the program runs on macOS.</summary>
     public static bool MacOs => OperatingSystem.IsMacOS();
 

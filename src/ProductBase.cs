@@ -16,9 +16,9 @@ public class ProductBase
     cachedItems ??=
         this.GetType()
             .GetFields(BindingFlags.Static | BindingFlags.Public)
-            .Where(field => field.FieldType.IsAssignableTo(typeof(ValueEntryBase)))
+            .Where(@field => @field.FieldType.IsAssignableTo(typeof(ValueEntryBase)))
             .Select<FieldInfo, ValueEntryBase>
-               (field => (ValueEntryBase)field.GetValue(null)!)
+               (@field => (ValueEntryBase)@field.GetValue(null)!)
             .Concat(this.GetType()
             .GetProperties(BindingFlags.Instance | BindingFlags.Public)
             .Where(property => property.PropertyType.IsAssignableTo(typeof(ValueEntryBase)))

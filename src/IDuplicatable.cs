@@ -1,0 +1,4 @@
+public interface IDuplicatable<T>
+{
+    T Clone();
+}
