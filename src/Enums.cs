@@ -489,6 +489,8 @@ public enum Visibility : byte
     Selected = 32,
     Focused = 64,
     Pinned = 128,
+    Tagged = Hidden,
+    Pro = Visible,
 }
 
 public enum Toggle : int
