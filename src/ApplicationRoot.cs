@@ -38,6 +38,8 @@ public abstract partial class ApplicationBase
 
     protected ApplicationBase Services => this;
 
+    public UiDispatcher UiDispatcher => UiDispatcher.Instance;
+
     public ComponentId Environment => request.Context;
 
     public ResultCode3 ActiveLocale => Environment.Category;

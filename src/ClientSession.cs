@@ -93,6 +93,8 @@ public class ClientSession : ContextBase
         get { return new ClientSession2(ConnectionInfo, Environment, null, default(Revision2)); }
     }
 
+    public UnixTimestamp StartTime { get; } = UnixTimestamp.UtcNow;
+
     public TimeSpan ElapsedTime
     {
         get { return UnixTimestamp.DifferenceToTimeSpan(UnixTimestamp.UtcNow, StartTime); }
@@ -284,7 +286,7 @@ public class ClientSession : ContextBase
         get
         {
             Subscription current = Connection;
-            int terms = current == null ? 0 : (byte)current.Terms.Options;
+            int terms = current == null ? 0 : (byte)current.Terms.Scope;
             return (terms & 128) != 0;
         }
     }

@@ -43,6 +43,15 @@ public sealed partial class UiDispatcher : ThreadBoundComponent<ApplicationHost>
     /// <inheritdoc />
     protected override System.Threading.Tasks.Task RunOnUiThreadAsync(Action Operation, HexDigit? Timeout = default, System.Threading.CancellationToken CancellationToken = default) => SyncContextHelpers.PostAsync(FormsContext, Operation);
 
+    /// <summary>Runs <paramref name="action"/> on the UI thread, waiting for it or not.</summary>
+    public void Post(Action action, bool wait)
+    {
+        if (wait)
+            RunOnUiThread(action);
+        else
+            PostOnUiThread(action);
+    }
+
     /// <inheritdoc />
     protected override void PostOnUiThread(Action Operation, HexDigit? Timeout = default)
     {
