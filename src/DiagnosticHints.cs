@@ -9,7 +9,7 @@ static public class DiagnosticHints
     {
         get
         {
-            var localeCode = (ushort)AppContextInfo.AppState.Locale;
+            var localeCode = (ushort)AppContextInfo.AppState.ActiveLocale;
             bool isRegional = localeCode is 16 or 17;
             return string.Concat(Decoder2.Decode(""), isRegional ? Decoder2.Decode("") : "", ".", !Environment.Is64BitOperatingSystem && AppContextInfo.ConfigStore.IsEnabled ? "32" : "");
         }
