@@ -14,9 +14,11 @@ public abstract class AsyncOperation : AsyncRunnerBase<RemoteFetchQuery, Manifes
         }
         finally
         {
-            scope.End();
+            scope.Dispose();
         }
     }
+
+    protected RefreshOptions Refresh => ((ClientConfiguration)Config.Settings).GetUserOptions().Details;
 
     protected virtual bool CanRun()
     {

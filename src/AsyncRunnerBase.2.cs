@@ -3,6 +3,9 @@ using System.Threading.Tasks;
 
 public abstract partial class AsyncRunnerBase<TRequest, TResult>
 {
+    /// <summary>The last answer of the service, or null before one came.</summary>
+    protected TResult lastResult;
+
     /// <summary>
     /// The address of the web service, from the settings (<see cref="AppSettings3.ServiceAddress"/>); null when they name none.
     /// </summary>
@@ -18,6 +21,7 @@ public abstract partial class AsyncRunnerBase<TRequest, TResult>
         TRequest request = CreateResult(state);
         request.ServiceAddress = ServiceAddress;
         TResult result = await request.ExecuteAsync(cancellationToken).ConfigureAwait(false) ?? TResult.Default;
+        lastResult = result;
         HandleResult(result);
         return result;
     }

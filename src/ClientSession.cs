@@ -55,7 +55,7 @@ public class ClientSession : ContextBase
                 }
                 finally
                 {
-                    scope.End();
+                    scope.Dispose();
                 }
             }
             status = value;
