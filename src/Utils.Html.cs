@@ -5,6 +5,9 @@ public static partial class HtmlText
 {
     public static Regex TagRegex => HtmlTagRegex();
 
+    [GeneratedRegex("<[^>]*>")]
+    private static partial Regex HtmlTagRegex();
+
     public static string StripTags(string? html)
         => StringHelpers.IsNullOrEmptyText(html)
             ? ""
