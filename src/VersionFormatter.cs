@@ -1,6 +1,12 @@
 /// <summary>Writes parts of a version as text.</summary>
 public static class VersionFormatter
 {
+    /// <summary>The edition numbered <paramref name="value"/>.</summary>
+    public static Stage4 FromInt(int value) => (Stage4)checked((byte)value);
+
+    /// <summary>The number of an edition as decimal text.</summary>
+    public static string ToDecimalText(Stage4 edition) => ((byte)edition).ToString(System.Globalization.CultureInfo.InvariantCulture);
+
     /// <summary>The name of a release scope, or its first letter when <paramref name="full"/> is not set.</summary>
     public static string ToGradeLetter(Spacer scope, bool full)
     {
