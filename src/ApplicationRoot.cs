@@ -32,8 +32,6 @@ public abstract partial class ApplicationBase
         this.host = host ?? AppHost2.Current3;
     }
 
-    public ClientRequest Request => request;
-
     public ApplicationHost Host => host as ApplicationHost;
 
     protected ApplicationBase Services => this;
@@ -46,25 +44,21 @@ public abstract partial class ApplicationBase
 
     public ClientSession Session => session;
 
-    public GateBase Gate => gate;
-
     public BuildInfo Catalog { get; protected set; }
 
     public virtual string Banner => request.Endpoint;
-
-    public bool IsModeTwo => Environment.IsPrimary;
 
     public virtual DisplayItem Product => new DisplayItem(Banner, Banner, null, null);
 
     public abstract ConnectionProfile GetContext();
 
-    public virtual AsyncOperation GetSettingsStore() => null;
+    public abstract AsyncOperation GetSettingsStore();
 
-    public virtual LicenseInfoProvider GetRouteTable() => null;
+    public abstract LicenseInfoProvider GetRouteTable();
 
-    protected virtual CachedLicenseCheck CreateContext() => null;
+    protected abstract CachedLicenseCheck CreateContext();
 
-    protected virtual RegionContext CollectScreenInfo() => new RegionContext();
+    protected abstract RegionContext CollectScreenInfo();
 
     protected virtual GateBase CreateGate() => new WindowsVersionGate();
 
@@ -136,13 +130,11 @@ public abstract partial class ApplicationBase
     public TaggedValue2<object> DispatchBool(FeatureRef<bool> feature, Priority4 priority, CardData card = default) =>
         RequestFeature(feature, priority, card);
 
-    protected internal virtual TaggedValue2<object> RequestFeature(FeatureRef<bool> feature, Priority4 priority, CardData card = default) =>
-        TaggedValue2<object>.FromKind(DialogOutcome.None);
+    protected internal abstract TaggedValue2<object> RequestFeature(FeatureRef<bool> feature, Priority4 priority, CardData card = default);
 
-    protected internal virtual TaggedValue2<object> RequestFeature(ValueEntryBase entry, Priority4 priority, CardData card = default) =>
-        TaggedValue2<object>.FromKind(DialogOutcome.None);
+    protected internal abstract TaggedValue2<object> RequestFeature(ValueEntryBase entry, Priority4 priority, CardData card = default);
 
-    protected virtual TaggedValue2<object> ShowOptions(CardData card) => TaggedValue2<object>.FromKind(DialogOutcome.None);
+    protected abstract TaggedValue2<object> ShowOptions(CardData card);
 
     public static RefCursor BeginTrace(string category = null, string member = null, string prefix = null, string details = null,
         bool enabled = true, ConsoleColor? background = default, ConsoleColor? foreground = default) =>

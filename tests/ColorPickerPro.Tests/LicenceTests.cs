@@ -13,11 +13,11 @@ public class LicenceTests
 // The app root (src/ApplicationRoot.cs) and the files on it build once the host (AppHost2, AppStartupBase,
 // AppLogger) and ClientSession do; until then these tests are compiled out. Define LICENCE_ROOT to run them.
 #if LICENCE_ROOT
-    sealed class Root : ApplicationBase
+    sealed class Root : ServiceApplicationBase
     {
         public readonly System.Threading.Tasks.TaskCompletionSource<bool> Ended = new();
 
-        public Root() : base(new ClientRequest(default), null) { }
+        public Root() : base(new ClientRequest(default)) { }
 
         public override ConnectionProfile GetContext() => ConnectionProfile.ProfileTable;
 
