@@ -411,6 +411,8 @@ public enum ErrorCode : int
     Retry = 31,
     Fatal = 32,
     Warning = 33,
+    Help = 34,
+    AltHelp = 35,
 }
 
 public enum Category2 : int
