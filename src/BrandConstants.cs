@@ -353,7 +353,7 @@ public sealed class TicketCode
             return false;
         }
 
-        if (dimensions.HasValue && MajorMinor.Inequality(dimensions.Value, ticket.Dimensions))
+        if (dimensions.HasValue && dimensions.Value != ticket.Dimensions)
         {
             result = Category2.VersionMismatch;
             return false;
