@@ -7,9 +7,9 @@ static public class AppContextInfo
 {
     internal static AppStartupBase AppHost => AppStartupBase.Current4;
 
-    internal static ServiceApplicationBase AppState => (ServiceApplicationBase)AppStartupBase.Current4.GetFrame();
+    internal static ServiceApplicationBase AppState => (ServiceApplicationBase)AppStartupBase.Current4.HostApp;
 
-    internal static BuildInfo ConfigStore => AppState.xxu;
+    internal static BuildInfo ConfigStore => AppState.Catalog;
 
 
     public static string BuildInfoString(bool includeMajor = true, bool includeMinor = true, bool includeBuild = true, bool includeTag = false, bool includeRevision = false) => LinkLauncher.BuildLocation(AppState, (PermissionFlags2)((includeMajor ? PermissionFlags2.Major : 0) | (includeMinor ? PermissionFlags2.Minor : 0) | (includeBuild ? PermissionFlags2.Build : 0) | (includeRevision ? PermissionFlags2.Revision : 0) | (includeTag ? PermissionFlags2.Tag : 0)), includeTag ? "" : null, null, false);

@@ -99,6 +99,10 @@ public enum Priority4 : int
     One = 1,
     Two = 2,
     Three = 3,
+    Normal = 4,
+    High = 5,
+    Elevated = 6,
+    Notify = 7,
 }
 
 public enum ViewOptions : short
@@ -327,6 +331,11 @@ public enum Level2 : int
     Info = 4,
     Warning = 8,
     Error = 16,
+    Faulted = 32,
+    Inactive = 64,
+    Interactive = 128,
+    Is64Bit = 256,
+    Service = 512,
 }
 
 public enum Mode : int
@@ -362,6 +371,8 @@ public enum Phase3 : int
     Middle = 1,
     End = 2,
     Done = 3,
+    Secure = 4,
+    Licensed = 5,
 }
 
 public enum Permission : int
@@ -372,6 +383,14 @@ public enum Permission : int
     Execute = 4,
     Delete = 8,
     ReadWrite = 7,
+    Notify = 16,
+    IncludeSession = 32,
+    Extended = 64,
+    External = 128,
+    Reference = 256,
+    Alternate = 512,
+    Standard = 1024,
+    Full = 2048,
 }
 
 public enum ErrorCode : int
@@ -404,6 +423,8 @@ public enum ErrorCode : int
     Retry = 31,
     Fatal = 32,
     Warning = 33,
+    Help = 34,
+    AltHelp = 35,
 }
 
 public enum Category2 : int
@@ -422,6 +443,13 @@ public enum Category2 : int
     Audio = 5,
     [FormattedText(Alternate = "")]
     Video = 6,
+    None = General,
+    Empty = Text,
+    TooShort = Number,
+    Malformed = Date,
+    Expired = Image,
+    CategoryMismatch = Audio,
+    VersionMismatch = Video,
 }
 
 public enum RenderFlags2 : short
@@ -457,6 +485,11 @@ public enum Stage5 : int
     Process = 2,
     Save = 3,
     Close = 4,
+    Unknown = 5,
+    Unstable = 6,
+    Mixed = 7,
+    PerPreview = 8,
+    PerStable = 9,
 }
 
 public enum Visibility : byte
@@ -470,6 +503,8 @@ public enum Visibility : byte
     Selected = 32,
     Focused = 64,
     Pinned = 128,
+    Tagged = Hidden,
+    Pro = Visible,
 }
 
 public enum Toggle : int
@@ -590,6 +625,8 @@ public enum Flags : int
     Flag5 = 16,
     Flag6 = 32,
     Flag7 = 64,
+    Inactive = 128,
+    Failed = 256,
 }
 
 public enum Mask : int
@@ -602,6 +639,10 @@ public enum Mask : int
     Extended = 16,
     Lower = 7,
     Full = 31,
+    Size = 1,
+    Hash = 2,
+    Local = 4,
+    Remote = 8,
 }
 
 public enum Scope : int
@@ -617,6 +658,10 @@ public enum Result3 : int
     Success = 0,
     Partial = 1,
     Failure = 2,
+    Supported = 3,
+    Unsupported = 4,
+    Running = 5,
+    Failed = 6,
 }
 
 public enum Opcode : int
@@ -695,4 +740,9 @@ public enum Tier2 : short
     Tier3 = 3,
     Tier4 = 4,
     Tier5 = 5,
+    Boolean = 0,
+    Number = 6,
+    Minimum = 7,
+    Maximum = 8,
+    Price = 9,
 }

@@ -9,6 +9,12 @@ public static class PlatformInfo
     /// <summary>Whether the program runs on Windows.</summary>
     public static bool Windows => OperatingSystem.IsWindows();
 
+    public static string PlatformName => System.Runtime.InteropServices.RuntimeInformation.OSDescription;
+
+    public static bool Is64Bit => Environment.Is64BitOperatingSystem;
+
+    public static bool X86Intrinsics => System.Runtime.Intrinsics.X86.Sse2.IsSupported;
+
     /// <summary>Whether the program runs on macOS.</summary>
     public static bool MacOs => OperatingSystem.IsMacOS();
 
