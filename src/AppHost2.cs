@@ -6,7 +6,7 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 
-public abstract partial class AppHost2 : HostedCommandApp, IAppContext
+public abstract partial class AppHost2 : HostedCommandApp, IAppContext, BaseMessageHost
 {
 	public static AppHost2 Current3 => s_Instance;
 

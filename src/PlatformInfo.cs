@@ -27,4 +27,8 @@ public static class PlatformInfo
         }
     }
     public static bool WindowsVistaOrLater => OperatingSystem.IsWindowsVersionAtLeast(6);
+    /// <summary>Whether Windows is Windows 10 1809 (build 17763) or later, which has the dark mode.</summary>
+    public static bool Windows10Build17763 => OperatingSystem.IsWindowsVersionAtLeast(10, 0, 17763);
+    /// <summary>Whether the process runs as 64-bit.</summary>
+    public static bool Is64Bit => Environment.Is64BitProcess;
 }

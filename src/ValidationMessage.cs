@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Text.Json.Serialization;
 
 public partial class ValidationMessage : Message2
@@ -52,6 +53,10 @@ public partial class ValidationMessage : Message2
 
 	[JsonPropertyName("")]
 	public Func<DialogIcon, string> Formatter { get; set; }
+
+	/// <summary>The formatter's text for each button of <see cref="Category"/>, joined with the separator.</summary>
+	private string FormatDetails(string separator)
+		=> Formatter is null ? "" : string.Join(separator, Enum.GetValues<DialogIcon>().Distinct().Where(b => System.Numerics.BitOperations.IsPow2((int)b) && Category.HasFlag(b)).Select(Formatter).Where(StringHelpers.HasText));
 
 	public static ValidationMessage Create(string text)
 	{

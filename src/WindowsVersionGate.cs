@@ -6,7 +6,7 @@ public sealed partial class WindowsVersionGate : GateBase
         {
             AppHost2 host = Config;
             string message = $"{Config.ExecutablePath}{Decoder2.Decode("")}{PlatformInfo.PlatformName}{Decoder2.Decode("")}{Config.ExecutablePath}{Decoder2.Decode("")}{PlatformInfo.PlatformName}{Decoder2.Decode("")}{Config.ExecutablePath}{Decoder2.Decode("")}";
-            if (host.ShowDialog(new ValidationMessage(message, DialogKind.YesNo, DialogIcon.Warning, Config.ExecutablePath, null), null, default(Notice), default(BindingOptions)) == DialogOutcome.Yes)
+            if (host.ShowDialog(new ValidationMessage(message, DialogKind.Warning, DialogIcon.YesNo, Config.ExecutablePath, null), null, default(Notice), default(BindingOptions)) == DialogOutcome.Yes)
             {
                 Engine.UiDispatcher.Post(delegate {
                     LinkLauncher.OpenKind(NotificationKind.UnsupportedWindows, Decoder2.Decode(""), Decoder2.Decode(""), null, Decoder2.Decode(""), null, Permission.External);
