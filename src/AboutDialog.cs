@@ -1,8 +1,10 @@
+using AppServices = AppContextInfo;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using DevComponents.DotNetBar;
+using TaskDialog = DevComponents.DotNetBar.TaskDialog;
 
 public class AboutDialog
     : TaskDialogPresenter, IToggleable,IFlag,IRefreshable,IRefreshStatus,IToggleable2,IBaseToggle
@@ -35,7 +37,7 @@ public class AboutDialog
         return TaggedValue2<object>.GetKind(ShowTaskDialog(options, owner, Decoder2.Decode("")));
     }
 
-    protected override void ShowAbout()
+    protected override void _demoTaskDialogInfo()
     {
         ShowInfoDialog(null);
     }

@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 
 /// <summary>Conversions between the System.Drawing size and rectangle types.</summary>
-public static class DrawingConversions
+public static partial class DrawingConversions
 {
     public static SizeF ToSizeF(Size size) => new SizeF(size.Width, size.Height);
 

@@ -12,7 +12,7 @@ public static class FormHelper {
     public static bool TryGetFormScreen(this Form? form, [NotNullWhen(true)]out Screen? screen) {
         screen = null;if (form is null)return false;
         screen = form is { Visible: true, WindowState: not FormWindowState.Minimized } ?
-            Screen.FromPoint(GenericPoint<int>.ToPoint(TransformFactory.dcg<int>(DrawingConversions.ToGenericPoint(form.Location),
+            Screen.FromPoint(GenericPoint<int>.ToPoint(DrawingConversions.ToGenericPoint(form.Location).dek(
             form.Width / 2, form.Height / 2))) : Screen.FromPoint(Control.MousePosition);
         screen ??=System.Windows.Forms.Screen.PrimaryScreen;
         return screen is not null;
@@ -32,8 +32,8 @@ public static class FormHelper {
         var height = size?.Height ?? 0;
         if (width == 0) width = form.Width;
         if (height == 0) height = form.Height;
-        return DrawingConversions.ToDrawingPoint(TransformFactory.dch<int>(DrawingConversions.ToGenericRectangle(screen.WorkingArea),
-            new SizeValue<int>(width, height), true).xkj);
+        return DrawingConversions.ToDrawingPoint(TransformFactory.Fit<int>(DrawingConversions.ToGenericRectangle(screen.WorkingArea),
+            new SizeValue<int>(width, height), true).Position);
     }
     /// <see cref="Control.Handle"/>
     public static bool FlashWindow(this Form? form,FlashFlags flags = FlashFlags.Tray | FlashFlags.TimerNoFG,

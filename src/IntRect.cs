@@ -16,6 +16,8 @@ public partial struct IntRect : IRectangleBase<int>, IOffsettable<int>, IExtents
 
     public int Top => top;
 
+    public int Bottom => bottom;
+
     public int Height => bottom - top;
 
     public int Width => right - left;

@@ -119,7 +119,7 @@ public partial class PromptDialogs : TaskDialogPresenter
         return ShowTaskDialog(info, owner, key);
     }
 
-    protected override void RunStartupPrompt()
+    protected override void _demoTaskDialogInfo()
     {
         ShowTrialPrompt(null, StatusLevel.Premium, Localizer.Get(""), eTaskDialogButton.Ok, null, null, false);
     }

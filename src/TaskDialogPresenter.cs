@@ -1,7 +1,9 @@
+using AppGlobals = AppContextInfo;
 using DevComponents.DotNetBar;
 using System;
 using System.Text.Json.Serialization;
 using System.Windows.Forms;
+using TaskDialog = DevComponents.DotNetBar.TaskDialog;
 
 public abstract partial class TaskDialogPresenter : IToggleable, IFlag, IRefreshable, IRefreshStatus, IToggleable2, IBaseToggle
 {
@@ -43,7 +45,7 @@ public abstract partial class TaskDialogPresenter : IToggleable, IFlag, IRefresh
         eTaskDialogResult res = TaskDialog.Show(_TaskDialogOwner, config);
         try { if (wasTopMost) { ((Form)_TaskDialogOwner).TopMost = true; } } catch { }
 
-        NotificationKind? kind = DialogResultMapper.FromDialogResult(res);
+        NotificationKind? kind = TaskDialogResultMapping.FromDialogResult(res);
         var __ret_cache = kind.HasValue ? new TaggedValue2<object>(kind.Value, DialogOutcome.Completed) : new TaggedValue2<object>(DialogHelpers.ToDialogAction(res, DialogOutcome.Failed, DialogOutcome.None), null);
         _TaskDialogHostFormName = null;
         _TaskDialogOwner = null;

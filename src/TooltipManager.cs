@@ -1,4 +1,5 @@
 using System;
+using Gdi32 = GdiNative;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;

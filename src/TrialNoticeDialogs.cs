@@ -1,3 +1,4 @@
+using AppServices = AppContextInfo;
 using System;
 
 public class TrialNoticeDialogs : TaskDialogPresenter
@@ -146,7 +147,7 @@ public class TrialNoticeDialogs : TaskDialogPresenter
 		return this.ShowTaskDialog(taskDialogInfo, parent, key);
 	}
 
-	protected override void ShowDefaultNotice()
+	protected override void _demoTaskDialogInfo()
 	{
 		this.ShowTrialNotice(null, Stage4.Professional, "", DevComponents.DotNetBar.eTaskDialogButton.Ok, null, null, false);
 	}
