@@ -1,7 +1,8 @@
 using System;
 using System.Windows.Forms;
+using IRefreshState = IRefreshStatus;
 
-public class BaseForm : Form, IDialogOwner, IDialogContent, IRefreshable, IRefreshState, IToggleable2, IClosable
+public class BaseForm : Form, IDialogOwner, IDialogContent, IRefreshable, IRefreshState, IToggleable2, IClosable, IFocusable, IWindowClosing, IWindowShowHide
 {
     private bool isVisible;
 

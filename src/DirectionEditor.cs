@@ -497,7 +497,7 @@ public class DirectionEditor : UserControlBase, IBindable<RgbaColor>, IBounded<R
         label_opacity.Text="A:";
         label_opacity.TextAlign=ContentAlignment.MiddleRight;
         color_picker.Anchor= AnchorStyles.Bottom | AnchorStyles.Left;
-        color_picker.BorderStyle=BorderStyle.FixedSingle;
+        color_picker.BorderStyle=System.Windows.Forms.BorderStyle.FixedSingle;
         color_picker.Controls.Add(bravo_lock);
         color_picker.Controls.Add(alpha_lock);
         color_picker.Location=new Point(12, 203);

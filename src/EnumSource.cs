@@ -8,7 +8,7 @@ public abstract class SourceFilterBase<T0> {
 	public bool IncludeSpecial { get; init; }
 
 	[JsonPropertyName ("")]
-	public IEnumerable<T0>? Excluded { get; init; }
+	public IEnumerable<T0>? Excluded { get; set; }
 
 	protected SourceFilterBase () {
 		IncludeSpecial = true;

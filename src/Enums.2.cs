@@ -68,6 +68,22 @@ public enum StepKind : int {
     Middle = 5,
     Start = 6,
     Stop = 7,
+    // The parts a tooltip shows: title (main text), image, and body text (footer text).
+    Empty = 8,
+    FooterText = 9,
+    ImageFooterText = 10,
+    FooterTextImage = 11,
+    TextMain = 12,
+    TextMainFooterText = 13,
+    TextMainImage = 14,
+    TextImageMainFooterText = 15,
+    TextOnly = FooterText,
+    ImageText = ImageFooterText,
+    ImageOnly = FooterTextImage,
+    TitleOnly = TextMain,
+    TitleText = TextMainFooterText,
+    TitleImage = TextMainImage,
+    TitleImageText = TextImageMainFooterText,
 }
 
 public enum FlagSet : byte {

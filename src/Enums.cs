@@ -99,6 +99,7 @@ public enum Priority4 : int
     One = 1,
     Two = 2,
     Three = 3,
+    Normal = One,
 }
 
 public enum ViewOptions : short
@@ -294,6 +295,7 @@ public enum Capabilities : int
     Bit15 = 16384,
     Bit16 = 32768,
     Bit17 = 65536,
+    All = 0x1FFFF,
     LowGroup = 60,
     MidGroup = 640,
     MixedGroup = 700,

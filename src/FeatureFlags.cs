@@ -1,4 +1,6 @@
 public enum FeatureFlags : ulong {
+    /// <summary>No channel.</summary>
+    Unassigned = 0,
     [FormattedText("", "", "", '\u200B', "", "", "", CodeKind.None, Suffix = "")]
     Flag01 = 0x1FFFF00040000uL,
     [FormattedText("", "", "", '\u200B', "", "", "", CodeKind.None, Suffix = "")]

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Text.Json.Serialization;
 
-public sealed class FlagChoiceList : EnumComboBox<Stage2>
+public sealed partial class FlagChoiceList : EnumComboBox<Stage2>
 {
     private const Capabilities AllCapabilities = (Capabilities)0x1FFFF;
 

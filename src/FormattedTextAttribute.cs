@@ -204,5 +204,8 @@ public class FormattedTextAttribute : KeyedAttribute, IColorAdjustment, ILabelle
         Prefix = 6,
         Footer = 7,
         Description = 8,
+        Key = Name,
+        Label = Primary,
+        ToolTip = Description,
     }
 }

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 /// <summary>
 /// Provides a form that can be shown, hidden, refreshed, enabled and closed through the application's interfaces.
 /// </summary>
-public class HostForm : Form, IToggleable, IFlag, IRefreshable, IRefreshStatus, IToggleable2, IBaseToggle
+public class HostForm : Form, IToggleable, IFlag, IRefreshable, IRefreshStatus, IToggleable2, IBaseToggle, IFocusTarget, IWindowClosing, IActivatable
 {
     private bool _visible;
 
@@ -57,13 +57,11 @@ public class HostForm : Form, IToggleable, IFlag, IRefreshable, IRefreshStatus, 
         Show();
     }
 
-    bool IFlag.__n438dc142a1a7d273f3c1e039()
+    bool IFlag.Flagged
     {
-        return _visible = Visible;
-    }
-
-    void IFlag.__nbcf59880701acb29e1bcaada(bool value)
-    {
+        get => _visible = Visible;
+        set
+        {
         _visible = value;
         if (value)
         {
@@ -72,7 +70,10 @@ public class HostForm : Form, IToggleable, IFlag, IRefreshable, IRefreshStatus, 
         }
 
         HideForm();
+        }
     }
+
+    bool IToggleable.IsEnabled3 => Enabled;
 
     bool IFocusTarget.IsFocused => ContainsFocus;
 
@@ -82,7 +83,7 @@ public class HostForm : Form, IToggleable, IFlag, IRefreshable, IRefreshStatus, 
         set => Enabled = value;
     }
 
-    void ICloseable.__n8d0731695e19b55c7234bee8()
+    void IWindowClosing.Close()
     {
         Close();
     }

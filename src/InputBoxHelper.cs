@@ -594,7 +594,7 @@ public static class InputDialog
 		}
 	}
 
-	public static ValueSource<string> ShowInput(string message, TextPrompt prompt, DialogIcon buttons = DialogIcon.OkCancel, string caption = null, IWin32Window owner = null)
+	public static TaggedValue2<string> ShowInput(string message, TextPrompt prompt, DialogIcon buttons = DialogIcon.OkCancel, string caption = null, IWin32Window owner = null)
 	{
 		string text = message;
 		string text2 = caption;
@@ -616,7 +616,7 @@ public static class InputDialog
 				form.StartPosition = FormStartPosition.CenterParent;
 				form.ShowDialog(owner);
 			}
-			return new ValueSource<string>(form.TextBoxes[0].Text, form.Result);
+			return new TaggedValue2<string>(form.TextBoxes[0].Text, form.Result);
 		}
 		finally
 		{

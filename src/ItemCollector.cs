@@ -21,7 +21,7 @@ public partial class ItemCollector<T0> {
 	public SourceFilterBase<T0> Source => source;
 
 	[JsonPropertyName ("")]
-	public Func<TypedSelectItem<T0>, object?>? Selector { get; init; }
+	public Func<TypedSelectItem<T0>, object?>? Selector { get; set; }
 
 	[JsonPropertyName ("")]
 	public ISortable<TypedSelectItem<T0>>? Postprocessor { get; init; }

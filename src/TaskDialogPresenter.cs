@@ -37,7 +37,7 @@ public abstract partial class TaskDialogPresenter : IToggleable, IFlag, IRefresh
         IsDialog = true;
         _TaskDialogOwner = owner ?? AppGlobals.AppHost.MainWindow;
         _TaskDialogHostFormName = parentFormName;
-        eTaskDialogBackgroundColor bgColor = AppGlobals.AppHost.UseDarkMode ? eTaskDialogBackgroundColor.DarkBlue : eTaskDialogBackgroundColor.Default;
+        eTaskDialogBackgroundColor bgColor = AppGlobals.AppHost.IsDesignMode ? eTaskDialogBackgroundColor.DarkBlue : eTaskDialogBackgroundColor.Default;
         config.DialogColor = bgColor;
 
         bool wasTopMost = (_TaskDialogOwner as Form)?.TopMost ?? false;

@@ -95,6 +95,8 @@ public class TrialNoticeDialogs : TaskDialogPresenter
 		return this.ShowWithOptions(args, text);
 	}
 
+	private DevComponents.DotNetBar.Command[] CachedCommands;
+
 	private DevComponents.DotNetBar.Command[] UpgradeCommands
 	{
 		get

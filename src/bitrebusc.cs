@@ -300,7 +300,7 @@ public sealed partial class TooltipContent : Message2, IDisposable
         }
     }
 
-    private static System.Text.RegularExpressions.Regex MarkupRegex => System.Text.RegularExpressions.Generated.HtmlTagRegex.Instance;
+    private static System.Text.RegularExpressions.Regex MarkupRegex => HtmlTagRegex();
 
     /// <summary>Gets whether the text holds markup.</summary>
     public bool IsMarkup
