@@ -344,6 +344,7 @@ public enum BorderStyle : byte
     Double = 2,
     [FormattedText("", "", '⌞', default(CodeKind))]
     Rounded = 3,
+    All = 4,
 }
 
 public enum Phase3 : int

@@ -35,6 +35,8 @@ where TChannel : unmanaged,
       BasePointer
     => basePointer;
 
+    public TypedNativeBuffer<TPixel, TChannel> Source => source;
+
     object? ITuple.this[int index]
     {
         get
