@@ -1,12 +1,18 @@
 using System.Windows.Forms;
 
 /// <summary>
-/// Shows the host's messages as dialogs.
+/// What the application host does for its message dialogs and its theme.
 /// </summary>
 public interface BaseMessageHost
 {
-    DialogOutcome ShowMessageDialog(AppHost2 host, ValidationMessage message, object owner = null, Notice notice = default, BindingOptions options = default)
-        => DialogResultMapper.Show(message, owner as IWin32Window);
+    /// <summary>Shows the message as a task dialog owned by <paramref name="owner"/>, with the host's saved answers.</summary>
+    DialogOutcome ShowMessageDialog(AppHost2 host, ValidationMessage message, object owner, Notice notice, BindingOptions options)
+        => new TaskDialogMessageBox(message, host.Settings.GetServerOptions(), owner as IWin32Window, notice, options).Validate();
 
-    bool ApplyTheme(AppHost2 host) => true;
+    /// <summary>Applies the colour mode of the user's theme; the start goes on whether or not the system has it.</summary>
+    bool ApplyTheme(AppHost2 host)
+    {
+        ColorModeSwitcher.TrySetColorMode(host.Settings.GetUserOptions().Theme2);
+        return true;
+    }
 }

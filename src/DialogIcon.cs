@@ -1,3 +1,5 @@
+using System;
+
 /// <summary>
 /// The buttons of a message; the icon names stand for a message with an OK button.
 /// </summary>

@@ -310,6 +310,7 @@ public enum Capabilities : int
     Bit15 = 16384,
     Bit16 = 32768,
     Bit17 = 65536,
+    All = 0x1FFFF,
     LowGroup = 60,
     MidGroup = 640,
     MixedGroup = 700,
@@ -363,6 +364,7 @@ public enum BorderStyle : byte
     Double = 2,
     [FormattedText("", "", '⌞', default(CodeKind))]
     Rounded = 3,
+    All = 4,
 }
 
 public enum Phase3 : int

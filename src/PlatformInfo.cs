@@ -33,6 +33,6 @@ public static class PlatformInfo
         }
     }
     public static bool WindowsVistaOrLater => OperatingSystem.IsWindowsVersionAtLeast(6);
-
+    /// <summary>Whether Windows is Windows 10 1809 (build 17763) or later, which has the dark mode.</summary>
     public static bool Windows10Build17763 => OperatingSystem.IsWindowsVersionAtLeast(10, 0, 17763);
 }

@@ -1,13 +1,15 @@
+using AppGlobals = AppContextInfo;
 using DevComponents.DotNetBar;
 using System;
 using System.Text.Json.Serialization;
 using System.Windows.Forms;
+using TaskDialog = DevComponents.DotNetBar.TaskDialog;
 
 public abstract partial class TaskDialogPresenter : IToggleable, IFlag, IRefreshable, IRefreshStatus, IToggleable2, IBaseToggle
 {
-    protected Command DefaultCommand => new Command(OnCommandExecuted) { Image = ImageResources.Bitmap32, Name = Decoder2.Decode("ambsibwbk"), Text = BuildInfo2.CurrentHost.IsPrimary ? Decoder2.Decode("hA@~czi=on") : Decoder2.Decode(@"if0Ax}Pzi=on") };
+    protected Command DefaultCommand => new Command(OnCommandExecuted) { Image = ImageResources.Bitmap32, Name = Decoder2.Decode("ambsibwbk"), Text = BuildInfo2.CurrentInfo.IsPrimary ? Decoder2.Decode("hA@~czi=on") : Decoder2.Decode(@"if0Ax}Pzi=on") };
     protected Command SecondaryCommand => _secondaryCommandBacking ?? (_secondaryCommandBacking = new Command(OnCommandExecuted) { Image = ImageResources.Bitmap30, Name = Decoder2.Decode("ibnsiOtGtbE"), Text = Decoder2.Decode("xtwx v") + BuildInfo2.BuildChannel + Decoder2.Decode("69<  J") });
-    protected Command TertiaryCommand => _tertiaryCommandBacking ?? (_tertiaryCommandBacking = new Command(OnCommandExecuted) { Image = ImageResources.Bitmap09, Name = Decoder2.Decode("kttsiOIHtbE"), Text = Decoder2.Decode("wuCwwws4") + BuildInfo2.CurrentHost.DisplayName + Decoder2.Decode("w=v;76>l") });
+    protected Command TertiaryCommand => _tertiaryCommandBacking ?? (_tertiaryCommandBacking = new Command(OnCommandExecuted) { Image = ImageResources.Bitmap09, Name = Decoder2.Decode("kttsiOIHtbE"), Text = Decoder2.Decode("wuCwwws4") + BuildInfo2.CurrentInfo.DisplayName + Decoder2.Decode("w=v;76>l") });
     protected Command SummaryCommand => _summaryCommandBacking ?? (_summaryCommandBacking = new Command(OnCommandExecuted) { Image = ImageResources.Bitmap31, Name = Decoder2.Decode("jVY@^?R@\\"), Text = Decoder2.Decode("vqzT;6w{zC 9==vqzT<( %3vA626TxkuSfC!=@d~\u007fv3uuqJ?L{dY%:53B A.pC>:0xxB*:A07<01p~~J4! qc&") + AppGlobals.AppState.Profile.Name + Decoder2.Decode("4") + AppGlobals.AppState.Profile.Name + Decoder2.Decode("54:") });
     protected Command DetailCommand => _detailCommandBacking ?? (_detailCommandBacking = new Command(OnCommandExecuted) { Image = ImageResources.Bitmap09, Name = Decoder2.Decode(""), Text = Decoder2.Decode("aVQj;{_mwRhi\b|(a>AybnsiAtiibsuh}>dV&-tj/%anowOkD*:4,+|te{AGcbiT#<}_+hp4&P)CP`~6FB/*B|B!~V~&B6:@9:A&-tj/%anowOkD!2cf [lC") + AppGlobals.AppHost.ProductName + Decoder2.Decode("") + AppGlobals.AppState.Profile.Name + Decoder2.Decode("") });
     protected Command HelpCommand => _helpCommandBacking ?? (_helpCommandBacking = new Command(OnCommandExecuted) { Image = ImageResources.Bitmap15, Name = Decoder2.Decode("ibnsiAjjgmwqAttgkqt"), Text = Decoder2.Decode("<orpijx+") });
@@ -35,7 +37,7 @@ public abstract partial class TaskDialogPresenter : IToggleable, IFlag, IRefresh
         IsDialog = true;
         _TaskDialogOwner = owner ?? AppGlobals.AppHost.MainWindow;
         _TaskDialogHostFormName = parentFormName;
-        eTaskDialogBackgroundColor bgColor = AppGlobals.AppHost.UseDarkMode ? eTaskDialogBackgroundColor.DarkBlue : eTaskDialogBackgroundColor.Default;
+        eTaskDialogBackgroundColor bgColor = AppGlobals.AppHost.IsDesignMode ? eTaskDialogBackgroundColor.DarkBlue : eTaskDialogBackgroundColor.Default;
         config.DialogColor = bgColor;
 
         bool wasTopMost = (_TaskDialogOwner as Form)?.TopMost ?? false;
@@ -43,7 +45,7 @@ public abstract partial class TaskDialogPresenter : IToggleable, IFlag, IRefresh
         eTaskDialogResult res = TaskDialog.Show(_TaskDialogOwner, config);
         try { if (wasTopMost) { ((Form)_TaskDialogOwner).TopMost = true; } } catch { }
 
-        NotificationKind? kind = DialogResultMapper.FromDialogResult(res);
+        NotificationKind? kind = TaskDialogResultMapping.FromDialogResult(res);
         var __ret_cache = kind.HasValue ? new TaggedValue2<object>(kind.Value, DialogOutcome.Completed) : new TaggedValue2<object>(DialogHelpers.ToDialogAction(res, DialogOutcome.Failed, DialogOutcome.None), null);
         _TaskDialogHostFormName = null;
         _TaskDialogOwner = null;

@@ -1,3 +1,4 @@
+using AppServices = AppContextInfo;
 using System;
 
 public class TrialNoticeDialogs : TaskDialogPresenter
@@ -94,6 +95,8 @@ public class TrialNoticeDialogs : TaskDialogPresenter
 		return this.ShowWithOptions(args, text);
 	}
 
+	private DevComponents.DotNetBar.Command[] CachedCommands;
+
 	private DevComponents.DotNetBar.Command[] UpgradeCommands
 	{
 		get
@@ -146,7 +149,7 @@ public class TrialNoticeDialogs : TaskDialogPresenter
 		return this.ShowTaskDialog(taskDialogInfo, parent, key);
 	}
 
-	protected override void ShowDefaultNotice()
+	protected override void _demoTaskDialogInfo()
 	{
 		this.ShowTrialNotice(null, Stage4.Professional, "", DevComponents.DotNetBar.eTaskDialogButton.Ok, null, null, false);
 	}
