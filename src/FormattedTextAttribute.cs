@@ -144,6 +144,8 @@ public class FormattedTextAttribute : KeyedAttribute, IColorAdjustment, ILabelle
 
     public string Description7 => description;
 
+    public string yxm => Primary;
+
     string ILabelled.Label => Primary;
 
     string IDescribed.Description => Description7;

@@ -20,8 +20,8 @@ public readonly struct GenericPoint<T>
 
     public T Y { get; }
 
-    /// <summary>Whether the point holds coordinates (false for <see cref="None"/>).</summary>
-    public bool IsTupleForm => isSet;
+    /// <summary>Whether the point holds no coordinates (true for <see cref="None"/>).</summary>
+    public bool IsTupleForm => !isSet;
 
     public static GenericPoint<T> None() => default;
 

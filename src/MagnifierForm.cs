@@ -157,7 +157,17 @@ public partial class MagnifierForm : PositionTrackingForm
         using var screen = HandleScope.Empty;
         var position = Cursor.Position;
         this.positionLabel.Text = Decoder2.Decode("") + position.X + Decoder2.Decode("") + position.Y;
-        this.currentColor = this.sampleSize == 0 ? RgbColor.FromColorRef(GdiNative.GetPixel(HandleScope.ToSessionPtr(screen), position.X, position.Y)) : this.SampleAverageColor(HandleScope.ToSessionPtr(screen), position.X, position.Y, this.sampleSize);
+        this.currentColor = this.sampleSize == 0 ? RgbColor.FromHex(GdiNative.GetPixel(HandleScope.ToSessionPtr(screen), position.X, position.Y)) : this.SampleAverageColor(HandleScope.ToSessionPtr(screen), position.X, position.Y, this.sampleSize);
+    }
+
+    private RgbColor SampleAverageColor(nint hdc, int x, int y, int radius)
+    {
+        int count = 0;
+        Span<uint> pixels = stackalloc uint[(2 * radius + 1) * (2 * radius + 1)];
+        for (int dy = -radius; dy <= radius; dy++)
+            for (int dx = -radius; dx <= radius; dx++)
+                pixels[count++] = GdiNative.GetPixel(hdc, x + dx, y + dy);
+        return RgbColor.AverageOfColorRefs(pixels);
     }
 
     private void UpdateEditors()
@@ -218,8 +228,8 @@ public partial class MagnifierForm : PositionTrackingForm
 
     internal void ResetPositions()
     {
-        this.sourceColorEditor.ResetPosition(default(Vector3?));
-        this.harmonyColorEditor.ResetPosition(default(Vector3?));
+        this.sourceColorEditor.colors_update(default(Vector3?));
+        this.harmonyColorEditor.colors_update(default(Vector3?));
     }
 
     private HarmonyPreset SelectedPreset => HarmonyPreset.Presets[MathHelper.Max<int>(this.presetComboBox.SelectedIndex, 0)];
@@ -346,6 +356,19 @@ public partial class MagnifierForm : PositionTrackingForm
         base.OnFormClosing(e);
     }
 
+    private void SaveWindowState()
+    {
+        this.updateTimer.Enabled = false;
+        this.magnifiedGraphics?.Dispose();
+        this.previewGraphics?.Dispose();
+        this.magnifiedGraphics = this.previewGraphics = null;
+    }
+
+    private void OnCornerButtonClick(object sender, EventArgs e)
+    {
+        new AboutDialog().ShowInfoDialog(this);
+    }
+
     private void OnUpdateLinkClick(object sender, EventArgs e)
     {
         LinkLauncher.OpenDefault("", "", (string)null, "", (object)null, Permission.Full);
@@ -365,9 +388,9 @@ public partial class MagnifierForm : PositionTrackingForm
         RefPair2<LoadState> flag = ControlStateHelper.SetActiveFlag<MagnifierForm>(this, default(bool?));
         try
         {
-            if (this.directionEditor.AxisOrder == this.sourceColorEditor.AxisOrder && this.directionEditor.AxisOrder != default)
+            if (this.directionEditor.AxisOrder == this.sourceColorEditor.color_preset_index && this.directionEditor.AxisOrder != default)
             {
-                this.sourceColorEditor.Direction = this.directionEditor.Direction;
+                this.sourceColorEditor.color = this.directionEditor.Direction;
                 return;
             }
             this.sourceColorEditor.CurrentColor = this.directionEditor.Orientation;
@@ -387,6 +410,7 @@ public partial class MagnifierForm : PositionTrackingForm
         Services.FormatConstants.DecimalPlaces = (int)Math.Round(this.decimalsUpDown.Value);
         Services.FormatConstants.RefreshInterval = (int)Math.Round(this.intervalUpDown.Value);
         Services.FormatConstants.Save();
+        this.updateTimer.Interval = Services.FormatConstants.RefreshInterval;
         ColorFormat.ReloadFormats();
         this.ResetPositions();
     }
@@ -498,7 +522,7 @@ public partial class MagnifierForm : PositionTrackingForm
         this.zoomLabel.Text = "x5";
         this.zoomLabel.TextAlign = ContentAlignment.MiddleCenter;
         this.previewPanel.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Right;
-        this.previewPanel.BorderStyle = BorderStyle.FixedSingle;
+        this.previewPanel.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
         this.previewPanel.TexturedBackground = false;
         this.previewPanel.Location = new Point(292, 38);
         this.previewPanel.Name = Decoder2.Decode("");
@@ -520,7 +544,7 @@ public partial class MagnifierForm : PositionTrackingForm
         this.zoomTrackBar.Scroll += new EventHandler(this.OnZoomChanged);
         this.zoomTrackBar.ValueChanged += new EventHandler(this.OnZoomChanged);
         this.magnifiedPanel.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left;
-        this.magnifiedPanel.BorderStyle = BorderStyle.FixedSingle;
+        this.magnifiedPanel.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
         this.magnifiedPanel.TexturedBackground = false;
         this.magnifiedPanel.Location = new Point(8, 38);
         this.magnifiedPanel.Name = Decoder2.Decode("");
@@ -771,7 +795,7 @@ public partial class MagnifierForm : PositionTrackingForm
         this.optionCheckBox.Size = new Size(288, 20);
         this.optionCheckBox.TabIndex = 4;
         this.optionCheckBox.Text = Decoder2.Decode("");
-        this.separatorTextBox.BorderStyle = BorderStyle.FixedSingle;
+        this.separatorTextBox.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
         this.separatorTextBox.Location = new Point(163, 59);
         this.separatorTextBox.Name = Decoder2.Decode("");
         this.separatorTextBox.Size = new Size(58, 23);

@@ -17,4 +17,11 @@ public enum Priority : byte
     Primary = 0b_01,
 
     Tertiary = 0b_11,
+
+    // The kind of a colour channel, as bits 8-15 of its FeatureFlags give it (PackedFormat.GetFlags).
+    Lightness = 0b_01,
+
+    Saturation = 0b_10,
+
+    Hue = 0b_11,
 }

@@ -271,5 +271,27 @@ namespace ColorPickerPro {
 		}
 
 		#endregion
+
+		private System.ComponentModel.IContainer ckc;
+		private System.Windows.Forms.PictureBox ckd;
+		private System.Windows.Forms.Label cke;
+		private System.Windows.Forms.Label ckf;
+		private System.Windows.Forms.Label ckg;
+		private System.Windows.Forms.Button ckh;
+		private System.Windows.Forms.Label cki;
+		private System.Windows.Forms.Label ckj;
+		private System.Windows.Forms.Label ckk;
+		private System.Windows.Forms.Label ckl;
+		private System.Windows.Forms.Label ckm;
+		private System.Windows.Forms.TextBox ckn;
+		private System.Windows.Forms.Label cko;
+		private System.Windows.Forms.Label ckp;
+		private System.Windows.Forms.Label ckq;
+		private System.Windows.Forms.Label ckr;
+		private System.Windows.Forms.NumericUpDown cks;
+		private System.Windows.Forms.NumericUpDown ckt;
+		private System.Windows.Forms.NumericUpDown cku;
+		private System.Windows.Forms.ComboBox ckv;
+		private FlagChoiceList ckw;
 	}
 }

@@ -77,7 +77,7 @@ public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor
     /// The color representation selected in this color palette.
     /// </summary>
     [System.Text.Json.Serialization.JsonPropertyName("")]
-    public RgbColor color_full {
+    public RgbColor CurrentColor {
         get => cjw;
         set {
             if (RgbColor.IsEqual(cjw, value)) return;
@@ -142,9 +142,9 @@ public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor
 
             ckd.BackColor = color_vector is { } c
                 ? RgbColor.ToDrawingColor(cjw = ColorConversions.ToColorValue(cn.Model, c))
-                : RgbColor.ToDrawingColor(color_full);
+                : RgbColor.ToDrawingColor(CurrentColor);
 
-            var cl = color_vector ?? cm.ToVector(color_full);
+            var cl = color_vector ?? cm.ToVector(CurrentColor);
             ckr_labels_update(cm, ct, cl);
 
             ckr.Text = cn.First.Prefix + ":";
@@ -216,7 +216,7 @@ public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor
         var loii = CreateView(null, ControlStates.SuspendLayoutAndRedraw);
         try {
             if (ckv.Items.Count > ColorFormat.Formats.Length) {
-                ComboBoxExtensions.RemoveItemsInRange(ckv, IntegerRange<int>.lqc(ColorFormat.Formats.Length, null));
+                ComboBoxExtensions.RemoveItemsInRange(ckv, IntegerRange<int>.From(ColorFormat.Formats.Length, null));
             }
             if (custom_types_additional is not null and not { Length: 0 }) {
                 var scope = ScopeFactory.CreateComboRedrawScope(ckv, true, true);
@@ -259,6 +259,57 @@ public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor
     }
 
     internal int selected_type_index => ckv.SelectedIndex;
+
+    private static readonly ColorFormat2 ckb;
+
+    private LoadState ukx;
+    private bool cjv;
+    private RgbColor cjw;
+    private System.Numerics.Vector3 cjx;
+    private bool cjz;
+    private int cka;
+
+    /// <summary>
+    /// Copies the text of the selected output format to the clipboard.
+    /// </summary>
+    private void ckh_Click(object? _, System.EventArgs __) {
+        ClipboardService.Instance.TrySetText(ckn.Text);
+    }
+
+    /// <summary>
+    /// Writes the channel values (numeric boxes or labels) and the text of the selected output format;
+    /// without a model, those of the current selection.
+    /// </summary>
+    private void ckr_labels_update(CoordinateFormat? cm, ColorFormat? ct, System.Numerics.Vector3 cl) {
+        if (cm is null) {
+            cm = color_model;
+            cl = cm.ToVector(CurrentColor);
+        }
+        ct ??= color_type_selected;
+        var cn = cm.Origin;
+
+        ckn.Text = cm.FormatText(CurrentColor, ct);
+
+        var flag = ControlStateHelper.SetActiveFlag(this);
+        try {
+            channel_update(cks, ckk, ckg, cn.First, cl.X);
+            channel_update(ckt, cki, ckf, cn.Second, cl.Y);
+            channel_update(cku, ckj, cke, cn.Third, cl.Z);
+        } finally {
+            flag.Restore();
+        }
+    }
+
+    private void channel_update(NumericUpDown numeric, Label value_label, Label unit_label, CssLength unit, float ratio) {
+        if (value_display) {
+            numeric.DecimalPlaces = unit.Precision;
+            NumericUpDownHelper.SetFloatRange(numeric, unit.Magnitude);
+            NumericUpDownHelper.SetValueFromRatio(numeric, ratio);
+        } else {
+            value_label.Text = ChannelValue.Remap(ratio, unit.Magnitude).ToString("F" + unit.Precision);
+            unit_label.Text = unit.Suffix;
+        }
+    }
 
     static ColorPickerControl() {
         ckb = new ColorFormat2(Channel2.None, "", ", ", PermissionFlags.None, null);
