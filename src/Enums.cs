@@ -305,8 +305,8 @@ public enum Capabilities : int
     AllButTwo = 131068,
     AllButOne = 131070,
     AllBits = 131071,
-    HueFirst = Bit3 | Bit4 | Bit5, // the Stage2 models whose first channel is the hue: Hsv, Hsl, Hsi
-    HueLast = Bit8 | Bit10, // and those whose last one is: PolarLab, PolarLuv
+    HueFirst = LowGroup, // the Stage2 models whose first channel is the hue (Hsv, Hsl, Hsi, Hwb)
+    HueLast = MidGroup, // and those whose last one is (PolarLab, PolarLuv)
 }
 
 public enum Level2 : int

@@ -9,9 +9,9 @@ public partial class PositionTrackingForm
     protected static bool TrayIconEnabled => (AppSettings5.Instance?.Roaming as AppSettings2)?.TrayIconEnabled ?? false;
 
     /// <summary>Shows the tray icon when its setting is on; a click on it brings the window back.</summary>
-    protected override void OnShown(EventArgs e)
+    protected override void OnHandleCreated(EventArgs e)
     {
-        base.OnShown(e);
+        base.OnHandleCreated(e);
         if (_notifyIcon != null || !TrayIconEnabled)
             return;
 
