@@ -108,7 +108,10 @@ public partial class MagnifierForm
         this.intervalUpDown.Value = format.RefreshInterval;
         this.updateTimer.Interval = format.RefreshInterval;
 
-        this.magnifiedGraphics = this.magnifiedPanel.CreateGraphics();
-        this.previewGraphics = this.previewPanel.CreateGraphics();
+        // the crosshair is drawn on the panels' windows, made again when the form's window is
+        this.magnifiedPanel.HandleCreated += (_, _) => this.magnifiedGraphics = this.magnifiedPanel.CreateGraphics();
+        this.previewPanel.HandleCreated += (_, _) => this.previewGraphics = this.previewPanel.CreateGraphics();
+        if (this.magnifiedPanel.IsHandleCreated) this.magnifiedGraphics = this.magnifiedPanel.CreateGraphics();
+        if (this.previewPanel.IsHandleCreated) this.previewGraphics = this.previewPanel.CreateGraphics();
     }
 }
