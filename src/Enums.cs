@@ -740,7 +740,6 @@ public enum Tier2 : short
 {
     Tier1 = 1,
     Tier22 = 2,
-    Number = Tier22,
     Tier3 = 3,
     Tier4 = 4,
     Tier5 = 5,

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 
 public partial class PositionTrackingForm
 {
-    private NotifyIcon _notifyIcon;
 
     /// <summary>Whether the tray icon is on (the roaming setting <see cref="AppSettings2.TrayIconEnabled"/>).</summary>
     protected static bool TrayIconEnabled => (AppSettings5.Instance?.Roaming as AppSettings2)?.TrayIconEnabled ?? false;

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 
 static public class ScreenHelper
 {
-    public static System.Drawing.Font CreateFont(float size, System.Drawing.FontStyle style) => new System.Drawing.Font(Control.DefaultFont.FontFamily, size, style);
 
     static RectangleValue<int>? ResolveWorkingArea(Form form, GenericPoint<int>? location, SizeValue<int> size) => location switch
     {

@@ -1,6 +1,0 @@
-public partial interface IProfileHolder
-{
-    ApplicationBase Host { get; }
-
-    SettingsContainer? ProfileSettings { get; }
-}
