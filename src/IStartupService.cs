@@ -14,5 +14,4 @@ public enum DisplayModeKind
 {
     None = 0,
     Deferred = 1,
-    Aero,
 }

@@ -47,3 +47,7 @@ public enum ReferenceKind
     Consult,
 }
 
+public enum RequestKind
+{
+    Default,
+}

@@ -1,0 +1,5 @@
+/// <summary>How a window is drawn by the desktop.</summary>
+public enum DisplayModeKind
+{
+    Aero,
+}
