@@ -822,7 +822,7 @@ public partial struct ColorConversions2 :
     static void IVector3Factory<ColorConversions2>.ConvertToRgb(Vector3 vector, out RgbColor color) => XyzToRgb(vector, out color);
     static RgbaColor IFactory2<RgbaColor, ColorConversions2>.Create(ColorConversions2 source) => ToRgbaColor(source);
     static (float, float, float) IFactory2<(float, float, float), ColorConversions2>.Create(ColorConversions2 source) => ToValueTuple(source);
-    static bool IParser<ColorConversions2, float>.TryParse(ReadOnlySpan<float> text, out ColorConversions2 result) => TryParseVector(text, out result);
-    bool ISpanSearcher<float>.TryFind(Span<float> span, out int index) => TryCopyTo(span, out index);
+    static bool IParser<ColorConversions2, float>.TryFromSpan(ReadOnlySpan<float> text, out ColorConversions2 result) => TryParseVector(text, out result);
+    bool ISpanSearcher<float>.TryCopyTo(Span<float> span, out int index) => TryCopyTo(span, out index);
     #endregion
 }

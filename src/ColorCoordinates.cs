@@ -343,8 +343,8 @@ public partial struct ColorCoordinates : IPercentUnit, IProvider2, ISplittable, 
     static void IVector3Factory<ColorCoordinates>.ConvertToRgb(Vector3 vector, out RgbColor color) => ToClampedRgb(vector, out color);
     static RgbaColor IFactory2<RgbaColor, ColorCoordinates>.Create(ColorCoordinates source) => ToVector4(source);
     static (float, float, float) IFactory2<(float, float, float), ColorCoordinates>.Create(ColorCoordinates source) => ToTuple(source);
-    static bool IParser<ColorCoordinates, float>.TryParse(ReadOnlySpan<float> text, out ColorCoordinates result) => TryFromSpan(text, out result);
-    bool ISpanSearcher<float>.TryFind(Span<float> span, out int index) => TryCopyTo(span, out index);
+    static bool IParser<ColorCoordinates, float>.TryFromSpan(ReadOnlySpan<float> text, out ColorCoordinates result) => TryFromSpan(text, out result);
+    bool ISpanSearcher<float>.TryCopyTo(Span<float> span, out int index) => TryCopyTo(span, out index);
     #endregion
 }
 
@@ -624,7 +624,7 @@ public partial struct ScaledColorCoordinates : IPercentUnit, IProvider2, ISplitt
     static void IVector3Factory<ScaledColorCoordinates>.ConvertToRgb(Vector3 vector, out RgbColor color) => ToClampedRgb(vector, out color);
     static RgbaColor IFactory2<RgbaColor, ScaledColorCoordinates>.Create(ScaledColorCoordinates source) => ToVector4(source);
     static (float, float, float) IFactory2<(float, float, float), ScaledColorCoordinates>.Create(ScaledColorCoordinates source) => ToTuple(source);
-    static bool IParser<ScaledColorCoordinates, float>.TryParse(ReadOnlySpan<float> text, out ScaledColorCoordinates result) => TryFromSpan(text, out result);
-    bool ISpanSearcher<float>.TryFind(Span<float> span, out int index) => TryCopyTo(span, out index);
+    static bool IParser<ScaledColorCoordinates, float>.TryFromSpan(ReadOnlySpan<float> text, out ScaledColorCoordinates result) => TryFromSpan(text, out result);
+    bool ISpanSearcher<float>.TryCopyTo(Span<float> span, out int index) => TryCopyTo(span, out index);
     #endregion
 }

@@ -508,7 +508,7 @@ public struct ColorLab : IProvider2, ISplittable, IVector3Factory<ColorLab>, IDe
     static void IVector3Factory<ColorLab>.ConvertToRgb(Vector3 vector, out RgbColor color) => ToXyzVector(vector, out color);
     static RgbaColor IFactory2<RgbaColor, ColorLab>.Create(ColorLab source) => ToVector4(source);
     static (float, float, float) IFactory2<(float, float, float), ColorLab>.Create(ColorLab source) => (((IVector3Tuple)source).Vector.X, ((IVector3Tuple)source).Vector.Y, ((IVector3Tuple)source).Vector.Z);
-    static bool IParser<ColorLab, float>.TryParse(ReadOnlySpan<float> text, out ColorLab result) => TryFromSpan(text, out result);
-    bool ISpanSearcher<float>.TryFind(Span<float> span, out int index) => TryCopyTo(span, out index);
+    static bool IParser<ColorLab, float>.TryFromSpan(ReadOnlySpan<float> text, out ColorLab result) => TryFromSpan(text, out result);
+    bool ISpanSearcher<float>.TryCopyTo(Span<float> span, out int index) => TryCopyTo(span, out index);
     #endregion
 }

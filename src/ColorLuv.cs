@@ -580,7 +580,7 @@ public struct ColorLuv : IPercentRange, IProvider2, ISplittable, IVector3Factory
     static void IVector3Factory<ColorLuv>.ConvertToRgb(Vector3 vector, out RgbColor color) => LuvVectorToXyz(vector, out color);
     static RgbaColor IFactory2<RgbaColor, ColorLuv>.Create(ColorLuv source) => ToVector4(source);
     static (float, float, float) IFactory2<(float, float, float), ColorLuv>.Create(ColorLuv source) => (((IVector3Tuple)source).Vector.X, ((IVector3Tuple)source).Vector.Y, ((IVector3Tuple)source).Vector.Z);
-    static bool IParser<ColorLuv, float>.TryParse(ReadOnlySpan<float> text, out ColorLuv result) => TryFromSpan(text, out result);
-    bool ISpanSearcher<float>.TryFind(Span<float> span, out int index) => TryCopyTo(span, out index);
+    static bool IParser<ColorLuv, float>.TryFromSpan(ReadOnlySpan<float> text, out ColorLuv result) => TryFromSpan(text, out result);
+    bool ISpanSearcher<float>.TryCopyTo(Span<float> span, out int index) => TryCopyTo(span, out index);
     #endregion
 }

@@ -116,7 +116,7 @@ public static class ColorParser
                 break;
             text = text[(at + separator.Length)..];
         }
-        return T.TryParse(values.AsSpan(0, n), out result);
+        return T.TryFromSpan(values.AsSpan(0, n), out result);
     }
 
     public static bool mcq<T, TScalar>(ReadOnlySpan<char> text, out T result, string separator, IFormatProvider? provider,

@@ -342,6 +342,7 @@ public enum BorderStyle : byte
     Double = 2,
     [FormattedText("", "", '⌞', default(CodeKind))]
     Rounded = 3,
+    Mirror = 4,
 }
 
 public enum Phase3 : int

@@ -397,7 +397,7 @@ public struct HsiColor :
     static void IVector3Factory<HsiColor>.ConvertToRgb(Vector3 vector, out RgbColor color) => HsvToRgbVector(vector, out color);
     static RgbaColor IFactory2<RgbaColor, HsiColor>.Create(HsiColor source) => ToVector4(source);
     static (float, float, float) IFactory2<(float, float, float), HsiColor>.Create(HsiColor source) => ToTuple(source);
-    static bool IParser<HsiColor, float>.TryParse(ReadOnlySpan<float> text, out HsiColor result) => TryFromSpan(text, out result);
-    bool ISpanSearcher<float>.TryFind(Span<float> span, out int index) => TryCopyTo(span, out index);
+    static bool IParser<HsiColor, float>.TryFromSpan(ReadOnlySpan<float> text, out HsiColor result) => TryFromSpan(text, out result);
+    bool ISpanSearcher<float>.TryCopyTo(Span<float> span, out int index) => TryCopyTo(span, out index);
     #endregion
 }

@@ -365,7 +365,7 @@ public struct HslColor :
     static void IVector3Factory<HslColor>.ConvertToRgb(Vector3 vector, out RgbColor color) => HslToRgbVector(vector, out color);
     static RgbaColor IFactory2<RgbaColor, HslColor>.Create(HslColor source) => ToVector4(source);
     static (float, float, float) IFactory2<(float, float, float), HslColor>.Create(HslColor source) => ToTuple(source);
-    static bool IParser<HslColor, float>.TryParse(ReadOnlySpan<float> text, out HslColor result) => TryFromSpan(text, out result);
-    bool ISpanSearcher<float>.TryFind(Span<float> span, out int index) => TryCopyTo(span, out index);
+    static bool IParser<HslColor, float>.TryFromSpan(ReadOnlySpan<float> text, out HslColor result) => TryFromSpan(text, out result);
+    bool ISpanSearcher<float>.TryCopyTo(Span<float> span, out int index) => TryCopyTo(span, out index);
     #endregion
 }

@@ -352,7 +352,7 @@ public partial struct HsvColor : IHueConverter, IProvider2, ISplittable, IHueRan
     static void IVector3Factory<HsvColor>.ConvertToRgb(Vector3 vector, out RgbColor color) => VectorToHwb(vector, out color);
     static RgbaColor IFactory2<RgbaColor, HsvColor>.Create(HsvColor source) => ToRgba(source);
     static (float, float, float) IFactory2<(float, float, float), HsvColor>.Create(HsvColor source) => (((IVector3Tuple)source).Vector.X, ((IVector3Tuple)source).Vector.Y, ((IVector3Tuple)source).Vector.Z);
-    static bool IParser<HsvColor, float>.TryParse(ReadOnlySpan<float> text, out HsvColor result) => TryFromSpan(text, out result);
-    bool ISpanSearcher<float>.TryFind(Span<float> span, out int index) => TryCopyTo(span, out index);
+    static bool IParser<HsvColor, float>.TryFromSpan(ReadOnlySpan<float> text, out HsvColor result) => TryFromSpan(text, out result);
+    bool ISpanSearcher<float>.TryCopyTo(Span<float> span, out int index) => TryCopyTo(span, out index);
     #endregion
 }

@@ -381,7 +381,7 @@ public struct HwbColor : IHueConverter, IProvider2, ISplittable, IVector3Factory
     static void IVector3Factory<HwbColor>.ConvertToRgb(Vector3 vector, out RgbColor color) => ToHsv(vector, out color);
     static RgbaColor IFactory2<RgbaColor, HwbColor>.Create(HwbColor source) => ToColorVector(source);
     static (float, float, float) IFactory2<(float, float, float), HwbColor>.Create(HwbColor source) => ToTuple(source);
-    static bool IParser<HwbColor, float>.TryParse(ReadOnlySpan<float> text, out HwbColor result) => TryFromSpan(text, out result);
-    bool ISpanSearcher<float>.TryFind(Span<float> span, out int index) => TryCopyTo(span, out index);
+    static bool IParser<HwbColor, float>.TryFromSpan(ReadOnlySpan<float> text, out HwbColor result) => TryFromSpan(text, out result);
+    bool ISpanSearcher<float>.TryCopyTo(Span<float> span, out int index) => TryCopyTo(span, out index);
     #endregion
 }

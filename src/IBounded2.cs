@@ -4,7 +4,7 @@ using System.Runtime.CompilerServices;
 /// <summary>A value with a fixed number of components.</summary>
 public interface IBounded2
 {
-    static abstract int GetCount();
+    static virtual int GetCount() => 0;
     static virtual int ComponentCount => 0;
 
     static virtual int __n414a707c9f6230c706675fa1() => 0;

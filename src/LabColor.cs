@@ -683,7 +683,7 @@ public struct LabColor : IPercentRange, IProvider2, ISplittable, IVector3Factory
     static void IVector3Factory<LabColor>.ConvertToRgb(Vector3 vector, out RgbColor color) => LabVectorToXyz(vector, out color);
     static RgbaColor IFactory2<RgbaColor, LabColor>.Create(LabColor source) => ToRgbVector(source);
     static (float, float, float) IFactory2<(float, float, float), LabColor>.Create(LabColor source) => (((IVector3Tuple)source).Vector.X, ((IVector3Tuple)source).Vector.Y, ((IVector3Tuple)source).Vector.Z);
-    static bool IParser<LabColor, float>.TryParse(ReadOnlySpan<float> text, out LabColor result) => TryRead(text, out result);
-    bool ISpanSearcher<float>.TryFind(Span<float> span, out int index) => TryWrite(span, out index);
+    static bool IParser<LabColor, float>.TryFromSpan(ReadOnlySpan<float> text, out LabColor result) => TryRead(text, out result);
+    bool ISpanSearcher<float>.TryCopyTo(Span<float> span, out int index) => TryWrite(span, out index);
     #endregion
 }

@@ -796,7 +796,7 @@ public struct Matrix3x3 :
 
 	#region Interface members under the names this version gives them
 	int ITuple.Length => 9;
-	static bool IParser<Matrix3x3, float>.TryParse(ReadOnlySpan<float> text, out Matrix3x3 result) => TryFromSpan(text, out result);
-	bool ISpanSearcher<float>.TryFind(Span<float> span, out int index) => TryCopyTo(span, out index);
+	static bool IParser<Matrix3x3, float>.TryFromSpan(ReadOnlySpan<float> text, out Matrix3x3 result) => TryFromSpan(text, out result);
+	bool ISpanSearcher<float>.TryCopyTo(Span<float> span, out int index) => TryCopyTo(span, out index);
 	#endregion
 }

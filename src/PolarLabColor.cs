@@ -367,7 +367,7 @@ public struct PolarLabColor : IPolarCoordinates, IPercentRange, IProvider2, ISpl
     static void IVector3Factory<PolarLabColor>.ConvertToRgb(System.Numerics.Vector3 vector, out RgbColor color) => VectorToRgb(vector, out color);
     static RgbaColor IFactory2<RgbaColor, PolarLabColor>.Create(PolarLabColor source) => ToVector4(source);
     static (float, float, float) IFactory2<(float, float, float), PolarLabColor>.Create(PolarLabColor source) => ToTuple(source);
-    static bool IParser<PolarLabColor, float>.TryParse(ReadOnlySpan<float> text, out PolarLabColor result) => TryFromSpan(text, out result);
-    bool ISpanSearcher<float>.TryFind(Span<float> span, out int index) => TryCopyTo(span, out index);
+    static bool IParser<PolarLabColor, float>.TryFromSpan(ReadOnlySpan<float> text, out PolarLabColor result) => TryFromSpan(text, out result);
+    bool ISpanSearcher<float>.TryCopyTo(Span<float> span, out int index) => TryCopyTo(span, out index);
     #endregion
 }

@@ -373,7 +373,7 @@ public struct PolarLuvColor : IPolarCoordinates, IPercentRange, IProvider2, ISpl
     static void IVector3Factory<PolarLuvColor>.ConvertToRgb(System.Numerics.Vector3 vector, out RgbColor color) => VectorToRgb(vector, out color);
     static RgbaColor IFactory2<RgbaColor, PolarLuvColor>.Create(PolarLuvColor source) => ToVector4(source);
     static (float, float, float) IFactory2<(float, float, float), PolarLuvColor>.Create(PolarLuvColor source) => ToTuple(source);
-    static bool IParser<PolarLuvColor, float>.TryParse(ReadOnlySpan<float> text, out PolarLuvColor result) => TryFromSpan(text, out result);
-    bool ISpanSearcher<float>.TryFind(Span<float> span, out int index) => TryCopyTo(span, out index);
+    static bool IParser<PolarLuvColor, float>.TryFromSpan(ReadOnlySpan<float> text, out PolarLuvColor result) => TryFromSpan(text, out result);
+    bool ISpanSearcher<float>.TryCopyTo(Span<float> span, out int index) => TryCopyTo(span, out index);
     #endregion
 }

@@ -540,7 +540,7 @@ public partial struct RgbColor
     static void IVector3Factory<RgbColor>.ConvertToRgb(Vector3 vector, out RgbColor color) => ReadVector(vector, out color);
     static RgbaColor IFactory2<RgbaColor, RgbColor>.Create(RgbColor source) => WithAlpha(source);
     static (float, float, float) IFactory2<(float, float, float), RgbColor>.Create(RgbColor source) => (((IVector3Tuple)source).Vector.X, ((IVector3Tuple)source).Vector.Y, ((IVector3Tuple)source).Vector.Z);
-    static bool IParser<RgbColor, float>.TryParse(ReadOnlySpan<float> text, out RgbColor result) => TryFromSpan(text, out result);
-    bool ISpanSearcher<float>.TryFind(Span<float> span, out int index) => TryCopyTo(span, out index);
+    static bool IParser<RgbColor, float>.TryFromSpan(ReadOnlySpan<float> text, out RgbColor result) => TryFromSpan(text, out result);
+    bool ISpanSearcher<float>.TryCopyTo(Span<float> span, out int index) => TryCopyTo(span, out index);
     #endregion
 }

@@ -318,7 +318,7 @@ public partial struct RgbColor2 : IProvider2, ISplittable, IVector3Factory<RgbCo
     static void IVector3Factory<RgbColor2>.ConvertToRgb(Vector3 vector, out RgbColor color) => VectorToHwb(vector, out color);
     static RgbaColor IFactory2<RgbaColor, RgbColor2>.Create(RgbColor2 source) => ToRgba(source);
     static (float, float, float) IFactory2<(float, float, float), RgbColor2>.Create(RgbColor2 source) => (((IVector3Tuple)source).Vector.X, ((IVector3Tuple)source).Vector.Y, ((IVector3Tuple)source).Vector.Z);
-    static bool IParser<RgbColor2, float>.TryParse(ReadOnlySpan<float> text, out RgbColor2 result) => TryFromSpan(text, out result);
-    bool ISpanSearcher<float>.TryFind(Span<float> span, out int index) => TryCopyTo(span, out index);
+    static bool IParser<RgbColor2, float>.TryFromSpan(ReadOnlySpan<float> text, out RgbColor2 result) => TryFromSpan(text, out result);
+    bool ISpanSearcher<float>.TryCopyTo(Span<float> span, out int index) => TryCopyTo(span, out index);
     #endregion
 }

@@ -457,8 +457,8 @@ public struct RgbaColor : IPoint3D, IProvider2, ISplittable, IDescribedValue, IV
     float IPoint3D.Z => B;
     [UnscopedRef] ref Vector3 IVector3Tuple.Vector => ref RgbVectorRef;
     RgbColor IDescribedValue.Descriptor => Rgb;
-    string IDescribedValue.Format(ColorFormat2 format, IFormatProvider provider) => ToString(format, provider);
-    static bool IParser<RgbaColor, float>.TryParse(ReadOnlySpan<float> text, out RgbaColor result) => TryFromFloatSpan(text, out result);
-    bool ISpanSearcher<float>.TryFind(Span<float> span, out int index) => TryFormat(span, out index);
+    public string Format(ColorFormat2 format, IFormatProvider provider) => ToString(format, provider);
+    static bool IParser<RgbaColor, float>.TryFromSpan(ReadOnlySpan<float> text, out RgbaColor result) => TryFromFloatSpan(text, out result);
+    bool ISpanSearcher<float>.TryCopyTo(Span<float> span, out int index) => TryFormat(span, out index);
     #endregion
 }

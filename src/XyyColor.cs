@@ -404,7 +404,7 @@ public struct XyyColor :
     static void IVector3Factory<XyyColor>.ConvertToRgb(Vector3 vector, out RgbColor color) => ConvertToDenormalized(vector, out color);
     static RgbaColor IFactory2<RgbaColor, XyyColor>.Create(XyyColor source) => ConvertToRgba(source);
     static (float, float, float) IFactory2<(float, float, float), XyyColor>.Create(XyyColor source) => ConvertToTuple(source);
-    static bool IParser<XyyColor, float>.TryParse(ReadOnlySpan<float> text, out XyyColor result) => TryCreate(text, out result);
-    bool ISpanSearcher<float>.TryFind(Span<float> span, out int index) => TryWrite(span, out index);
+    static bool IParser<XyyColor, float>.TryFromSpan(ReadOnlySpan<float> text, out XyyColor result) => TryCreate(text, out result);
+    bool ISpanSearcher<float>.TryCopyTo(Span<float> span, out int index) => TryWrite(span, out index);
     #endregion
 }

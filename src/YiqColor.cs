@@ -465,7 +465,7 @@ public partial struct YiqColor : IPercentUnit, IProvider2, ISplittable, IVector3
     static void IVector3Factory<YiqColor>.ConvertToRgb(Vector3 vector, out RgbColor color) => YiqVectorToRgb(vector, out color);
     static RgbaColor IFactory2<RgbaColor, YiqColor>.Create(YiqColor source) => ToRgba(source);
     static (float, float, float) IFactory2<(float, float, float), YiqColor>.Create(YiqColor source) => (((IVector3Tuple)source).Vector.X, ((IVector3Tuple)source).Vector.Y, ((IVector3Tuple)source).Vector.Z);
-    static bool IParser<YiqColor, float>.TryParse(ReadOnlySpan<float> text, out YiqColor result) => TryFromSpan(text, out result);
-    bool ISpanSearcher<float>.TryFind(Span<float> span, out int index) => ToFloatArray(span, out index);
+    static bool IParser<YiqColor, float>.TryFromSpan(ReadOnlySpan<float> text, out YiqColor result) => TryFromSpan(text, out result);
+    bool ISpanSearcher<float>.TryCopyTo(Span<float> span, out int index) => ToFloatArray(span, out index);
     #endregion
 }

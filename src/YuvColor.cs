@@ -367,7 +367,7 @@ public partial struct YuvColor : IPercentUnit, IProvider2, ISplittable, IVector3
     static void IVector3Factory<YuvColor>.ConvertToRgb(Vector3 vector, out RgbColor color) => YuvVectorToRgb(vector, out color);
     static RgbaColor IFactory2<RgbaColor, YuvColor>.Create(YuvColor source) => ToRgba(source);
     static (float, float, float) IFactory2<(float, float, float), YuvColor>.Create(YuvColor source) => (((IVector3Tuple)source).Vector.X, ((IVector3Tuple)source).Vector.Y, ((IVector3Tuple)source).Vector.Z);
-    static bool IParser<YuvColor, float>.TryParse(ReadOnlySpan<float> text, out YuvColor result) => TryFromSpan(text, out result);
-    bool ISpanSearcher<float>.TryFind(Span<float> span, out int index) => ToFloatArray(span, out index);
+    static bool IParser<YuvColor, float>.TryFromSpan(ReadOnlySpan<float> text, out YuvColor result) => TryFromSpan(text, out result);
+    bool ISpanSearcher<float>.TryCopyTo(Span<float> span, out int index) => ToFloatArray(span, out index);
     #endregion
 }

@@ -12,7 +12,7 @@ public interface IThreeComponentMarker :
   ILabeled,
   IBounded2
 {
-    static int IBounded2.Length()
+    static int IBounded2.GetCount()
     => 3;
 }
 
