@@ -12,4 +12,48 @@ public class ValueTypesTests
         Assert.False(TriBool.Unknown.Equals(false));
         Assert.True(TriBool.NotEqualsBool(TriBool.Unknown, true));
     }
+
+    [Fact]
+    public void ByteSizeAndBitRateFormatInTheirUnits()
+    {
+        var size = (ByteSize)1536L;
+        var inv = System.Globalization.CultureInfo.InvariantCulture;
+        Assert.Equal("1.5 KiB", size.Format(SizeUnit.Kibibyte, 1, Option3.IncludeSeparator, inv));
+        Assert.Equal("1536", size.Format(SizeUnit.Byte, 1, Option3.OmitUnit, inv));
+        var rate = (ByteSize)2000L / TimeSpan.FromSeconds(2);
+        Assert.Equal(8000L, BitRate.ToLong(rate));
+        Assert.Equal("1kB", rate.Format(SizeUnit.KiloByte, 1, default, inv));
+    }
+
+    [Fact]
+    public void VersionsParseAndOrder()
+    {
+        Assert.Equal(new MajorMinor(2, 10), MajorMinor.Parse("2,10"));
+        Assert.True(new MajorMinor(2, 9).CompareTo(MajorMinor.Parse("2,10")) < 0);
+        Assert.Equal("2.10", new MajorMinor(2, 10).ToString());
+        Assert.Equal(MajorMinor.Empty, MajorMinor.Parse("x"));
+        var day = new DateOnly(2024, 1, 1);
+        Assert.True(ReleaseVersion.LessThan(new ReleaseVersion(1, 2, day, build: 3), new ReleaseVersion(1, 2, day, build: 4)));
+        Assert.True(ReleaseVersion.GreaterThan(new ReleaseVersion(1, 10, day), new ReleaseVersion(1, 9, day.AddDays(1))));
+    }
+
+    [Fact]
+    public void SortedPairsSortAndOverlap()
+    {
+        var a = new SortedPair<int>(5, 1);
+        Assert.Equal((1, 5), (a.Min, a.Max));
+        Assert.True(SortedPair<int>.Overlap(a, new SortedPair<int>(3, 8)).TryGetValue(out var shared));
+        Assert.Equal((3, 5), (shared.Min, shared.Max));
+        Assert.False(SortedPair<int>.Overlap(a, new SortedPair<int>(6, 8)).TryGetValue(out _));
+    }
+
+    [Fact]
+    public void UnixTimestampRoundTrips()
+    {
+        var when = new DateTime(2024, 2, 29, 12, 30, 15, 250, DateTimeKind.Utc);
+        var stamp = UnixTimestamp.FromDateTime(when);
+        Assert.Equal(1709209815250L, stamp.Milliseconds);
+        Assert.Equal(when, stamp.DateTime);
+        Assert.Equal(stamp, UnixTimestamp.FromBytes(UnixTimestamp.ToBytes(stamp)));
+    }
 }
