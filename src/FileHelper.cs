@@ -409,6 +409,8 @@ public static class EnumDisplay
 
 public interface INamedValue<T0> : ILabelled, IBaseLabel, IValueHolder<T0>, IDisplayable, IPair<T0>, IUniformPair<T0>, IValuePair<T0, T0>, ITuple, IBoundsPair<T0, T0>, IColorChannels<T0>, IBounded2, ISpanSearcher<T0>, IStructuralTuple<T0>
 {
+    string PropertyName { get; }
+
     public string GetPropertyNameOrEmpty() => PropertyName ?? "";
 }
 
