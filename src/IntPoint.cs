@@ -8,9 +8,9 @@ public partial struct IntPoint : IBoundsPair2<int>, IExtents<int>
         this.y = y;
     }
 
-    int IBoundsPair2<int>.Left => x;
+    int IBoundsPair2<int>.Primary => x;
 
-    int IBoundsPair2<int>.Top => y;
+    int IBoundsPair2<int>.Secondary => y;
 
     public static Point ToPoint(IntPoint point) => new Point(point.x, point.y);
 

@@ -1,7 +1,6 @@
 using System.Runtime.InteropServices;
 
 // The fields of IntRect (src/IntRect.cs), laid out as the Win32 RECT.
-[StructLayout(LayoutKind.Sequential)]
 public partial struct IntRect
 {
     private int left;

@@ -20,6 +20,14 @@ public partial struct IntRect : IRectangleBase<int>, IOffsettable<int>, IExtents
 
     public int Width => right - left;
 
+    int IBoundsPair2<int>.Primary => Left;
+
+    int IBoundsPair2<int>.Secondary => Top;
+
+    int IExtentPair<int>.Lead => Width;
+
+    int IExtentPair<int>.Trail => Height;
+
     public override int GetHashCode() =>
         left ^ (top << 13 | top >> 19) ^ (Width << 26 | Width >> 6) ^ (Height << 7 | Height >> 25);
 

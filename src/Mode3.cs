@@ -4,4 +4,7 @@ public enum Mode3 : byte {
     Write = 2,
     Number = 1,
     Progress = 2,
+    NotInitialized = 0,
+    Disposing = 1,
+    Disposed = 2,
 }

@@ -17,6 +17,9 @@ public abstract class WaitableDisposable : DisposableBase, IDefaultProvider<IDis
   public static IDisposable DefaultDisposable()
     => defaultDisposable;
 
+  static IDisposable IDefaultProvider<IDisposable>.Default
+    => DefaultDisposable();
+
   /// <param name="waitable">破棄の完了を別スレッドで待てるようにするか</param>
   protected WaitableDisposable(bool waitable)
   {
