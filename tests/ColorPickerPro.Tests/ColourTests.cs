@@ -1,7 +1,3 @@
-// The colour model files build once the shared value types they rest on (FloatPair, PermissionFlags,
-// EnumHelpers, FormattedTextAttribute, EnumDisplay, TypedNativeBuffer) are in the build; until then
-// these tests are compiled out. Define COLOUR_MODELS (or drop this guard) to run them.
-#if COLOUR_MODELS
 using System.Globalization;
 using System.Numerics;
 using Xunit;
@@ -13,6 +9,28 @@ public class ColourTests
 
     static void Near(float expected, float actual, float tolerance = 1f / 255f) => Assert.InRange(actual, expected - tolerance, expected + tolerance);
 
+    [Fact]
+    public void KnownColoursGoToHslHsvLabAndBack()
+    {
+        foreach (var colour in new[] { Orange, RgbColor.White })
+        {
+            var hsl = HslColor.FromRgbColor(colour);
+            var fromHsv = HsvColor.FromVector(colour).Hwb;
+            var fromLab = LabColor.FromVector(colour).Xyz;
+            foreach (var back in new[] { hsl.Rgb, fromHsv, fromLab })
+            {
+                Near(colour.RedChannel, back.RedChannel); Near(colour.GreenChannel, back.GreenChannel); Near(colour.BlueChannel, back.BlueChannel);
+            }
+        }
+        var orange = HslColor.FromRgbColor(Orange);
+        Near(30f / 360f, orange.Hue); Near(1f, orange.Saturation); Near(0.5f, orange.Lightness);
+        Near(1f, HslColor.FromRgbColor(RgbColor.White).Lightness);
+        Near(0.6705f, LabColor.FromVector(Orange).Lightness, 0.001f);
+    }
+
+#if COLOUR_CONVERSIONS
+    // ColorConversions (and ColorCoordinates, YUV and YIQ among its models) waits for the native buffers
+    // (Memory.cs) and RenderSupport.cs; define COLOUR_CONVERSIONS once they build.
     [Fact]
     public void KnownColoursGoToEveryModelAndBack()
     {
@@ -44,6 +62,11 @@ public class ColourTests
     }
 
     [Fact]
+    public void AnUnknownColourSpaceIsRefused()
+        => Assert.Throws<ArgumentOutOfRangeException>(() => ColorConversions.CreateColorSpace((Stage2)99));
+#endif
+
+    [Fact]
     public void ColoursAreFormattedAndParsedBack()
     {
         Assert.Equal("FF8000", Orange.ToString(ColorFormat2.HexByte, Inv));
@@ -65,8 +88,6 @@ public class ColourTests
         Assert.False(RgbColor.TryParse("1, 0.5", Inv, out _));
         Assert.False(HslColor.TryParse("0.5, x, 0.5", Inv, out _));
         Assert.False(RgbaColor.TryParseString("12", Inv, out _));
-        Assert.Throws<ArgumentOutOfRangeException>(() => ColorConversions.CreateColorSpace((Stage2)99));
         Assert.Throws<ArgumentOutOfRangeException>(() => PackedFormat.GetChannelLayout((FeatureFlags)0x4_0000));
     }
 }
-#endif
