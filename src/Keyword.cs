@@ -97,6 +97,8 @@ public readonly struct Keyword
         }
     }
 
+    string ILabelled.Label => Text;
+
     public bool HasContent
     => Kind != KeywordKind.Unspecified
     || !string.IsNullOrEmpty(text);

@@ -27,4 +27,5 @@ public static class PlatformInfo
         }
     }
     public static bool WindowsVistaOrLater => OperatingSystem.IsWindowsVersionAtLeast(6);
+    public static bool Windows10OrLater => OperatingSystem.IsWindowsVersionAtLeast(10);
 }
