@@ -12,12 +12,12 @@ public interface INativePointerSequence : IPointerHolder, IIndexable<nint>, ILen
     nuint ILengthed<nint, nuint>.Length => Length;
 
     [SpecialName]
-    unsafe nint IInterval<nint>.__n4a56bfcda2ff88673069f369() => (nint)Ptr;
+    unsafe nint IHasStart<nint>.Start => (nint)Ptr;
 
     [SpecialName]
-    unsafe nint IInterval<nint>.__n37999f0b3a4b8a676637e747() => (nint)Ptr + (nint)Length;
+    unsafe nint IEnd<nint>.End => (nint)Ptr + (nint)Length;
 
-    bool ISpanSearcher<nint>.__n9999e8190f2b9e1bdef88ab9(Span<nint> destination, out int written)
+    bool ISpanSearcher<nint>.TryCopyTo(Span<nint> destination, out int written)
     {
         written = 0;
         
@@ -26,8 +26,8 @@ public interface INativePointerSequence : IPointerHolder, IIndexable<nint>, ILen
             return false;
         }
         
-        destination[0] = ((IInterval<nint>)this).zda;
-        destination[1] = ((IInterval<nint>)this).zdb;
+        destination[0] = ((IInterval<nint>)this).Start;
+        destination[1] = ((IInterval<nint>)this).End;
         written = 2;
 
         return true;

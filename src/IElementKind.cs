@@ -1,0 +1,4 @@
+/// <summary>An element type of a native buffer.</summary>
+public interface IElementKind
+{
+}
