@@ -367,6 +367,7 @@ public enum BorderStyle : byte
     [FormattedText("", "", '⌞', default(CodeKind))]
     Rounded = 3,
     All = 4,
+    Mirror = 4,
 }
 
 public enum Phase3 : int
