@@ -75,7 +75,7 @@ public abstract partial class AppLogger : IHostConfiguration, Microsoft.Extensio
         if (e.IsTerminating)
             Environment.ExitCode = ResultCode2.ToInt(ResultCode2.Two);
         else
-            ExitWithCode(ResultCode2.Two);
+            RequestExit(ResultCode2.Two);
     }
 
     public virtual AppPath ProcessIdentity => processIdentity ?? (processIdentity = AppPath.FromNullablePath(Environment.ProcessPath));

@@ -25,7 +25,7 @@ public abstract partial class AppLogger : IHostConfiguration, ILogger
             {
                 sink = settings.FileSink;
                 if (sink.IsEnabled(() => instance.MinimumLevel.GetValueOrDefault() != LogLevel.None
-                                         && instance.Factory.User.Logging.ConsoleLevel < LogLevel.None))
+                                         && instance.Factory.User.Filters.MicrosoftLevel < LogLevel.None))
                 {
                     builder.AddZLoggerConsole(ConfigureConsoleOptions);
                 }
@@ -53,7 +53,7 @@ public abstract partial class AppLogger : IHostConfiguration, ILogger
 
             sink = settings.ErrorSink;
             if (sink.IsEnabled(() => instance.MinimumLevel.GetValueOrDefault() != LogLevel.None
-                                     && instance.Factory.User.Logging.ErrorLevel < LogLevel.None))
+                                     && instance.Factory.User.Filters.SystemLevel < LogLevel.None))
             {
                 LoggerFormatting.AddZLoggerProvider(builder, new Action<CategoryFilterSettings, IServiceProvider>(ConfigureUnusedSink));
             }
@@ -123,12 +123,12 @@ public abstract partial class AppLogger : IHostConfiguration, ILogger
                 prefix.AppendLiteral(Decoder2.Decode(""));
                 prefix.AppendFormatted(4, 0, null);
                 prefix.AppendLiteral("\r\n");
-                formatter.SetPrefixFormatter(prefix, new MessageTemplateFormatter(FormatterConfigurator.Instance.FormatLogLine));
+                formatter.SetPrefixFormatter(prefix, new MessageTemplateFormatter(FormatLogLine));
 
                 var suffix = new MessageTemplateHandler(2, 1);
                 suffix.AppendFormatted(0, 0, null);
                 suffix.AppendLiteral("\r\n");
-                formatter.SetSuffixFormatter(suffix, new MessageTemplateFormatter(FormatterConfigurator.Instance.FormatSuffix));
+                formatter.SetSuffixFormatter(suffix, new MessageTemplateFormatter(FormatSuffix));
             });
 
             int capacity = Options.Logging.Capacity;
@@ -193,7 +193,7 @@ public abstract partial class AppLogger : IHostConfiguration, ILogger
         {
             settings.Filter = (category, level) =>
             {
-                if (LoggingSettings.Instance.DebugSink.GetLevel(category, out bool isDefault) <= level)
+                if (global::LoggingSettings.Instance.DebugSink.GetLevel(category, out bool isDefault) <= level)
                 {
                     if (isDefault)
                     {
@@ -237,7 +237,7 @@ public abstract partial class AppLogger : IHostConfiguration, ILogger
         }
     }
 
-    public void LogCritical(ref ZLoggerCriticalInterpolatedStringHandler message, EventId eventId = default, Exception exception = null, object context = null,
+    public void LogCritical([InterpolatedStringHandlerArgument("")] ref ZLoggerCriticalInterpolatedStringHandler message, EventId eventId = default, Exception exception = null, object context = null,
         [CallerMemberName] string memberName = null, [CallerFilePath] string filePath = null, [CallerLineNumber] int lineNumber = 0)
     {
         logger.ZLog(LogLevel.Critical, eventId, exception, ref message.InnerHandler, context, memberName, filePath, lineNumber);
@@ -266,7 +266,7 @@ public abstract partial class AppLogger : IHostConfiguration, ILogger
         {
             if (!ConsoleHelper.IsConsoleAvailable && Options.UseDialogs)
             {
-                ShowMessage(Decoder2.Decode(""));
+                ConfigureHost(Decoder2.Decode(""));
             }
 
             if (ConsoleHelper.IsConsoleAvailable)
@@ -295,16 +295,16 @@ public abstract partial class AppLogger : IHostConfiguration, ILogger
     {
     }
 
-    public static RefCursor EnterLogScope(string name, string category = null, string suffix = null, string details = null, bool enabled = true,
+    public static RefCursor EnterLogScope(string name = null, string category = null, string suffix = null, string details = null, bool enabled = true,
         ConsoleColor? foreground = null, ConsoleColor? background = null)
     {
         return new RefCursor(ref scopeCounter, true);
     }
 
-    public static CounterScope CreateCounterScope(string name, string category = null, string suffix = null, string details = null, bool enabled = true,
+    public static CounterScope CreateCounterScope(string name = null, string category = null, string suffix = null, string details = null, bool enabled = true,
         ConsoleColor? foreground = null, ConsoleColor? background = null)
     {
-        return new CounterScope(new RefReturnFunc<int>(FormatterConfigurator.Instance.LogCallCountRef), true);
+        return new CounterScope(new RefReturnFunc<int>(LogCallCountRef), true);
     }
 
     public virtual void RequestExit(ResultCode2 code = default, ExportMode mode = default)
@@ -394,7 +394,7 @@ public abstract partial class AppLogger : IHostConfiguration, ILogger
 
         if (storage != 0)
         {
-            ApplyStorage(storage);
+            OnHostCompleted(storage);
         }
     }
 

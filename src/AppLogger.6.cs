@@ -77,7 +77,7 @@ public abstract partial class AppLogger : IHostConfiguration, ILogger
 
     private static bool IsLevelEnabled(string category, LogLevel level)
     {
-        if (LoggingSettings.Instance.DebugSink.GetMinimumLevel(category, out bool overridden) <= level)
+        if (global::LoggingSettings.Instance.DebugSink.GetLevel(category, out bool overridden) <= level)
         {
             if (overridden)
             {
@@ -115,11 +115,11 @@ public abstract partial class AppLogger : IHostConfiguration, ILogger
 
     private static ParseResult GetParseResult(InvocationContext context) => context.ParseResult;
 
-    private async Task InvokeAsync(InvocationContext context, Func<InvocationContext, Task> next)
+    async Task IHostConfiguration.RunDirectiveMiddleware(InvocationContext context, Func<InvocationContext, Task> next)
     {
         using var scope = CreateCounterScope(Decoder2.Decode(""), Decoder2.Decode(""), null, null, true, null, null);
         InvocationContext = context;
-        var proceed = BeginInvocation();
+        var proceed = TryAcquireInstance();
         if (proceed)
         {
             context.BindingContext.AddService<BindingContext>(_ => context.BindingContext);

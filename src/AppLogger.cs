@@ -125,7 +125,7 @@ public abstract partial class AppLogger : IHostConfiguration, Microsoft.Extensio
 		try
 		{
 			if (AppSettings5.ReadFlags(out var location))
-				UseStorageLocation(location);
+				OnHostCompleted(location);
 
 			configuration = CreateConfiguration();
 			ApplyConfiguration(configuration);

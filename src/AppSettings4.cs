@@ -37,6 +37,17 @@ public class AppSettings4 : IEnumeratorSource<AppSettings4> {
 
     public LoggingSettings Logging => loggingSettings ??= new LoggingSettings();
 
+    private CommandLineSettings commandLine;
+    public CommandLineSettings CommandLine => commandLine ??= new CommandLineSettings();
+    public CommandLineSettings Parsing => CommandLine;
+
+    public bool UseDialogs { get; init; } = true;
+    public bool IsDeveloper { get; init; }
+    public bool AllowsDeveloper { get; init; }
+    public bool ConfigFileOptionEnabled { get; init; } = true;
+    public bool EnvironmentOptionEnabled { get; init; } = true;
+    public bool DebugOptionEnabled { get; init; } = true;
+
     private readonly bool isStrict;
     public bool IsStrict => isStrict;
 
@@ -197,6 +208,8 @@ public class LoggingSettings : IEnumeratorSource<LoggingSettings> {
         get => consoleSink;
         set => consoleSink = value;
     }
+
+    public LevelSet Levels => ConsoleSink;
 
     private LevelSet fileSink = LevelSet.FromLevel(Microsoft.Extensions.Logging.LogLevel.Information);
     public LevelSet FileSink {

@@ -24,6 +24,9 @@ public partial class AppSettings5
 
     public virtual MachineSettings GetTransportOptions() => machine;
 
+    /// <summary>The user store: its folders, its revision and its log levels.</summary>
+    public UserSettings RecentFolders => User;
+
     // Starts the stores named in flags afresh: their files are deleted and, once the settings are loaded,
     // their parts are replaced by new default instances.
     private static void ApplyFlags<T0, T1, T2, T3>(StorageLocation flags) where T0 : AppSettings5, IInitializable2, new() where T1 : UserSettings, IInitializable2, new() where T2 : RoamingSettings, IInitializable2, new() where T3 : MachineSettings, IInitializable2, new()
@@ -90,6 +93,9 @@ public partial class UserSettings
     private DirectoryEntry primaryFolder;
     private DefaultLogLevels filters;
     private OrdinalInstanceDictionary<ValueEntry<string>> folderOverrides;
+
+    /// <summary>The log levels of the user store (<see cref="Filters"/>).</summary>
+    public DefaultLogLevels LogLevels => Filters;
 
     public static void Initialize()
     {

@@ -57,6 +57,8 @@ public enum SyncState : int {
     Idle = 0,
     Syncing = 6,
     Resuming = 7,
+    Settings = 8,
+    Synchronized = 9,
 }
 
 public enum StepKind : int {

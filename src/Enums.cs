@@ -187,6 +187,10 @@ public enum ExportMode : int
     Triple = 4,
     Enabled = 8,
     Suppressed = 16,
+    Cancelable = 32,
+    Immediate = 64,
+    Restarting = 128,
+    Force = 256,
 }
 
 public enum StorageLocation : int

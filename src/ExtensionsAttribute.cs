@@ -210,7 +210,7 @@ public abstract class CommandHostBase {
             CoreHelpers.FillDictionary<CliCommandBase, string, CliCommandBase, CaseOptionDictionary<CliCommandBase>>(
                 commandModels, cmdSource, command => command.FullName,
                 CommonDelegates.DelegateCache<CliCommandBase>.Identity,
-                throwOnMissing ? Stage.Throw : Stage.None);
+                throwOnMissing ? Stage.Ignore : Stage.First);
         }
 
         var specifiedOptionModels = new CaseOptionDictionary<System.CommandLine.Command>(true);

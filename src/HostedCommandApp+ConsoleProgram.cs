@@ -6,7 +6,7 @@ using System.Threading.Tasks;
 using Microsoft.Extensions.Hosting;
 
 public abstract partial class HostedCommandApp {
-	protected override Task<int> Main(ParseResult parseResult, IConsole console, CancellationToken cancellationToken) {
+	protected override Task<int> InvokeAsync(ParseResult parseResult, IConsole console, CancellationToken cancellationToken) {
 		RefCursor scope = EnterLogScope(Decoder2.Decode(""), Decoder2.Decode(""), null, null, true, null, null);
 
 		try
@@ -14,7 +14,7 @@ public abstract partial class HostedCommandApp {
 			if(HasHostedServices)
 				return TaskHelpers.FromResult(0);
 
-			return base.Main(parseResult, console, cancellationToken);
+			return base.InvokeAsync(parseResult, console, cancellationToken);
 		}
 		finally {
 			scope.Exit();

@@ -37,7 +37,7 @@ public abstract partial class HostedCommandApp : AppLogger {
 
 	protected HostedCommandApp(string[] args, HostingSettings config, SyncState appState = default) : base(args, config, appState) => instance = this;
 
-	public override HostingSettings ConfigurationData => configuration ?? (configuration = (HostingSettings)(object)base.Options);
+	public override HostingSettings Options => configuration ?? (configuration = (HostingSettings)(object)base.Options);
 
 	public static bool IsStarted => host is not null && isStarted;
 
@@ -84,7 +84,7 @@ public abstract partial class HostedCommandApp : AppLogger {
 		RefCursor scope = EnterLogScope(Decoder2.Decode(""), Decoder2.Decode(""), null, null, true, null, null);
 
 		try {
-			HostBuilderAdapter hostBuilder = new(HostBuilderFactory.Create(), StandardOutput);
+			HostBuilderAdapter hostBuilder = new(HostEnvironment.CreateHostingEnvironment(), AppConfiguration);
 
 			ConfigureHostBuilder(hostBuilder);
 
@@ -182,6 +182,8 @@ public abstract partial class HostedCommandApp : AppLogger {
 	}
 
 	protected virtual void OnStopping() { }
+
+	protected virtual void ConfigureServices(HostBuilderContext context, IServiceCollection services) { }
 
 	protected virtual void OnHostStarting(IHost startingHost) {
 		RefCursor scope = EnterLogScope(Decoder2.Decode(""), Decoder2.Decode(""), null, null, true, null, null);
@@ -369,7 +371,7 @@ public abstract partial class HostedCommandApp : AppLogger {
 
 	public override void RequestExit(ResultCode2 returnCode = default, ExportMode behaviour = default) => Terminate(returnCode, behaviour);
 
-	protected override void OnExitApplication(object sender, ErrorInfo2 context) {
+	protected override void OnUnhandledException(object sender, ErrorInfo2 context) {
 		RefCursor scope = EnterLogScope(Decoder2.Decode(""), Decoder2.Decode(""), null, null, true, null, null);
 
 		try {
@@ -392,7 +394,7 @@ public abstract partial class HostedCommandApp : AppLogger {
 				}
 			}
 			else
-				base.OnExitApplication(sender, context);
+				base.OnUnhandledException(sender, context);
 		}
 		finally {
 			scope.Exit();

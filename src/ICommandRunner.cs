@@ -30,7 +30,7 @@ public interface ICommandRunner : IInvocable {
 
     bool IsRoot => false;
 
-    Task<int> RunWithConsoleAsync(ParseResult parseResult, IConsole console, CancellationToken cancellationToken) {
+    Task<int> IInvocable.__n560eadc08b3e74d33891c126(ParseResult parseResult, IConsole console, CancellationToken cancellationToken) {
         using var try_catch_scope = AppLogger.EnterLogScope();
         OnParsed(parseResult, console);
         Current = this;

@@ -10,4 +10,8 @@ public enum ProcessState
     Running,
 
     Stopped,
+
+    Shared,
+
+    Exclusive,
 }

@@ -14,6 +14,12 @@ public ref struct RefCursor {
             _value++;
     }
 
+    public void Exit() => Dispose();
+
+    public void Release() => Dispose();
+
+    public void End() => Dispose();
+
     public void Dispose() {
         if (_flag)
             System.Threading.Interlocked.Decrement(ref _value);

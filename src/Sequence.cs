@@ -18,4 +18,10 @@ public enum Sequence : int
     Fourth = 3,
 
     All = 7,
+
+    Declared = 1,
+
+    Referenced = 2,
+
+    Custom = 4,
 }

@@ -5,4 +5,9 @@ public enum Tier : int {
     Primary = 3,
     Secondary = 4,
     Fallback = 5,
+    Auto = 0,
+    Default = 7,
+    Silent = 8,
+    Standard = 9,
+    Active = 10,
 }

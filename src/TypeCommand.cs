@@ -30,9 +30,9 @@ public class TypeCommand : CommandBase
     {
         Type invokerType = typeof(HandlerInvoker<>).MakeGenericType(CommandType);
         Delegate handler = null;
-        bool isAsync = TypeHelper.Implements(CommandType, typeof(IAsyncExecutableCommand<int>)) || TypeHelper.Implements(CommandType, typeof(ICommandHandler));
-        bool isSync = !isAsync && TypeHelper.Implements(CommandType, typeof(IExecutableCommand<int>)) || TypeHelper.Implements(CommandType, typeof(IInvocableCommand));
-        if (TypeHelper.IsConstructible(CommandType))
+        bool isAsync = TypeHelpers.IsAssignableTo(CommandType, typeof(IAsyncExecutable<int>)) || TypeHelpers.IsAssignableTo(CommandType, typeof(IInvocable));
+        bool isSync = !isAsync && TypeHelpers.IsAssignableTo(CommandType, typeof(IExecutable<int>)) || TypeHelpers.IsAssignableTo(CommandType, typeof(ICommandHandler2));
+        if (TypeHelpers.IsConstructible(CommandType))
         {
             if (isAsync)
             {
@@ -64,13 +64,13 @@ public class TypeCommand : CommandBase
 
     public static IEnumerable<(PropertyInfo, ArgumentAttribute)> GetOrderedArguments(Type type)
     {
-        return AttributeHelper.GetAttributedProperties<ArgumentAttribute>(type, true, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase)
+        return PropertyReflection.GetPropertyAttributeValues<ArgumentAttribute>(type, true, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase)
             .OrderBy(item => item.Item2.Order);
     }
 
     public static IEnumerable<(PropertyInfo, OptionAttribute)> GetOrderedOptions(Type type)
     {
-        return AttributeHelper.GetAttributedProperties<OptionAttribute>(type, true, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase)
+        return PropertyReflection.GetPropertyAttributeValues<OptionAttribute>(type, true, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase)
             .OrderBy(item => item.Item1.Name);
     }
 
@@ -136,11 +136,11 @@ public class TypeCommand : CommandBase
             {
                 return -1;
             }
-            if (command is IExecutableCommand<int> executable)
+            if (command is IExecutable<int> executable)
             {
                 return executable.Execute();
             }
-            if (command is IInvocableCommand invocable)
+            if (command is ICommandHandler2 invocable)
             {
                 return invocable.Invoke(parseResult, console);
             }
@@ -158,13 +158,13 @@ public class TypeCommand : CommandBase
             {
                 return Task.FromResult(-1);
             }
-            if (command is IAsyncExecutableCommand<int> executable)
+            if (command is IAsyncExecutable<int> executable)
             {
                 return executable.ExecuteAsync(cancellationToken);
             }
-            if (command is ICommandHandler handler)
+            if (command is IInvocable handler)
             {
-                return handler.InvokeAsync(parseResult, console, cancellationToken);
+                return handler.__n560eadc08b3e74d33891c126(parseResult, console, cancellationToken);
             }
             throw new InvalidOperationException();
         }

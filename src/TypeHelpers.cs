@@ -10,6 +10,9 @@ public static class TypeHelpers
 	public static bool IsConstructedOf(Type type, Type genericDefinition)
 		=> type.IsConstructedGenericType && type.GetGenericTypeDefinition() == genericDefinition;
 
+	public static bool IsConstructible(Type type)
+		=> type is { IsAbstract: false, IsInterface: false } && type.GetConstructor(Type.EmptyTypes) != null;
+
 	public static bool IsAssignableTo(Type? type, Type? target)
 	{
 		if (type is not null)

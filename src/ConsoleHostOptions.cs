@@ -1,0 +1,4 @@
+// The console host's options, looked up among the host's services (HostedCommandApp.ConsoleOptions).
+public class ConsoleHostOptions
+{
+}
