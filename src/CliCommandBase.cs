@@ -5,6 +5,10 @@ using System.CommandLine;
 // subclasses add its members and its handler.
 public abstract class CliCommandBase
 {
+    protected CliCommandBase()
+    {
+    }
+
     protected CliCommandBase(CommandAttribute attribute)
     {
         Attribute = attribute;

@@ -6,4 +6,5 @@ public abstract class LoggingHandlerBase: DataEntity, IInvocable {
     }
     protected LoggingHandlerBase() {
     }
+    public abstract Task<int> __n560eadc08b3e74d33891c126(System.CommandLine.Parsing.ParseResult parseResult, System.CommandLine.IConsole console, CancellationToken cancellationToken);
 }
