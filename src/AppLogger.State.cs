@@ -37,7 +37,6 @@ public abstract partial class AppLogger
     private ConfigurationManager configuration;
     private AppHostEnvironment hostEnvironment;
     private protected IDisposable disposableHost;
-    private int exitCode;
     private AppSettings5 factory;
     private ValueSettingBase host;
     private bool isBound;
@@ -45,11 +44,9 @@ public abstract partial class AppLogger
     private string tag;
     private LogLevel? minimumLevelOverride;
     private string categoryFilter;
-    private bool hasKnownRoot;
     private AppPath processIdentity;
     private DisplayItem productInfo;
     private Version assemblyVersion;
-    private bool? isEnabledOverride;
     private bool isLoaded;
     private bool isPromptEnabled;
     private bool? cachedPromptEnabled;
@@ -58,17 +55,15 @@ public abstract partial class AppLogger
     private bool isStrict;
     private ulong flags;
     private SingleInstanceLock instanceLock;
-    private bool isDuplicateInstance;
+    private bool? isDuplicateInstance;
     private StorageLocation primaryTarget;
     private StorageLocation secondaryTarget;
     private string label;
     private Tier? cachedLevel;
     private int? consoleOverride;
     private bool consoleChecked;
-    private SyncState sourceKind;
     private bool? cachedFlag;
     private bool outputFlag;
-    private bool settingsPathFixed;
     private string resolvedSettingsPath;
     private bool? settingsPathFound;
 
@@ -77,6 +72,16 @@ public abstract partial class AppLogger
     private static UnixTimestamp startedAt => startTime;
 
     private bool isConfigured => isBound;
+
+    private bool settingsPathFixed => isBound;
+
+    private SyncState sourceKind => mode;
+
+    private bool hasKnownRoot => isBound;
+
+    private bool? isEnabledOverride => isDuplicateInstance;
+
+    private int? exitCode => consoleOverride;
 
     public bool IsInitialized => isBound;
 
