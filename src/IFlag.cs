@@ -5,7 +5,7 @@ using System.Text.Json.Serialization;
 
 public interface IFlag : IToggleable
 {
-    [JsonPropertyName(p.zdw)]
+    [JsonPropertyName("")]
     bool Flagged { get; set; }
 
     [SpecialName]

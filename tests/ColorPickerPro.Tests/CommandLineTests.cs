@@ -12,28 +12,37 @@ public class CommandLineTests
     public class HostOptionsModel
     {
         [CliOption("--level", "-l", "")]
-        public string MinimumLevel { get; set; }
+        public Microsoft.Extensions.Logging.LogLevel? MinimumLevel { get; set; }
 
         [CliOption("--quiet", "", "")]
         public bool IsQuiet { get; set; }
     }
 
-    [Fact]
-    public void ParsedOptionsAreBoundIntoTheHostObjectByMemberName()
-    {
-        var root = new RootCommand();
-        foreach (var property in typeof(HostOptionsModel).GetProperties())
-        {
-            var attribute = (CliOption)Attribute.GetCustomAttribute(property, typeof(CliOption));
-            root.AddOption(new Option(attribute.Arguments, null, property.PropertyType) { Name = property.Name });
-        }
-        var result = root.Parse("-l Debug --quiet --unknown");
-        var model = new HostOptionsModel();
-        new ModelBinderCache(typeof(HostOptionsModel)).qzr(model, new BindingContext(result));
+    public static int Add(int first, [CliOption("--step", "", "")] int step = 1) => first + step;
 
-        Assert.Equal("Debug", model.MinimumLevel);
+    [Fact]
+    public void TheHostsOptionsAreParsedAndBoundIntoItByMemberName()
+    {
+        var root = new RootCommand { TreatUnmatchedTokensAsErrors = false };
+        var type = typeof(HostOptionsModel);
+        TypeCommandBuilder.AddPropertySymbols(root, TypeCommandBuilder.GetOrderedArgumentProperties(type), TypeCommandBuilder.GetOrderedOptionProperties(type), true);
+        var result = root.Parse("-l Debug --IsQuiet --unknown");
+        var model = new HostOptionsModel();
+        new ModelBinderCache(type).UpdateInstance<object>(model, new BindingContext(result));
+
+        Assert.Equal(Microsoft.Extensions.Logging.LogLevel.Debug, model.MinimumLevel);
         Assert.True(model.IsQuiet);
         Assert.Equal(new[] { "--unknown" }, result.UnmatchedTokens);
+    }
+
+    [Fact]
+    public void ACommandMethodRunsWithItsArgumentAndOptions()
+    {
+        var root = new RootCommand();
+        root.AddCommand(CliCommandBase.GetCommand(new MethodCommandBuilder(typeof(CommandLineTests).GetMethod(nameof(Add)), new CommandAttribute { Label = "add" })));
+
+        Assert.Equal(5, root.Invoke("add 2 --step 3"));
+        Assert.Equal(3, root.Invoke("add 2"));
     }
 
     [Theory]
