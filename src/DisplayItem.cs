@@ -8,4 +8,5 @@ public class DisplayItem(string name, string label, string suffix = null, string
     public string Suffix { get; } = suffix;
 
     public string Description { get; } = description;
+    public PackageSpec Spec { get; init; }
 }
