@@ -9,14 +9,6 @@ public interface IItemList<T>
     int Index { get; }
 }
 
-/// <summary>A collection items can be removed from.</summary>
-public interface IRemovableCollection<T>
-{
-    void Clear();
-
-    bool Remove(T item);
-}
-
 // Obfuscated bases of the cursor and chain interfaces; no members are used.
 public interface aio<T>
 {

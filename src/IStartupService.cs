@@ -14,4 +14,5 @@ public enum DisplayModeKind
 {
     None = 0,
     Deferred = 1,
+    Aero,
 }

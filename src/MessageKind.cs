@@ -47,7 +47,3 @@ public enum ReferenceKind
     Consult,
 }
 
-public enum RequestKind
-{
-    Default,
-}
