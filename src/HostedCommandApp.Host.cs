@@ -3,8 +3,8 @@ using System.Linq;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 
-// Builds the generic host for the invocation: the invocation's services, the plugins' and the subclasses' services,
-// then the lifetime hooks (PrepareHost).
+// Builds the generic host for the invocation: the invocation's services, the service that runs a command's runner
+// (CommandHostService), the plugins' and the subclasses' services, then the lifetime hooks (PrepareHost).
 public abstract partial class HostedCommandApp
 {
 	private void ConfigureHost(InvocationContext context, IServiceCollection services) {
@@ -15,6 +15,7 @@ public abstract partial class HostedCommandApp
 			builder.ConfigureServices((hostContext, hostServices) => {
 				foreach(ServiceDescriptor descriptor in services ?? Enumerable.Empty<ServiceDescriptor>())
 					hostServices.Add(descriptor);
+				hostServices.AddHostedService<CommandHostService>();
 				OnHostServicesConfiguring(hostContext, hostServices);
 				ConfigureAppConfiguration(hostContext, hostServices);
 				ConfigureServices(hostContext, hostServices);
