@@ -3,9 +3,9 @@
 public enum CodeKind2 : int
 {
     [FormattedText("", "", "", '\u200B', "", "", "", default(CodeKind))]
-    Code0 = 0,
+    None = 0,
     [FormattedText("", "", "", '\u200B', "", "", "", default(CodeKind))]
-    Code1 = 1,
+    Number = 1,
     [FormattedText("", "", "", '\u200B', "", "", "", default(CodeKind))]
     Code2 = 2,
     [FormattedText("", "", "", '\u200B', "", "", "", default(CodeKind))]
@@ -47,9 +47,9 @@ public enum CodeKind2 : int
     [FormattedText("", "", "", '\u200B', "", "", "", default(CodeKind))]
     Code76,
     [FormattedText("", "", "", '\u200B', "", "", "", default(CodeKind))]
-    Code160 = 0b1010_0000,
+    Pixel = 0b1010_0000,
     [FormattedText("", "", "", '\u200B', "", "", "", default(CodeKind))]
-    Code161,
+    ScaledPixel,
     [FormattedText("", "", "", '\u200B', "", "", "", default(CodeKind))]
     Code162,
     [FormattedText("", "", "", '\u200B', "", "", "", default(CodeKind))]
