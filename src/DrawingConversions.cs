@@ -8,6 +8,9 @@ public static partial class DrawingConversions
 
     public static Rectangle ToRectangleAt(Size size, int x, int y) => new Rectangle(x, y, size.Width, size.Height);
 
+    /// <summary>Whether a bitmap of the size can be made (both sides positive); a stretched image needs the same.</summary>
+    public static bool ValidateSize(Size size, bool stretch) => size.Width > 0 && size.Height > 0;
+
     /// <summary>
     /// Scales <paramref name="size"/> to fit in <paramref name="maxWidth"/> × <paramref name="maxHeight"/>
     /// keeping its aspect ratio, and no smaller than <paramref name="minWidth"/> × <paramref name="minHeight"/>.

@@ -1,5 +1,5 @@
 /// <summary>A pixel layout with channels of type TChannel (the LockedBitmap version calls it INativeModeDefine).</summary>
-public interface IPixelFormatValue<TSelf, TChannel> : INativeModeDefine<TSelf, TChannel>
+public interface IPixelFormatValue<TSelf, TChannel> : INativeModeDefine<TSelf, TChannel>, IElementKind
 {
 }
 

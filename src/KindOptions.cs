@@ -16,7 +16,7 @@ public class KindOptions : EnumValueHolder<KindOptions.ElementKind>
 		/// The values are fixed at 0 to 9, so renumbering changes what is stored under each slot.
 		/// </summary>
 		Slot0 = 0,
-		Slot1 = 1,
+		Pixel = 1,
 		Slot2 = 2,
 		Slot3 = 3,
 		Slot4 = 4,

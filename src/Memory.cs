@@ -125,6 +125,14 @@ public struct NativeBuffer3 : INativePointerSequence, IPointerHolder, IIndexable
 
     public bool IsEmpty => Count2 <= 0 || Step <= 0;
 
+    int IBounds<int>.Min => Step;
+
+    int IBounds<int>.Max => Count;
+
+    int IExtents<int>.Start => Column;
+
+    int IExtents<int>.End => Row;
+
     public int Advance
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -135,9 +143,9 @@ public struct NativeBuffer3 : INativePointerSequence, IPointerHolder, IIndexable
 
     nuint ILengthed<nint, nuint>.Length => (nuint)ByteLength;
 
-    unsafe nint IInterval<nint>.Start => (nint)Pointer;
+    unsafe nint IHasStart<nint>.Start => (nint)Pointer;
 
-    unsafe nint IInterval<nint>.End => (nint)Pointer + (nint)ByteLength;
+    unsafe nint IEnd<nint>.End => (nint)Pointer + (nint)ByteLength;
 
     int ITuple.Length => 2;
 
@@ -255,6 +263,27 @@ public partial struct TypedNativeBuffer<T0, T1> : INativePointerSequence, IPoint
     {
     }
 
+    /// <summary>The part of <paramref name="view"/> within <paramref name="bounds"/> (all of it when null); when strict, bounds outside the view throw.</summary>
+    public unsafe TypedNativeBuffer(NativeLayoutRef<T0> view, RectangleValue<int>? bounds, bool strict)
+    {
+        RectangleValue<int> clipped = TransformFactory.Clip<NativeLayoutRef<T0>, int>(view, bounds, strict, KindOptions.ElementKind.Pixel);
+        Column = clipped.X;
+        Row = clipped.Y;
+        Step = clipped.Width;
+        Count = clipped.Height;
+        Header = view.Rows;
+        _headerPart1 = view.Cols;
+        _stride = view.Capacity;
+        _headerPart2 = view.Offset;
+        _layout = view.Flags;
+        _start = view.ElementAddress;
+        _offset = _stride - Step * sizeof(T0);
+        _left = clipped.X;
+        _top = clipped.Y;
+        _flags = DefaultOptions;
+        _origin = (T0*)((byte*)_start + (long)_stride * Row) + Column;
+    }
+
     public int Column2 => Column;
 
     public int Row2 => Row;
@@ -311,13 +340,21 @@ public partial struct TypedNativeBuffer<T0, T1> : INativePointerSequence, IPoint
 
     public bool IsEmpty => Count2 <= 0 || Step <= 0;
 
+    int IBounds<int>.Min => Step;
+
+    int IBounds<int>.Max => Count;
+
+    int IExtents<int>.Start => Column;
+
+    int IExtents<int>.End => Row;
+
     nuint INativePointerSequence.Length => (nuint)ByteLength;
 
     nuint ILengthed<nint, nuint>.Length => (nuint)ByteLength;
 
-    unsafe nint IInterval<nint>.Start => (nint)Origin2;
+    unsafe nint IHasStart<nint>.Start => (nint)Origin2;
 
-    unsafe nint IInterval<nint>.End => (nint)Origin2 + (nint)ByteLength;
+    unsafe nint IEnd<nint>.End => (nint)Origin2 + (nint)ByteLength;
 
     int ITuple.Length => 2;
 
@@ -444,7 +481,7 @@ public ref struct BitmapCanvas
     private readonly Bitmap? _bitmap;
     private readonly Image? _image;
 
-    public BitmapCanvas(int width, int height, in ImageOptions options, Image? source = null, Padding2 mode = Padding2.Align | Padding2.ResolutionFromSource | Padding2.CreateOnlySpecifiedFormat, PixelFormat pixelFormat = PixelFormat.Format32bppArgb)
+    public BitmapCanvas(int width, int height, scoped in ImageOptions options, Image? source = null, Padding2 mode = Padding2.Align | Padding2.ResolutionFromSource | Padding2.CreateOnlySpecifiedFormat, PixelFormat pixelFormat = PixelFormat.Format32bppArgb)
         : this(in options, source)
     {
         Size size = new Size(width, height);
@@ -486,7 +523,7 @@ public ref struct BitmapCanvas
         ApplyResolution(in options, source, mode);
     }
 
-    private BitmapCanvas(in ImageOptions options, Image? source = null)
+    private BitmapCanvas(scoped in ImageOptions options, Image? source = null)
     {
         _image = source;
         _ownsImage = options.OwnsImage;

@@ -107,7 +107,7 @@ public static class ImageEffects
         return Rectangle.Empty;
     }
 
-    public static LockedBitmap<T0, T1> LockBitmap<T0, T1>(Bitmap img, Rectangle? rectangle = null, ImageLockMode lockMode = ImageLockMode.ReadWrite, bool releaseOnException = false) where T0 : unmanaged, IPixelFormatValue<T0, T1>, IChannelValue<T1> where T1 : unmanaged, INumber<T1>, IMinMaxValue<T1>
+    public static LockedBitmap<T0, T1> LockBitmap<T0, T1>(Bitmap img, Rectangle? rectangle = null, ImageLockMode lockMode = ImageLockMode.ReadWrite, bool releaseOnException = false) where T0 : unmanaged, IPixel<T0, T1> where T1 : unmanaged, INumber<T1>, IMinMaxValue<T1>
     {
         return new LockedBitmap<T0, T1>(img, rectangle, lockMode, releaseOnException);
     }

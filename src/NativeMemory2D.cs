@@ -5,7 +5,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Text;
 
-public unsafe ref struct PointerSliceEnumerator<T> : IEnumerator<PointerSegment<T>>, IEnumerator, IDisposable, INativePointerSequence, IPointerHolder, IIndexable<nint>, ILengthed<nint, nuint>, IInterval<nint>, IUniformPair<nint>, IValuePair<nint, nint>, ITuple, IBoundsPair<nint, nint>, IColorChannels<nint>, IBounded2, ISpanSearcher<nint>, IHasStart<nint>, IStartable<nint>, IEnd<nint>, Checkable, IAddressable, IBounds<int>, IOffsettable<int>, IExtents<int> where T : struct, IElementKind {
+public unsafe ref struct PointerSliceEnumerator<T> : IEnumerator<PointerSegment<T>>, IEnumerator, IDisposable, INativePointerSequence, IPointerHolder, IIndexable<nint>, ILengthed<nint, nuint>, IInterval<nint>, IUniformPair<nint>, IValuePair<nint, nint>, ITuple, IBoundsPair<nint, nint>, IColorChannels<nint>, IBounded2, ISpanSearcher<nint>, IHasStart<nint>, IStartable<nint>, IEnd<nint>, Checkable, IAddressable, IBounds<int>, IOffsettable<int>, IExtents<int> where T : unmanaged, IElementKind {
     private readonly int _rowCount;
     private readonly int _colCount;
     private readonly int _row;
@@ -39,18 +39,49 @@ public unsafe ref struct PointerSliceEnumerator<T> : IEnumerator<PointerSegment<
 
     bool Checkable.IsEmpty => _row == _rowCount || _stride == _colCount;
 
-    int IExtents<int>.Width => _row;
-    int IExtents<int>.Height => _stride;
+    int IExtents<int>.Start => _row;
+    int IExtents<int>.End => _stride;
+    int IBounds<int>.Min => _rowCount;
+    int IBounds<int>.Max => _colCount;
+
+    /// <summary>Walks the rows of <paramref name="bounds"/> in <paramref name="view"/>, every <paramref name="rowStep"/>-th row, bottom up when <paramref name="reverse"/>.</summary>
+    public PointerSliceEnumerator(NativeLayoutRef<T> view, RectangleValue<int> bounds, int columnStep, int rowStep, bool reverse) {
+        _rowCount = bounds.Y + bounds.Height;
+        _colCount = bounds.X + bounds.Width;
+        _row = bounds.Y;
+        _stride = bounds.X;
+        _spareA = columnStep;
+        _spareB = reverse ? -rowStep : rowStep;
+        _dimension = view.Capacity;
+        _lifecycle = view.Flags;
+        Origin = view.ElementAddress;
+        Position = reverse ? _rowCount - 1 : _row;
+        _pointer = null;
+        _column = bounds.X;
+        _rowOffset = bounds.Width;
+    }
+
+    private int CurrentRow => (int)(((byte*)_pointer - (byte*)Origin) / _dimension);
+
+    public bool MoveNext() {
+        _pointer = _pointer == null ? (T*)((byte*)Origin + (long)Position * _dimension) : (T*)((byte*)_pointer + (long)_spareB * _dimension);
+        int row = CurrentRow;
+        return _dimension > 0 && row >= _row && row < _rowCount;
+    }
+
+    public void Reset() => _pointer = null;
+
+    bool IInterval<nint>.IsPoint() => SpanLength == 0;
 
     private long SpanLength => (long)DimensionIndex * (long)RemainingCols - Position;
 
     nuint INativePointerSequence.Length => (nuint)SpanLength;
     nuint ILengthed<nint, nuint>.Length => (nuint)SpanLength;
 
-    nint IInterval<nint>.Start => (nint)Origin;
+    nint IHasStart<nint>.Start => (nint)Origin;
     nint IValuePair<nint, nint>.Item1 => (nint)Origin;
     nint IStartable<nint>.Beginning => (nint)Origin;
-    nint IInterval<nint>.End => (nint)Origin + (nint)SpanLength;
+    nint IEnd<nint>.End => (nint)Origin + (nint)SpanLength;
     nint IValuePair<nint, nint>.Item2 => (nint)Origin + (nint)SpanLength;
 
     int ITuple.Length => 2;
@@ -97,6 +128,9 @@ public struct StridedLayout : IBounds<int>, Checkable, IAddressable, IEquatable<
     public SizeValue<int> Shape => _size;
     public int StorageLength => _stride;
     public int StorageOffset => _z;
+    int IBounds<int>.Min => RowCount;
+    int IBounds<int>.Max => ColCount;
+    bool Checkable.IsEmpty => IsDegenerate;
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public int StepBack(int x) => StorageLength - (x * RowStride);
@@ -185,6 +219,16 @@ public unsafe partial struct PackedLayout<T> : IBounds<int>, Checkable, IAddress
 
     public int Capacity => _stride;
     public int Offset => _bounds;
+    int IBounds<int>.Min => Rows;
+    int IBounds<int>.Max => Cols;
+    bool Checkable.IsEmpty => IsDegenerate;
+
+    public PackedLayout(int rows, int cols, int capacity) {
+        _width = rows;
+        _height = cols;
+        _stride = capacity;
+        _bounds = 0;
+    }
 
     public long TotalSpan => ((long)Capacity) * ((long)Cols);
     public int Padding { get; }
@@ -295,6 +339,12 @@ public unsafe struct NativeLayout : INativePointerSequence, IPointerHolder, IInd
     public int SpareC => _stride;
     public int SpareD => _bounds;
     public Lifecycle Flags => _lifecycle;
+    int IBounds<int>.Min => SpareA;
+    int IBounds<int>.Max => SpareB;
+    bool Checkable.IsEmpty => IsDegenerate;
+
+    /// <summary>The padding at the end of a row when only <paramref name="width"/> elements of it are used.</summary>
+    public int GetOffset(int width) => SpareC - width * RowStride;
 
     public byte* DataPointer => _ptr;
     public nint DataAddress => (nint)DataPointer;
@@ -310,8 +360,8 @@ public unsafe struct NativeLayout : INativePointerSequence, IPointerHolder, IInd
 
     nuint INativePointerSequence.Length => (nuint)(TotalSpan);
     nuint ILengthed<nint, nuint>.Length => (nuint)(TotalSpan);
-    nint IInterval<nint>.Start => (nint)DataPointer;
-    nint IInterval<nint>.End => (nint)DataPointer + (nint)TotalSpan;
+    nint IHasStart<nint>.Start => (nint)DataPointer;
+    nint IEnd<nint>.End => (nint)DataPointer + (nint)TotalSpan;
     object? ITuple.this[int index] => index switch { 1 => (nint)DataPointer + (nint)TotalSpan, 0 => (nint)DataPointer, _ => null };
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
@@ -361,6 +411,18 @@ public unsafe partial struct NativeLayoutRef<T> : INativePointerSequence, IPoint
     public int Capacity => _capacity;
     public int Offset => _offset;
     public Lifecycle Flags => _flags;
+    int IBounds<int>.Min => Rows;
+    int IBounds<int>.Max => Cols;
+    bool Checkable.IsEmpty => IsDegenerate;
+
+    public NativeLayoutRef(T* pointer, int rows, int cols, int capacity, Lifecycle flags = default) {
+        _rows = rows;
+        _cols = cols;
+        _capacity = capacity;
+        _offset = 0;
+        _flags = flags;
+        _pointer = pointer;
+    }
 
     public T* ElementAddress => _pointer;
     public byte* BytePointer => (byte*)ElementAddress;
@@ -375,8 +437,8 @@ public unsafe partial struct NativeLayoutRef<T> : INativePointerSequence, IPoint
 
     nuint INativePointerSequence.Length => (nuint)TotalSpan;
     nuint ILengthed<nint, nuint>.Length => (nuint)TotalSpan;
-    nint IInterval<nint>.Start => (nint)BytePointer;
-    nint IInterval<nint>.End => (nint)BytePointer + (nint)TotalSpan;
+    nint IHasStart<nint>.Start => (nint)BytePointer;
+    nint IEnd<nint>.End => (nint)BytePointer + (nint)TotalSpan;
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public void Deconstruct(out int rows, out int cols, out int capacity, out int offset, out T* pointer) {

@@ -214,7 +214,7 @@ public static class GraphicsHelpers
 
 // Native Bitmap access wrapper
 public sealed class LockedBitmap<TMode, TCast> : PinnedBuffer<TMode, TCast>, INativePointerSequence, IPointerHolder, IIndexable<nint>, ILengthed<nint, nuint>, IInterval<nint>, IUniformPair<nint>, IValuePair<nint, nint>, ITuple, IBoundsPair<nint, nint>, IColorChannels<nint>, IBounded2, ISpanSearcher<nint>, IHasStart<nint>, IStartable<nint>, IEnd<nint>, Checkable, IAddressable, IBounds<int>, IOffsettable<int>, IExtents<int>, IDisplayable, IDisposable, IResourceOwner<Bitmap>
-where TMode : unmanaged, INativeModeDefine<TMode, TCast>, INativeModeCast<TCast> where TCast : unmanaged, System.Numerics.INumber<TCast>, System.Numerics.IMinMaxValue<TCast>
+where TMode : unmanaged, IPixel<TMode, TCast> where TCast : unmanaged, System.Numerics.INumber<TCast>, System.Numerics.IMinMaxValue<TCast>
 {
     // Wrapper managed resource
     private readonly BitmapData data;
@@ -229,6 +229,36 @@ where TMode : unmanaged, INativeModeDefine<TMode, TCast>, INativeModeCast<TCast>
     {
         get { return data; }
     }
+
+    /// <summary>Locks the pixels of <paramref name="bitmap"/> within <paramref name="rectangle"/> (all of it when null) in the pixel format of <typeparamref name="TMode"/>; when locking fails and <paramref name="releaseOnException"/> is set, the bitmap is disposed.</summary>
+    public LockedBitmap(Bitmap bitmap, Rectangle? rectangle = null, ImageLockMode lockMode = ImageLockMode.ReadWrite, bool releaseOnException = false)
+        : this(bitmap, Lock(bitmap, rectangle, lockMode, releaseOnException), lockMode)
+    {
+    }
+
+    private unsafe LockedBitmap(Bitmap bitmap, BitmapData data, ImageLockMode lockMode)
+        : base((TMode*)data.Scan0, new StridedLayout(data.Width, data.Height, data.Stride, data.Stride - data.Width * sizeof(TMode)), data.PixelFormat, bitmap, false, lockMode == ImageLockMode.ReadOnly)
+    {
+        this.data = data;
+        mode = lockMode;
+    }
+
+    private static BitmapData Lock(Bitmap bitmap, Rectangle? rectangle, ImageLockMode lockMode, bool releaseOnException)
+    {
+        try
+        {
+            return bitmap.LockBits(rectangle ?? new Rectangle(0, 0, bitmap.Width, bitmap.Height), lockMode, TMode.Label);
+        }
+        catch when (releaseOnException)
+        {
+            bitmap.Dispose();
+            throw;
+        }
+    }
+
+    int IBounds<int>.Min => Width;
+
+    int IBounds<int>.Max => Height;
 
     // Cleanup and memory-release code
     protected override void OnRelease()

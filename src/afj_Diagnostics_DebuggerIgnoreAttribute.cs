@@ -200,4 +200,14 @@ where TComponent : struct,
 
     object? ITuple.this[int index]
     => this[index];
+
+    bool ISpanSearcher<TComponent>.TryCopyTo(Span<TComponent> destination, out int written)
+    {
+        written = 0;
+        if (destination.Length < 3)
+            return false;
+        for (; written < 3; written++)
+            destination[written] = this[written];
+        return true;
+    }
 }

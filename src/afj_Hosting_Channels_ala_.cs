@@ -37,6 +37,13 @@ where TChannel : unmanaged,
 
     public TypedNativeBuffer<TPixel, TChannel> Source => source;
 
+    protected unsafe PinnedBuffer(TPixel* pointer, StridedLayout layout, RenderFlags format, object owner, bool ownsHandle, bool isReadOnly)
+        : base(pointer, layout, format, owner, ownsHandle, isReadOnly)
+    {
+        basePointer = pointer;
+        source = new TypedNativeBuffer<TPixel, TChannel>(pointer, layout, null, Access);
+    }
+
     object? ITuple.this[int index]
     {
         get
@@ -76,6 +83,15 @@ public abstract class NativeBuffer2 :
     public StridedLayout
       Layout
     => layout;
+
+    protected unsafe NativeBuffer2(void* pointer, StridedLayout layout, RenderFlags format, object owner, bool ownsHandle, bool isReadOnly)
+        : base(pointer, layout.TotalSpan - layout.StorageOffset, isReadOnly)
+    {
+        this.layout = layout;
+        this.format = format;
+        this.owner = owner;
+        this.ownsHandle = ownsHandle;
+    }
     public int
       Width
     => Layout.RowCount;
@@ -94,10 +110,10 @@ public abstract class NativeBuffer2 :
     public static unsafe NativeLayout GetPointer(NativeBuffer2 buffer)
     => new(buffer.BytePointer, buffer.Layout, buffer.Access);
 
-    int IExtents<int>.Offset
+    int IExtents<int>.Start
     => default;
 
-    int IExtents<int>.Length
+    int IExtents<int>.End
     => default;
 
     private readonly
@@ -185,6 +201,10 @@ where TElement : unmanaged,
     public int
       Length
     => length;
+
+    int IExtents<int>.Start => Offset;
+
+    int IExtents<int>.End => Offset + Length;
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public PointerSegment(TElement* pointer,
