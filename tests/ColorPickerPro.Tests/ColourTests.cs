@@ -28,9 +28,6 @@ public class ColourTests
         Near(0.6705f, LabColor.FromVector(Orange).Lightness, 0.001f);
     }
 
-#if COLOUR_CONVERSIONS
-    // ColorConversions (and ColorCoordinates, YUV and YIQ among its models) waits for the native buffers
-    // (Memory.cs) and RenderSupport.cs; define COLOUR_CONVERSIONS once they build.
     [Fact]
     public void KnownColoursGoToEveryModelAndBack()
     {
@@ -64,7 +61,6 @@ public class ColourTests
     [Fact]
     public void AnUnknownColourSpaceIsRefused()
         => Assert.Throws<ArgumentOutOfRangeException>(() => ColorConversions.CreateColorSpace((Stage2)99));
-#endif
 
     [Fact]
     public void ColoursAreFormattedAndParsedBack()
