@@ -213,7 +213,7 @@ public static class GraphicsHelpers
 }
 
 // Native Bitmap access wrapper
-public sealed class LockedBitmap<TMode, TCast> : PinnedBuffer<TMode, TCast>, INativePointerSequence, IPointerHolder, IIndexable<nint>, ILengthed<nint, nuint>, IInterval<nint>, IUniformPair<nint>, IValuePair<nint, nint>, ITuple, IBoundsPair<nint, nint>, IColorChannels<nint>, IBounded2, ISpanSearcher<nint>, IHasStart<nint>, IStartable<nint>, IEnd<nint>, Checkable, IAddressable, IBounds<int>, IOffsettable<int>, IExtents<int>, IDisplayable, IDisposable, IResourceOwner<Bitmap>
+public sealed class LockedBitmap<TMode, TCast> : PinnedBuffer<TMode, TCast>, INativePointerSequence, IPointerHolder, IIndexable<nint>, ILengthed<nint, nuint>, IInterval<nint>, IUniformPair<nint>, IValuePair<nint, nint>, ITuple, IBoundsPair<nint, nint>, IColorChannels<nint>, IBounded2, ISpanSearcher<nint>, IHasStart<nint>, IStartable<nint>, IEnd<nint>, Checkable, IAddressable, IBounds<int>, IOffsettable<int>, IExtents<int>, IDisplayable, IDisposable, IResourceOwner<Bitmap>, IClipboardImage
 where TMode : unmanaged, IPixel<TMode, TCast> where TCast : unmanaged, System.Numerics.INumber<TCast>, System.Numerics.IMinMaxValue<TCast>
 {
     // Wrapper managed resource
@@ -259,6 +259,30 @@ where TMode : unmanaged, IPixel<TMode, TCast> where TCast : unmanaged, System.Nu
     int IBounds<int>.Min => Width;
 
     int IBounds<int>.Max => Height;
+
+    /// <summary>The locked pixels, row after row at the bitmap's stride.</summary>
+    public unsafe Span<TMode> Pixels => new(BasePointer, (int)(ByteLength / sizeof(TMode)));
+
+    /// <summary>Copies the pixels, row after row without the row padding; false when the pixel types differ in size or the target is too small.</summary>
+    public unsafe bool CopyPixelsTo<TPixel>(Span<TPixel> target) where TPixel : unmanaged
+    {
+        int rowBytes = Width * sizeof(TMode);
+        if (sizeof(TPixel) != sizeof(TMode) || (long)target.Length * sizeof(TPixel) < (long)rowBytes * Height)
+            return false;
+        fixed (TPixel* destination = target)
+        {
+            for (int y = 0; y < Height; y++)
+                Buffer.MemoryCopy(BytePointer + (long)y * LockData.Stride, (byte*)destination + (long)y * rowBytes, rowBytes, rowBytes);
+        }
+        return true;
+    }
+
+    /// <summary>A new bitmap with a copy of the locked pixels.</summary>
+    public Bitmap ToBitmap()
+    {
+        using var view = new Bitmap(Width, Height, LockData.Stride, LockData.PixelFormat, LockData.Scan0);
+        return view.Clone(new Rectangle(0, 0, Width, Height), LockData.PixelFormat);
+    }
 
     // Cleanup and memory-release code
     protected override void OnRelease()
