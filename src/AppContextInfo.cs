@@ -7,7 +7,7 @@ static public class AppContextInfo
 {
     internal static AppStartupBase AppHost => AppStartupBase.Current4;
 
-    internal static ServiceApplicationBase AppState => (ServiceApplicationBase)AppStartupBase.Current4.HostApp;
+    internal static ServiceApplicationBase AppState => (ServiceApplicationBase)AppStartupBase.Current4.GetFrame();
 
     internal static BuildInfo ConfigStore => AppState.Catalog;
 

@@ -85,7 +85,7 @@ public abstract partial class ApplicationBase
     public StartPhase Initialize(CommandInput input)
     {
         using var trace = BeginTrace(Decoder2.Decode(""), Decoder2.Decode(""), null, null, true, null, null);
-        session = new ClientSession(AppStartupBase.Current4?.GetAppDataLocations(), CollectScreenInfo(), host, new SessionTimer(0));
+        session = new ClientSession(AppStartupBase.Current4?.Factory, CollectScreenInfo(), host, new SessionTimer(0));
         gate = CreateGate();
         gate.IsValid();
         return StartPhase.Windowed;

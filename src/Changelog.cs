@@ -23,6 +23,8 @@ public readonly struct ChangeLine(string message, SegmentKind type)
     [JsonPropertyName(nameof(Type))]
     public SegmentKind Type { get; init; } = type;
 
+    string IDescribed.Description => Text;
+
     public bool IsEmpty => String.IsNullOrEmpty(Text);
 
     public bool IsTyped => !IsEmpty && Type != SegmentKind.None;

@@ -43,5 +43,8 @@ public sealed class LicenseState : IColorAdjustment, ILabelled, IBaseLabel, IDes
     public bool IsBaseLevel => Level == Channel4.Base;
     public bool IsNotRestricted => Level != Channel4.Restricted;
     public override string ToString() => Label5;
+    string ILabelled.Label => Label5;
+    string IDescribed.Description => Note;
+    string? IAlternated.Text => Note;
     [JsonPropertyName("")] public string Tag { get => _tag; set => _tag = value; }
 }

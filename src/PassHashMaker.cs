@@ -14,6 +14,7 @@ public record struct SignedToken : IDefaultProvider<SignedToken>, IParsable<Sign
     readonly long _Timestamp;
 
     public static SignedToken CreateDefault() => default;
+    static SignedToken IDefaultProvider<SignedToken>.Default => CreateDefault();
     public SignedToken(Stage4 kind, Stamp stamp, ScopeInfo header)
     : this(kind, stamp.Category, stamp.Ticks, header.Scope, header.Tag) { }
     public SignedToken(Stage4 kind, Priority5 category, long timestamp = 0, Modifiers scope = default, byte? tag = default)
@@ -101,6 +102,7 @@ public record struct Stamp : IDefaultProvider<Stamp>
     readonly Priority5 _Category;
 
     public static Stamp CreateDefault() => default;
+    static Stamp IDefaultProvider<Stamp>.Default => CreateDefault();
     public Stamp(Priority5 category = default, long ticks = 0)
     {
         Category = category;
@@ -140,6 +142,7 @@ public record struct ScopeInfo : IDefaultProvider<ScopeInfo>
     readonly byte? _Tag;
 
     public static ScopeInfo CreateDefault() => default;
+    static ScopeInfo IDefaultProvider<ScopeInfo>.Default => CreateDefault();
     public ScopeInfo(Modifiers scope = default, byte? tag = default)
     {
         Scope = scope;
