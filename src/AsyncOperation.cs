@@ -18,7 +18,7 @@ public abstract class AsyncOperation : AsyncRunnerBase<RemoteFetchQuery, Manifes
         }
     }
 
-    protected RefreshOptions Refresh => ((ClientConfiguration)Config.Settings).GetUserOptions().Details;
+    protected RefreshOptions Refresh => ((ClientConfiguration)Config.Factory).GetUserOptions().Details;
 
     protected virtual bool CanRun()
     {
