@@ -209,8 +209,6 @@ public static class ChangelogFormatter
                     continue;
                 }
 
-                i++; // bump the pointer forward now that we are done with the header
-
                 var changelog = new Release
                 {
                     Date = releaseDate,

@@ -10,6 +10,32 @@ public class LicenceTests
         Assert.Equal("http://localhost/buy?q=1", QueryStrings.AppendQuery("http://localhost/buy", "q=1"));
     }
 
+    [Fact]
+    public void AMalformedOrTamperedTokenIsRejected()
+    {
+        Assert.False(SignedToken.TryParse("zz", null, out _));
+        Assert.False(SignedToken.TryParse(new string('g', System.Runtime.CompilerServices.Unsafe.SizeOf<SignedToken>() * 2), null, out _));
+        var token = new SignedToken(Stage4.Pro, default, 1);
+        Assert.True(SignedToken.TryParse(Convert.ToHexString(token.Bytes), null, out var read));
+        Assert.Equal(Stage4.Pro, read.Kind);
+        Assert.False(read.VerifySignature(new byte[256]));
+        Assert.False(read.VerifySignature(default));
+        Assert.False(new SignedToken((Stage4)200, default).IsValid);
+    }
+
+    [Fact]
+    public void AChangelogIsParsedAndRendered()
+    {
+        string text = "2026.01.02 v1.2\n===============\n+ Zoom\n~ Crash on start\n\n2025.12.01 v1.1\n===============\n+ First\n";
+        var releases = ChangelogFormatter.ParseChangelog(text);
+        Assert.Equal(2, releases.Count);
+        Assert.Equal(new Version(1, 2), releases[0].Version);
+        Assert.Equal(["Zoom"], releases[0].Added);
+        Assert.Equal(["Crash on start"], releases[0].Fixed);
+        string rendered = releases.RenderReleases();
+        Assert.True(rendered.IndexOf("Zoom") < rendered.IndexOf("First"));
+    }
+
 // The app root (src/ApplicationRoot.cs) and the files on it build once the host (AppHost2, AppStartupBase,
 // AppLogger) and ClientSession do; until then these tests are compiled out. Define LICENCE_ROOT to run them.
 #if LICENCE_ROOT
