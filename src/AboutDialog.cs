@@ -20,7 +20,7 @@ public class AboutDialog
         eTaskDialogIcon icon = assemblyIcon is null ? eTaskDialogIcon.None : (eTaskDialogIcon)21;
         string info = AppServices.AppState.FormattedHeader;
         var options = new TaskDialogInfo(header, icon, info,
-                          $"{Decoder2.Decode("")}{entryAssembly.AssemblyVersion.ToString(4)}" + (AppServices.AppState.Environment.Revision > 0 ? $"-{AppServices.AppState.Environment.Revision.ToString("x")}" : "") + $" ({EnumDisplay.GetShortName<Spacer>(BuildInfo2.CurrentHost.OperatingSystem, null)}-{(PlatformInfo.Is64Bit ? $"{Decoder2.Decode("")}" : $"{Decoder2.Decode("")}")}{Decoder2.Decode("")}{AppServices.AppState.ModeLabel}",
+                          $"{Decoder2.Decode("")}{entryAssembly.AssemblyVersion.ToString(4)}" + (AppServices.AppState.Environment.RevisionNumber > 0 ? $"-{AppServices.AppState.Environment.RevisionNumber.ToString("x")}" : "") + $" ({EnumDisplay.GetShortName<Spacer>(BuildInfo2.CurrentHost.OperatingSystem, null)}-{(PlatformInfo.Is64Bit ? $"{Decoder2.Decode("")}" : $"{Decoder2.Decode("")}")}{Decoder2.Decode("")}{AppServices.AppState.ModeLabel}",
           (eTaskDialogButton.Ok),
           ((eTaskDialogBackgroundColor)4)
       )

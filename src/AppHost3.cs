@@ -96,7 +96,7 @@ public sealed class AppHost3 : AppStartupBase
 
 	private void RegisterChoiceFilters()
 	{
-		FlagChoiceList.gcs = () => (Capabilities)0x1FFFF;
+		FlagChoiceList.DefaultFlagsFactory = () => (Capabilities)0x1FFFF;
 		EnumComboBox<Stage2>.valueFilter = p => ConnectionProfile.ProfileTable.AlgorithmCatalog.IsSupported(p);
 		EnumComboBox<Stage2>.loggedEvent = ConnectionProfile.ProfileTable.cmm;
 		nt.gcz = () => ConnectionProfile.ProfileTable.AlgorithmCatalog.cmv;

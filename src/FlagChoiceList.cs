@@ -8,7 +8,7 @@ public sealed partial class FlagChoiceList : EnumComboBox<Stage2>
 
     private Capabilities? _selectedFlags;
 
-    public Func<Capabilities> DefaultFlagsFactory;
+    public static Func<Capabilities> DefaultFlagsFactory;
 
     public FlagChoiceList() : base(default(Stage2), null, null)
     {
