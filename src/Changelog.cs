@@ -23,6 +23,8 @@ public readonly struct ChangeLine(string message, SegmentKind type)
     [JsonPropertyName(nameof(Type))]
     public SegmentKind Type { get; init; } = type;
 
+    string IDescribed.Description => Text;
+
     public bool IsEmpty => String.IsNullOrEmpty(Text);
 
     public bool IsTyped => !IsEmpty && Type != SegmentKind.None;
@@ -206,8 +208,6 @@ public static class ChangelogFormatter
                 {
                     continue;
                 }
-
-                i++; // bump the pointer forward now that we are done with the header
 
                 var changelog = new Release
                 {
