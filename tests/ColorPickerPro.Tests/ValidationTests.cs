@@ -24,3 +24,37 @@ public class ValidationTests
         Assert.Equal(new[] { "value", "HasErrors", "HasErrors", "value" }, changed);
     }
 }
+
+public class ValidatedModelTests
+{
+    private sealed class Swatch : ObservableModel2
+    {
+        private int size;
+
+        public int Size
+        {
+            get => size;
+            set => SetField(ref size, value, v => v < 0 ? Result2<string>.FromValue("negative") : Result2<string>.OkResult, ChangeFlags.None, nameof(Size));
+        }
+    }
+
+    [Fact]
+    public void ModelRaisesChangedOnceForANewValueRefusesABadOneAndStaysQuietWhileWritten()
+    {
+        var swatch = new Swatch();
+        var changed = new List<string?>();
+        swatch.PropertyChanged += (_, e) => changed.Add(e.PropertyName);
+
+        swatch.Size = 3;
+        swatch.Size = 3;
+        swatch.Size = -1;
+        Assert.Equal(3, swatch.Size);
+
+        swatch.BeginWrite(false);
+        swatch.Size = 4;
+        Assert.True(swatch.HasWriters);
+        Assert.True(swatch.TryEndWrite());
+        Assert.Equal(4, swatch.Size);
+        Assert.Equal(new[] { "Size" }, changed);
+    }
+}
