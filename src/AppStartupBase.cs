@@ -68,7 +68,7 @@ public abstract partial class AppStartupBase : ApplicationHost, IProfileHolder
 	{
 		get
 		{
-			return assemblyVersion ?? (assemblyVersion = HostApp.Environment.Version);
+			return assemblyVersion ?? (assemblyVersion = HostApp.Environment.AsVersion);
 		}
 	}
 

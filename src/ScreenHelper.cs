@@ -17,12 +17,12 @@ static public class ScreenHelper
     {
         if (form.WindowState == FormWindowState.Minimized) return;
         var bounds = form.WindowState == FormWindowState.Normal ? form.Bounds : form.RestoreBounds;
-        AppHost2.Current3.Settings.GetUserOptions().ItemList[form.Name].WidthOverride = DrawingConversions.ToGenericRectangle(bounds);
+        AppHost2.Current3.Factory.GetUserOptions().ItemList[form.Name].WidthOverride = DrawingConversions.ToGenericRectangle(bounds);
     }
 
     /// <summary>The placement kept for the form, or null when none is kept.</summary>
     public static LayoutConstraints? FindPlacement(Form form)
-        => AppHost2.Current3.Settings.GetUserOptions().ItemList.TryGetValue(form.Name, out var constraints) && constraints.WidthOverride.HasValue ? constraints : null;
+        => AppHost2.Current3.Factory.GetUserOptions().ItemList.TryGetValue(form.Name, out var constraints) && constraints.WidthOverride.HasValue ? constraints : null;
 
     /// <summary>Puts the form where the kept placement says, its size no larger than the virtual screen.</summary>
     public static void RestorePlacement(Form form, LayoutConstraints constraints, bool useSavedSize)
