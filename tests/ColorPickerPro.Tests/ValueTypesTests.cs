@@ -57,3 +57,31 @@ public class ValueTypesTests
         Assert.Equal(stamp, UnixTimestamp.FromBytes(UnixTimestamp.ToBytes(stamp)));
     }
 }
+
+public class PathUriTemplateTests
+{
+    [Fact]
+    public void ATemplateIsFilledAndAnUnknownNameIsRefused()
+    {
+        Template.RegisterFormatter("who", (builder, format, args, fallback, provider) => builder.Append(args.Value));
+        Assert.Equal("log-app.txt", new Template("log-<who>.txt").FormatWith("app").ToString());
+        Assert.Equal("log-?.txt", new Template("log-<nobody>.txt").FormatWith("app", "?").ToString());
+        Assert.Throws<TemplateException>(() => new Template("log-<nobody>.txt").FormatWith("app", null));
+    }
+
+    [Fact]
+    public void AUriIsResolvedAgainstItsBase()
+    {
+        var site = UriValue.FromString("https://example.invalid/help/");
+        Assert.Equal("https://example.invalid/help/page.html", UriValue.Resolve(site, "page.html").ToString());
+        Assert.Equal(site.ToString(), UriValue.Resolve(site, null).ToString());
+    }
+
+    [Fact]
+    public void AnExpirationSpanRoundTripsItsDuration()
+    {
+        var span = ExpirationSpan.FromTimeSpan(TimeSpan.FromMinutes(90));
+        Assert.Equal(TimeSpan.FromMinutes(90), ExpirationSpan.ToTimeSpan(span));
+        Assert.True(ExpirationSpan.Equal(span, ExpirationSpan.FromTimeSpan(TimeSpan.FromMinutes(90))));
+    }
+}
