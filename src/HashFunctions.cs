@@ -3,6 +3,9 @@ using System.IO.Hashing;
 /// <summary>Hashes of text by the algorithm a <see cref="StatusCode2"/> names.</summary>
 public static class HashFunctions
 {
+    /// <summary>The named algorithms <see cref="ComputeHashFromString"/> can't compute: none.</summary>
+    public static readonly StatusCode2[] UnsupportedAlgorithms = [];
+
     /// <summary>The hash of <paramref name="input"/> in <paramref name="encoding"/> (UTF-8 when none), with <paramref name="seed"/>.</summary>
     public static byte[] ComputeHashFromString(string input, StatusCode2 algorithm, MaybeValue<TextEncoding> encoding, int seed)
     {

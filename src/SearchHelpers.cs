@@ -12,10 +12,10 @@ public static class SearchHelpers
                 EnumEntry<StatusCode2>[]? filters = orderedFilters;
                 if (filters == null)
                 {
-                    filters = System.Linq.Enumerable.ToArray<EnumEntry<StatusCode2>>(System.Linq.Enumerable.OrderBy<EnumEntry<StatusCode2>, int>(EnumEntry<StatusCode2>.Enumerate(delegate (EnumField<StatusCode2> field) {
-                        return field.HasInfo && !field.IsNone && CoreHelpers.GetHighByte(field.Value) > 0 && !System.MemoryExtensions.Contains<StatusCode2>((System.ReadOnlySpan<StatusCode2>)HashFunctions.UnsupportedAlgorithms, field.Value, default(System.Collections.Generic.IEqualityComparer<StatusCode2>));
-                    }, delegate (EnumField<StatusCode2> field) {
-                        if (!field.TryGetAttribute<StringValueAttribute>(out StringValueAttribute attribute, null))
+                    filters = System.Linq.Enumerable.ToArray<EnumEntry<StatusCode2>>(System.Linq.Enumerable.OrderBy<EnumEntry<StatusCode2>, int>(EnumEntry<StatusCode2>.Enumerate(delegate (EnumField<StatusCode2> @field) {
+                        return @field.HasInfo && !@field.IsNone && CoreHelpers.GetHighByte(@field.Value) > 0 && !System.MemoryExtensions.Contains<StatusCode2>((System.ReadOnlySpan<StatusCode2>)HashFunctions.UnsupportedAlgorithms, @field.Value, default(System.Collections.Generic.IEqualityComparer<StatusCode2>));
+                    }, delegate (EnumField<StatusCode2> @field) {
+                        if (!@field.TryGetAttribute<StringValueAttribute>(out StringValueAttribute attribute, null))
                         {
                             return null;
                         }
