@@ -30,6 +30,7 @@ public abstract partial class ApplicationBase
         current = this;
         this.request = request;
         this.host = host ?? AppHost2.Current3;
+        Catalog = new ProductCatalog();
     }
 
     public ApplicationHost Host => host as ApplicationHost;
@@ -45,6 +46,19 @@ public abstract partial class ApplicationBase
     public ClientSession Session => session;
 
     public BuildInfo Catalog { get; protected set; }
+
+    /// <summary>The catalogue entry of the session's edition.</summary>
+    public LicenseState License => Catalog.ResultsByKey[session?.ProtocolKind ?? Stage4.None];
+
+    public string DialogTitle => Catalog.yke;
+
+    public string FormattedHeader => LinkLauncher.BuildLocation(this, PermissionFlags2.Protocol);
+
+    public string ModeLabel => BuildInfo2.Edition;
+
+    public string DetailText => session?.Description;
+
+    public bool IsModeTwo => session?.ProtocolKind == Stage4.Alternate;
 
     public virtual string Banner => request.Endpoint;
 

@@ -5,4 +5,8 @@ public partial interface IProfileHolder
     SettingsContainer ProfileSettings { get; }
 
     SettingsContainer? Profile() => ProfileSettings;
+
+    void __nda09a6f52469456d06526797(object sender)
+    {
+    }
 }

@@ -80,7 +80,7 @@ public static class LinkLauncher
 
     public static string ResolveName(Stage4 stage)
     {
-        return ApplicationBase.Current.Catalog.ResultsByKey[stage].yvr;
+        return ApplicationBase.Current.Catalog.ResultsByKey[stage].Name;
     }
 
     public static string BuildRequestUrl(ResultCode3 code, NotificationKind kind, string source = "", string page = "", string query = null, string anchor = "", Permission permission = Permission.IncludeSession | Permission.Extended)

@@ -4,10 +4,13 @@ public class PackageSpec
     public PackageSpec(string packageName, NumberPair<int> years, string publisher, UriValue homePage, string notice)
     {
         PackageName = packageName;
+        Years = years;
         zgx = notice;
     }
 
     public string PackageName { get; }
+
+    public NumberPair<int> Years { get; }
 
     public string zgx { get; }
 }
