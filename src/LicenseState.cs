@@ -43,10 +43,10 @@ public sealed class LicenseState : IColorAdjustment, ILabelled, IBaseLabel, IDes
     public bool IsBaseLevel => Level == Channel4.Base;
     public bool IsNotRestricted => Level != Channel4.Restricted;
     public override string ToString() => Label5;
-    public Stage4 Key => Kind;
-    public string Name => Label5;
-    public string Label => Label5;
-    public string EditionName => Label5;
+    [JsonIgnore] public Stage4 Key => Kind;
+    [JsonIgnore] public string Name => Label5;
+    [JsonIgnore] public string Label => Label5;
+    [JsonIgnore] public string EditionName => Label5;
     string ILabelled.Label => Label5;
     string IDescribed.Description => Note;
     string? IAlternated.Text => Note;
