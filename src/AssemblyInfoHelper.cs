@@ -5,7 +5,7 @@ public static class AssemblyInfoHelper
 {
     public static FilePath FindAttribute(this AppHost2 host, string name)
     {
-        return FilePath.JoinString(((PathEntryBase)host.xmv).PathValue, name);
+        return FilePath.JoinString(((PathEntryBase)host.BaseDirectory).PathValue, name);
     }
 
     public static ResultCode4 AsWrapper(this AppHost2 host)

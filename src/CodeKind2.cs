@@ -13,7 +13,7 @@ public enum CodeKind2 : int
     [FormattedText("", "", "", '\u200B', "", "", "", default(CodeKind))]
     Code33,
     [FormattedText("", "", "", '\u200B', "", "", "", default(CodeKind))]
-    Code34,
+    Point, // 34: 1/72 inch
     [FormattedText("", "", "", '\u200B', "", "", "", default(CodeKind))]
     Code35,
     [FormattedText("", "", "", '\u200B', "", "", "", default(CodeKind))]
@@ -27,7 +27,7 @@ public enum CodeKind2 : int
     [FormattedText("", "", "", '\u200B', "", "", "", default(CodeKind))]
     Code66,
     [FormattedText("", "", "", '\u200B', "", "", "", default(CodeKind))]
-    Code67,
+    Monospace, // 67: the advance of a monospace character
     [FormattedText("", "", "", '\u200B', "", "", "", default(CodeKind))]
     Code68,
     [FormattedText("", "", "", '\u200B', "", "", "", default(CodeKind))]

@@ -16,35 +16,35 @@ public class DateTimeFormatSettings : JsonSettingsBase
     /// Gets or sets the long time format string
     /// </summary>
     [JsonPropertyName ("")]
-    public string LongTimeFormat { get; set; } = TraceFactory.Instance.HostOptions.Culture.DateTimeFormat.LongTimePattern;
+    public string LongTimeFormat { get; set; } = AppLogger.Current.Options.Defaults.DateFormat.LongTimePattern;
 
     /// <summary>
     /// Gets or sets the short time format string
     /// </summary>
     [JsonPropertyName ("")]
-    public string ShortTimeFormat { get; set; } = TraceFactory.Instance.HostOptions.Culture.DateTimeFormat.ShortTimePattern;
+    public string ShortTimeFormat { get; set; } = AppLogger.Current.Options.Defaults.DateFormat.ShortTimePattern;
 
     /// <summary>
     /// Gets or sets the long date format string
     /// </summary>
     [JsonPropertyName ("")]
-    public string LongDateFormat { get; set; } = TraceFactory.Instance.HostOptions.Culture.DateTimeFormat.LongDatePattern;
+    public string LongDateFormat { get; set; } = AppLogger.Current.Options.Defaults.DateFormat.LongDatePattern;
 
     /// <summary>
     /// Gets or sets the short date format string
     /// </summary>
     [JsonPropertyName ("")]
-    public string ShortDateFormat { get; set; } = TraceFactory.Instance.HostOptions.Culture.DateTimeFormat.ShortDatePattern;
+    public string ShortDateFormat { get; set; } = AppLogger.Current.Options.Defaults.DateFormat.ShortDatePattern;
 
     /// <summary>
     /// Gets or sets the full date and time format string combining date and time
     /// </summary>
     [JsonPropertyName ("")]
-    public string FullDateTimeFormat { get; set; } = TraceFactory.Instance.HostOptions.Culture.DateTimeFormat.FullDateTimePattern;
+    public string FullDateTimeFormat { get; set; } = AppLogger.Current.Options.Defaults.DateFormat.FullDateTimePattern;
 
     /// <summary>
     /// Gets or sets the short date format string followed by a fixed suffix
     /// </summary>
     [JsonPropertyName ("")]
-    public string ShortDateWithSuffix { get; set; } = $@"{TraceFactory.Instance.HostOptions.Culture.DateTimeFormat.ShortDatePattern}{Localizer.Get ("")}";
+    public string ShortDateWithSuffix { get; set; } = $@"{AppLogger.Current.Options.Defaults.DateFormat.ShortDatePattern}{Localizer.Get ("")}";
 }

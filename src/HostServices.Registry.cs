@@ -11,4 +11,7 @@ public abstract partial class HostServices
             typeof(EventBus).GetMethod(nameof(EventBus.Dispatch))!.MakeGenericMethod(type.GetGenericArguments()[0], typeof(Unit)).Invoke(null, [this, component, default(Unit)]);
         }
     }
+
+    /// <summary>Makes <paramref name="host"/> the active host: it receives the messages of every <see cref="IReceiver{T}"/> it implements.</summary>
+    public void SetActive(object host) => Add(host);
 }

@@ -6,5 +6,5 @@ public partial interface IContextHolder
 
     ISynchronizeInvoke Invoker { get; }
 
-    AppContextBase GetSharedContext();
+    IAsyncInvoker GetSharedContext();
 }

@@ -17,12 +17,12 @@ public partial class MagnifierForm : PositionTrackingForm
 
     private void OnAboutClick(object sender, EventArgs e)
     {
-        LinkLauncher.OpenRequest(ResultCode3.ProductInfo, NotificationKind.MagnifierAbout, "", "", (string)null, "", (object)null, Permission.Standard);
+        LinkLauncher.OpenRequest(ApplicationBase.Current.ActiveLocale, NotificationKind.MagnifierAbout, "", "", (string)null, "", (object)null, Permission.Standard);
     }
 
     private void OnAboutLinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
     {
-        LinkLauncher.OpenRequest(ResultCode3.ProductInfo, NotificationKind.MagnifierAbout, "", "", (string)null, "", (object)null, Permission.Standard);
+        LinkLauncher.OpenRequest(ApplicationBase.Current.ActiveLocale, NotificationKind.MagnifierAbout, "", "", (string)null, "", (object)null, Permission.Standard);
     }
 
     private void OnSampleSizeChanged(object sender, EventArgs e)

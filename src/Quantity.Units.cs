@@ -5,7 +5,7 @@ public partial struct Quantity
 {
     /// <summary>
     /// Converts a value of the given unit into dots (device pixels). Plain numbers and pixels are dots already;
-    /// a scaled pixel is a pixel at 96 dpi, scaled to the dpi of the axis.
+    /// a scaled pixel is a pixel at 96 dpi, scaled to the dpi of the axis; a point is 1/72 inch.
     /// </summary>
     public static T0 ConvertToBase<T0, T1, T2>(T0 num, CodeKind2 from, RefPair<T1?> dpmu, RefPair<T2?> dpi = default, Axis axis = default, RefPair<T1?> dpmuY = default, RefPair<T2?> dpiY = default)
         where T0 : struct, IFloatingPoint<T0>
@@ -15,6 +15,7 @@ public partial struct Quantity
         {
             CodeKind2.None or CodeKind2.Number or CodeKind2.Pixel => num,
             CodeKind2.ScaledPixel => num * DotsPerInch<T0, T2>(axis == Axis.Vertical ? dpiY : dpi) / T0.CreateChecked(96),
+            CodeKind2.Point => num * DotsPerInch<T0, T2>(axis == Axis.Vertical ? dpiY : dpi) / T0.CreateChecked(72),
             _ => throw new NotSupportedException(from.ToString()),
         };
 
@@ -29,6 +30,7 @@ public partial struct Quantity
         {
             CodeKind2.None or CodeKind2.Number or CodeKind2.Pixel => dots,
             CodeKind2.ScaledPixel => dots * T0.CreateChecked(96) / DotsPerInch<T0, T2>(axis == Axis.Vertical ? dpiY : dpi),
+            CodeKind2.Point => dots * T0.CreateChecked(72) / DotsPerInch<T0, T2>(axis == Axis.Vertical ? dpiY : dpi),
             _ => throw new NotSupportedException(to.ToString()),
         };
 

@@ -12,7 +12,7 @@ public class RemoteFetchQuery : ApiRequestBase, IAsyncRequestHandler<Manifest>
     {
     }
 
-    protected override string Endpoint => $"{Decoder2.Decode("")}/{StatusCode:0.}";
+    protected override string Endpoint => $"{Decoder2.Decode("")}/{(ushort)Config.CodeDescriptor.HostName:0.}";
 
     public Task<Manifest> ExecuteAsync(CancellationToken cancellationToken = default)
     {

@@ -5,7 +5,7 @@ public abstract class RuntimeHostBase : NotifyingModel
     protected RuntimeHostBase()
     {
         var scope =
-            TraceFactory.CreateScope(Localizer.GetString(""), Localizer.GetString(""), null, null, true, null, null);
+            AppLogger.EnterLogScope(Localizer.GetString(""), Localizer.GetString(""), null, null, true, null, null);
         try
         {
             PrivateInternalHandlerProvider =

@@ -17,4 +17,7 @@ public static class StringEncodingHelper
             _ => encoding
         };
     }
+
+    /// <summary>Reads hexadecimal digit pairs as ASCII characters ("4142" is "AB").</summary>
+    public static string DecodeAsciiString(string hex) => Encoding.ASCII.GetString(System.Convert.FromHexString(hex));
 }
