@@ -18,7 +18,7 @@ public static class LanguageCatalog
 
     public static readonly FrozenDictionary<CodeKind, LanguageEntry> Languages = EnumHelpers.BuildAttributeMap<CodeKind, TitledRecord, LanguageEntry>(record => new LanguageEntry(record));
 
-    public static readonly FrozenBidirectionalDictionary<string, CodeKind> LanguagesByName = FrozenBidirectionalDictionary<string, CodeKind>.CreateFrozen(Languages.ToFrozenDictionary(x => x.Value.Name, x => x.Key, StringComparer.OrdinalIgnoreCase));
+    public static readonly FrozenBidirectionalDictionary<string, CodeKind> LanguagesByName = FrozenBidirectionalDictionary<string, CodeKind>.CreateFrozen(Languages.DistinctBy(x => x.Value.Name, StringComparer.OrdinalIgnoreCase).ToFrozenDictionary(x => x.Value.Name, x => x.Key, StringComparer.OrdinalIgnoreCase));
 
-    public static readonly FrozenBidirectionalDictionary<string, CodeKind> LanguagesByAlias = FrozenBidirectionalDictionary<string, CodeKind>.CreateFrozen(Languages.ToFrozenDictionary(x => x.Value.Alias, x => x.Key, StringComparer.OrdinalIgnoreCase));
+    public static readonly FrozenBidirectionalDictionary<string, CodeKind> LanguagesByAlias = FrozenBidirectionalDictionary<string, CodeKind>.CreateFrozen(Languages.DistinctBy(x => x.Value.Alias, StringComparer.OrdinalIgnoreCase).ToFrozenDictionary(x => x.Value.Alias, x => x.Key, StringComparer.OrdinalIgnoreCase));
 }

@@ -56,9 +56,9 @@ public static class RegionCatalog
 
     public static readonly FrozenDictionary<ZoneId, RegionEntry> RegionsByCode = EnumHelpers.BuildAttributeMap<ZoneId, LabelledItem, RegionEntry>(item => new RegionEntry(item));
 
-    public static readonly FrozenBidirectionalDictionary<string, ZoneId> CodesByName = FrozenBidirectionalDictionary<string, ZoneId>.CreateFrozen(RegionsByCode.ToFrozenDictionary(x => x.Value.Code, x => x.Key, StringComparer.OrdinalIgnoreCase));
+    public static readonly FrozenBidirectionalDictionary<string, ZoneId> CodesByName = FrozenBidirectionalDictionary<string, ZoneId>.CreateFrozen(RegionsByCode.DistinctBy(x => x.Value.Code, StringComparer.OrdinalIgnoreCase).ToFrozenDictionary(x => x.Value.Code, x => x.Key, StringComparer.OrdinalIgnoreCase));
 
-    public static readonly FrozenBidirectionalDictionary<string, ZoneId> CodesByAlias = FrozenBidirectionalDictionary<string, ZoneId>.CreateFrozen(RegionsByCode.ToFrozenDictionary(x => x.Value.AliasCode, x => x.Key, StringComparer.OrdinalIgnoreCase));
+    public static readonly FrozenBidirectionalDictionary<string, ZoneId> CodesByAlias = FrozenBidirectionalDictionary<string, ZoneId>.CreateFrozen(RegionsByCode.DistinctBy(x => x.Value.AliasCode, StringComparer.OrdinalIgnoreCase).ToFrozenDictionary(x => x.Value.AliasCode, x => x.Key, StringComparer.OrdinalIgnoreCase));
 
     public static readonly ZoneId[] RegionsWithCode = [
         ZoneId.AntiguaAndBarbuda,
