@@ -20,6 +20,15 @@ public class ModelsTests
     }
 
     [Fact]
+    public void ALanguageIsFoundByNameAndCodeAndBecomesACulture()
+    {
+        Assert.Equal(CodeKind.French, LanguageCatalog.ParseLanguage("fr"));
+        Assert.Equal(CodeKind.None, LanguageCatalog.ParseLanguage("xx"));
+        Assert.Equal("de", new Locale(CodeKind.German).ToString());
+        Assert.Equal(CodeKind.German, new Locale("de-AT").Language);
+    }
+
+    [Fact]
     public void BusDeliversOnTheChannelUntilTheReceiverIsDropped()
     {
         var bus = HostServices.Default;
@@ -77,5 +86,24 @@ public class ModelsTests
         Assert.Single(map);
         map.Clear();
         Assert.True(map.IsEmpty);
+    }
+}
+
+public class CommandTests
+{
+    [Fact]
+    public async Task AnAsyncCommandRunsAndRefusesASecondRunWhileTheFirstIsUnderway()
+    {
+        var gate = new TaskCompletionSource();
+        int runs = 0;
+        var command = new AsyncRelayCommand(async () => { runs++; await gate.Task; });
+        Assert.True(command.CanExecute(null));
+        Task first = command.ExecuteAsync(null);
+        Assert.False(command.CanExecute(null));
+        gate.SetResult();
+        await first;
+        Assert.True(command.CanExecute(null));
+        Assert.Equal(1, runs);
+        Assert.False(new ActionCommand(() => runs++, () => false).CanExecute(null));
     }
 }
