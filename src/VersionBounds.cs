@@ -2,6 +2,6 @@ using System;
 
 public static class VersionBounds
 {
-    public static readonly Version MinVersion = Version.Parse(Decoder2.Decode(""));
-    public static readonly Version MaxVersion = Version.Parse(Decoder2.Decode(""));
+    public static readonly Version MinVersion = Version.TryParse(Decoder2.Decode(""), out var min) ? min : new Version();
+    public static readonly Version MaxVersion = Version.TryParse(Decoder2.Decode(""), out var max) ? max : new Version();
 }
