@@ -1,0 +1,88 @@
+using ColorPickerPro;
+using System.Text.Json;
+using System.Text.Json.Serialization.Metadata;
+using Xunit;
+
+[CollectionDefinition(nameof(HostServicesTests), DisableParallelization = true)]
+public class HostServicesCollection;
+
+// The host (AppLogger.Current) and the settings' flags are process-wide, so these tests run alone.
+[Collection(nameof(HostServicesTests))]
+public class HostServicesTests
+{
+    // The host with its machine folder under a temporary root; the settings it starts with make the log levels the
+    // user store reads (LoggingSettings.Instance), as the program's DefaultAppSettings does.
+    sealed class Host : AppLogger
+    {
+        private readonly DirectoryEntry machine;
+
+        public Host(string machineFolder) : base([], new AppSettings4())
+        {
+            machine = new DirectoryEntry(FilePath.FromString(machineFolder), true);
+            _ = Options.Logging;
+        }
+
+        public override DirectoryEntry MachineFolder => machine;
+    }
+
+    [Fact]
+    public void TheResetFlagEmptiesTheMachineStoreAndStartsItsSettingsAfresh()
+    {
+        string folder = Directory.CreateTempSubdirectory("cpp-machine-").FullName;
+        string kept = Path.Combine(folder, new AppSettings4().Configuration.FolderName);
+        void Fill()
+        {
+            File.WriteAllText(Path.Combine(folder, "stale.json"), "{}");
+            Directory.CreateDirectory(Path.Combine(folder, "cache"));
+            File.WriteAllText(kept, "{}");
+        }
+        _ = new Host(folder);
+        Fill();
+
+        // Set before the settings are loaded, the flag waits for the load; set after it, it resets at once.
+        AppSettings5.SetFlags(StorageLocation.Machine);
+        var settings = AppSettings5.LoadAll<SettingsContainer, AppSettings, AppSettings2, RenderingSettings>();
+        Assert.Equal(new[] { kept }, Directory.GetFileSystemEntries(folder));
+        var machine = settings.Machine;
+        Fill();
+        AppSettings5.SetFlags(StorageLocation.Machine);
+        Assert.Equal(new[] { kept }, Directory.GetFileSystemEntries(folder));
+        Assert.NotSame(machine, settings.Machine);
+        Directory.Delete(folder, true);
+    }
+
+    [Fact]
+    public void AMachineStoreIsSavedAndLoadedBackAndACorruptFileIsRefused()
+    {
+        _ = new Host(Path.GetTempPath());
+        string file = Path.Combine(Directory.CreateTempSubdirectory("cpp-settings-").FullName, "machine.json");
+        var path = AppPath.FromLocatorValue(FilePath.FromString(file));
+        // The options the settings loader (AppSettings5.LoadAll) reads the stores with.
+        var options = Either<JsonSerializerOptions, JsonTypeInfo<PlainControl>>.Left(JsonSettingsBase.SerializerOptions);
+        var saved = new PlainControl { HardwareAccelerationEnabled = false };
+        saved.IntValues.Add("zoom", 4);
+        JsonHelper.SerializeToFile(saved, path, Either<JsonSerializerOptions, JsonTypeInfo>.Left(JsonSettingsBase.SerializerOptions));
+
+        Assert.True(JsonHelper.DeserializeFromFile(path, out PlainControl? loaded, options));
+        Assert.False(loaded!.HardwareAccelerationEnabled);
+        Assert.Equal(4, loaded.IntValues["zoom"]);
+        File.WriteAllText(file, "{ \"IntValues\": ");
+        Assert.False(JsonHelper.DeserializeFromFile(path, out loaded, options));
+        Directory.Delete(Path.GetDirectoryName(file)!, true);
+    }
+
+    [Fact]
+    public void AMissingLogFolderIsMadeAndOneThatCannotBeMadeIsRefused()
+    {
+        string root = Directory.CreateTempSubdirectory("cpp-logs-").FullName;
+        var host = new Host(root);
+        var logs = new DirectoryEntry(FilePath.FromString(Path.Combine(root, "logs")), true);
+        host.LogDirectory = logs;
+        Assert.True(Directory.Exists(Path.Combine(root, "logs")));
+
+        File.WriteAllText(Path.Combine(root, "file"), "");
+        host.LogDirectory = new DirectoryEntry(FilePath.FromString(Path.Combine(root, "file", "logs")), true);
+        Assert.Same(logs, host.LogDirectory);
+        Directory.Delete(root, true);
+    }
+}
