@@ -54,10 +54,11 @@ public class HostServicesTests
     [Fact]
     public void AMachineStoreIsSavedAndLoadedBackAndACorruptFileIsRefused()
     {
-        _ = new Host(Path.GetTempPath());
+        _ = new AppSettings4(); // the stores' serializer options are the app settings' (AppSettings4.Instance)
         string file = Path.Combine(Directory.CreateTempSubdirectory("cpp-settings-").FullName, "machine.json");
         var path = AppPath.FromLocatorValue(FilePath.FromString(file));
-        // The options the settings loader (AppSettings5.LoadAll) reads the stores with.
+        // Written and read as AppSettings5.LoadAll and the stores' save do, at a path of our own: the stores' own file
+        // names are hidden (src/_Generated.cs:104).
         var options = Either<JsonSerializerOptions, JsonTypeInfo<PlainControl>>.Left(JsonSettingsBase.SerializerOptions);
         var saved = new PlainControl { HardwareAccelerationEnabled = false };
         saved.IntValues.Add("zoom", 4);
