@@ -213,7 +213,7 @@ public abstract partial class AppLogger : IHostConfiguration, ILogger
         }
     }
 
-    public void LogInterpolated(LogLevel level, ref ZLoggerInterpolatedStringHandler message, EventId eventId = default, object context = null, Exception exception = null,
+    public void LogInterpolated(LogLevel level, [InterpolatedStringHandlerArgument("", "level")] ref ZLoggerInterpolatedStringHandler message, EventId eventId = default, object context = null, Exception exception = null,
         [CallerMemberName] string memberName = null, [CallerFilePath] string filePath = null, [CallerLineNumber] int lineNumber = 0)
     {
         logger.ZLog(level, eventId, exception, ref message, context, memberName, filePath, lineNumber);
