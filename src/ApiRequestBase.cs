@@ -21,8 +21,11 @@ public abstract class ApiRequestBase
         Options = context;
     }
 
+    /// <summary>The client; not sent as such: its wire names are hidden (they collide), so a request sends what it needs itself.</summary>
+    [JsonIgnore]
     public ClientInfo Config { get; set; }
 
+    [JsonIgnore]
     public RegionContext Options { get; set; }
 
     /// <summary>The address of the service, taken from the settings.</summary>

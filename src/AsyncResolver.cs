@@ -1,26 +1,26 @@
-public abstract class AsyncResolver : ResolverBase, IItemProvider, IResolvable, IRunnable, IDisposableResolver
+public abstract class CachedLicenseCheck : ResolverBase, IItemProvider, IResolvable, IValidatable2, IDisposableResolver
 {
     private LoadResult? cachedResult;
 
-    protected ResolverContext Context => Scheduler.CurrentHost.Context;
+    protected RegionContext Context => Host.Environment;
 
     public void ReportFailure()
     {
-        LoadResult.Clear(Host.Scope, out _);
+        LoadResult.Clear(Host.Protocol, out _);
     }
 
     public void ReportAndNotify()
     {
         ReportFailure();
-        AppHost.Close(null, "", true, default, null);
+        Config.RestartApplication(null, "", true, default, null);
     }
 
-    public AsyncResolver(string? name = null) : base(name) { }
+    public CachedLicenseCheck(string? name = null) : base(name) { }
 
-    public override MessageKind TryResolve(out ActionRequest request)
+    public override ConnectionState TryResolve(out Subscription request)
     {
-        request = ActionRequest.None;
-        MessageKind kind = MessageKind.Unknown;
+        request = Subscription.Empty;
+        ConnectionState kind = ConnectionState.None;
 
         if (cachedResult == null)
         {
@@ -29,24 +29,24 @@ public abstract class AsyncResolver : ResolverBase, IItemProvider, IResolvable, 
 
         if (cachedResult == null) return kind;
 
-        RequestContext2 context = cachedResult.Context;
-        CacheTimestamp stamp = CacheTimestamp.Create(context.Serial, DateConverter.Convert(cachedResult.Timestamp, DateTimeKind.Utc), 0);
+        TicketCode context = cachedResult.Context;
+        DateOffset stamp = DateOffset.ForStamp(context.Schedule, cachedResult.Timestamp, 0);
 
-        request = new(stamp, context, RequestFlags.Cached);
+        request = new(stamp, context, Phase3.Licensed);
 
         return kind;
     }
 
-    public ResolveRequest CreateRequest(RequestKind kind, RequestContext2 context)
+    public ResolveRequest CreateRequest(RequestKind kind, TicketCode context)
     {
-        LogRecord record = Host.Record;
-        record.Source = context.Origin;
-        record.Details = context.ToString();
+        ClientInfo record = Host.ConnectionInfo;
+        record.CodeDescriptor = context.Descriptor;
+        record.Tag = context.ToString();
 
-        return new(kind, Scheduler.Product.Note, record, Host.Options);
+        return new(kind, record, Host.Environment);
     }
 
-    protected LoadResult? ResolveWithRetry(RequestContext2 context)
+    protected LoadResult? ResolveWithRetry(TicketCode context)
     {
         LoadResult? result = null;
 
@@ -58,20 +58,20 @@ public abstract class AsyncResolver : ResolverBase, IItemProvider, IResolvable, 
             }
             catch { }
 
-            if (result != null && result.Succeeded) return result;
+            if (result != null && result.IsSuccess) return result;
 
             if (result == null || !result.CanRetry) return null;
         }
-        while (AppHost.ShowMessage(new DialogRequest(Localizer.Get(""), ErrorScope.Remote, ErrorKind.NoConnection, Localizer.Get(""), null), null, default, CallFlags.None) == CallStatus.Retry);
+        while (Config.ShowDialog(new ValidationMessage(Decoder2.Decode(""), DialogKind.Error, DialogIcon.RetryCancel, Decoder2.Decode(""), null), null, default, default) == DialogOutcome.Retry);
 
-        AppHost.Activate(default, ExitArgs.Error);
+        Config.RequestExit(default, default);
 
         return null;
     }
 
-    public async Task<LoadResult?> ResolveAsync(RequestContext2? context)
+    public async Task<LoadResult?> ResolveAsync(TicketCode? context)
     {
-        if (context == null) return LoadResult.Fail(null, Localizer.Get(""));
+        if (context == null) return LoadResult.Fail(null, Decoder2.Decode(""));
 
         ResolveRequest request = CreateRequest(RequestKind.Default, context);
 
@@ -80,34 +80,34 @@ public abstract class AsyncResolver : ResolverBase, IItemProvider, IResolvable, 
         try { reference = await request.SendAsync(); }
         catch { reference = null; }
 
-        if (reference == null) return LoadResult.Fail(null, Localizer.Get(""));
+        if (reference == null) return LoadResult.Fail(null, Decoder2.Decode(""));
 
         return ResolveReference(context, reference);
     }
 
-    public LoadResult? ResolveFromText(RequestContext2? context, string text)
+    public LoadResult? ResolveFromText(TicketCode? context, string text)
     {
-        if (context == null) return LoadResult.Fail(null, Localizer.Get(""));
+        if (context == null) return LoadResult.Fail(null, Decoder2.Decode(""));
 
         ParsedReference? reference;
 
         try { reference = ParsedReference.Parse(text); }
         catch { reference = null; }
 
-        return reference != null ? ResolveReference(context, reference) : LoadResult.Fail(null, Localizer.Get(""));
+        return reference != null ? ResolveReference(context, reference) : LoadResult.Fail(null, Decoder2.Decode(""));
     }
 
-    private LoadResult? ResolveReference(RequestContext2 context, ParsedReference reference)
+    private LoadResult? ResolveReference(TicketCode context, ParsedReference reference)
     {
         if (reference.Kind == ReferenceKind.Consult)
         {
-            LoadResult? result = LoadResult.Create(reference, Context, context, TextUtil.OrDefault(reference.Text, $"{Localizer.Get("")}{AppHost.ProductName}!"));
-            if (result == null) return LoadResult.Fail(reference, Localizer.Get(""));
+            LoadResult? result = LoadResult.Create(reference, Context, context, TextUtil.OrDefault(reference.Text, $"{Decoder2.Decode("")}{Config.RootName}!"));
+            if (result == null) return LoadResult.Fail(reference, Decoder2.Decode(""));
 
             if (result.Store()) cachedResult = result;
             return result;
         }
 
-        return LoadResult.Fail(reference, reference.Kind == ReferenceKind.Information ? TextUtil.OrDefault(reference.Text, $"{Localizer.Get("")}{AppHost.ProductName}{Localizer.Get("")}") : TextUtil.OrDefault(reference.Text, Localizer.Get("")));
+        return LoadResult.Fail(reference, reference.Kind == ReferenceKind.Information ? TextUtil.OrDefault(reference.Text, $"{Decoder2.Decode("")}{Config.RootName}{Decoder2.Decode("")}") : TextUtil.OrDefault(reference.Text, Decoder2.Decode("")));
     }
 }

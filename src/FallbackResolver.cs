@@ -1,11 +1,11 @@
 public sealed class FallbackResolver : ResolverBase
 {
-    public override MessageKind TryResolve(out ActionRequest request)
+    public override ConnectionState TryResolve(out Subscription request)
     {
-        MessageKind kind = MessageKind.Accepted;
+        ConnectionState kind = ConnectionState.Active;
 
-        Host.Submit(request = ActionRequest.None, kind, null);
+        Host.Initialize(request = Subscription.Empty, kind, null);
         return kind;
     }
-    public override bool Accepts(MessageKind kind, bool strict) => true;
+    public override bool Accepts(ConnectionState kind, bool strict) => true;
 }

@@ -1,9 +1,9 @@
 using System;
 
 /// <summary>メッセージに応じて状態の復元またはバックアップを処理します。</summary>
-public class MessageHandler : AsyncResolver
+public class DialogCommandHandler : CachedLicenseCheck
 {
-    public MessageHandler(string source = null) : base(source)
+    public DialogCommandHandler(string source = null) : base(source)
     {
     }
 
@@ -11,11 +11,11 @@ public class MessageHandler : AsyncResolver
     /// <param name="kind">処理するメッセージの種類。</param>
     /// <param name="isImmediate">値 true は処理の最後にメイン画面の更新を再開します。</param>
     /// <returns>値 true は状態を反映したことを示します。</returns>
-    public override bool HandleCommand(MessageKind kind, bool isImmediate)
+    public override bool Accepts(ConnectionState kind, bool isImmediate)
     {
-        if (kind == MessageKind.Refresh)
+        if (kind == ConnectionState.Active)
         {
-            AppHost.MainWindow?.Refresh();
+            Engine.Host?.MainWindow?.Refresh();
             return true;
         }
 
@@ -24,11 +24,11 @@ public class MessageHandler : AsyncResolver
 
         if (TextUtil.HasText(SourcePath))
         {
-            if (kind == MessageKind.None || kind == MessageKind.Open)
+            if (kind == ConnectionState.None || kind == ConnectionState.Empty)
             {
                 try
                 {
-                    RequestContext2 context = new RequestContext2(SourcePath, ConfigReader.Read(Host.Settings));
+                    TicketCode context = new TicketCode(SourcePath, UShortConverter.ToInt(Host.Protocol));
                     LoadResult loaded = ResolveWithRetry(context);
                     if (loaded != null && loaded.IsSuccess)
                     {
@@ -43,24 +43,24 @@ public class MessageHandler : AsyncResolver
             }
         }
 
-        ActionKind pendingKind = isRestore ? ActionKind.Restore : ActionKind.Backup;
-        AppHost.MainWindow?.BeginDialog();
+        NotificationKind pendingKind = isRestore ? NotificationKind.Registered : NotificationKind.Purchase;
+        (Engine.Host?.MainWindow as MagnifierForm)?.SuspendTopMost();
 
         LoadResult result;
         ConfirmDialog.DialogOutcome outcome = ShowResultDialog(mode, out result);
         if (result != null && result.IsSuccess && (outcome & ConfirmDialog.DialogOutcome.Success) != 0)
         {
             ApplyResult(result);
-            AppHost.MainWindow?.EndDialog();
+            (Engine.Host?.MainWindow as MagnifierForm)?.ResumeTopMost();
             return true;
         }
         if ((outcome & ConfirmDialog.DialogOutcome.Cancel) == 0)
         {
-            Scheduler.Default.Post(() => ActionRunner.Run(pendingKind, "", "", null, "", null, ActionPriority.Background), false);
+            Engine.UiDispatcher.Post(() => LinkLauncher.OpenKind(pendingKind, Decoder2.Decode(""), Decoder2.Decode(""), null, Decoder2.Decode(""), null, Permission.External), false);
         }
         if (isImmediate)
         {
-            AppHost.MainWindow?.EndDialog();
+            (Engine.Host?.MainWindow as MagnifierForm)?.ResumeTopMost();
         }
         return false;
     }
@@ -71,9 +71,9 @@ public class MessageHandler : AsyncResolver
         {
             return;
         }
-        RequestContext2 context = result.Context;
-        ActionRequest request = new ActionRequest(CacheTimestamp.Create(context.Key, DateConverter.ToKind(result.Header.Timestamp, DateTimeKind.Utc), 0), context, RequestFlags.Apply);
-        Host.Dispatch(request, MessageKind.Refresh, null);
+        TicketCode context = result.Context;
+        Subscription request = new Subscription(DateOffset.ForStamp(context.Schedule, result.Timestamp, 0), context, Phase3.Licensed);
+        Host.Initialize(request, ConnectionState.Active, null);
     }
 
     private ConfirmDialog.DialogOutcome ShowResultDialog(ConfirmDialog.DialogMode mode, out LoadResult result)

@@ -1,72 +1,80 @@
 using System.Diagnostics.CodeAnalysis;
 
-public abstract class ResolverBase : HostBase, IResolvable, IRunnable, IDisposableResolver
+public abstract class ResolverBase : ContextBase, IResolvable, IValidatable2, IDisposableResolver
 {
     private readonly string? resolverKey;
 
-    protected ResolverHost Host => Scheduler.CurrentHost;
+    protected ClientSession Host => ClientSession.Instance;
+
+    public string Name => resolverKey;
+
+    protected string SourcePath => resolverKey;
 
     protected ResolverBase(string? key = null) : base(null, null) => resolverKey = key;
 
-    bool IRunnable.Run()
+    public abstract ConnectionState TryResolve(out Subscription request);
+
+    public virtual bool Accepts(ConnectionState kind, bool strict) => kind == ConnectionState.Active;
+
+    bool IValidatable2.IsValid()
     {
-        MessageKind kind = TryResolve(out ActionRequest request);
-        Host.Submit(request, kind, null);
-        return kind == MessageKind.Accepted;
+        ConnectionState kind = TryResolve(out Subscription request);
+        Host.Initialize(request, kind, null);
+        return kind == ConnectionState.Active;
     }
 
-    protected internal static bool TryOpen([NotNullWhen(true)] string? text, ResolverHost host, [NotNullWhen(true)] out RequestContext2? context, out MessageKind kind, Func<string, bool>? filter = null)
+    protected internal static bool TryOpen([NotNullWhen(true)] string? text, ClientSession host, [NotNullWhen(true)] out TicketCode? context, out ConnectionState kind, Func<string, bool>? filter = null)
     {
         context = null;
-        kind = MessageKind.Empty;
+        kind = ConnectionState.Empty;
 
-        if (TextUtil.IsBlank(text) || !filter?.Invoke(text) ?? false) return false;
+        if (TextUtil.IsBlank(text) || (!filter?.Invoke(text) ?? false)) return false;
 
-        if (RequestContext2.TryParse(text, out LocationError error, out context, host.Scope, host.Location)) return true;
+        if (TicketCode.TryParse(text, out Category2 error, out context, host.Protocol, host.Language)) return true;
 
         kind = error switch
         {
-            LocationError.WrongLocation => MessageKind.LocationMismatch,
-            LocationError.WrongScope => MessageKind.ScopeMismatch,
-            LocationError.Expired => MessageKind.Expired,
-            _ => MessageKind.Invalid
+            Category2.VersionMismatch => ConnectionState.LocationMismatch,
+            Category2.CategoryMismatch => ConnectionState.ScopeMismatch,
+            Category2.Expired => ConnectionState.Expired,
+            _ => ConnectionState.Invalid
         };
         return false;
     }
 
-    protected internal static MessageKind EvaluateExpiry(ExpiryRecord record, long now, Func<long, bool>? check = null)
+    protected internal static ConnectionState EvaluateExpiry(Stamp record, long now, Func<long, bool>? check = null)
     {
-        return record.Kind switch
+        return record.Category switch
         {
-            ExpiryKind.Days => AddDaysExpiry(record.Value, now, check),
-            ExpiryKind.Date => CheckCacheState(new DateTime(record.Value), MessageKind.Expired),
-            _ => MessageKind.Accepted
+            Priority5.Days => AddDaysExpiry(record.Ticks, now, check),
+            Priority5.Date => CheckCacheState(new DateTime(record.Ticks), ConnectionState.Expired),
+            _ => ConnectionState.Active
         };
     }
 
-    protected internal static MessageKind AddDaysExpiry(long days, long start, Func<long, bool>? check = null)
+    protected internal static ConnectionState AddDaysExpiry(long days, long start, Func<long, bool>? check = null)
     {
-        if (start < 1L) return MessageKind.PeriodExpired;
+        if (start < 1L) return ConnectionState.PeriodExpired;
 
         try
         {
-            if (!check?.Invoke(start) ?? false) return MessageKind.PeriodExpired;
+            if (!check?.Invoke(start) ?? false) return ConnectionState.PeriodExpired;
 
-            return CheckCacheState(new DateTime(start).AddDays(days), MessageKind.PeriodExpired);
+            return CheckCacheState(new DateTime(start).AddDays(days), ConnectionState.PeriodExpired);
         }
         catch
         {
-            return MessageKind.PeriodExpired;
+            return ConnectionState.PeriodExpired;
         }
     }
 
-    protected internal static MessageKind CheckCacheState(DateTime deadline, MessageKind failure)
+    protected internal static ConnectionState CheckCacheState(DateTime deadline, ConnectionState failure)
     {
         if (DateTime.UtcNow > deadline || Directory.GetLastWriteTimeUtc(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments)) > DateTime.UtcNow) return failure;
 
-        string[]? files = Directory.GetFiles(Sampler.Pick<string>(ActionRunner.Folders, null));
-        if (files != null && files.Length != 0) for (int last = Numbers.Min<int>(25, files.Length - 1), i = 0; i <= last; i++) if (File.GetLastWriteTimeUtc(Sampler.Pick<string>(files, null)) > DateTime.UtcNow) return failure;
+        string[]? files = Directory.GetFiles(Randoms.RandomElement<string>(LinkLauncher.SpecialFolders, null));
+        if (files != null && files.Length != 0) for (int last = MathHelper.Min<int>(25, files.Length - 1), i = 0; i <= last; i++) if (File.GetLastWriteTimeUtc(Randoms.RandomElement<string>(files, null)) > DateTime.UtcNow) return failure;
 
-        return MessageKind.Accepted;
+        return ConnectionState.Active;
     }
 }

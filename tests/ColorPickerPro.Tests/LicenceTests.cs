@@ -36,6 +36,96 @@ public class LicenceTests
         Assert.True(rendered.IndexOf("Zoom") < rendered.IndexOf("First"));
     }
 
+    // A host whose settings name the licence service's address (one per process), an app root without windows, and
+    // the session the resolvers use (the program's ApplicationBase.Initialize makes it).
+    sealed class ServiceHost() : AppHost2([], new AppSettings3());
+
+    static readonly ServiceHost Host = new();
+
+    static ClientSession Session(string address)
+    {
+        ((AppSettings3)Host.Options).ServiceAddress = address;
+        _ = new SessionRoot();
+        return new ClientSession(null, new RegionContext(), Host);
+    }
+
+    sealed class SessionRoot : ApplicationBase
+    {
+        public SessionRoot() : base(new ClientRequest(default)) { }
+        public override ConnectionProfile GetContext() => null!;
+        public override AsyncOperation GetSettingsStore() => null!;
+        public override LicenseInfoProvider GetRouteTable() => null!;
+        protected override CachedLicenseCheck CreateContext() => new DialogCommandHandler(ContextDefaults.Dialog);
+        protected override RegionContext CollectScreenInfo() => new();
+        protected override TaggedValue2<object> RequestFeature(FeatureRef<bool> feature, Priority4 priority, CardData card = default) => default;
+        protected override TaggedValue2<object> RequestFeature(ValueEntryBase entry, Priority4 priority, CardData card = default) => default;
+        protected override TaggedValue2<object> ShowOptions(CardData card) => default;
+    }
+
+    sealed class Checks : ResolverBase
+    {
+        public override ConnectionState TryResolve(out Subscription request) => throw new NotSupportedException();
+        public static ConnectionState Open(string text, ClientSession session) { TryOpen(text, session, out _, out ConnectionState kind); return kind; }
+        public static ConnectionState Expiry(Stamp record, long start) => EvaluateExpiry(record, start);
+        public static ConnectionState Days(long days, long start) => AddDaysExpiry(days, start);
+    }
+
+    [Fact]
+    public void AMalformedOrWrongKeyIsRefusedWithItsReason()
+    {
+        var session = Session("http://127.0.0.1:1/");
+        Assert.Equal(ConnectionState.Empty, Checks.Open(" ", session));
+        Assert.Equal(ConnectionState.Invalid, Checks.Open("ABC-DEF", session));
+        Assert.Equal(ConnectionState.Invalid, Checks.Open(new string('A', 30), session));
+    }
+
+    [Fact]
+    public void AnExpiredPeriodOrDateIsRefused()
+    {
+        long start = DateTime.UtcNow.AddDays(-40).Ticks;
+        Assert.Equal(ConnectionState.PeriodExpired, Checks.Days(30, 0));
+        Assert.Equal(ConnectionState.PeriodExpired, Checks.Expiry(new Stamp(Priority5.Days, 30), start));
+        Assert.Equal(ConnectionState.Expired, Checks.Expiry(new Stamp(Priority5.Date, DateTime.UtcNow.AddDays(-1).Ticks), start));
+    }
+
+    [Fact]
+    public void WhenTheServiceRefusesOrItsConsentIsNotSignedTheActivationFails()
+    {
+        var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        using var listener = new System.Net.HttpListener();
+        listener.Prefixes.Add($"http://127.0.0.1:{port}/");
+        listener.Start();
+        string token = Convert.ToHexString(new SignedToken(Stage4.Pro, default, 1).Bytes);
+        string[] answers = [@"{""kind"":0,""text"":""refused""}", $@"{{""kind"":1,""token"":""{token}"",""signature"":""{Convert.ToBase64String(new byte[256])}""}}"];
+        var requests = new List<string>();
+        _ = Task.Run(() =>
+        {
+            foreach (string answer in answers)
+            {
+                var context = listener.GetContext();
+                requests.Add(context.Request.Url!.AbsolutePath);
+                byte[] body = System.Text.Encoding.UTF8.GetBytes(answer);
+                context.Response.ContentType = "application/json";
+                context.Response.OutputStream.Write(body);
+                context.Response.Close();
+            }
+        });
+
+        Session($"http://127.0.0.1:{port}/");
+        var resolver = new DialogCommandHandler(ContextDefaults.Dialog);
+        var key = new TicketCode("", "KEY", default, Stage4.Pro, 1, 0);
+
+        LoadResult? refused = resolver.ResolveAsync(key).GetAwaiter().GetResult();
+        Assert.False(refused!.IsSuccess);
+        Assert.False(refused.CanRetry);
+        Assert.Equal("refused", refused.Message);
+        Assert.False(resolver.ResolveAsync(key).GetAwaiter().GetResult()!.IsSuccess);
+        Assert.Equal(["/activation", "/activation"], requests);
+    }
+
 // The app root (src/ApplicationRoot.cs) and the files on it build once the host (AppHost2, AppStartupBase,
 // AppLogger) and ClientSession do; until then these tests are compiled out. Define LICENCE_ROOT to run them.
 #if LICENCE_ROOT

@@ -1,0 +1,6 @@
+public enum ReferenceKind
+{
+    Information,
+    Consult,
+}
+
