@@ -8,80 +8,79 @@ using System.ComponentModel;
 using System.Reflection;
 using System.Threading;
 
-public abstract partial class CliApplication
+public abstract partial class ApplicationBase
 {
-    private static CliApplication instance;
+    private static ApplicationBase instance;
 
-    private readonly ApplicationBase host;
-    private readonly RunOptions settings;
-    private ResolverHost state;
-    private CommandScope activeScope;
-    private PlainService cache;
-    private ActivationGate activationGate;
+    private readonly AppHost2 host;
+    private readonly ClientRequest settings;
+    private ClientSession state;
+    private ResultCode3 activeScope;
+    private BaseHost cache;
+    private GateBase activationGate;
     private ResolverBase pipeline;
     private ResolverBase primaryPipeline;
-    private ActionRequest primaryRequest;
-    private MessageKind primaryKind;
+    private Subscription primaryRequest;
+    private ConnectionState primaryKind;
     private bool? isAccepted;
-    private ProgressSpinner progress;
 
     /// <summary>
     /// 返回上一个实例化的应用
     /// </summary>
-    public static CliApplication Instance => instance;
+    public static ApplicationBase Instance => instance;
 
-    protected CliApplication(RunOptions settings, ApplicationBase host = null)
+    protected ApplicationBase(ClientRequest settings, AppHost2 host = null)
     {
         instance = this;
         this.settings = settings;
-        this.host = host ?? ApplicationBase.Instance;
+        this.host = host ?? AppHost2.Current3;
     }
 
-    protected IRootHolder Host => (IRootHolder)host;
+    public ApplicationHost Host => host as ApplicationHost;
 
-    public RunOptions Settings => settings;
+    public ClientRequest Settings => settings;
 
-    public ParseConfig ParseSettings => Settings.ParseConfig;
+    public ComponentId ParseSettings => Settings.Context;
 
-    public RunFlags2 Flags => Settings.Flags;
+    public Mask Flags => Settings.Mode;
 
-    public CommandScope DefaultScope => ParseSettings.DefaultScope;
+    public ResultCode3 DefaultScope => ParseSettings.Category;
 
-    public ResultMode Mode => ParseSettings.Mode;
+    public Spacer Mode => ParseSettings.Scope;
 
-    public bool IsDebugEnabled => EnumUtil.HasFlag(Flags, RunFlags2.Debug);
+    public bool IsDebugEnabled => EnumUtil.HasFlag(Flags, Mask.Local);
 
-    public bool IsVerbose => EnumUtil.HasFlag(Flags, RunFlags2.Verbose);
+    public bool IsVerbose => EnumUtil.HasFlag(Flags, Mask.Remote);
 
-    public bool IsDryRun => EnumUtil.HasFlag(Flags, RunFlags2.DryRun);
+    public bool IsDryRun => EnumUtil.HasFlag(Flags, Mask.Hash);
 
-    public bool IsHelpRequested => EnumUtil.HasFlag(Flags, RunFlags2.Help);
+    public bool IsHelpRequested => EnumUtil.HasFlag(Flags, Mask.Size);
 
-    public virtual VersionedItem CurrentCommand => CommandItem;
+    public virtual LicenseState CurrentCommand => CommandItem;
 
-    public string CommandName => CommandItem.Key;
+    public string CommandName => CommandItem.Name;
 
-    public string DisplayText => ActionRunner.GetText(this, DescriptionKind.Display, null, null);
+    public string DisplayText => LinkLauncher.BuildLocation(this, PermissionFlags2.Protocol);
 
-    public string CommandSignature => string.Concat(CommandItem.Usage, State.HasNoArguments ? "" : string.Concat(" ", State.ArgumentsText));
+    public string CommandSignature => string.Concat(CommandItem.Label, !StringHelpers.HasText(State.Description) ? "" : string.Concat(" ", State.Description));
 
     public string ParentPath
     {
         get
         {
-            if (!CommandItem.HasEntries)
+            if (!StringHelpers.HasText(CommandItem.Note))
             {
                 return "";
             }
-            return string.Concat(Localizer.Get(""), CommandItem.EntriesText);
+            return string.Concat(Localizer.Get(""), CommandItem.Note);
         }
     }
 
-    public ResolverHost State => state;
+    public ClientSession State => state;
 
-    protected virtual CommandScope ResolveDefaultScope() => DefaultScope;
+    protected virtual ResultCode3 ResolveDefaultScope() => DefaultScope;
 
-    public CommandScope ActiveScope
+    public ResultCode3 ActiveScope
     {
         get
         {
@@ -95,25 +94,25 @@ public abstract partial class CliApplication
 
     public bool IsDefaultScope => ActiveScope == DefaultScope;
 
-    public bool IsPreviewMode => State.Mode == ResultMode.Preview;
+    public bool IsPreviewMode => State.OperatingSystem == Spacer.Development;
 
-    public bool IsForcedMode => State.Mode == ResultMode.Forced;
+    public bool IsForcedMode => State.OperatingSystem == Spacer.Debug;
 
-    public string OutputPath => State.OutputPath;
+    public string OutputPath => State.ServerName;
 
-    public bool IsAborted => State.IsAborted;
+    public bool IsAborted => !State.IsActive;
 
     public bool IsFaulted => State.IsFaulted;
 
     public virtual string Prefix => "";
 
-    public PlainService Cache => cache ?? (cache = new PlainService());
+    public BaseHost Cache => cache ?? (cache = new BaseHost());
 
-    public ActivationGate Resolver => activationGate;
+    public GateBase Resolver => activationGate;
 
-    protected virtual ActivationGate CreateResolver()
+    protected virtual GateBase CreateGate()
     {
-        ProgressToken scope = BeginScope(Localizer.Get(""), Localizer.Get(""));
+        RefCursor scope = BeginTrace(Localizer.Get(""), Localizer.Get(""));
         try
         {
             return new WindowsVersionGate();
@@ -128,10 +127,10 @@ public abstract partial class CliApplication
 
     protected ResolverBase CreatePipeline(out ResolverBase alternate)
     {
-        ProgressToken scope = BeginScope(Localizer.Get(""), Localizer.Get(""));
+        RefCursor scope = BeginTrace(Localizer.Get(""), Localizer.Get(""));
         try
         {
-            ResolverBase created = new AlternateStep();
+            ResolverBase created = CreateContext();
             alternate = new FallbackResolver();
             return created;
         }
@@ -141,11 +140,11 @@ public abstract partial class CliApplication
         }
     }
 
-    public CountdownTimer Output => state.Timer;
+    public SessionTimer Output => state.Limits;
 
-    public virtual void ConfigureSettings(Dictionary<string, (PropertyInfo propertyInfo, OptionAttribute CmdProps)> cmdlineOptAndMethods)
+    public virtual void RegisterProperties<TOption>(Dictionary<string, (PropertyInfo Property, TOption Option)> cmdlineOptAndMethods)
     {
-        ProgressToken scope = BeginScope(Localizer.Get(""), Localizer.Get(""), "-");
+        RefCursor scope = BeginTrace(Localizer.Get(""), Localizer.Get(""), "-");
         try
         {
         }
@@ -155,15 +154,15 @@ public abstract partial class CliApplication
         }
     }
 
-    public virtual void OnRootCommandCreated(RootCommand root)
+    public virtual void HideInternalOptions(RootCommand root)
     {
-        ProgressToken scope = BeginScope(Localizer.Get(""), Localizer.Get(""));
+        RefCursor scope = BeginTrace(Localizer.Get(""), Localizer.Get(""));
         try
         {
             var hiddenOptions = new[] { Localizer.Get(""), Localizer.Get(""), Localizer.Get("") };
             foreach (var opt in hiddenOptions)
             {
-                Option option = OptionBuilder.Find(root, opt);
+                Option option = CommandOptionLookup.FindOption(root, opt);
                 if (option != null)
                 {
                     option.IsHidden = true;
@@ -176,9 +175,9 @@ public abstract partial class CliApplication
         }
     }
 
-    public virtual void OnLoadLoggerConfiguration(ILoggingBuilder logging)
+    public virtual void ConfigureLogging(ILoggingBuilder logging)
     {
-        ProgressToken scope = BeginScope(Localizer.Get(""), Localizer.Get(""), "-");
+        RefCursor scope = BeginTrace(Localizer.Get(""), Localizer.Get(""), "-");
         try
         {
         }
@@ -190,7 +189,7 @@ public abstract partial class CliApplication
 
     public virtual void ConfigureLogFilters(ILoggingBuilder logging)
     {
-        ProgressToken scope = BeginScope(Localizer.Get(""), Localizer.Get(""), "-");
+        RefCursor scope = BeginTrace(Localizer.Get(""), Localizer.Get(""), "-");
         try
         {
         }
@@ -202,10 +201,10 @@ public abstract partial class CliApplication
 
     public virtual void ConfigureServices(HostBuilderContext context, IServiceCollection services)
     {
-        ProgressToken scope = BeginScope(Localizer.Get(""), Localizer.Get(""));
+        RefCursor scope = BeginTrace(Localizer.Get(""), Localizer.Get(""));
         try
         {
-            services.AddSingleton<AppService, ErrorReporter>(sp => Reporter);
+            services.AddSingleton<ErrorReporterBase>(sp => GetRouteTable());
         }
         finally
         {
@@ -213,14 +212,14 @@ public abstract partial class CliApplication
         }
     }
 
-    public StartStatus Initialize(StartArgs args)
+    public StartPhase Initialize(CommandInput args)
     {
-        ProgressToken scope = BeginScope(Localizer.Get(""), Localizer.Get(""));
+        RefCursor scope = BeginTrace(Localizer.Get(""), Localizer.Get(""));
         try
         {
             CreateHost();
             InitializeComponents();
-            return StartStatus.Started;
+            return StartPhase.Windowed;
         }
         finally
         {
@@ -230,7 +229,7 @@ public abstract partial class CliApplication
 
     private void InitializeComponents()
     {
-        ProgressToken scope = BeginScope(Localizer.Get(""), Localizer.Get(""));
+        RefCursor scope = BeginTrace(Localizer.Get(""), Localizer.Get(""));
         try
         {
             LoadConfiguration();
@@ -246,14 +245,14 @@ public abstract partial class CliApplication
 
     private void CreateHost()
     {
-        ProgressToken scope = BeginScope(Localizer.Get(""), Localizer.Get(""));
+        RefCursor scope = BeginTrace(Localizer.Get(""), Localizer.Get(""));
         try
         {
             if (runContext == null)
             {
-                runContext = CreateRunContext();
+                runContext = CollectScreenInfo();
             }
-            state = new ResolverHost(RunInfo, runContext, null, new CountdownTimer(0));
+            state = new ClientSession(RunInfo, runContext, null, new SessionTimer(0));
         }
         finally
         {
@@ -263,7 +262,7 @@ public abstract partial class CliApplication
 
     private void LoadConfiguration()
     {
-        ProgressToken scope = BeginScope(Localizer.Get(""), Localizer.Get(""), "-");
+        RefCursor scope = BeginTrace(Localizer.Get(""), Localizer.Get(""), "-");
         try
         {
         }
@@ -275,13 +274,13 @@ public abstract partial class CliApplication
 
     private void SetupActivation()
     {
-        ProgressToken scope = BeginScope(Localizer.Get(""), Localizer.Get(""));
+        RefCursor scope = BeginTrace(Localizer.Get(""), Localizer.Get(""));
         try
         {
-            activationGate = Host.IsEmbedded || State.Mode == ResultMode.None || State.Mode == ResultMode.Free
-                ? ActivationGate.Default
-                : CreateResolver();
-            activationGate.Validate();
+            activationGate = State.OperatingSystem == Spacer.Unknown || State.OperatingSystem == Spacer.Sandbox
+                ? GateBase.Default
+                : CreateGate();
+            activationGate.IsValid();
         }
         finally
         {
@@ -291,13 +290,13 @@ public abstract partial class CliApplication
 
     private bool SetupPipeline()
     {
-        ProgressToken scope = BeginScope(Localizer.Get(""), Localizer.Get(""));
+        RefCursor scope = BeginTrace(Localizer.Get(""), Localizer.Get(""));
         try
         {
             pipeline = CreatePipeline(out ResolverBase alternate);
-            MessageKind kind = pipeline.TryResolve(out ActionRequest request);
-            bool resolved = kind == MessageKind.Resolved;
-            if (!resolved && Settings.TryAlternate && alternate != null)
+            ConnectionState kind = pipeline.TryResolve(out Subscription request);
+            bool resolved = kind == ConnectionState.Active;
+            if (!resolved && Settings.AllowRetry && alternate != null)
             {
                 if (!(alternate is FallbackResolver) || Settings.AllowFallback)
                 {
@@ -305,23 +304,22 @@ public abstract partial class CliApplication
                     primaryRequest = request;
                     primaryKind = kind;
                     kind = alternate.TryResolve(out request);
-                    resolved = kind == MessageKind.Resolved;
+                    resolved = kind == ConnectionState.Active;
                     if (resolved)
                     {
                         pipeline = alternate;
                         if (alternate is FallbackResolver)
                         {
-                            kind = MessageKind.Fallback;
+                            kind = ConnectionState.Grace;
                         }
                     }
-                    else if (alternate is AsyncResolver)
+                    else if (alternate is CachedLicenseCheck)
                     {
                         pipeline = alternate;
                     }
                 }
             }
-            State.Apply(request, kind, primaryPipeline?.Name);
-            TextUtil.Configure(Host.TextOptions);
+            State.Initialize(request, kind, primaryPipeline?.Name);
             TraceStep(pipeline, request, kind);
             return resolved;
         }
@@ -331,9 +329,9 @@ public abstract partial class CliApplication
         }
     }
 
-    public virtual bool CanContinue(RequestContext context)
+    public virtual bool ShouldInvoke(ActionInvoker context)
     {
-        ProgressToken scope = BeginScope(Localizer.Get(""), Localizer.Get(""));
+        RefCursor scope = BeginTrace(Localizer.Get(""), Localizer.Get(""));
         try
         {
             var commandResult = context.Invocation.ParseResult?.CommandResult;
@@ -341,12 +339,12 @@ public abstract partial class CliApplication
                 || commandResult == context.Invocation.ParseResult?.RootCommandResult
                 || IsCommandOfKind(commandResult.Command);
             string label = string.Concat(Localizer.Get(""), context.Invocation.ParseResult?.CommandResult?.Command?.Name, Localizer.Get(""));
-            if (!State.IsAborted && !State.IsFaulted)
+            if (!IsAborted && !State.IsFaulted)
             {
                 if (!supported)
                 {
-                    host.LogInterpolated(LogLevel.Error,
-                        $"{label}{Localizer.Get("")}{CommandItem.Key}: {ActionRunner.Format(ActiveScope, ActionKind.Name, "", "", null, "", ActionPriority.Inline)}");
+                    host.WriteLogWithFallback(
+                        $"{label}{Localizer.Get("")}{CommandItem.Name}: {LinkLauncher.BuildRequestUrl(ActiveScope, NotificationKind.UnsupportedWindows, "", "", null, "", Permission.Reference)}", LogLevel.Error);
                 }
                 return supported;
             }
@@ -371,8 +369,8 @@ public abstract partial class CliApplication
         bool result = command != null
             && CommandBase.Registry.TryGetValue(command, out CommandBase item)
             && item is TypeCommand typed
-            && typed.CommandType.IsAssignableTo(typeof(ReportBase));
-        ProgressToken scope = BeginScope(Localizer.Get(""), Localizer.Get(""), null, $"({command?.Name}{Localizer.Get("")}{result})");
+            && typed.CommandType.IsAssignableTo(typeof(CommandHandlerBase));
+        RefCursor scope = BeginTrace(Localizer.Get(""), Localizer.Get(""), null, $"({command?.Name}{Localizer.Get("")}{result})");
         try
         {
             return result;
@@ -387,19 +385,19 @@ public abstract partial class CliApplication
     {
         if (EnumUtil.HasFlag(State.Reporting, ReportFlags.Console))
         {
-            host.Log($"{label}{CommandName}{Localizer.Get("")}{State.ArgumentsText}{Localizer.Get("")}{ActionRunner.Format(ActiveScope, ActionKind.Details, "", "", null, "", ActionPriority.Inline)}",
+            host.WriteLogWithFallback($"{label}{CommandName}{Localizer.Get("")}{State.Description}{Localizer.Get("")}{LinkLauncher.BuildRequestUrl(ActiveScope, NotificationKind.Home, "", "", null, "", Permission.Reference)}",
                 LogLevel.Error, true, null, default, null, null);
             return;
         }
         if (EnumUtil.HasFlag(State.Reporting, ReportFlags.Dialog))
         {
-            host.Log(string.Concat(label, CommandName, Localizer.Get("")), LogLevel.Error, true, null, default, null, null);
+            host.WriteLogWithFallback(string.Concat(label, CommandName, Localizer.Get("")), LogLevel.Error, true, null, default, null, null);
         }
     }
 
     private void ReportResult()
     {
-        ProgressToken scope = BeginScope(Localizer.Get(""), Localizer.Get(""));
+        RefCursor scope = BeginTrace(Localizer.Get(""), Localizer.Get(""));
         try
         {
             if (!isAccepted.HasValue)
@@ -409,18 +407,17 @@ public abstract partial class CliApplication
             bool requestExit = true;
             if (EnumUtil.HasFlag(State.Reporting, ReportFlags.Console))
             {
-                Session session = CommandItem.Metadata.Session;
-                ValueHelper.Write(session, new CallOptions { Title = Localizer.Get("") });
+                host.WriteLogWithFallback(State.FullMessage, LogLevel.Information, true, Localizer.Get(""), default, null, null);
             }
             else if (EnumUtil.HasFlag(State.Reporting, ReportFlags.Dialog))
             {
-                var request = new DialogRequest(
-                    string.Concat(CommandItem.Key, Localizer.Get(""), CommandItem.Key, Localizer.Get("")),
-                    ErrorScope.Application,
-                    ErrorKind.Question,
-                    string.Concat(CommandItem.Key, Localizer.Get("")),
+                var request = new ValidationMessage(
+                    string.Concat(CommandItem.Name, Localizer.Get(""), CommandItem.Name, Localizer.Get("")),
+                    DialogKind.Question,
+                    DialogIcon.YesNo,
+                    string.Concat(CommandItem.Name, Localizer.Get("")),
                     null);
-                if (host.ShowMessage(request, null, CallSettings.From(CallStatus.Yes), CallFlags.Modal) == CallStatus.No)
+                if (host.ShowDialog(request, null, new Notice(DialogOutcome.Yes), BindingOptions.Required) == DialogOutcome.No)
                 {
                     requestExit = false;
                 }
@@ -431,7 +428,7 @@ public abstract partial class CliApplication
             }
             if (requestExit)
             {
-                host.Activate(ExitCode2.Success, ExitArgs.Immediate);
+                host.RequestExit(ResultCode2.Zero, ExportMode.Immediate);
             }
         }
         finally
@@ -442,7 +439,7 @@ public abstract partial class CliApplication
 
     private void PrepareOutput()
     {
-        ProgressToken scope = BeginScope(Localizer.Get(""), Localizer.Get(""));
+        RefCursor scope = BeginTrace(Localizer.Get(""), Localizer.Get(""));
         try
         {
         }
@@ -454,11 +451,11 @@ public abstract partial class CliApplication
 
     private void StartTimer()
     {
-        ProgressToken scope = BeginScope(Localizer.Get(""), Localizer.Get(""));
+        RefCursor scope = BeginTrace(Localizer.Get(""), Localizer.Get(""));
         try
         {
-            int seconds = ValueHelper.Read<int>(CommandItem.Metadata.Timeout, null);
-            Output.SetDuration(seconds, ((IContextHolder)host).Invoker);
+            int seconds = CommandItem.Timeout;
+            Output.SetDuration(seconds, SharedContext);
         }
         finally
         {
@@ -466,24 +463,19 @@ public abstract partial class CliApplication
         }
     }
 
-    protected internal virtual void OnStarting(ExecutionEvent e)
+    protected internal virtual void OnBeforeStart(Progress e)
     {
     }
 
-    protected internal virtual void OnFinished(ExecutionEvent e, TimeSpan elapsed)
+    protected internal virtual void OnSessionEnded(Progress e, TimeSpan elapsed)
     {
-        CallResult<object> result = ValueHelper.Query(CommandItem.Metadata.Timeout, CallMode.Silent, default);
-        bool showFeedback = result.Value is not (ActionKind.Name or ActionKind.Summary or ActionKind.Details or ActionKind.Review or ActionKind.Confirm);
-        if (showFeedback)
-        {
-            Progress.Run(() => ActionRunner.Run(ActionKind.Feedback, "", "", null, "", null, ActionPriority.Deferred), false);
-        }
-        host.Activate(ExitCode2.Success, ExitArgs.Immediate);
+        UiDispatcher.Post(() => LinkLauncher.OpenKind(NotificationKind.Purchase, "", "", null, "", null, Permission.External), false);
+        host.RequestExit(ResultCode2.Zero, ExportMode.Immediate);
     }
 
     protected virtual void PrepareExecution()
     {
-        ProgressToken scope = BeginScope(Localizer.Get(""), Localizer.Get(""));
+        RefCursor scope = BeginTrace(Localizer.Get(""), Localizer.Get(""));
         try
         {
             PrepareOutput();
@@ -496,9 +488,9 @@ public abstract partial class CliApplication
         }
     }
 
-    protected virtual void TraceStep(ResolverBase resolver, ActionRequest request, MessageKind kind)
+    protected virtual void TraceStep(ResolverBase resolver, Subscription request, ConnectionState kind)
     {
-        ProgressToken scope = BeginScope(Localizer.Get(""), Localizer.Get(""), "-", $"({kind})");
+        RefCursor scope = BeginTrace(Localizer.Get(""), Localizer.Get(""), "-", $"({kind})");
         try
         {
         }
@@ -508,9 +500,9 @@ public abstract partial class CliApplication
         }
     }
 
-    protected virtual void TraceTransition(ActionRequest request)
+    protected virtual void TraceTransition(Subscription request)
     {
-        ProgressToken scope = BeginScope(Localizer.Get(""), Localizer.Get(""), "-");
+        RefCursor scope = BeginTrace(Localizer.Get(""), Localizer.Get(""), "-");
         try
         {
         }
@@ -520,9 +512,9 @@ public abstract partial class CliApplication
         }
     }
 
-    public virtual StartStatus OnExecuted(ExecutionRequest request, StartStatus status)
+    public virtual StartPhase OnFinalize(StepResult request, StartPhase status)
     {
-        ProgressToken scope = BeginScope(Localizer.Get(""), Localizer.Get(""));
+        RefCursor scope = BeginTrace(Localizer.Get(""), Localizer.Get(""));
         try
         {
             return status;
@@ -533,9 +525,9 @@ public abstract partial class CliApplication
         }
     }
 
-    public virtual void Execute()
+    public virtual void RunValidatedStartup()
     {
-        ProgressToken scope = BeginScope(Localizer.Get(""), Localizer.Get(""));
+        RefCursor scope = BeginTrace(Localizer.Get(""), Localizer.Get(""));
         try
         {
             BeforeRun();
@@ -547,7 +539,7 @@ public abstract partial class CliApplication
             {
                 return;
             }
-            TraceTransition(State.Request);
+            TraceTransition(State.Connection);
             PrepareExecution();
             CompleteRun();
             AfterRun();
@@ -566,13 +558,13 @@ public abstract partial class CliApplication
     {
     }
 
-    public virtual void Shutdown(ShutdownKind kind, CancelEventArgs e = null)
+    public virtual void OnShutdown(Options kind, CancelEventArgs e = null)
     {
-        ProgressToken scope = BeginScope(Localizer.Get(""), Localizer.Get(""));
+        RefCursor scope = BeginTrace(Localizer.Get(""), Localizer.Get(""));
         try
         {
-            progress?.Stop();
-            if (!(progress?.IsHandled ?? false) && !EnumUtil.HasFlag(kind, ShutdownKind.Silent))
+            state?.Limits?.Dispose();
+            if (!EnumUtil.HasFlag(kind, Options.Forced))
             {
                 WarnIfOutdated(null);
             }
@@ -586,12 +578,12 @@ public abstract partial class CliApplication
 
     protected virtual void WarnIfOutdated(string message = null)
     {
-        ProgressToken scope = BeginScope(Localizer.Get(""), Localizer.Get(""));
+        RefCursor scope = BeginTrace(Localizer.Get(""), Localizer.Get(""));
         try
         {
-            if (State.UpdateStatus == default || State.Mode == ResultMode.Standard && !State.IsUpdateDisabled && State.Age.Days > 21)
+            if (State.OperatingSystem == Spacer.None && State.HasUpdate && State.ElapsedTime.Days > 21)
             {
-                ActionRunner.Run(ActionKind.OutdatedNotice, "", "", message, "", null, ActionPriority.Low);
+                LinkLauncher.OpenKind(NotificationKind.Update, "", "", message, "", null, Permission.Reference);
             }
         }
         finally
@@ -600,14 +592,12 @@ public abstract partial class CliApplication
         }
     }
 
-    public ProgressSpinner Progress => progress ?? (progress = new ProgressSpinner());
-
     private bool AcceptRequest(bool exitOnFailure = true)
     {
-        ProgressToken scope = BeginScope(Localizer.Get(""), Localizer.Get(""));
+        RefCursor scope = BeginTrace(Localizer.Get(""), Localizer.Get(""));
         try
         {
-            if (State.IsAborted || State.IsFaulted)
+            if (IsAborted || State.IsFaulted)
             {
                 if (primaryPipeline != null)
                 {
@@ -615,11 +605,11 @@ public abstract partial class CliApplication
                 }
                 return true;
             }
-            if (!Pipeline.Accepts(State.MessageKind, false))
+            if (!Pipeline.Accepts(State.Reason, false))
             {
                 if (exitOnFailure)
                 {
-                    host.Activate(ExitCode2.ResolveFailed, ExitArgs.Immediate);
+                    host.RequestExit(ResultCode2.Four, ExportMode.Immediate);
                 }
                 return false;
             }
@@ -633,10 +623,10 @@ public abstract partial class CliApplication
 
     public void ReleaseResources()
     {
-        ProgressToken scope = BeginScope(Localizer.Get(""), Localizer.Get(""));
+        RefCursor scope = BeginTrace(Localizer.Get(""), Localizer.Get(""));
         try
         {
-            if (Pipeline is AsyncResolver resolver)
+            if (Pipeline is CachedLicenseCheck resolver)
             {
                 resolver.ReportAndNotify();
             }
@@ -649,7 +639,7 @@ public abstract partial class CliApplication
 
     public bool IsReady()
     {
-        ProgressToken scope = BeginScope(Localizer.Get(""), Localizer.Get(""));
+        RefCursor scope = BeginTrace(Localizer.Get(""), Localizer.Get(""));
         try
         {
             return true;
@@ -662,16 +652,16 @@ public abstract partial class CliApplication
 
     private bool CheckActivation()
     {
-        ProgressToken scope = BeginScope(Localizer.Get(""), Localizer.Get(""));
+        RefCursor scope = BeginTrace(Localizer.Get(""), Localizer.Get(""));
         try
         {
-            if (State.IsActivated)
+            if (State.Phase == Result3.Supported)
             {
                 return true;
             }
-            if (!Resolver.EnsureActive())
+            if (!Resolver.IsReady())
             {
-                host.Activate(ExitCode2.ActivationFailed, ExitArgs.Immediate);
+                host.RequestExit(ResultCode2.Five, ExportMode.Immediate);
                 return false;
             }
             return true;
@@ -684,7 +674,7 @@ public abstract partial class CliApplication
 
     private void CompleteRun()
     {
-        ProgressToken scope = BeginScope(Localizer.Get(""), Localizer.Get(""));
+        RefCursor scope = BeginTrace(Localizer.Get(""), Localizer.Get(""));
         try
         {
         }
@@ -694,52 +684,52 @@ public abstract partial class CliApplication
         }
     }
 
-    protected internal virtual void HandleRequest<T>(Request<T> request, CallMode mode, CallOptions options = default)
+    protected internal virtual void HandleRequest<T>(FeatureRef<T> request, Priority4 mode, CardData options = default)
     {
     }
 
-    protected internal virtual CallResult<object> CheckAvailability(Request<bool> request, CallMode mode, CallOptions options = default)
+    protected internal virtual TaggedValue2<object> RequestFeature(FeatureRef<bool> request, Priority4 mode, CardData options = default)
     {
-        return CallResult<object>.From(CallStatus.Ok);
+        return TaggedValue2<object>.FromKind(DialogOutcome.Ok);
     }
 
-    protected internal virtual CallResult<object> CheckAvailability(Query query, CallMode mode, CallOptions options = default)
+    protected internal virtual TaggedValue2<object> RequestFeature(ValueEntryBase query, Priority4 mode, CardData options = default)
     {
-        return CallResult<object>.From(CallStatus.Ok);
+        return TaggedValue2<object>.FromKind(DialogOutcome.Ok);
     }
 
-    public virtual CallResult<object> QueryStatus(CallOptions options)
+    protected virtual TaggedValue2<object> ShowOptions(CardData options)
     {
-        return CallResult<object>.From(CallStatus.Ok);
+        return TaggedValue2<object>.FromKind(DialogOutcome.Ok);
     }
 
-    public virtual CallResult<object> ReportUnavailable()
-    {
-        string caption = Localizer.Get("");
-        string message = $"{Localizer.Get("")}{CommandName}{(Settings.AllowFallback ? Localizer.Get("") : "")}{Localizer.Get("")}{Localizer.Get("")}!";
-        if (host.HasActiveState)
-        {
-            return CallResult<object>.From(host.ShowMessage(new DialogRequest(message, caption, ErrorKind.Error, ErrorScope.Application, null), null, default, CallFlags.Modal | CallFlags.Topmost));
-        }
-        host.Log(message, LogLevel.Critical, true, caption, default, null, null);
-        return CallResult<object>.From(CallStatus.None);
-    }
-
-    public virtual CallResult<object> ReportUnsupported()
+    public virtual TaggedValue2<object> ReportUnavailable()
     {
         string caption = Localizer.Get("");
         string message = $"{Localizer.Get("")}{CommandName}{(Settings.AllowFallback ? Localizer.Get("") : "")}{Localizer.Get("")}{Localizer.Get("")}!";
-        if (host.HasActiveState)
+        if (host.IsHostActive2)
         {
-            return CallResult<object>.From(host.ShowMessage(new DialogRequest(message, caption, ErrorKind.Error, ErrorScope.Application, null), null, default, CallFlags.Modal | CallFlags.Topmost));
+            return TaggedValue2<object>.FromKind(host.ShowDialog(new ValidationMessage(message, caption, DialogKind.Error, DialogIcon.Error, null), null, default, BindingOptions.Required | BindingOptions.CenterScreen));
         }
-        host.Log(message, LogLevel.Critical, true, caption, default, null, null);
-        return CallResult<object>.From(CallStatus.None);
+        host.WriteLogWithFallback(message, LogLevel.Critical, true, caption, default, null, null);
+        return TaggedValue2<object>.FromKind(DialogOutcome.None);
     }
 
-    public static ProgressToken BeginScope(string category = "AppFramework", string member = null, string prefix = null, string details = null,
+    public virtual TaggedValue2<object> ReportUnsupported()
+    {
+        string caption = Localizer.Get("");
+        string message = $"{Localizer.Get("")}{CommandName}{(Settings.AllowFallback ? Localizer.Get("") : "")}{Localizer.Get("")}{Localizer.Get("")}!";
+        if (host.IsHostActive2)
+        {
+            return TaggedValue2<object>.FromKind(host.ShowDialog(new ValidationMessage(message, caption, DialogKind.Error, DialogIcon.Error, null), null, default, BindingOptions.Required | BindingOptions.CenterScreen));
+        }
+        host.WriteLogWithFallback(message, LogLevel.Critical, true, caption, default, null, null);
+        return TaggedValue2<object>.FromKind(DialogOutcome.None);
+    }
+
+    public static RefCursor BeginTrace(string category = "AppFramework", string member = null, string prefix = null, string details = null,
         bool enabled = true, ConsoleColor? background = default, ConsoleColor? foreground = default)
     {
-        return TraceFactory.CreateScope(category, member, string.Concat(Localizer.Get(""), prefix), details, enabled, background, foreground);
+        return AppLogger.EnterLogScope(category, member, string.Concat(Localizer.Get(""), prefix), details, enabled, background, foreground);
     }
 }

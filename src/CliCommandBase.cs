@@ -14,6 +14,9 @@ public abstract class CliCommandBase
         Attribute = attribute;
     }
 
+    /// <summary>The model each built command was made from.</summary>
+    public static Dictionary<ICommand, CliCommandBase> Registry { get; } = new();
+
     public CommandAttribute Attribute { get; }
 
     public Scope Options { get; set; }
@@ -44,6 +47,7 @@ public abstract class CliCommandBase
         model.PreConfigure(command);
         model.ConfigureCommand(command);
         model.SetHandler(command);
+        Registry[command] = model;
         return command;
     }
 }

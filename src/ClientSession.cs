@@ -306,6 +306,8 @@ public class ClientSession : ContextBase
         get { return Phase == Result3.Running; }
     }
 
+    public ReportFlags Reporting { get; init; }
+
     public void SetPhase(Result3 value)
     {
         Phase = value;

@@ -50,5 +50,7 @@ public sealed class LicenseState : IColorAdjustment, ILabelled, IBaseLabel, IDes
     string ILabelled.Label => Label5;
     string IDescribed.Description => Note;
     string? IAlternated.Text => Note;
+    /// <summary>The length of a session in this edition, in seconds (0: no countdown).</summary>
+    [JsonPropertyName("")] public int Timeout { get; init; }
     [JsonPropertyName("")] public string Tag { get => _tag; set => _tag = value; }
 }
