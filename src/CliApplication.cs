@@ -204,7 +204,7 @@ public abstract partial class ApplicationBase
         RefCursor scope = BeginTrace(Localizer.Get(""), Localizer.Get(""));
         try
         {
-            services.AddSingleton<ErrorReporterBase>(sp => GetRouteTable());
+            services.AddSingleton<IEventFilter, ErrorReporterBase>(sp => GetRouteTable());
         }
         finally
         {
