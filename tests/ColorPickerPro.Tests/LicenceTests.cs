@@ -38,7 +38,7 @@ public class LicenceTests
 
     // A host whose settings name the licence service's address (one per process), an app root without windows, and
     // the session the resolvers use (the program's ApplicationBase.Initialize makes it).
-    sealed class ServiceHost() : AppHost2([], new AppSettings3());
+    sealed class ServiceHost() : AppHost2([], new AppSettings3 { IsActive = false });
 
     static readonly ServiceHost Host = new();
 
@@ -51,7 +51,9 @@ public class LicenceTests
 
     sealed class SessionRoot : ApplicationBase
     {
+        public readonly TaskCompletionSource<bool> Ended = new();
         public SessionRoot() : base(new ClientRequest(default)) { }
+        protected override void OnSessionEnded(Progress progress, TimeSpan duration) => Ended.TrySetResult(true);
         public override ConnectionProfile GetContext() => null!;
         public override AsyncOperation GetSettingsStore() => null!;
         public override LicenseInfoProvider GetRouteTable() => null!;
@@ -126,24 +128,10 @@ public class LicenceTests
         Assert.Equal(["/activation", "/activation"], requests);
     }
 
-// The app root (src/ApplicationRoot.cs) and the files on it build once the host (AppHost2, AppStartupBase,
-// AppLogger) and ClientSession do; until then these tests are compiled out. Define LICENCE_ROOT to run them.
-#if LICENCE_ROOT
-    sealed class Root : ServiceApplicationBase
-    {
-        public readonly System.Threading.Tasks.TaskCompletionSource<bool> Ended = new();
-
-        public Root() : base(new ClientRequest(default)) { }
-
-        public override ConnectionProfile GetContext() => ConnectionProfile.ProfileTable;
-
-        protected override void OnSessionEnded(Progress progress, TimeSpan duration) => Ended.TrySetResult(true);
-    }
-
     [Fact]
     public void WithNoLicenceAFeatureOfAHigherEditionIsRefused()
     {
-        _ = new Root();
+        _ = new SessionRoot();
         bool denied = false;
         Assert.False(FeatureRef<bool>.ToValue(TaskRunner.RunAsync(ConnectionProfile.ProfileTable.ScreenPicking, default, default, () => denied = true)));
         Assert.True(denied);
@@ -154,10 +142,9 @@ public class LicenceTests
     [Fact]
     public void TheSessionCountdownEndsTheSession()
     {
-        var root = new Root();
+        var root = new SessionRoot();
         using var timer = new SessionTimer(1);
         Assert.True(root.Ended.Task.Wait(5000));
         Assert.True(timer.Remaining <= TimeSpan.Zero);
     }
-#endif
 }

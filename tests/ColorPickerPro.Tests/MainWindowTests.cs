@@ -12,7 +12,6 @@ public class MainWindowTests
         Assert.False(new GenericPoint<int>(0, -1).IsTupleForm);
     }
 
-#if COLOUR_MODELS
     [Fact]
     public void SampleBoxAveragesEachChannel()
     {
@@ -24,5 +23,4 @@ public class MainWindowTests
         Assert.Equal((byte)20, mean.GreenByte);
         Assert.Equal((byte)3, mean.BlueByte);
     }
-#endif
 }
