@@ -21,7 +21,7 @@ public abstract partial class ApplicationBase
 
     public ResultCode3 ActiveLocale => ActiveScope;
 
-    public ClientSession Session => state;
+    public ClientSession Session => ClientSession.Instance;
 
     public BuildInfo Catalog { get; protected set; } = new ProductCatalog();
 

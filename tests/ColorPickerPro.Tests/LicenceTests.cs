@@ -56,7 +56,7 @@ public class LicenceTests
         protected override void OnSessionEnded(Progress progress, TimeSpan duration) => Ended.TrySetResult(true);
         public override ConnectionProfile GetContext() => null!;
         public override AsyncOperation GetSettingsStore() => null!;
-        public override LicenseInfoProvider GetRouteTable() => null!;
+        public override LicenseInfoProvider GetRouteTable() => new();
         protected override CachedLicenseCheck CreateContext() => new DialogCommandHandler(ContextDefaults.Dialog);
         protected override RegionContext CollectScreenInfo() => new();
         protected override TaggedValue2<object> RequestFeature(FeatureRef<bool> feature, Priority4 priority, CardData card = default) => default;
@@ -90,33 +90,40 @@ public class LicenceTests
         Assert.Equal(ConnectionState.Expired, Checks.Expiry(new Stamp(Priority5.Date, DateTime.UtcNow.AddDays(-1).Ticks), start));
     }
 
-    [Fact]
-    public void WhenTheServiceRefusesOrItsConsentIsNotSignedTheActivationFails()
+    // A listener on this machine that plays the service: it answers each request in turn and keeps what it got.
+    static string Serve(List<(string Path, string Body)> requests, params string[] answers)
     {
         var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
         probe.Start();
         int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
         probe.Stop();
-        using var listener = new System.Net.HttpListener();
+        var listener = new System.Net.HttpListener();
         listener.Prefixes.Add($"http://127.0.0.1:{port}/");
         listener.Start();
-        string token = Convert.ToHexString(new SignedToken(Stage4.Pro, default, 1).Bytes);
-        string[] answers = [@"{""kind"":0,""text"":""refused""}", $@"{{""kind"":1,""token"":""{token}"",""signature"":""{Convert.ToBase64String(new byte[256])}""}}"];
-        var requests = new List<string>();
         _ = Task.Run(() =>
         {
             foreach (string answer in answers)
             {
                 var context = listener.GetContext();
-                requests.Add(context.Request.Url!.AbsolutePath);
+                requests.Add((context.Request.Url!.AbsolutePath, new StreamReader(context.Request.InputStream).ReadToEnd()));
                 byte[] body = System.Text.Encoding.UTF8.GetBytes(answer);
                 context.Response.ContentType = "application/json";
                 context.Response.OutputStream.Write(body);
                 context.Response.Close();
             }
+            listener.Close();
         });
+        return $"http://127.0.0.1:{port}/";
+    }
 
-        Session($"http://127.0.0.1:{port}/");
+    [Fact]
+    public void WhenTheServiceRefusesOrItsConsentIsNotSignedTheActivationFails()
+    {
+        string token = Convert.ToHexString(new SignedToken(Stage4.Pro, default, 1).Bytes);
+        var requests = new List<(string Path, string Body)>();
+        string address = Serve(requests, @"{""kind"":0,""text"":""refused""}", $@"{{""kind"":1,""token"":""{token}"",""signature"":""{Convert.ToBase64String(new byte[256])}""}}");
+
+        Session(address);
         var resolver = new DialogCommandHandler(ContextDefaults.Dialog);
         var key = new TicketCode("", "KEY", default, Stage4.Pro, 1, 0);
 
@@ -125,7 +132,19 @@ public class LicenceTests
         Assert.False(refused.CanRetry);
         Assert.Equal("refused", refused.Message);
         Assert.False(resolver.ResolveAsync(key).GetAwaiter().GetResult()!.IsSuccess);
-        Assert.Equal(["/activation", "/activation"], requests);
+        Assert.Equal(["/activation", "/activation"], requests.Select(r => r.Path));
+    }
+
+    [Fact]
+    public void AnUnhandledErrorIsReportedToTheServiceBeforeTheProgramEnds()
+    {
+        var requests = new List<(string Path, string Body)>();
+        Session(Serve(requests, "{}"));
+        var reporter = new SessionRoot().GetRouteTable();
+
+        Assert.True(reporter.ShouldInclude(new ErrorInfo2(new InvalidOperationException("colour plane lost")), null, null));
+        Assert.Equal("/bugreport", Assert.Single(requests).Path);
+        Assert.Contains("colour plane lost", requests[0].Body);
     }
 
     [Fact]
