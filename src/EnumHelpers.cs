@@ -74,8 +74,8 @@ public static partial class EnumHelpers {
 
 	public static T0 Min<T0>(params T0[] values) where T0 : struct, Enum => EnumUtil.Min(values);
 
-	/// <summary>The position of <paramref name="value"/> among the enum's values in numeric order, or -1 when it is not one of them.</summary>
-	public static int GetOrdinal<T0>(T0 value) where T0 : struct, Enum => Array.IndexOf(Enum.GetValues<T0>(), value);
+	/// <summary>The bit index of the single flag <paramref name="value"/> (its lowest set bit).</summary>
+	public static int GetOrdinal<T0>(T0 value) where T0 : struct, Enum => BitOperations.TrailingZeroCount(Bits(value));
 
 	public static int klh<T0>(T0 value) where T0 : struct, Enum => GetOrdinal(value);
 

@@ -57,8 +57,6 @@ public partial class MagnifierForm
     private RadioButton pickModeRadioButton;
     private Label modeLabel;
     private Label hintBarLabel;
-    private Size AutoScaleBaseSize;
-    private Size ClientSize;
     private ColorPickerPro.ColorPickerControl sourceColorEditor;
     private ColorPickerPro.ColorPickerControl harmonyColorEditor;
 

@@ -5,22 +5,39 @@
 /// </summary>
 public enum Stage2
 {
+    [FormattedText("")]
     Rgb = 0,
+    [FormattedText("")]
     Rgb2 = 1,
+    [FormattedText("")]
     Hsv = 2,
+    [FormattedText("")]
     Hsl = 3,
+    [FormattedText("")]
     Hsi = 4,
+    [FormattedText("")]
     Hwb = 5,
+    [FormattedText("")]
     Lab = 6,
+    [FormattedText("")]
     PolarLab = 7,
+    [FormattedText("")]
     Luv = 8,
+    [FormattedText("")]
     PolarLuv = 9,
+    [FormattedText("")]
     ColorLab = 10,
+    [FormattedText("")]
     Coordinates = 11,
+    [FormattedText("")]
     ScaledCoordinates = 12,
+    [FormattedText("")]
     Yiq = 13,
+    [FormattedText("")]
     Yuv = 14,
+    [FormattedText("")]
     Xyy = 15,
+    [FormattedText("")]
     Conversions2 = 16,
 
     Unknown = Rgb,

@@ -90,7 +90,7 @@ public sealed partial class TooltipManager : Component, IExtenderProvider
 	{
 		if (TooltipManager.sharedInstance == null)
 		{
-			TooltipManager.sharedInstance = new TooltipManager(true);
+			TooltipManager.sharedInstance = TooltipManager.defaultInstance = new TooltipManager(true);
 		}
 	}
 
