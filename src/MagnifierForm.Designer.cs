@@ -106,6 +106,13 @@ public partial class MagnifierForm
         this.intervalUpDown.Value = format.RefreshInterval;
         this.updateTimer.Interval = format.RefreshInterval;
 
+        // the update check: its link shows once the service names a newer version than this one
+        if (ApplicationBase.Current?.GetSettingsStore() is ReloadNotifier updates)
+        {
+            updates.Subscribe(null, manifest => ApplicationBase.Current.UiDispatcher.Post(() => this.updateLinkLabel.Visible = manifest.IsSupported && manifest.Version > ApplicationBase.Current.Environment.AsVersion, false));
+            updates.StartProcess();
+        }
+
         // the crosshair is drawn on the panels' windows, made again when the form's window is
         this.magnifiedPanel.HandleCreated += (_, _) => this.magnifiedGraphics = this.magnifiedPanel.CreateGraphics();
         this.previewPanel.HandleCreated += (_, _) => this.previewGraphics = this.previewPanel.CreateGraphics();
