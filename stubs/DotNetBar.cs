@@ -1,5 +1,6 @@
 // Stand-in for DevComponents.DotNetBar (a commercial WinForms control kit that no registry serves).
-// Only the members the program calls. TaskDialog.Show hands on to WinForms' own System.Windows.Forms.TaskDialog.
+// Only the members the program calls. TaskDialog.Show hands on to WinForms' own System.Windows.Forms.TaskDialog, which
+// shows plain text: the kit's text markup (<b>, <font ...>, <br/>) is dropped.
 using System;
 using System.Drawing;
 using System.Linq;
@@ -58,8 +59,8 @@ namespace DevComponents.DotNetBar
 
         public static eTaskDialogResult Show(IWin32Window? owner, TaskDialogInfo info)
         {
-            var page = new TaskDialogPage { Caption = info.Title, Heading = info.Header, Text = info.Text, AllowCancel = true };
-            if (info.FooterText != null) page.Footnote = new TaskDialogFootnote(info.FooterText);
+            var page = new TaskDialogPage { Caption = info.Title, Heading = Plain(info.Header), Text = Plain(info.Text), AllowCancel = true };
+            if (info.FooterText != null) page.Footnote = new TaskDialogFootnote(Plain(info.FooterText));
             var standard = new (eTaskDialogButton Flag, TaskDialogButton Button, eTaskDialogResult Result)[]
             {
                 (eTaskDialogButton.Ok, TaskDialogButton.OK, eTaskDialogResult.Ok),
@@ -73,7 +74,7 @@ namespace DevComponents.DotNetBar
                 page.Buttons.Add(entry.Button);
             foreach (Command command in info.Buttons ?? Array.Empty<Command>())
             {
-                var link = new TaskDialogCommandLinkButton(command.Text ?? command.Name ?? "") { AllowCloseDialog = false };
+                var link = new TaskDialogCommandLinkButton(Plain(command.Text ?? command.Name ?? "")) { AllowCloseDialog = false };
                 link.Click += (_, _) => command.Execute();
                 page.Buttons.Add(link);
             }
@@ -88,6 +89,9 @@ namespace DevComponents.DotNetBar
             }
             finally { openPage = null; }
         }
+
+        private static string? Plain(string? text) =>
+            text is null ? null : System.Text.RegularExpressions.Regex.Replace(text.Replace("<br/>", "\n"), "<[^>]*>", "");
 
         /// <summary>Closes the dialog that is open, which then returns <paramref name="result"/>.</summary>
         public static void Close(eTaskDialogResult result)
