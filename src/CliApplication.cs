@@ -344,7 +344,7 @@ public abstract partial class ApplicationBase
                 if (!supported)
                 {
                     host.WriteLogWithFallback(
-                        $"{label}{Localizer.Get("")}{CommandItem.Name}: {LinkLauncher.BuildRequestUrl(ActiveScope, NotificationKind.UnsupportedWindows, "", "", null, "", Permission.Reference)}", LogLevel.Error);
+                        $"{label}{Localizer.Get("")}{CommandItem.Name}: {LinkLauncher.BuildRequestUrl(ActiveScope, NotificationKind.Home, "", "", null, "", Permission.Reference)}", LogLevel.Error);
                 }
                 return supported;
             }
