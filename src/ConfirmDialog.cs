@@ -30,10 +30,7 @@ public sealed class ConfirmDialog : IDisposable
     {
         this.resolver = resolver;
         this.window = window;
-        Mode = mode;
     }
-
-    public DialogMode Mode { get; }
 
     public LoadResult Result { get; private set; }
 
