@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Security.Cryptography;
 
 // Builds the site paths LinkLauncher opens, from the parts it passes: path segments, a query and an anchor. The
 // paths are site-relative ("/…"); LinkLauncher.LaunchTarget puts the site in front of them.
@@ -8,7 +9,21 @@ public static class UrlBuilder
     public static string BuildTrackingQuery(ClientSession2 session, bool escape, bool extended, bool includeEmpty)
     {
         return Join(Pair(nameof(session.Category), UShortConverter.UShortToString(session.Category), escape),
-            extended ? Pair(nameof(session.Token), session.ToKey(), escape) : null);
+            extended ? Pair(nameof(session.Token), TokenOf(session), escape) : null);
+    }
+
+    // The session's token, or none where the session can't be written: its JSON names and its key are hidden strings,
+    // so the names collide and the cipher takes no key.
+    private static string TokenOf(ClientSession2 session)
+    {
+        try
+        {
+            return session.ToKey();
+        }
+        catch (Exception e) when (e is InvalidOperationException or CryptographicException)
+        {
+            return null;
+        }
     }
 
     public static string BuildActionPath(NotificationKind kind, ResultCode3 code, string page, Option2 option, bool flag,

@@ -148,6 +148,15 @@ public class LicenceTests
     }
 
     [Fact]
+    public void APageLinkOpensWithoutTheSessionTokenThatCannotBeWritten()
+    {
+        Session("http://127.0.0.1:1/");
+        string url = LinkLauncher.BuildRequestUrl(default, NotificationKind.Purchase, page: "editions");
+        Assert.StartsWith("/Purchase/", url);
+        Assert.DoesNotContain("Token", url);
+    }
+
+    [Fact]
     public void WithNoLicenceAFeatureOfAHigherEditionIsRefused()
     {
         _ = new SessionRoot();
