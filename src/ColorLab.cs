@@ -19,7 +19,7 @@ public struct ColorLab : IProvider2, ISplittable, IVector3Factory<ColorLab>, IDe
     /// <summary>
     /// The <see cref="Color"/> space definition for Lab <see cref="Color"/>.
     /// </summary>
-    private static readonly ColorSet LabDefinition = new(Stage2.Lab,
+    private static readonly ColorSet LabDefinition = new(Stage2.ColorLab,
         new CssLength(FeatureFlags.LabL, null, "%", 1f),
         new CssLength(FeatureFlags.LabA, null, "%", 1f),
         new CssLength(FeatureFlags.LabB, null, "%", 1f));

@@ -120,15 +120,15 @@ public partial struct RectangleValue<T>
 
     /// <summary>Left edge.</summary>
     [Browsable(false)]
-    public T Left { get; }
+    public T Left => X;
 
     /// <summary>Top edge.</summary>
     [Browsable(false)]
-    public T Top { get; }
+    public T Top => Y;
 
     /// <summary>Test if rectangle has no dimensions.</summary>
     [Browsable(false)]
-    public bool IsEmpty { get; }
+    public bool IsEmpty => T.IsZero(Width) && T.IsZero(Height);
 
     /// <inheritdoc />
     public override bool Equals(object? obj) {

@@ -10,7 +10,7 @@ public partial struct RgbColor2 : IProvider2, ISplittable, IVector3Factory<RgbCo
     IMinMaxValue<RgbColor2>, INamedTuple<RgbColor2, float>, IAddOps<RgbColor2, float>, IParser<RgbColor2, float>, IColorAdd<RgbColor2, float>, IParsable<RgbColor2>, ISpanParsable<RgbColor2>
 {
     private static readonly ColorSet _colorSet = new(
-        Stage2.Rgb,
+        Stage2.Rgb2,
         new CssLength((FeatureFlags)8590000132ul, null, "%", 1F),
         new CssLength((FeatureFlags)8590065669ul, null, "%", 1F),
         new CssLength((FeatureFlags)8590131206ul, null, "%", 1F));

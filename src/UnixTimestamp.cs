@@ -317,11 +317,11 @@ public readonly struct UnixTimestamp
 
   [MethodImpl(AggressiveInlining)]
   public static UnixTimestamp Multiply(UnixTimestamp value, double factor)
-    => new(value.Milliseconds * (long)factor);
+    => new((long)(value.Milliseconds * factor));
 
   [MethodImpl(AggressiveInlining)]
   public static UnixTimestamp Multiply(double factor, UnixTimestamp value)
-    => new((long)factor * value.Milliseconds);
+    => new((long)(factor * value.Milliseconds));
 
   public override string ToString()
     => Milliseconds.ToString(string.Empty);

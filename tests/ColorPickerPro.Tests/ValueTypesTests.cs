@@ -56,6 +56,26 @@ public class ValueTypesTests
         Assert.Equal(when, stamp.DateTime);
         Assert.Equal(stamp, UnixTimestamp.FromBytes(UnixTimestamp.ToBytes(stamp)));
     }
+
+    [Fact]
+    public void ScalingEdgesAndEditorModelsGiveHandWorkedValues()
+    {
+        var second = UnixTimestamp.FromMilliseconds(1000L);
+        Assert.Equal(2500L, UnixTimestamp.Multiply(second, 2.5).Milliseconds);
+        Assert.Equal(2500L, UnixTimestamp.Multiply(2.5, second).Milliseconds);
+
+        var rect = new RectangleValue<int>(10, 20, 30, 40);
+        Assert.Equal((10, 20), (rect.Left, rect.Top));
+        Assert.False(rect.IsEmpty);
+        Assert.True(new RectangleValue<int>(0, 0, 0, 0).IsEmpty);
+
+        // An editor rebuilds its colour from its model's components under the model its descriptor names.
+        var colour = new RgbColor((byte)200, (byte)50, (byte)100);
+        var fromRgb2 = ColorConversions.ToColorValue(RgbColor2.GetDescriptor().Model, RgbColor2.FromHwb(colour).Components);
+        var fromLab = ColorConversions.ToColorValue(ColorLab.GetDescriptor().Model, ColorLab.FromXyz(colour).Components);
+        foreach (var back in new[] { fromRgb2, fromLab })
+            Assert.Equal((200, 50, 100), ((int)MathF.Round(back.RedChannel * 255), (int)MathF.Round(back.GreenChannel * 255), (int)MathF.Round(back.BlueChannel * 255)));
+    }
 }
 
 public class PathUriTemplateTests
