@@ -154,6 +154,7 @@ public abstract partial class AppHost2 : HostedCommandApp, IAppContext, BaseMess
 		using var _ = AppLogger.EnterLogScope(Decoder2.Decode(""), Decoder2.Decode(""), null, null, true, null, null);
 
 		IsPending = false;
+		ClearPendingFlag();
 		StartPhase phase = ComputeState(result, _startPhase);
 		if (phase == StartPhase.Background)
 		{

@@ -269,6 +269,8 @@ public abstract partial class AppStartupBase : ApplicationHost, IProfileHolder
 		RefCursor scope = AppLogger.EnterLogScope(Decoder2.Decode(""), Decoder2.Decode(""), null, null, true, null, null);
 		try
 		{
+			TooltipManager.isEnabled = Factory.GetServerOptions().TooltipsEnabled;
+			TooltipManager.showDelayMs = Factory.GetServerOptions().TooltipsDelay;
 			HostApp.RunValidatedStartup();
 		}
 		finally
