@@ -128,6 +128,7 @@ public abstract partial class AppLogger : IHostConfiguration, Microsoft.Extensio
 				OnHostCompleted(location);
 
 			configuration = CreateConfiguration();
+			if (Options is AppSettings3 settings) settings.ServiceAddress ??= configuration[nameof(AppSettings3.ServiceAddress)];
 			ApplyConfiguration(configuration);
 			OnCommandExecuting();
 		}

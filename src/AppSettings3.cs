@@ -22,7 +22,7 @@ public class AppSettings3 : HostingSettings
 	[JsonPropertyName("ShowLauncher")]
 	public bool ReportErrors { get; set; } = true;
 
-	/// <summary>The address of the web service that error reports and licence activations go to; none by default.</summary>
+	/// <summary>The address of the web service that error reports, update checks and licence activations go to; none by default.</summary>
 	public string ServiceAddress { get; set; }
 
 	[JsonPropertyName("ShowJobsView")]

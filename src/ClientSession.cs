@@ -93,7 +93,7 @@ public class ClientSession : ContextBase
         get { return new ClientSession2(ConnectionInfo, Environment, null, default(Revision2)); }
     }
 
-    public UnixTimestamp StartTime { get; } = UnixTimestamp.UtcNow;
+    public UnixTimestamp StartTime => UnixTimestamp.FromDateTime(Config.BaseDirectory.CreationTimeUtc);
 
     public TimeSpan ElapsedTime
     {

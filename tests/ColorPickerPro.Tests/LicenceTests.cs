@@ -49,7 +49,7 @@ public class LicenceTests
         return new ClientSession(null, new RegionContext(), Host);
     }
 
-    sealed class SessionRoot : ApplicationBase
+    internal sealed class SessionRoot : ApplicationBase
     {
         public readonly TaskCompletionSource<bool> Ended = new();
         public SessionRoot() : base(new ClientRequest(default)) { }
@@ -91,7 +91,7 @@ public class LicenceTests
     }
 
     // A listener on this machine that plays the service: it answers each request in turn and keeps what it got.
-    static string Serve(List<(string Path, string Body)> requests, params string[] answers)
+    internal static string Serve(List<(string Path, string Body)> requests, params string[] answers)
     {
         var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
         probe.Start();
@@ -174,5 +174,51 @@ public class LicenceTests
         using var timer = new SessionTimer(1);
         Assert.True(root.Ended.Task.Wait(5000));
         Assert.True(timer.Remaining <= TimeSpan.Zero);
+    }
+}
+
+// The program's host up to its configuration is process-wide (AppHost2.Current3), so these tests run alone.
+[Collection(nameof(HostServicesTests))]
+public class ServiceAddressTests
+{
+    sealed class Stop : Exception;
+
+    // The host started with the given command line (its start stops once the configuration is read), installed in the
+    // given folder, with the program's settings (AppHost3.Factory).
+    sealed class InstalledHost(string[] args, string folder) : AppHost2(args, new AppSettings3 { IsActive = false })
+    {
+        public override DirectoryEntry BaseDirectory => new(FilePath.FromString(folder), true);
+        public override SettingsContainer Factory => AppSettings5.LoadAll<ParserOptions, ReaderOptions, DefaultSettings, ColorPickerPro.PlainControl>(true, null, null, null, null);
+        public void Start() { try { RunApplication(); } catch (Stop) { } }
+        protected override void OnCommandExecuting() => throw new Stop();
+    }
+
+    [Fact]
+    public void AnAddressOnTheCommandLineReachesTheOptionsTheRequestsRead()
+    {
+        string folder = Directory.CreateTempSubdirectory("cpp-installed-").FullName;
+        new InstalledHost(["--ServiceAddress", "http://127.0.0.1:1/"], folder).Start();
+        Assert.Equal("http://127.0.0.1:1/", ((AppSettings3)AppHost2.Current3.Options).ServiceAddress);
+        Assert.Equal(new Uri("http://127.0.0.1:1/"), new ResolveRequest(default, null, null).ServiceAddress);
+        Directory.Delete(folder);
+    }
+
+    [Fact]
+    public void TheUpdateCheckWaitsAWeekFromTheInstallThenTakesANewerVersion()
+    {
+        var requests = new List<(string Path, string Body)>();
+        string folder = Directory.CreateTempSubdirectory("cpp-installed-").FullName;
+        ((AppSettings3)new InstalledHost([], folder).Options).ServiceAddress = LicenceTests.Serve(requests, @"{""Status"":6,""Version"":""99.0""}");
+        _ = new LicenceTests.SessionRoot();
+        _ = new ClientSession(null, new RegionContext());
+
+        Assert.Same(Manifest.GetInstance(), new ReloadNotifier().RunAsync().GetAwaiter().GetResult());
+        Assert.Empty(requests);
+        Directory.SetCreationTimeUtc(folder, DateTime.UtcNow.AddDays(-8));
+        Manifest manifest = new ReloadNotifier().RunAsync().GetAwaiter().GetResult();
+        Assert.Single(requests);
+        Assert.True(manifest.IsSupported);
+        Assert.Equal(new Version(99, 0), manifest.Version);
+        Directory.Delete(folder);
     }
 }
