@@ -39,7 +39,7 @@ public partial struct IntRect : IRectangleBase<int>, IOffsettable<int>, IExtents
 
     public static RectangleValue<int> ToXywh(IntRect rect) => new RectangleValue<int>(rect.left, rect.top, rect.Width, rect.Height);
 
-    public static IntRect FromXywh(RectangleValue<int> rect) => new IntRect(rect.X, rect.Y, rect.Left, rect.Top);
+    public static IntRect FromXywh(RectangleValue<int> rect) => new IntRect(rect.X, rect.Y, rect.X + rect.Width, rect.Y + rect.Height);
 
     public bool Equals(IntRect other) =>
         left == other.left && top == other.top && right == other.right && bottom == other.bottom;

@@ -68,6 +68,7 @@ public class ValueTypesTests
         Assert.Equal((10, 20), (rect.Left, rect.Top));
         Assert.False(rect.IsEmpty);
         Assert.True(new RectangleValue<int>(0, 0, 0, 0).IsEmpty);
+        Assert.Equal(rect, IntRect.ToXywh(IntRect.FromXywh(rect)));
 
         // An editor rebuilds its colour from its model's components under the model its descriptor names.
         var colour = new RgbColor((byte)200, (byte)50, (byte)100);
