@@ -278,7 +278,8 @@ public partial struct ColorCoordinates : IPercentUnit, IProvider2, ISplittable, 
     public unsafe Span<float> ComponentSpan
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get => new(Unsafe.AsPointer(ref data), 3);
+        [UnscopedRef]
+        get => MemoryMarshal.CreateSpan(ref x, 3);
     }
 
     /// <summary>
@@ -579,7 +580,8 @@ public partial struct ScaledColorCoordinates : IPercentUnit, IProvider2, ISplitt
     public unsafe Span<float> ComponentSpan
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get => new(Unsafe.AsPointer(ref data), 3);
+        [UnscopedRef]
+        get => MemoryMarshal.CreateSpan(ref x, 3);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
