@@ -416,10 +416,11 @@ public struct ColorLab : IProvider2, ISplittable, IVector3Factory<ColorLab>, IDe
     /// <summary>
     /// The three values of the <see cref="ColorLab"/> as a span.
     /// </summary>
+    [UnscopedRef]
     public unsafe Span<float> Channels
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get => new(Unsafe.AsPointer(ref _labValue), 3);
+        get => MemoryMarshal.CreateSpan(ref _labValue.X, 3);
     }
 
     /// <summary>
