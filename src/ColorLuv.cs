@@ -214,8 +214,8 @@ public struct ColorLuv : IPercentRange, IProvider2, ISplittable, IVector3Factory
 
         // u and v share this denominator X + 15Y + 3Z.
         float denominator = xyz.X + 15f * xyz.Y + 3f * xyz.Z;
-        float u = 4f * xyz.X / denominator;
-        float v = 9f * xyz.Y / denominator;
+        float u = denominator == 0f ? 0.19784051f : 4f * xyz.X / denominator;
+        float v = denominator == 0f ? 0.46832314f : 9f * xyz.Y / denominator;
         // u and v are scaled by 13·L, so both become 0 when L is 0.
         float l13 = 13f * luv.X;
 
@@ -295,6 +295,11 @@ public struct ColorLuv : IPercentRange, IProvider2, ISplittable, IVector3Factory
 
         // 13·L is the divisor that recovers u and v from the raw u and v values.
         float component1 = 13f * luv.X;
+        if (component1 == 0f)
+        {
+            return;
+        }
+
         float component2 = luv.Y / component1 + 0.19784051f;
         float component3 = luv.Z / component1 + 0.46832314f;
 
@@ -493,10 +498,11 @@ public struct ColorLuv : IPercentRange, IProvider2, ISplittable, IVector3Factory
     /// <summary>
     /// The three values of the <see cref="ColorLuv"/> as a span.
     /// </summary>
+    [UnscopedRef]
     public unsafe Span<float> Channels
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get => new(Unsafe.AsPointer(ref _luvValue), 3);
+        get => MemoryMarshal.CreateSpan(ref Unsafe.As<Vector3, float>(ref _luvValue), 3);
     }
 
     /// <summary>

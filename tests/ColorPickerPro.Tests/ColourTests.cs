@@ -37,10 +37,11 @@ public class ColourTests
         Near(1f, hsv.Saturation); Near(1f, hsv.Value);
         Near(0.6705f, LabColor.FromVector(Orange).Lightness, 0.001f);
 
-        foreach (var colour in new[] { Orange, RgbColor.White, new RgbColor(0x336699FFu) })
+        foreach (var colour in new[] { Orange, RgbColor.White, new RgbColor(0x336699FFu), RgbColor.Black })
             foreach (var model in Enum.GetValues<Stage2>().Distinct())
             {
                 ColorConversions.SplitComponents(colour, model, out var a, out var b, out var c);
+                Assert.False(float.IsNaN(a + b + c), model.ToString());
                 var back = ColorConversions.ToColorValue(model, new Vector3(a, b, c));
                 Near(colour.RedChannel, back.RedChannel); Near(colour.GreenChannel, back.GreenChannel); Near(colour.BlueChannel, back.BlueChannel);
             }
