@@ -594,12 +594,13 @@ public struct LabColor : IPercentRange, IProvider2, ISplittable, IVector3Factory
     /// </summary>
     public unsafe Span<float> ComponentSpan
     {
+        [UnscopedRef]
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
         get
         {
             // The span points into this instance's own storage. Writes through it change the
             // colour, and it must not outlive the struct.
-            return new Span<float>(Unsafe.AsPointer<Vector3>(ref vector), length: 3);
+            return MemoryMarshal.CreateSpan(ref Unsafe.As<Vector3, float>(ref vector), 3);
         }
     }
 
