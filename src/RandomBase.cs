@@ -50,7 +50,7 @@ public abstract class RandomBase : IRandomSource
         ThrowHelper.ThrowIfAboveMaximum<int>( minValue, maxValue, ref provider, null );
         // The difference is taken in double so wide ranges such as int.MinValue to int.MaxValue do
         // not overflow.
-        return minValue + (int)( NextDouble() * ( (double)maxValue - (double)minValue ) );
+        return (int)( minValue + (long)( NextDouble() * ( (double)maxValue - (double)minValue ) ) );
     }
 
     /// <summary> Generates to <paramref name="buffer" />, the desired number of bytes. Internally utilizes 64bit ulong and writes 7 bytes per iteration to <paramref name="buffer" />. Handles uneven amounts as well.</summary>
