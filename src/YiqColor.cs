@@ -361,12 +361,13 @@ public partial struct YiqColor : IPercentUnit, IProvider2, ISplittable, IVector3
 	/// </summary>
 	public unsafe Span<float> ComponentSpan
 	{
+		[UnscopedRef]
 		[MethodImpl(MethodImplOptions.AggressiveInlining)]
 		get
 		{
 			// Points at this instance's own storage, so writes go into the struct. The span must
 			// not outlive the value it comes from, for example a temporary copy.
-			return new(Unsafe.AsPointer(ref v), 3);
+			return MemoryMarshal.CreateSpan(ref Unsafe.As<Vector3, float>(ref v), 3);
 		}
 	}
 
