@@ -200,7 +200,7 @@ public partial struct YuvColor : IPercentUnit, IProvider2, ISplittable, IVector3
 		{
 			// This is a span over the instance's own storage, so it must not outlive the struct it
 			// points into.
-			return new(Unsafe.AsPointer(ref vector), 3);
+			return MemoryMarshal.CreateSpan(ref vector.X, 3);
 		}
 	}
 
