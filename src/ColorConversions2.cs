@@ -202,7 +202,7 @@ public partial struct ColorConversions2 :
         // The span points at this instance's own storage. On a copy of the struct, it refers to
         // that copy, and it must not outlive the instance it came from.
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get => new Span<float>(Unsafe.AsPointer(ref this.backingVector), 3);
+        get => MemoryMarshal.CreateSpan(ref Unsafe.As<Vector3, float>(ref this.backingVector), 3);
     }
 
     private static float[] CreateLinearizeTable()

@@ -300,7 +300,7 @@ public partial struct HsvColor : IHueConverter, IProvider2, ISplittable, IHueRan
     public unsafe Span<float> Span
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get => new(Unsafe.AsPointer(ref vector), 3);
+        get => MemoryMarshal.CreateSpan(ref Unsafe.As<Vector3, float>(ref vector), 3);
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static bool TryFromSpan(ReadOnlySpan<float> src, out HsvColor result)

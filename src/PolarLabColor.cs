@@ -315,7 +315,7 @@ public struct PolarLabColor : IPolarCoordinates, IPercentRange, IProvider2, ISpl
 	public unsafe Span<float> ComponentSpan
 	{
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
-		get => new(System.Runtime.CompilerServices.Unsafe.AsPointer(ref _vector), 3);
+		get => System.Runtime.InteropServices.MemoryMarshal.CreateSpan(ref System.Runtime.CompilerServices.Unsafe.As<System.Numerics.Vector3, float>(ref _vector), 3);
 	}
 
 	[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]

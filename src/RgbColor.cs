@@ -351,7 +351,7 @@ public partial struct RgbColor
     /// </summary>
     public unsafe Span<float> Components {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get => new(Unsafe.AsPointer(ref Unsafe.AsRef(in vec)), 3);
+        get => MemoryMarshal.CreateSpan(ref Unsafe.As<Vector3, float>(ref Unsafe.AsRef(in vec)), 3);
     }
     #endregion Accessor Methods
     #region Parsing Methods

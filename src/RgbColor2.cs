@@ -266,7 +266,7 @@ public partial struct RgbColor2 : IProvider2, ISplittable, IVector3Factory<RgbCo
     public unsafe Span<float> Span
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get => new(Unsafe.AsPointer(ref vector), 3);
+        get => MemoryMarshal.CreateSpan(ref Unsafe.As<Vector3, float>(ref vector), 3);
     }
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static bool TryFromSpan(ReadOnlySpan<float> src, out RgbColor2 result)

@@ -364,7 +364,7 @@ public struct RgbaColor : IPoint3D, IProvider2, ISplittable, IDescribedValue, IV
     public unsafe Span<float> Components
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get => new Span<float>(Unsafe.AsPointer(ref _rgba), 4);
+        get => MemoryMarshal.CreateSpan(ref Unsafe.As<Vector4, float>(ref _rgba), 4);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]

@@ -349,7 +349,7 @@ public struct XyyColor :
   public unsafe Span<float> Components
   {
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    get => new Span<float>(Unsafe.AsPointer<Vector3>(ref this._pixel), 3);
+    get => MemoryMarshal.CreateSpan(ref Unsafe.As<Vector3, float>(ref this._pixel), 3);
   }
 
   [MethodImpl(MethodImplOptions.AggressiveInlining)]

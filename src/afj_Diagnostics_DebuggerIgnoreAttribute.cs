@@ -143,7 +143,7 @@ public struct Rgb24 :
     public unsafe Span<byte>
       Bytes
     { [MethodImpl(MethodImplOptions.AggressiveInlining)]
-           get=> new(Unsafe.AsPointer(ref Blue), 3); }
+           get=> MemoryMarshal.CreateSpan(ref Blue, 3); }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static bool TryRead(ReadOnlySpan<byte> source, out Rgb24 value)
