@@ -1,5 +1,6 @@
+using System.Drawing.Imaging;
 public interface ILabeled : IBounded2 {
-    static abstract RenderFlags Label {
+    static abstract PixelFormat Label {
         get;
     }
     static abstract int Limit {

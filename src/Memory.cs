@@ -39,7 +39,7 @@ public struct NativeBuffer3 : INativePointerSequence, IPointerHolder, IIndexable
     private readonly int _top;
 
     [FieldOffset(28)]
-    private readonly RenderFlags _flags;
+    private readonly PixelFormat _flags;
 
     [FieldOffset(32)]
     internal readonly NativeLayout Source;
@@ -54,7 +54,7 @@ public struct NativeBuffer3 : INativePointerSequence, IPointerHolder, IIndexable
     private readonly unsafe byte* _basePointer;
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public unsafe NativeBuffer3(NativeLayout source, RectangleValue<int>? bounds = default, RenderFlags flags = default)
+    public unsafe NativeBuffer3(NativeLayout source, RectangleValue<int>? bounds = default, PixelFormat flags = default)
     {
         Header = default;
         Column = 0;
@@ -228,7 +228,7 @@ public struct NativeBuffer3 : INativePointerSequence, IPointerHolder, IIndexable
 public partial struct TypedNativeBuffer<T0, T1> : INativePointerSequence, IPointerHolder, IIndexable<nint>, ILengthed<nint, nuint>, IInterval<nint>, IUniformPair<nint>, IValuePair<nint, nint>, ITuple, IBoundsPair<nint, nint>, IColorChannels<nint>, IBounded2, ISpanSearcher<nint>, IHasStart<nint>, IStartable<nint>, IEnd<nint>, Checkable, IAddressable, IBounds<int>, IOffsettable<int>, IExtents<int>, IEquatable<TypedNativeBuffer<T0, T1>>, IEquatable<NativeBuffer3> where T0 : unmanaged, IPixelFormatValue<T0, T1> where T1 : struct, INumber<T1>, IMinMaxValue<T1>
 {
     public static readonly int ElementSize;
-    public static readonly RenderFlags DefaultOptions;
+    public static readonly PixelFormat DefaultOptions;
     public static readonly int Rank;
     public static readonly int MaxExtent;
     internal readonly int Column;
@@ -242,7 +242,7 @@ public partial struct TypedNativeBuffer<T0, T1> : INativePointerSequence, IPoint
 
     private readonly int _top;
 
-    private readonly RenderFlags _flags;
+    private readonly PixelFormat _flags;
 
     internal readonly int Header;
 

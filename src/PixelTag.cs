@@ -1,3 +1,4 @@
+using System.Drawing.Imaging;
 using System.Runtime.InteropServices;
 
 /// <summary>A 32-bit ARGB pixel as a bitmap of <see cref="System.Drawing.Imaging.PixelFormat.Format32bppArgb"/> holds it in memory (blue, green, red, alpha).</summary>
@@ -9,7 +10,7 @@ public struct PixelTag : IPixel<PixelTag, byte>
     public byte Red;
     public byte Alpha;
 
-    static RenderFlags ILabeled.Label => RenderFlags.Format32bppArgb;
+    static PixelFormat ILabeled.Label => PixelFormat.Format32bppArgb;
 
     static int ILabeled.Limit => 4;
 }

@@ -1,5 +1,6 @@
 #pragma warning disable CS0660,CS0661,CS1591
 using System;
+using System.Drawing.Imaging;
 using System.Numerics;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
@@ -29,8 +30,8 @@ public struct Rgb24 :
 
 
     [MethodImpl(MethodImplOptions.AggressiveInlining),SpecialName]
-    public static RenderFlags Sentinel()
-    => (RenderFlags)137224;
+    public static PixelFormat Sentinel()
+    => (PixelFormat)137224;
 
     [MethodImpl(MethodImplOptions.AggressiveInlining),SpecialName]
     public static int ComponentCount()
@@ -40,7 +41,7 @@ public struct Rgb24 :
     public static int Length()
     => 3;
 
-    static RenderFlags ILabeled.Label => Sentinel();
+    static PixelFormat ILabeled.Label => Sentinel();
 
     static int ILabeled.Limit => ComponentCount();
 
@@ -173,15 +174,15 @@ public struct Rgb24 :
 public static class ColorCodeHelper
 {
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public static bool IsExtended(RenderFlags flags)
+    public static bool IsExtended(PixelFormat flags)
     => ((int)flags & 65535) >= 257;
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public static byte GetByteBits(RenderFlags flags)
+    public static byte GetByteBits(PixelFormat flags)
     => (byte)((int)flags >> 8 & 255);
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public static byte GetClampedEighth(RenderFlags flags)
+    public static byte GetClampedEighth(PixelFormat flags)
     => (byte)int.Clamp(GetByteBits(flags) / 8, 1, 255);
 }
 

@@ -1,5 +1,6 @@
 #pragma warning disable CS0660,CS0661,CS1591
 using System;
+using System.Drawing.Imaging;
 using System.Numerics;
 using System.Runtime.CompilerServices;
 using System.Text.Json.Serialization;
@@ -37,7 +38,7 @@ where TChannel : unmanaged,
 
     public TypedNativeBuffer<TPixel, TChannel> Source => source;
 
-    protected unsafe PinnedBuffer(TPixel* pointer, StridedLayout layout, RenderFlags format, object owner, bool ownsHandle, bool isReadOnly)
+    protected unsafe PinnedBuffer(TPixel* pointer, StridedLayout layout, PixelFormat format, object owner, bool ownsHandle, bool isReadOnly)
         : base(pointer, layout, format, owner, ownsHandle, isReadOnly)
     {
         basePointer = pointer;
@@ -84,7 +85,7 @@ public abstract class NativeBuffer2 :
       Layout
     => layout;
 
-    protected unsafe NativeBuffer2(void* pointer, StridedLayout layout, RenderFlags format, object owner, bool ownsHandle, bool isReadOnly)
+    protected unsafe NativeBuffer2(void* pointer, StridedLayout layout, PixelFormat format, object owner, bool ownsHandle, bool isReadOnly)
         : base(pointer, layout.TotalSpan - layout.StorageOffset, isReadOnly)
     {
         this.layout = layout;
@@ -117,8 +118,8 @@ public abstract class NativeBuffer2 :
     => default;
 
     private readonly
-     RenderFlags format;
-    public RenderFlags Format
+     PixelFormat format;
+    public PixelFormat Format
     => format;
 
     public NativeBuffer3
