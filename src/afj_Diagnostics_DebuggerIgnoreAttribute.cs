@@ -31,7 +31,7 @@ public struct Rgb24 :
 
     [MethodImpl(MethodImplOptions.AggressiveInlining),SpecialName]
     public static PixelFormat Sentinel()
-    => (PixelFormat)137224;
+    => PixelFormat.Format24bppRgb;
 
     [MethodImpl(MethodImplOptions.AggressiveInlining),SpecialName]
     public static int ComponentCount()
