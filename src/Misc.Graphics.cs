@@ -117,7 +117,7 @@ public static class ColorConversion
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static Color ToColor<T0>(T0 value, float alpha = 1f) where T0 : IPoint3D
     {
-        return Color.FromArgb((int)(byte)(alpha * 255f), (int)(byte)(value.X * 255f), (int)(byte)(value.Y * 255f), (int)(byte)(value.Z * 255f));
+        return Color.FromArgb((byte)(alpha * 255f), (byte)(value.X * 255f), (byte)(value.Y * 255f), (byte)(value.Z * 255f));
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
