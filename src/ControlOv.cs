@@ -91,7 +91,7 @@ public class NonClientDragForm : Form {
 						var lParam = m.LParam.ToInt32();
 						ushort x = (ushort)amb.pdd((uint)lParam), y = (ushort)amb.pdg((uint)lParam);
 						var point = PointToClient(new Point(x, y));
-						if (NonClientHitTester.vph(point, ClientSize)) {
+						if (NonClientHitTester.IsOnGlass(point, ClientSize)) {
 							m.Result = (IntPtr)2;// HTCAPTION
 						}
 					}

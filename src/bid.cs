@@ -15,7 +15,7 @@ public struct bid
     public bid() => Left = Right = Top = Bottom = -1;
 
     /// <summary>Whether a client point lies on the glass, where the window can be dragged.</summary>
-    public readonly bool vph(Point clientPoint, Size clientSize) =>
+    public readonly bool IsOnGlass(Point clientPoint, Size clientSize) =>
         Left < 0 || Right < 0 || Top < 0 || Bottom < 0 ||
         clientPoint.X < Left || clientPoint.X >= clientSize.Width - Right ||
         clientPoint.Y < Top || clientPoint.Y >= clientSize.Height - Bottom;
