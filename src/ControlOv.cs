@@ -61,7 +61,7 @@ public class NonClientDragForm : Form {
 	public void UpdateDragRegion() {
 		if (!DesignMode) {
 			if (bgz.zma) {
-				bhx.vog(Handle, ref hitTester);
+				bhx.ExtendFrameIntoClientArea(Handle, ref hitTester);
 			}
 		}
 	}

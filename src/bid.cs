@@ -42,7 +42,7 @@ public static class bgz
 public static class bhx
 {
     [DllImport("dwmapi.dll", EntryPoint = "DwmExtendFrameIntoClientArea")]
-    public static extern int vog(nint hWnd, ref bid margins);
+    public static extern int ExtendFrameIntoClientArea(nint hWnd, ref bid margins);
 }
 
 /// <summary>The low and high words of a message parameter.</summary>
