@@ -47,7 +47,7 @@ public sealed class StyledProgressBar : ProgressBar {
 	}
 	private void ApplyState() {
 		if (DarkModeSupport.xqt) {
-			bix.vuh(Handle, 1040, (int)progressStyle, 0);
+			bix.SendMessage(Handle, 1040, (int)progressStyle, 0);
 			Refresh();
 		}
 	}

@@ -57,5 +57,5 @@ public static class amb
 public static class bix
 {
     [DllImport("user32.dll", EntryPoint = "SendMessage")]
-    public static extern nint vuh(nint hWnd, int msg, nint wParam, nint lParam);
+    public static extern nint SendMessage(nint hWnd, int msg, nint wParam, nint lParam);
 }
