@@ -89,7 +89,7 @@ public class NonClientDragForm : Form {
 				if (bgz.zma) {
 					if (WindowState == FormWindowState.Normal) {
 						var lParam = m.LParam.ToInt32();
-						ushort x = (ushort)amb.pdd((uint)lParam), y = (ushort)amb.pdg((uint)lParam);
+						ushort x = (ushort)amb.LowWord((uint)lParam), y = (ushort)amb.HighWord((uint)lParam);
 						var point = PointToClient(new Point(x, y));
 						if (NonClientHitTester.IsOnGlass(point, ClientSize)) {
 							m.Result = (IntPtr)2;// HTCAPTION

@@ -48,9 +48,9 @@ public static class bhx
 /// <summary>The low and high words of a message parameter.</summary>
 public static class amb
 {
-    public static uint pdd(uint value) => value & 0xFFFF;
+    public static uint LowWord(uint value) => value & 0xFFFF;
 
-    public static uint pdg(uint value) => value >> 16;
+    public static uint HighWord(uint value) => value >> 16;
 }
 
 /// <summary>SendMessage for the progress bar's state (PBM_SETSTATE).</summary>
