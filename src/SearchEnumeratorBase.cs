@@ -54,7 +54,7 @@ public abstract class SearchEnumeratorBase : MatchSpec, IAddressable
                     this.entryMatcher = (string entry)=>
                     {
                         StringSegment name = FilePath.GetFileName(entry);
-                        return WildcardMatcher.rdw(this.pattern, entry, !IsCaseInsensitive, name.Start, name.Length, false);
+                        return WildcardMatcher.IsMatch(this.pattern, entry, !IsCaseInsensitive, name.Start, name.Length, false);
                     };
                 }
 
