@@ -8,5 +8,5 @@ public class ModelBinderCache : ModelBinder
     {
     }
 
-    public void qzr(object instance, BindingContext context) => UpdateInstance(instance, context);
+    public void BindToInstance(object instance, BindingContext context) => UpdateInstance(instance, context);
 }

@@ -195,7 +195,7 @@ public class TypeCommandBuilder: CliCommandBase {
         private static TCommand ResolveInstance(IServiceProvider services, BindingContext context, bool update = false) {
             TCommand instance = services == null? default: services.GetRequiredService <TCommand> ();
             instance ??= Activator.CreateInstance<TCommand> ();
-            if (update) {new ModelBinder <TCommand> ().UpdateInstance (instance, context);} else {new ModelBinderCache(typeof (TCommand)).qzr (instance, context);}return instance;
+            if (update) {new ModelBinder <TCommand> ().UpdateInstance (instance, context);} else {new ModelBinderCache(typeof (TCommand)).BindToInstance (instance, context);}return instance;
         }
     }
 }
