@@ -10,7 +10,7 @@ public static class FileDialogHelper {
 		}
 		try {
 			if (dialog.ShowDialog(owner) != DialogResult.OK) { return null; }
-			var path = TextUtil.kus(dialog.FileName);
+			var path = TextUtil.NullIfBlank(dialog.FileName);
 			return path is null || mustExist && !PhysicalFileInfo.Exists2(path) ? (PhysicalFileInfo?)null : new PhysicalFileInfo(path);
 		}
 		catch { return null; }

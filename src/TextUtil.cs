@@ -21,9 +21,9 @@ public static class TextUtil {
 	public static string? FirstNonEmpty(params string?[] texts) => texts.FirstOrDefault(static text => !string.IsNullOrEmpty(text));
 
 	/// <summary>The text, or null when it is null, empty or white space.</summary>
-	public static string? kus(string? text) => string.IsNullOrWhiteSpace(text) ? null : text;
+	public static string? NullIfBlank(string? text) => string.IsNullOrWhiteSpace(text) ? null : text;
 
-	public static string? kut(string? text) => kus(text);
+	public static string? kut(string? text) => NullIfBlank(text);
 
 	public static bool StartsWith(string? text, string value) => text is not null && text.StartsWith(value, StringComparison.Ordinal);
 
