@@ -26,7 +26,7 @@ public static partial class EnumHelpers {
 	/// <summary>True when at least one bit of <paramref name="flags"/> is set in <paramref name="value"/>.</summary>
 	public static bool HasAnyFlag<T0>(T0 value, T0 flags) where T0 : struct, Enum => (Bits(value) & Bits(flags)) != 0;
 
-	public static bool kln<T0>(T0 value, T0 flags) where T0 : struct, Enum => HasAnyFlag(value, flags);
+	public static bool HasAnyFlags<T0>(T0 value, T0 flags) where T0 : struct, Enum => HasAnyFlag(value, flags);
 
 	public static bool AreEqual<T0>(T0 left, T0 right) where T0 : struct, Enum => Bits(left) == Bits(right);
 

@@ -29,7 +29,7 @@ public partial class FileSystemGateway: PatternMatcher, ITextTransform, IGlobSou
         if (string.IsNullOrEmpty(path) || kinds == 0) {info = new TagValue(path ?? "", null, null, null, null);return false;}
         if (mode == 0) {info = new TagValue(path, PathStyle.None, "", "", "");return true;}
         FileSystemInfo link = null, finalTarget = null;
-        bool isDirectory = false, isFile = false, resolveLink = EnumHelpers.kln (mode, AccessMode.AnyLink), resolved = false;
+        bool isDirectory = false, isFile = false, resolveLink = EnumHelpers.HasAnyFlags (mode, AccessMode.AnyLink), resolved = false;
         if (EnumHelpers.klm (kinds, Priority3.Directories)) {
             if (checkExists && Directory.Exists(path)) {isDirectory = true;}
             if (!checkExists | isDirectory) {
