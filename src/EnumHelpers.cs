@@ -77,7 +77,7 @@ public static partial class EnumHelpers {
 	/// <summary>The bit index of the single flag <paramref name="value"/> (its lowest set bit).</summary>
 	public static int GetOrdinal<T0>(T0 value) where T0 : struct, Enum => BitOperations.TrailingZeroCount(Bits(value));
 
-	public static int klh<T0>(T0 value) where T0 : struct, Enum => GetOrdinal(value);
+	public static int GetBitIndex<T0>(T0 value) where T0 : struct, Enum => GetOrdinal(value);
 
 	/// <summary>Each single-bit value of the enum that is set in <paramref name="value"/>, with its ordinal.</summary>
 	public static IEnumerable<EnumByteValue<T0>> SplitFlags<T0>(T0 value) where T0 : struct, Enum

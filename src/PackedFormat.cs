@@ -5,7 +5,7 @@ public static class PackedFormat
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static global::System.Int32 GetComponentCount(FeatureFlags flags, Stage2? stage = default) => flags == (FeatureFlags)0x1_8000_0000_0132 ? stage == Stage2.Chromacity_15 ? 3 : 2 : (int)((ulong)flags >> 16 & 0xFF);
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public static Stage2 GetFormat(FeatureFlags flags) => (Stage2)EnumHelpers.klh<Capabilities>((Capabilities)(int)((ulong)flags >> 32));
+    public static Stage2 GetFormat(FeatureFlags flags) => (Stage2)EnumHelpers.GetBitIndex<Capabilities>((Capabilities)(int)((ulong)flags >> 32));
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static (FeatureFlags First, FeatureFlags Second, FeatureFlags Third) GetComponentMasks(Stage2 stage) => stage switch
     {
