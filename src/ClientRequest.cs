@@ -36,7 +36,7 @@ public class ClientRequest
         init => _allowFallback = value;
     }
 
-    public virtual string Endpoint => Decoder2.Decode("") + EnumHelpers.kkz<ResultCode3>(Route);
+    public virtual string Endpoint => Decoder2.Decode("") + EnumHelpers.GetName<ResultCode3>(Route);
 
     public ResultCode3 Route => Context.Category;
 

@@ -83,7 +83,7 @@ public static partial class EnumHelpers {
 	public static IEnumerable<EnumByteValue<T0>> SplitFlags<T0>(T0 value) where T0 : struct, Enum
 		=> Enum.GetValues<T0>().Distinct().Where(flag => BitOperations.IsPow2(Bits(flag)) && HasFlag(value, flag)).Select(static flag => new EnumByteValue<T0>(flag));
 
-	public static string kkz<T0>(T0 value) where T0 : struct, Enum => value.ToString();
+	public static string GetName<T0>(T0 value) where T0 : struct, Enum => value.ToString();
 
 	/// <summary>Formats the value: its name for an empty format, the symbol chosen by <paramref name="symbol"/> for "S", else as <see cref="Enum.ToString(string)"/>.</summary>
 	public static string FormatValue<T0>(T0 value, string format, Func<T0, string> symbol) where T0 : struct, Enum
