@@ -526,7 +526,7 @@ public static class CoreHelpers
 		where T : struct, System.Numerics.IBinaryInteger<T>, System.Numerics.IMinMaxValue<T>, System.Numerics.ISignedNumber<T>
 		=> TryGetRangeOf(ref range, text?.Length ?? 0, out start, out end, out length);
 
-	public static bool jrz<T>(ref IntegerRange<T> range, string? text, out T start, out T end, out T length)
+	public static bool TryGetTextRange<T>(ref IntegerRange<T> range, string? text, out T start, out T end, out T length)
 		where T : struct, System.Numerics.IBinaryInteger<T>, System.Numerics.IMinMaxValue<T>, System.Numerics.ISignedNumber<T>
 		=> TryGetRangeOf(ref range, text?.Length ?? 0, out start, out end, out length);
 

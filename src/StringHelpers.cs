@@ -454,7 +454,7 @@ public static partial class StringHelpers
     {
         // Returns the text unchanged when the insert is empty or the range does not resolve to a
         // valid start, end and count.
-        if (String.IsNullOrEmpty(insert) || !CoreHelpers.jrz<Int32>(ref range, text, out var start, out var end, out var count))
+        if (String.IsNullOrEmpty(insert) || !CoreHelpers.TryGetTextRange<Int32>(ref range, text, out var start, out var end, out var count))
             return text;
 
         var buffer = default(PooledCharBuffer);
