@@ -534,7 +534,7 @@ public static class CoreHelpers
 		where T : struct, System.Numerics.IBinaryInteger<T>, System.Numerics.IMinMaxValue<T>, System.Numerics.ISignedNumber<T>
 		=> TryGetRangeOf(ref range, items?.Length ?? 0, out start, out end, out length);
 
-	public static bool jrv<T, TItem>(ref IntegerRange<T> range, IReadOnlyList<TItem>? items, out T start, out T end, out T length)
+	public static bool TryGetListRange<T, TItem>(ref IntegerRange<T> range, IReadOnlyList<TItem>? items, out T start, out T end, out T length)
 		where T : struct, System.Numerics.IBinaryInteger<T>, System.Numerics.IMinMaxValue<T>, System.Numerics.ISignedNumber<T>
 		=> TryGetRangeOf(ref range, items?.Count ?? 0, out start, out end, out length);
 

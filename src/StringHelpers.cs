@@ -889,7 +889,7 @@ public static partial class StringHelpers
 
     public static Int32 IndexOfString(this IReadOnlyList<String> list, String value, StringComparison comparison = StringComparison.Ordinal, IntegerRange<Int32> range = default)
     {
-        if (CoreHelpers.jrv<Int32, String>(ref range, list, out var start, out var end, out _))
+        if (CoreHelpers.TryGetListRange<Int32, String>(ref range, list, out var start, out var end, out _))
         {
             // end is inclusive here, unlike a count.
             for (var index = start; index <= end; index++)
