@@ -227,7 +227,7 @@ public partial struct RectangleValue<T>
     /// <returns>Rectangle.</returns>
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static RectangleValue<T> MultiplySize(RectangleValue<T> left, SizeValue<T> right) {
-        return new RectangleValue<T>(left.Position, SizeValue<T>.dip(left.Size, right));
+        return new RectangleValue<T>(left.Position, SizeValue<T>.Multiply(left.Size, right));
     }
 
     /// <summary>Moves the rectangle with an added coordinate offset value.</summary>

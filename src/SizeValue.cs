@@ -65,7 +65,7 @@ public partial struct SizeValue<T> : IExtentPair<T>,
     public static SizeValue<T> dir(SizeValue<T> left, SizeValue<T> right) => new(left.Width - right.Width, left.Height - right.Height);
 
     /// <summary>Multiplies two sizes.</summary>
-    public static SizeValue<T> dip(SizeValue<T> left, SizeValue<T> right) => new(left.Width * right.Width, left.Height * right.Height);
+    public static SizeValue<T> Multiply(SizeValue<T> left, SizeValue<T> right) => new(left.Width * right.Width, left.Height * right.Height);
 
     /// <summary>Compares with a size packed as the width in the upper and the height in the lower 16 bits.</summary>
     public bool Equals(Pattern other) {
