@@ -262,14 +262,14 @@ public partial struct RectangleValue<T>
     /// <returns>Rectangle.</returns>
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static RectangleValue<T> Add(RectangleValue<T> left, RectangleValue<T> right) {
-        return VectorOperations.diy<RectangleValue<T>, RectangleValue<T>, T>(left, right);
+        return VectorOperations.Add<RectangleValue<T>, RectangleValue<T>, T>(left, right);
     }
 
     /// <summary>Subtracts two rectangles component-wise.</summary>
     /// <returns>Rectangle.</returns>
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static RectangleValue<T> Subtract(RectangleValue<T> left, RectangleValue<T> right) {
-        return VectorOperations.dja<RectangleValue<T>, RectangleValue<T>, T>(left, right);
+        return VectorOperations.Subtract<RectangleValue<T>, RectangleValue<T>, T>(left, right);
     }
 
     #region IsEquatableReady & IsParsable

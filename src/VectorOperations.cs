@@ -5,7 +5,7 @@ using System.Numerics;
 public static class VectorOperations
 {
     /// <summary>Adds <paramref name="right"/> to <paramref name="left"/> component by component.</summary>
-    public static TSelf diy<TSelf, TOther, T>(TSelf left, TOther right)
+    public static TSelf Add<TSelf, TOther, T>(TSelf left, TOther right)
         where TSelf : INamedTuple<TSelf, T>
         where TOther : System.Runtime.CompilerServices.ITuple
         where T : INumber<T>
@@ -14,7 +14,7 @@ public static class VectorOperations
     }
 
     /// <summary>Subtracts <paramref name="right"/> from <paramref name="left"/> component by component.</summary>
-    public static TSelf dja<TSelf, TOther, T>(TSelf left, TOther right)
+    public static TSelf Subtract<TSelf, TOther, T>(TSelf left, TOther right)
         where TSelf : INamedTuple<TSelf, T>
         where TOther : System.Runtime.CompilerServices.ITuple
         where T : INumber<T>
