@@ -368,7 +368,7 @@ public static partial class CollectionExtensions
         /// columns line up on <paramref name="decimalSeparator"/>: the parts before it are padded on the left and the
         /// parts from it on the right with <paramref name="padding"/>.
         /// </summary>
-        public static string ctp<TMatrix, TElement>(TMatrix matrix, int rows, int columns, string? format, IFormatProvider? provider,
+        public static string FormatAsTable<TMatrix, TElement>(TMatrix matrix, int rows, int columns, string? format, IFormatProvider? provider,
             char decimalSeparator, string columnSeparator, string rowSeparator, char padding)
             where TMatrix : IEnumerable<TElement>
             where TElement : IFormattable

@@ -509,7 +509,7 @@ public struct Matrix3x3 :
 
 	/// <inheritdoc/>
 	public override string ToString()
-		=> CollectionExtensions.ctp<Matrix3x3, float>(this, 3, 3, null, null, '.', ", ", "\r\n", ' ');
+		=> CollectionExtensions.FormatAsTable<Matrix3x3, float>(this, 3, 3, null, null, '.', ", ", "\r\n", ' ');
 
 	/// <inheritdoc/>
 	[MethodImpl(MethodImplOptions.AggressiveInlining)]
