@@ -62,7 +62,7 @@ public static class FormHelper {
     }
     public static void SetProgress(this Form? form, int value){
         if(form is null)return;
-        TaskbarProgress.SetProgressValue(form.Handle,MathHelper.liv(value,0,1000));
+        TaskbarProgress.SetProgressValue(form.Handle,MathHelper.ClampToRange(value,0,1000));
     }
     /// <see cref="Control.Handle"/>
     public static void ClearProgress(this Form? form){

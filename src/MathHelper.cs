@@ -21,7 +21,7 @@ public static class MathHelper {
 
 	public static T Constrain<T>(T value, T min, T max) where T : INumber<T> => Clamp(value, min, max);
 
-	public static T liv<T>(T value, T min, T max) where T : INumber<T> => Clamp(value, min, max);
+	public static T ClampToRange<T>(T value, T min, T max) where T : INumber<T> => Clamp(value, min, max);
 
 	public static T lis<T>(T value, T min, T max) where T : INumber<T> => Clamp(value, min, max);
 

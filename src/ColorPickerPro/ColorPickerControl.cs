@@ -255,7 +255,7 @@ public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor
 
     internal void set_selection(Stage2 model, int index) {
         ckw.SelectedValue = model;
-        ckv.SelectedIndex = MathHelper.liv(index, 0, ckv.Items.Count - 1);
+        ckv.SelectedIndex = MathHelper.ClampToRange(index, 0, ckv.Items.Count - 1);
     }
 
     internal int selected_type_index => ckv.SelectedIndex;
