@@ -24,14 +24,14 @@ public static class FileDialogHelper {
 	public static DirectoryNode? ShowFolderBrowser(FolderBrowserDialog dialog, bool mustExist = false, IWin32Window? owner = null) {
 		try {
 			if (dialog.ShowDialog(owner) != DialogResult.OK) { return null; }
-			var path = TextUtil.kut(dialog.SelectedPath);
+			var path = TextUtil.NonBlankOrNull(dialog.SelectedPath);
 			return path is null || (mustExist && !DirectoryNode.DirectoryExists(path)) ? (DirectoryNode?)null : new DirectoryNode(path);
 		}
 		catch { return null; }
 	}
 	public static PhysicalFileInfo? ShowSaveFile(SaveFileDialog dialog, IWin32Window? owner = null) {
 		try {
-			var path = dialog.ShowDialog(owner) == DialogResult.OK ? TextUtil.kut(dialog.FileName) : null;
+			var path = dialog.ShowDialog(owner) == DialogResult.OK ? TextUtil.NonBlankOrNull(dialog.FileName) : null;
 			return PhysicalFileInfo.FromPathOrNull(path);
 		}
 		catch { return null; }

@@ -23,7 +23,7 @@ public static class TextUtil {
 	/// <summary>The text, or null when it is null, empty or white space.</summary>
 	public static string? NullIfBlank(string? text) => string.IsNullOrWhiteSpace(text) ? null : text;
 
-	public static string? kut(string? text) => NullIfBlank(text);
+	public static string? NonBlankOrNull(string? text) => NullIfBlank(text);
 
 	public static bool StartsWith(string? text, string value) => text is not null && text.StartsWith(value, StringComparison.Ordinal);
 
