@@ -46,7 +46,7 @@ public static class FormatUtil {
 	/// <paramref name="formatter"/> (or its own formatting) and followed by <paramref name="suffix"/>, with the
 	/// component names in front when <paramref name="withNames"/> is set and the type has names.
 	/// </summary>
-	public static string kga<TSelf, T>(TSelf value, Func<T, string, IFormatProvider, string> formatter, Permissions options, string separator, string suffix,
+	public static string FormatTuple<TSelf, T>(TSelf value, Func<T, string, IFormatProvider, string> formatter, Permissions options, string separator, string suffix,
 		string format, IFormatProvider provider, bool withNames, string open, string close, char nameSeparator) where TSelf : INamedTuple<TSelf, T> {
 		string[] names = withNames ? TSelf.Names : null;
 		var parts = new string[value.Length];

@@ -192,7 +192,7 @@ public partial struct RectangleValue<T>
 
     /// <inheritdoc />
     public override string ToString()
-        => FormatUtil.kga<RectangleValue<T>, T>(this, null, Permissions.Default, ", ", Decoder2.Decode(""),
+        => FormatUtil.FormatTuple<RectangleValue<T>, T>(this, null, Permissions.Default, ", ", Decoder2.Decode(""),
             null, null, true, null, null, default) ?? "";
 
     /// <summary>Adds a size to a rectangle.</summary>

@@ -124,7 +124,7 @@ public partial struct SizeValue<T> : IExtentPair<T>,
 
     /// <inheritdoc />
     public override string ToString()
-        => FormatUtil.kga<SizeValue<T>, T>(this, null, Permissions.Default, Decoder2.Decode(""), Decoder2.Decode(""),
+        => FormatUtil.FormatTuple<SizeValue<T>, T>(this, null, Permissions.Default, Decoder2.Decode(""), Decoder2.Decode(""),
             null, null, true, null, null, default) ?? "";
 
     /// <summary>Cast.</summary>
