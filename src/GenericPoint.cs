@@ -30,10 +30,10 @@ public readonly struct GenericPoint<T>
     public static Point ToPoint(GenericPoint<int> point) => new(point.X, point.Y);
 
     /// <summary>Adds two points.</summary>
-    public static GenericPoint<T> dep(GenericPoint<T> left, GenericPoint<T> right) => new(left.X + right.X, left.Y + right.Y);
+    public static GenericPoint<T> Add(GenericPoint<T> left, GenericPoint<T> right) => new(left.X + right.X, left.Y + right.Y);
 
     /// <summary>Subtracts a point from another.</summary>
-    public static GenericPoint<T> deq(GenericPoint<T> left, GenericPoint<T> right) => new(left.X - right.X, left.Y - right.Y);
+    public static GenericPoint<T> Subtract(GenericPoint<T> left, GenericPoint<T> right) => new(left.X - right.X, left.Y - right.Y);
 
     /// <summary>Moves the point by the given offsets.</summary>
     public GenericPoint<T> dek(T dx, T dy) => new(X + dx, Y + dy);

@@ -199,7 +199,7 @@ public partial struct RectangleValue<T>
     /// <returns>Rectangle.</returns>
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static RectangleValue<T> AddSize(RectangleValue<T> left, SizeValue<T> right) {
-        return new RectangleValue<T>(left.Position, SizeValue<T>.dio(left.Size, right));
+        return new RectangleValue<T>(left.Position, SizeValue<T>.Add(left.Size, right));
     }
 
     /// <summary>Subtracts a size from a rectangle.</summary>
@@ -213,7 +213,7 @@ public partial struct RectangleValue<T>
     /// <returns>Rectangle.</returns>
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static RectangleValue<T> AddFromSize(SizeValue<T> left, RectangleValue<T> right) {
-        return new RectangleValue<T>(right.Position, SizeValue<T>.dio(right.Size, left));
+        return new RectangleValue<T>(right.Position, SizeValue<T>.Add(right.Size, left));
     }
 
     /// <summary>Subtracts the size of a rectangle from a size.</summary>
@@ -234,28 +234,28 @@ public partial struct RectangleValue<T>
     /// <returns>Rectangle.</returns>
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static RectangleValue<T> AddPosition(RectangleValue<T> left, GenericPoint<T> right) {
-        return new RectangleValue<T>(GenericPoint<T>.dep(left.Position, right), left.Size);
+        return new RectangleValue<T>(GenericPoint<T>.Add(left.Position, right), left.Size);
     }
 
     /// <summary>Moves the rectangle with a subtracted coordinate offset value.</summary>
     /// <returns>Rectangle.</returns>
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static RectangleValue<T> SubtractPosition(RectangleValue<T> left, GenericPoint<T> right) {
-        return new RectangleValue<T>(GenericPoint<T>.deq(left.Position, right), left.Size);
+        return new RectangleValue<T>(GenericPoint<T>.Subtract(left.Position, right), left.Size);
     }
 
     /// <summary>Moves the rectangle with an added coordinate offset value.</summary>
     /// <returns>Rectangle.</returns>
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static RectangleValue<T> AddToPosition(GenericPoint<T> left, RectangleValue<T> right) {
-        return new RectangleValue<T>(GenericPoint<T>.dep(right.Position, left), right.Size);
+        return new RectangleValue<T>(GenericPoint<T>.Add(right.Position, left), right.Size);
     }
 
     /// <summary>Places the rectangle at a point minus its position.</summary>
     /// <returns>Rectangle.</returns>
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static RectangleValue<T> SubtractFromPosition(GenericPoint<T> left, RectangleValue<T> right) {
-        return new RectangleValue<T>(GenericPoint<T>.deq(left, right.Position), right.Size);
+        return new RectangleValue<T>(GenericPoint<T>.Subtract(left, right.Position), right.Size);
     }
 
     /// <summary>Adds two rectangles component-wise.</summary>

@@ -59,7 +59,7 @@ public partial struct SizeValue<T> : IExtentPair<T>,
     public bool Equals(SizeValue<T> other) => Width == other.Width && Height == other.Height;
 
     /// <summary>Adds two sizes.</summary>
-    public static SizeValue<T> dio(SizeValue<T> left, SizeValue<T> right) => new(left.Width + right.Width, left.Height + right.Height);
+    public static SizeValue<T> Add(SizeValue<T> left, SizeValue<T> right) => new(left.Width + right.Width, left.Height + right.Height);
 
     /// <summary>Subtracts a size from another.</summary>
     public static SizeValue<T> dir(SizeValue<T> left, SizeValue<T> right) => new(left.Width - right.Width, left.Height - right.Height);
