@@ -12,7 +12,7 @@ public static class FormHelper {
     public static bool TryGetFormScreen(this Form? form, [NotNullWhen(true)]out Screen? screen) {
         screen = null;if (form is null)return false;
         screen = form is { Visible: true, WindowState: not FormWindowState.Minimized } ?
-            Screen.FromPoint(GenericPoint<int>.ToPoint(DrawingConversions.ToGenericPoint(form.Location).dek(
+            Screen.FromPoint(GenericPoint<int>.ToPoint(DrawingConversions.ToGenericPoint(form.Location).Offset(
             form.Width / 2, form.Height / 2))) : Screen.FromPoint(Control.MousePosition);
         screen ??=System.Windows.Forms.Screen.PrimaryScreen;
         return screen is not null;

@@ -36,5 +36,5 @@ public readonly struct GenericPoint<T>
     public static GenericPoint<T> Subtract(GenericPoint<T> left, GenericPoint<T> right) => new(left.X - right.X, left.Y - right.Y);
 
     /// <summary>Moves the point by the given offsets.</summary>
-    public GenericPoint<T> dek(T dx, T dy) => new(X + dx, Y + dy);
+    public GenericPoint<T> Offset(T dx, T dy) => new(X + dx, Y + dy);
 }

@@ -9,7 +9,7 @@ static public class ScreenHelper
     static RectangleValue<int>? ResolveWorkingArea(Form form, GenericPoint<int>? location, SizeValue<int> size) => location switch
     {
         null => (FormHelper.TryGetFormScreen(form, out var screen) ? screen : Screen.PrimaryScreen) is { } target ? (RectangleValue<int>?)DrawingConversions.ToGenericRectangle(target.WorkingArea) : null,
-        _ => Screen.FromPoint(DrawingConversions.ToDrawingPoint(location.Value.dek(size.Width / 2, size.Height / 2))) is { } hit ? (RectangleValue<int>?)DrawingConversions.ToGenericRectangle(hit.WorkingArea) : null
+        _ => Screen.FromPoint(DrawingConversions.ToDrawingPoint(location.Value.Offset(size.Width / 2, size.Height / 2))) is { } hit ? (RectangleValue<int>?)DrawingConversions.ToGenericRectangle(hit.WorkingArea) : null
     };
 
     /// <summary>Keeps the form's normal bounds in the user's settings, under the form's name.</summary>
