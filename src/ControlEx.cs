@@ -42,7 +42,7 @@ public sealed class BackdropPanel : NoFlickerPanel {
 	protected override void OnPaint(PaintEventArgs e) {
 		if (UseCustomBackground) {
 			if (BackColor.A < 255) {
-				using (var texture = new TextureBrush(ImageResources.zfb, WrapMode.Tile)) {
+				using (var texture = new TextureBrush(ImageResources.TransparencyTile, WrapMode.Tile)) {
 					e.Graphics.FillRectangle(texture, e.ClipRectangle);
 				}
 			}

@@ -8,7 +8,7 @@ public static class ImageResources
     private static Bitmap Blank() => new(16, 16);
 
     /// <summary>The tile drawn under a see-through back colour.</summary>
-    public static Bitmap zfb { get; } = Blank();
+    public static Bitmap TransparencyTile { get; } = Blank();
     public static Bitmap Bitmap02 { get; } = Blank();
     public static Bitmap Bitmap03 { get; } = Blank();
     public static Bitmap Bitmap04 { get; } = Blank();
