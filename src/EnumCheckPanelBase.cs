@@ -29,7 +29,7 @@ public abstract class EnumCheckPanelBase<T> : ContainerControl where T : struct,
 		ItemPanel = new Panel();
 		SuspendLayout();
 		Width = 400;
-		var collection = new ayr<T>(source ?? ayp<T>.yww, values.ToArray());
+		var collection = new ayr<T>(source ?? ayp<T>.Instance, values.ToArray());
 		entries = collection.GetEntries().ToArray();
 
 		Controls.Add(borderPanel);

@@ -12,7 +12,7 @@ public abstract class ayo<T> where T : struct, Enum
 /// <summary>The default source: every field of the enum.</summary>
 public sealed class ayp<T> : ayo<T> where T : struct, Enum
 {
-    public static readonly ayp<T> yww = new();
+    public static readonly ayp<T> Instance = new();
 
     public override IEnumerable<EnumEntry<T>> Entries => EnumEntry<T>.Enumerate();
 }
