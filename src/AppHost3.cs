@@ -33,7 +33,7 @@ public sealed class AppHost3 : AppStartupBase
 	{
 		get
 		{
-			return an.xha;
+			return an.ExecutableIcon;
 		}
 	}
 

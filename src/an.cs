@@ -6,5 +6,5 @@ using System.Windows.Forms;
 /// </summary>
 internal static class an
 {
-	internal static Icon xha => field ??= Icon.ExtractAssociatedIcon(Application.ExecutablePath);
+	internal static Icon ExecutableIcon => field ??= Icon.ExtractAssociatedIcon(Application.ExecutablePath);
 }
