@@ -3,11 +3,11 @@ using System;
 /// <summary>FLASHWINFO of FlashWindowEx: size, window, flags, count and timeout.</summary>
 public struct FlashInfo
 {
-    public uint xdh;
-    public nint xdi;
-    public FlashFlags xdj;
-    public uint xdk;
-    public uint xdl;
+    public uint StructSize;
+    public nint WindowHandle;
+    public FlashFlags Flags;
+    public uint Count;
+    public uint Timeout;
 }
 
 /// <summary>The FLASHW_* flags of FlashWindowEx.</summary>

@@ -42,11 +42,11 @@ public static class FormHelper {
         try{
             var handle = form.Handle;
             FlashInfo info=default;
-            info.xdh =(uint)Marshal.SizeOf  (info);
-            info.xdi     =handle;
-            info.xdj=flags;
-            info.xdk         =count;
-            info.xdl           =timeout;
+            info.StructSize =(uint)Marshal.SizeOf  (info);
+            info.WindowHandle     =handle;
+            info.Flags=flags;
+            info.Count         =count;
+            info.Timeout           =timeout;
             return     NativeMethods2.xbl(ref info);
         }catch{return false;}
     }
