@@ -6,8 +6,8 @@ using System.Windows.Forms;
 public static partial class ControlRedrawHelper {
     public static void InvalidateNonClient(this Control? control) {
         if (control is null) return;
-        NativeMethods2.xbq();
-        NativeMethods2.xaz(control is Form ? control.Handle : control.FindForm()!.Handle, WindowMessage.WM_NCLBUTTONDOWN, 2, 0);
+        NativeMethods2.ReleaseCapture();
+        NativeMethods2.SendWindowMessage(control is Form ? control.Handle : control.FindForm()!.Handle, WindowMessage.WM_NCLBUTTONDOWN, 2, 0);
     }
     public static void SuspendRedraw(this Control control, bool force=false){
         if (control.IsHandleCreated | force) NativeMethods2.xba(control.Handle, 11, 0, System.IntPtr.Zero);
@@ -27,7 +27,7 @@ public static partial class ControlRedrawHelper {
         var bitmap=new Bitmap(control.Width, control.Height, PixelFormat.Format32bppArgb);
         using var graphics = Graphics.FromImage(bitmap);
         var hdc = graphics.GetHdc();
-        NativeMethods2.xbd(control.Handle, hdc, 0u);
+        NativeMethods2.PrintWindow(control.Handle, hdc, 0u);
         graphics.ReleaseHdc(hdc);
         graphics.Flush();
         return bitmap;

@@ -47,7 +47,7 @@ public static class FormHelper {
             info.Flags=flags;
             info.Count         =count;
             info.Timeout           =timeout;
-            return     NativeMethods2.xbl(ref info);
+            return     NativeMethods2.FlashWindowEx(ref info);
         }catch{return false;}
     }
     /// <see cref="Form.Opacity"/>

@@ -5,11 +5,11 @@ internal static partial class NativeMethods2
 {
     /// <summary>ReleaseCapture: lets go of the mouse so that a following non-client message can move the window.</summary>
     [DllImport("user32.dll", EntryPoint = "ReleaseCapture")]
-    public static extern bool xbq();
+    public static extern bool ReleaseCapture();
 
     /// <summary>SendMessage with a <see cref="WindowMessage"/>.</summary>
     [DllImport("user32.dll", EntryPoint = "SendMessage")]
-    public static extern nint xaz(nint hWnd, WindowMessage msg, nint wParam, nint lParam);
+    public static extern nint SendWindowMessage(nint hWnd, WindowMessage msg, nint wParam, nint lParam);
 
     /// <summary>SendMessage (WM_SETREDRAW and the like).</summary>
     [DllImport("user32.dll", EntryPoint = "SendMessage")]
@@ -17,7 +17,7 @@ internal static partial class NativeMethods2
 
     /// <summary>PrintWindow: draws the window into a device context.</summary>
     [DllImport("user32.dll", EntryPoint = "PrintWindow")]
-    public static extern bool xbd(nint hWnd, nint hdc, uint flags);
+    public static extern bool PrintWindow(nint hWnd, nint hdc, uint flags);
 
     [DllImport("user32.dll")]
     public static extern nint SendMessage(nint hWnd, int msg, int wParam, nint lParam);
@@ -33,7 +33,7 @@ internal static partial class NativeMethods2
 
     /// <summary>FlashWindowEx: flashes the window's caption or taskbar button.</summary>
     [DllImport("user32.dll", EntryPoint = "FlashWindowEx")]
-    public static extern bool xbl(ref FlashInfo info);
+    public static extern bool FlashWindowEx(ref FlashInfo info);
 
     [DllImport("user32.dll")]
     public static extern bool ShowWindow(nint hWnd, ShowWindowCommand command);
