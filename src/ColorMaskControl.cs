@@ -46,18 +46,18 @@ public sealed class EnumFlagsCheckPanel<T> : EnumCheckPanelBase<T>, IValueEditor
 			RefreshCheckStates();
 		}
 	}
-	private ulong ValueBits => EnumUtil.jky<T>(currentValue);
+	private ulong ValueBits => EnumUtil.ToBits<T>(currentValue);
 	protected override void ApplyCheckState(CheckBox checkBox, T value) {
-		var flag = EnumUtil.jky<T>(value);
+		var flag = EnumUtil.ToBits<T>(value);
 		var current = ValueBits;
 		checkBox.Checked = flag == 0 ? (current & flag) == current : (current & flag) == flag;
 	}
 	protected override void UpdateValue(CheckBox checkBox, T value) {
-		var flag = EnumUtil.jky<T>(value);
+		var flag = EnumUtil.ToBits<T>(value);
 		var current = ValueBits;
-		currentValue = EnumUtil.jkz<T>(current | flag);
+		currentValue = EnumUtil.FromBits<T>(current | flag);
 		if (!checkBox.Checked) {
-			currentValue = EnumUtil.jkz<T>(current & ~flag);
+			currentValue = EnumUtil.FromBits<T>(current & ~flag);
 		}
 		var previous = suppressValueChanged;
 		suppressValueChanged = true;

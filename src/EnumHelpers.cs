@@ -10,9 +10,9 @@ using System.Runtime.CompilerServices;
 /// The flag tests and edits of <see cref="EnumHelpers"/> (the rest of the class is in GlobalExtensions.cs).
 /// </summary>
 public static partial class EnumHelpers {
-	private static ulong Bits<T0>(T0 value) where T0 : struct, Enum => EnumUtil.jky(value);
+	private static ulong Bits<T0>(T0 value) where T0 : struct, Enum => EnumUtil.ToBits(value);
 
-	private static T0 FromBits<T0>(ulong bits) where T0 : struct, Enum => EnumUtil.jkz<T0>(bits);
+	private static T0 FromBits<T0>(ulong bits) where T0 : struct, Enum => EnumUtil.FromBits<T0>(bits);
 
 	/// <summary>True when every bit of <paramref name="flag"/> is set in <paramref name="value"/>.</summary>
 	public static bool HasFlag<T0>(T0 value, T0 flag) where T0 : struct, Enum => (Bits(value) & Bits(flag)) == Bits(flag);
