@@ -119,7 +119,7 @@ public static class ColorParser
         return T.TryFromSpan(values.AsSpan(0, n), out result);
     }
 
-    public static bool mcq<T, TScalar>(ReadOnlySpan<char> text, out T result, string separator, IFormatProvider? provider,
+    public static bool TryParseDelimited<T, TScalar>(ReadOnlySpan<char> text, out T result, string separator, IFormatProvider? provider,
         ReadOnlySpan<char> prefix = default, ReadOnlySpan<char> suffix = default, ReadOnlySpan<char> trim = default, TScalar empty = default)
         where T : IParser<T, TScalar>
         where TScalar : struct, INumber<TScalar>

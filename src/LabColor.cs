@@ -642,7 +642,7 @@ public struct LabColor : IPercentRange, IProvider2, ISplittable, IVector3Factory
     public static LabColor Parse(string s, IFormatProvider? provider = null)
     {
         // A failed parse returns the default colour, with all components 0, instead of throwing.
-        if (!ColorParser.mcq<LabColor, float>(MemoryExtensions.AsSpan(s), out LabColor result, ",", provider, default(ReadOnlySpan<char>), default(ReadOnlySpan<char>), default(ReadOnlySpan<char>), 0f))
+        if (!ColorParser.TryParseDelimited<LabColor, float>(MemoryExtensions.AsSpan(s), out LabColor result, ",", provider, default(ReadOnlySpan<char>), default(ReadOnlySpan<char>), default(ReadOnlySpan<char>), 0f))
             return default(LabColor);
         return result;
     }
@@ -652,7 +652,7 @@ public struct LabColor : IPercentRange, IProvider2, ISplittable, IVector3Factory
     /// </summary>
     public static bool TryParse(string? s, IFormatProvider? provider, out LabColor vector3)
     {
-        return ColorParser.mcq<LabColor, float>(MemoryExtensions.AsSpan(s), out vector3, ",", provider, default(ReadOnlySpan<char>), default(ReadOnlySpan<char>), default(ReadOnlySpan<char>), 0f);
+        return ColorParser.TryParseDelimited<LabColor, float>(MemoryExtensions.AsSpan(s), out vector3, ",", provider, default(ReadOnlySpan<char>), default(ReadOnlySpan<char>), default(ReadOnlySpan<char>), 0f);
     }
 
     /// <summary>
@@ -661,7 +661,7 @@ public struct LabColor : IPercentRange, IProvider2, ISplittable, IVector3Factory
     public static LabColor Parse(ReadOnlySpan<char> s, IFormatProvider? provider = null)
     {
         // As with the string overload, failure yields the default colour and throws no exception.
-        if (!ColorParser.mcq<LabColor, float>(s, out LabColor result, ",", provider, default(ReadOnlySpan<char>), default(ReadOnlySpan<char>), default(ReadOnlySpan<char>), 0f))
+        if (!ColorParser.TryParseDelimited<LabColor, float>(s, out LabColor result, ",", provider, default(ReadOnlySpan<char>), default(ReadOnlySpan<char>), default(ReadOnlySpan<char>), 0f))
             return default(LabColor);
         return result;
     }
@@ -671,7 +671,7 @@ public struct LabColor : IPercentRange, IProvider2, ISplittable, IVector3Factory
     /// </summary>
     public static bool TryParse(ReadOnlySpan<char> s, IFormatProvider? provider, out LabColor result)
     {
-        return ColorParser.mcq<LabColor, float>(s, out result, ",", provider, default(ReadOnlySpan<char>), default(ReadOnlySpan<char>), default(ReadOnlySpan<char>), 0f);
+        return ColorParser.TryParseDelimited<LabColor, float>(s, out result, ",", provider, default(ReadOnlySpan<char>), default(ReadOnlySpan<char>), default(ReadOnlySpan<char>), 0f);
     }
 
     #region Interface members under the names this version gives them

@@ -642,26 +642,26 @@ public struct Matrix3x3 :
 	public static Matrix3x3 Parse(string s, IFormatProvider? provider = null)
 	{
 		// Elements are separated by commas; the format provider controls number parsing.
-		if (!ColorParser.mcq<Matrix3x3, float>(s.AsSpan(), out var result, ",", provider, default, default, default, 0f))
+		if (!ColorParser.TryParseDelimited<Matrix3x3, float>(s.AsSpan(), out var result, ",", provider, default, default, default, 0f))
 			return default;
 
 		return result;
 	}
 
 	public static bool TryParse(string? s, IFormatProvider? provider, out Matrix3x3 result)
-		=> ColorParser.mcq<Matrix3x3, float>(s.AsSpan(), out result, ",", provider, default, default, default, 0f);
+		=> ColorParser.TryParseDelimited<Matrix3x3, float>(s.AsSpan(), out result, ",", provider, default, default, default, 0f);
 
 	public static Matrix3x3 ParseSpan(ReadOnlySpan<char> s, IFormatProvider? provider = null)
 	{
 		// Same failure behaviour as Parse: the zero matrix, no exception.
-		if (!ColorParser.mcq<Matrix3x3, float>(s, out var result, ",", provider, default, default, default, 0f))
+		if (!ColorParser.TryParseDelimited<Matrix3x3, float>(s, out var result, ",", provider, default, default, default, 0f))
 			return default;
 
 		return result;
 	}
 
 	public static bool TryParseSpan(ReadOnlySpan<char> s, IFormatProvider? provider, out Matrix3x3 result)
-		=> ColorParser.mcq<Matrix3x3, float>(s, out result, ",", provider, default, default, default, 0f);
+		=> ColorParser.TryParseDelimited<Matrix3x3, float>(s, out result, ",", provider, default, default, default, 0f);
 
 	static Matrix3x3 ISpanParsable<Matrix3x3>.Parse(ReadOnlySpan<char> s, IFormatProvider? provider)
 		=> ParseSpan(s, provider);

@@ -431,7 +431,7 @@ public partial struct RgbColor
         }
         // Comma lists are tried only after both hex parses fail, and colour names only after that,
         // so a name made only of hex digits is read as a number.
-        if (ColorParser.mcq<RgbColor, float>(@string, out result, ",", provider, default, default, default, 0f)) return true;
+        if (ColorParser.TryParseDelimited<RgbColor, float>(@string, out result, ",", provider, default, default, default, 0f)) return true;
         // An alternate lookup on the frozen name table lets the span be matched without allocating
         // a string.
         var lookup = EnumHelpers.EnumInfo<NamedColor>.NameLookup.Lookup.GetAlternateLookup<ReadOnlySpan<char>>();
