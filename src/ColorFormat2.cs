@@ -144,7 +144,7 @@ public readonly struct ColorFormat2 : IEquatable<ColorFormat2>
         return Options.HasFlag(PermissionFlags.Extended) ? "\"" + builder + "\"" : builder.ToString();
     }
 
-    public string occ<T>(float first, float second, float third, IFormatProvider? provider = null, float? alpha = null) where T : IProvider2
+    public string FormatChannels<T>(float first, float second, float third, IFormatProvider? provider = null, float? alpha = null) where T : IProvider2
         => Format<T>(first, second, third, provider, alpha);
 
     public string FormatToString<T>(float first, float second, float third, IFormatProvider? provider = null) where T : IProvider2

@@ -181,7 +181,7 @@ public struct LabColor : IPercentRange, IProvider2, ISplittable, IVector3Factory
     /// <returns>此对象的描述。</returns>
     public override string ToString()
     {
-        return ColorFormat2.Angle.occ<LabColor>(lValue, aValue, bValue, null, default(float?));
+        return ColorFormat2.Angle.FormatChannels<LabColor>(lValue, aValue, bValue, null, default(float?));
     }
 
     /// <summary>
@@ -192,7 +192,7 @@ public struct LabColor : IPercentRange, IProvider2, ISplittable, IVector3Factory
     /// <returns>此对象的描述。</returns>
     public string ToString(ColorFormat2 format, IFormatProvider? provider = null)
     {
-        return format.occ<LabColor>(lValue, aValue, bValue, provider, default(float?));
+        return format.FormatChannels<LabColor>(lValue, aValue, bValue, provider, default(float?));
     }
 
     /// <summary>

@@ -337,11 +337,11 @@ public partial struct RgbColor
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public override string ToString() {
         ref readonly ColorFormat2 format = ref ColorFormat2.HexByte;
-        return format.occ<RgbColor>(RedChannel, GreenChannel, BlueChannel, null, default(float?));
+        return format.FormatChannels<RgbColor>(RedChannel, GreenChannel, BlueChannel, null, default(float?));
     }
     [MethodImpl(MethodImplOptions.AggressiveOptimization)]
     public string ToString(ColorFormat2 format, IFormatProvider? provider = null) {
-        return format.occ<RgbColor>(RedChannel, GreenChannel, BlueChannel, provider, default(float?));
+        return format.FormatChannels<RgbColor>(RedChannel, GreenChannel, BlueChannel, provider, default(float?));
     }
     #endregion ToString
     #region Accessor Methods
