@@ -530,7 +530,7 @@ public static class CoreHelpers
 		where T : struct, System.Numerics.IBinaryInteger<T>, System.Numerics.IMinMaxValue<T>, System.Numerics.ISignedNumber<T>
 		=> TryGetRangeOf(ref range, text?.Length ?? 0, out start, out end, out length);
 
-	public static bool jrx<T, TItem>(ref IntegerRange<T> range, TItem[]? items, out T start, out T end, out T length)
+	public static bool TryGetArrayRange<T, TItem>(ref IntegerRange<T> range, TItem[]? items, out T start, out T end, out T length)
 		where T : struct, System.Numerics.IBinaryInteger<T>, System.Numerics.IMinMaxValue<T>, System.Numerics.ISignedNumber<T>
 		=> TryGetRangeOf(ref range, items?.Length ?? 0, out start, out end, out length);
 

@@ -550,7 +550,7 @@ public static partial class StringHelpers
 
     public static String JoinRange(this String[] values, String separator, IntegerRange<Int32> range = default)
     {
-        if (CoreHelpers.jrx<Int32, String>(ref range, values, out var start, out _, out var count))
+        if (CoreHelpers.TryGetArrayRange<Int32, String>(ref range, values, out var start, out _, out var count))
         {
             if (!String.IsNullOrEmpty(separator)) return String.Join(separator, values, start, count);
 
