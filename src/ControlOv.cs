@@ -60,7 +60,7 @@ public class NonClientDragForm : Form {
 	public virtual bid NonClientHitTester => hitTester;
 	public void UpdateDragRegion() {
 		if (!DesignMode) {
-			if (bgz.zma) {
+			if (bgz.IsCompositionEnabled) {
 				bhx.ExtendFrameIntoClientArea(Handle, ref hitTester);
 			}
 		}
@@ -72,7 +72,7 @@ public class NonClientDragForm : Form {
 		base.OnShown(e);
 	}
 	protected override void OnPaint(PaintEventArgs e) {
-		if (!DesignMode && bgz.zma) {
+		if (!DesignMode && bgz.IsCompositionEnabled) {
 			e.Graphics.ResetClip();
 			e.Graphics.SetClip(new Rectangle(0, 0, Width, Height), CombineMode.Replace);
 			e.Graphics.Clear(Color.FromArgb(0, 0, 0, 0));
@@ -86,7 +86,7 @@ public class NonClientDragForm : Form {
 		base.WndProc(ref m);
 		if (m.Msg == 0x84) {
 			if (m.Result.ToInt32() == 1) {
-				if (bgz.zma) {
+				if (bgz.IsCompositionEnabled) {
 					if (WindowState == FormWindowState.Normal) {
 						var lParam = m.LParam.ToInt32();
 						ushort x = (ushort)amb.LowWord((uint)lParam), y = (ushort)amb.HighWord((uint)lParam);

@@ -27,7 +27,7 @@ public static class bgz
     [DllImport("dwmapi.dll")]
     private static extern int DwmIsCompositionEnabled(out bool enabled);
 
-    public static bool zma
+    public static bool IsCompositionEnabled
     {
         get
         {
