@@ -35,7 +35,7 @@ public sealed class StyledProgressBar : ProgressBar {
 	protected override CreateParams CreateParams {
 		get {
 			var createParams = base.CreateParams;
-			if (DarkModeSupport.xqt) {
+			if (DarkModeSupport.SupportsProgressBarStates) {
 				createParams.Style |= 16;//PBS_SMOOTHREVERSE=0x10
 			}
 			return createParams;
@@ -46,7 +46,7 @@ public sealed class StyledProgressBar : ProgressBar {
 		base.OnHandleCreated(e);
 	}
 	private void ApplyState() {
-		if (DarkModeSupport.xqt) {
+		if (DarkModeSupport.SupportsProgressBarStates) {
 			bix.SendMessage(Handle, 1040, (int)progressStyle, 0);
 			Refresh();
 		}

@@ -2,5 +2,5 @@
 public static class DarkModeSupport
 {
     /// <summary>Whether progress bars have states (normal, error, paused): Windows Vista and later.</summary>
-    public static bool xqt => PlatformInfo.WindowsVistaOrLater;
+    public static bool SupportsProgressBarStates => PlatformInfo.WindowsVistaOrLater;
 }
