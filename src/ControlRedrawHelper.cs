@@ -10,12 +10,12 @@ public static partial class ControlRedrawHelper {
         NativeMethods2.SendWindowMessage(control is Form ? control.Handle : control.FindForm()!.Handle, WindowMessage.WM_NCLBUTTONDOWN, 2, 0);
     }
     public static void SuspendRedraw(this Control control, bool force=false){
-        if (control.IsHandleCreated | force) NativeMethods2.xba(control.Handle, 11, 0, System.IntPtr.Zero);
+        if (control.IsHandleCreated | force) NativeMethods2.SendRawMessage(control.Handle, 11, 0, System.IntPtr.Zero);
     }
     public static void ResumeRedraw(this Control control,bool invalidate=true,
         bool invalidateChildren=true,bool force=false) {
         if (!(control.IsHandleCreated|force))return;
-        NativeMethods2.xba(control.Handle, 11, 1, System.IntPtr.Zero);
+        NativeMethods2.SendRawMessage(control.Handle, 11, 1, System.IntPtr.Zero);
         if (invalidate)control.Invalidate(invalidateChildren);
     }
     public static Color GetEffectiveBackColor(this Control? control) {

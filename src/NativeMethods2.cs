@@ -13,7 +13,7 @@ internal static partial class NativeMethods2
 
     /// <summary>SendMessage (WM_SETREDRAW and the like).</summary>
     [DllImport("user32.dll", EntryPoint = "SendMessage")]
-    public static extern nint xba(nint hWnd, int msg, nint wParam, nint lParam);
+    public static extern nint SendRawMessage(nint hWnd, int msg, nint wParam, nint lParam);
 
     /// <summary>PrintWindow: draws the window into a device context.</summary>
     [DllImport("user32.dll", EntryPoint = "PrintWindow")]
