@@ -17,12 +17,12 @@ public class EntryEnumerator : TypedSearchEnumerator<FileSystemProvider, FileSys
 
     protected override bool IsEntryVisible(TagValue entry)
     {
-        return MatchFlagHelpers.rbz(Kind, entry.Text, false, entry.Weight);
+        return MatchFlagHelpers.IsDirectoryKept(Kind, entry.Text, false, entry.Weight);
     }
 
     protected override bool IsEntryMatch(TagValue entry)
     {
-        return MatchFlagHelpers.rca(Kind, entry.Text, false, entry.Weight);
+        return MatchFlagHelpers.IsFileKept(Kind, entry.Text, false, entry.Weight);
     }
 
     protected override bool IsFlatSearch => true;

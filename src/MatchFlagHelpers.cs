@@ -51,11 +51,11 @@ public static class MatchFlagHelpers
     public static DirectoryEntry GetDirectory(string path, bool resolve) => string.IsNullOrEmpty(path) ? null : new DirectoryEntry(path, resolve);
     /// <summary>Whether a directory of a listing is kept: with a link filter (any <paramref name="kind"/> but <see cref="DisplayMode.BuiltInLinks"/>) only plain directories are.</summary>
 	/// <param name="unknownIsLink">Whether an entry of unknown <paramref name="style"/> counts as a link.</param>
-	public static bool rbz(DisplayMode kind, string path, bool unknownIsLink, PathStyle? style)
+	public static bool IsDirectoryKept(DisplayMode kind, string path, bool unknownIsLink, PathStyle? style)
 		=> kind == DisplayMode.BuiltInLinks || (style ?? (unknownIsLink ? PathStyle.Link : PathStyle.None)) == PathStyle.None;
 
     /// <summary>Whether a file of a listing is kept: with a link filter only plain files are.</summary>
 	/// <param name="unknownIsLink">Whether an entry of unknown <paramref name="style"/> counts as a link.</param>
-	public static bool rca(DisplayMode kind, string path, bool unknownIsLink, PathStyle? style)
+	public static bool IsFileKept(DisplayMode kind, string path, bool unknownIsLink, PathStyle? style)
 		=> kind == DisplayMode.BuiltInLinks || (style ?? (unknownIsLink ? PathStyle.Link : PathStyle.None)) == PathStyle.None;
 }

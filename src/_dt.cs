@@ -19,10 +19,10 @@ public class DirectoryEnumerator: TypedSearchEnumerator <FileSystemGateway, File
     public DirectoryEnumerator(FilePath root, GlobPattern pattern, Capabilities2 capabilities, bool isEmptyRoot = true): base(FileSystemGateway.Instance, root, pattern, capabilities, isEmptyRoot) {
     }
     protected override bool IsEntryVisible(TagValue entry) {
-        return MatchFlagHelpers.rbz(Kind, entry.Text, false, entry.Weight);
+        return MatchFlagHelpers.IsDirectoryKept(Kind, entry.Text, false, entry.Weight);
     }
     protected override bool IsEntryMatch(TagValue entry) {
-        return MatchFlagHelpers.rca(Kind, entry.Text, false, entry.Weight);
+        return MatchFlagHelpers.IsFileKept(Kind, entry.Text, false, entry.Weight);
     }
     protected override bool IsFlatSearch => true;
     protected override IEnumerable <string> ListEntries(string path, string pattern = null) {
