@@ -30,7 +30,7 @@ public abstract partial class ApplicationBase
 
     public LicenseState License => CommandItem;
 
-    public string DialogTitle => Catalog.yke;
+    public string DialogTitle => Catalog.PackageName;
 
     public string FormattedHeader => DisplayText;
 

@@ -29,7 +29,7 @@ public abstract partial class BuildInfo
     /// <summary>This build is a 32-bit one.</summary>
     public bool IsEnabled => !System.Environment.Is64BitProcess;
 
-    public string yke => Spec.PackageName;
+    public string PackageName => Spec.PackageName;
 
     public string FooterText => Spec.zgx;
 

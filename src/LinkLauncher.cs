@@ -21,7 +21,7 @@ public static class LinkLauncher
         BuildInfo info = app.Catalog;
         if (flags == default)
         {
-            return info.yke;
+            return info.PackageName;
         }
 
         StringBuilder text = new StringBuilder();
@@ -33,7 +33,7 @@ public static class LinkLauncher
         {
             StringHelpers.AppendSpaced(text, info.Spec.zgx, 1u);
         }
-        StringHelpers.AppendSpaced(text, info.yke, 1u);
+        StringHelpers.AppendSpaced(text, info.PackageName, 1u);
         if (EnumHelpers.klm(flags, PermissionFlags2.Year) && info.HasBuild)
         {
             int year = info.Build;

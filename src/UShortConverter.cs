@@ -13,7 +13,7 @@ public static class UShortConverter
     public static string UShortToString(ResultCode3 value) => ((ushort)value).ToString(CultureInfo.InvariantCulture);
 
     /// <summary>The build's product name and version.</summary>
-    public static string FormatYlbText(BuildInfo catalog) => string.Concat(catalog.yke, " ", AppLogger.Current?.AssemblyVersion?.ToString(2));
+    public static string FormatYlbText(BuildInfo catalog) => string.Concat(catalog.PackageName, " ", AppLogger.Current?.AssemblyVersion?.ToString(2));
 
     /// <summary>The label of the highest edition the catalogue offers.</summary>
     public static string FormatYlgText(BuildInfo catalog) => catalog.ResultsByKey[catalog.MaxKey].Label;
