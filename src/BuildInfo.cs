@@ -31,7 +31,7 @@ public abstract partial class BuildInfo
 
     public string PackageName => Spec.PackageName;
 
-    public string FooterText => Spec.zgx;
+    public string FooterText => Spec.Notice;
 
     public bool HasBuild => Build > 0;
 

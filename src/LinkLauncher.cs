@@ -31,7 +31,7 @@ public static class LinkLauncher
         }
         if (EnumHelpers.klm(flags, PermissionFlags2.Company))
         {
-            StringHelpers.AppendSpaced(text, info.Spec.zgx, 1u);
+            StringHelpers.AppendSpaced(text, info.Spec.Notice, 1u);
         }
         StringHelpers.AppendSpaced(text, info.PackageName, 1u);
         if (EnumHelpers.klm(flags, PermissionFlags2.Year) && info.HasBuild)

@@ -5,12 +5,12 @@ public class PackageSpec
     {
         PackageName = packageName;
         Years = years;
-        zgx = notice;
+        Notice = notice;
     }
 
     public string PackageName { get; }
 
     public NumberPair<int> Years { get; }
 
-    public string zgx { get; }
+    public string Notice { get; }
 }
