@@ -144,7 +144,7 @@ public class FormattedTextAttribute : KeyedAttribute, IColorAdjustment, ILabelle
 
     public string Description7 => description;
 
-    public string yxm => Primary;
+    public string Label => Primary;
 
     string ILabelled.Label => Primary;
 

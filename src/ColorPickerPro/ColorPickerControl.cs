@@ -155,9 +155,9 @@ public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor
             ckp.Text = cn.Second.Prefix;
             cko.Text = cn.Third.Prefix;
 
-            TooltipManager.defaultInstance.SetTargetTextOnly(ckq, cn.First.Descriptor.yxm);
-            TooltipManager.defaultInstance.SetTargetTextOnly(ckp, cn.Second.Descriptor.yxm);
-            TooltipManager.defaultInstance.SetTargetTextOnly(cko, cn.Third.Descriptor.yxm);
+            TooltipManager.defaultInstance.SetTargetTextOnly(ckq, cn.First.Descriptor.Label);
+            TooltipManager.defaultInstance.SetTargetTextOnly(ckp, cn.Second.Descriptor.Label);
+            TooltipManager.defaultInstance.SetTargetTextOnly(cko, cn.Third.Descriptor.Label);
 
             var crm_g = channel_preview_color(cl, cn, cn.First, 0);
             var crn_g = channel_preview_color(cl, cn, cn.Second, 1);
