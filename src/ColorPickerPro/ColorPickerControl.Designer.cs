@@ -7,8 +7,8 @@ namespace ColorPickerPro {
 		/// </summary>
 		/// <param name="disposing">true 如果应释放托管资源；otherwise, false。</param>
 		protected override void Dispose(bool disposing) {
-			if (disposing && (ckc != null)) {
-				ckc.Dispose();
+			if (disposing && (components != null)) {
+				components.Dispose();
 			}
 			base.Dispose(disposing);
 		}
@@ -272,7 +272,7 @@ namespace ColorPickerPro {
 
 		#endregion
 
-		private System.ComponentModel.IContainer ckc;
+		private System.ComponentModel.IContainer components;
 		private System.Windows.Forms.PictureBox ckd;
 		private System.Windows.Forms.Label cke;
 		private System.Windows.Forms.Label ckf;
