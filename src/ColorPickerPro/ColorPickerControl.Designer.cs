@@ -20,7 +20,7 @@ namespace ColorPickerPro {
 		/// 使用代码编辑器修改此方法的内容。
 		/// </summary>
 		private void InitializeComponent() {
-			this.ckd = new System.Windows.Forms.PictureBox();
+			this.color_preview = new System.Windows.Forms.PictureBox();
 			this.cke = new System.Windows.Forms.Label();
 			this.ckf = new System.Windows.Forms.Label();
 			this.ckg = new System.Windows.Forms.Label();
@@ -40,23 +40,23 @@ namespace ColorPickerPro {
 			this.cku = new System.Windows.Forms.NumericUpDown();
 			this.ckv = new System.Windows.Forms.ComboBox();
 			this.ckw = new FlagChoiceList();
-			((System.ComponentModel.ISupportInitialize)(this.ckd)).BeginInit();
+			((System.ComponentModel.ISupportInitialize)(this.color_preview)).BeginInit();
 			((System.ComponentModel.ISupportInitialize)(this.cks)).BeginInit();
 			((System.ComponentModel.ISupportInitialize)(this.ckt)).BeginInit();
 			((System.ComponentModel.ISupportInitialize)(this.cku)).BeginInit();
 			this.SuspendLayout();
 			// 
-			// ckd
+			// color_preview
 			// 
-			this.ckd.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
+			this.color_preview.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
 			| System.Windows.Forms.AnchorStyles.Left) 
 			| System.Windows.Forms.AnchorStyles.Right)));
-			this.ckd.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-			this.ckd.Location = new System.Drawing.Point(140, 39);
-			this.ckd.Name = "";
-			this.ckd.Size = new System.Drawing.Size(108, 108);
-			this.ckd.TabIndex = 39;
-			this.ckd.TabStop = false;
+			this.color_preview.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+			this.color_preview.Location = new System.Drawing.Point(140, 39);
+			this.color_preview.Name = "";
+			this.color_preview.Size = new System.Drawing.Size(108, 108);
+			this.color_preview.TabIndex = 39;
+			this.color_preview.TabStop = false;
 			// 
 			// cke
 			// 
@@ -241,7 +241,7 @@ namespace ColorPickerPro {
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
 			this.Controls.Add(this.ckw);
 			this.Controls.Add(this.ckv);
-			this.Controls.Add(this.ckd);
+			this.Controls.Add(this.color_preview);
 			this.Controls.Add(this.cke);
 			this.Controls.Add(this.ckf);
 			this.Controls.Add(this.ckg);
@@ -261,7 +261,7 @@ namespace ColorPickerPro {
 			this.Controls.Add(this.cks);
 			this.Name = "";
 			this.ContainerSize = new System.Drawing.Size(256, 216);
-			((System.ComponentModel.ISupportInitialize)(this.ckd)).EndInit();
+			((System.ComponentModel.ISupportInitialize)(this.color_preview)).EndInit();
 			((System.ComponentModel.ISupportInitialize)(this.cks)).EndInit();
 			((System.ComponentModel.ISupportInitialize)(this.ckt)).EndInit();
 			((System.ComponentModel.ISupportInitialize)(this.cku)).EndInit();
@@ -273,7 +273,7 @@ namespace ColorPickerPro {
 		#endregion
 
 		private System.ComponentModel.IContainer components;
-		private System.Windows.Forms.PictureBox ckd;
+		private System.Windows.Forms.PictureBox color_preview;
 		private System.Windows.Forms.Label cke;
 		private System.Windows.Forms.Label ckf;
 		private System.Windows.Forms.Label ckg;

@@ -140,7 +140,7 @@ public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor
             var ct = color_type_selected;
             var cn = cm.Origin;
 
-            ckd.BackColor = color_vector is { } c
+            color_preview.BackColor = color_vector is { } c
                 ? RgbColor.ToDrawingColor(cjw = ColorConversions.ToColorValue(cn.Model, c))
                 : RgbColor.ToDrawingColor(CurrentColor);
 
