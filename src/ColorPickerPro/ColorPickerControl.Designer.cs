@@ -24,7 +24,7 @@ namespace ColorPickerPro {
 			this.cke = new System.Windows.Forms.Label();
 			this.ckf = new System.Windows.Forms.Label();
 			this.ckg = new System.Windows.Forms.Label();
-			this.ckh = new System.Windows.Forms.Button();
+			this.copy_button = new System.Windows.Forms.Button();
 			this.cki = new System.Windows.Forms.Label();
 			this.ckj = new System.Windows.Forms.Label();
 			this.ckk = new System.Windows.Forms.Label();
@@ -82,16 +82,16 @@ namespace ColorPickerPro {
 			this.ckg.TabIndex = 48;
 			this.ckg.Text = "r";
 			// 
-			// ckh
+			// copy_button
 			// 
-			this.ckh.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-			this.ckh.FlatStyle = System.Windows.Forms.FlatStyle.System;
-			this.ckh.Font = new System.Drawing.Font("", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point);
-			this.ckh.Location = new System.Drawing.Point(222, 185);
-			this.ckh.Name = "";
-			this.ckh.Size = new System.Drawing.Size(26, 25);
-			this.ckh.TabIndex = 47;
-			this.ckh.Text = "\uE16F";
+			this.copy_button.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+			this.copy_button.FlatStyle = System.Windows.Forms.FlatStyle.System;
+			this.copy_button.Font = new System.Drawing.Font("", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point);
+			this.copy_button.Location = new System.Drawing.Point(222, 185);
+			this.copy_button.Name = "";
+			this.copy_button.Size = new System.Drawing.Size(26, 25);
+			this.copy_button.TabIndex = 47;
+			this.copy_button.Text = "\uE16F";
 			// 
 			// cki
 			// 
@@ -245,7 +245,7 @@ namespace ColorPickerPro {
 			this.Controls.Add(this.cke);
 			this.Controls.Add(this.ckf);
 			this.Controls.Add(this.ckg);
-			this.Controls.Add(this.ckh);
+			this.Controls.Add(this.copy_button);
 			this.Controls.Add(this.cki);
 			this.Controls.Add(this.ckj);
 			this.Controls.Add(this.ckk);
@@ -277,7 +277,7 @@ namespace ColorPickerPro {
 		private System.Windows.Forms.Label cke;
 		private System.Windows.Forms.Label ckf;
 		private System.Windows.Forms.Label ckg;
-		private System.Windows.Forms.Button ckh;
+		private System.Windows.Forms.Button copy_button;
 		private System.Windows.Forms.Label cki;
 		private System.Windows.Forms.Label ckj;
 		private System.Windows.Forms.Label ckk;

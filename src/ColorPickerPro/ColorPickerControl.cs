@@ -11,9 +11,9 @@ public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor
         ukx = LoadState.Load;
 
         InitializeComponent();
-        TooltipManager.defaultInstance.SetTargetTextOnly(ckh, "");
+        TooltipManager.defaultInstance.SetTargetTextOnly(copy_button, "");
 
-        ckh.Click += ckh_Click;
+        copy_button.Click += copy_button_Click;
         cks.ValueChanged += channel_value_changed;
         ckt.ValueChanged += channel_value_changed;
         cku.ValueChanged += channel_value_changed;
@@ -272,7 +272,7 @@ public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor
     /// <summary>
     /// Copies the text of the selected output format to the clipboard.
     /// </summary>
-    private void ckh_Click(object? _, System.EventArgs __) {
+    private void copy_button_Click(object? _, System.EventArgs __) {
         ClipboardService.Instance.TrySetText(ckn.Text);
     }
 
