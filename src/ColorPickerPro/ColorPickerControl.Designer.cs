@@ -30,7 +30,7 @@ namespace ColorPickerPro {
 			this.ckk = new System.Windows.Forms.Label();
 			this.ckl = new System.Windows.Forms.Label();
 			this.ckm = new System.Windows.Forms.Label();
-			this.ckn = new System.Windows.Forms.TextBox();
+			this.output_text_box = new System.Windows.Forms.TextBox();
 			this.cko = new System.Windows.Forms.Label();
 			this.ckp = new System.Windows.Forms.Label();
 			this.ckq = new System.Windows.Forms.Label();
@@ -137,17 +137,17 @@ namespace ColorPickerPro {
 			this.ckm.TextAlign = System.Drawing.ContentAlignment.TopRight;
 			this.ckm.Visible = false;
 			// 
-			// ckn
+			// output_text_box
 			// 
-			this.ckn.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Bottom 
+			this.output_text_box.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Bottom 
 			| System.Windows.Forms.AnchorStyles.Left) 
 			| System.Windows.Forms.AnchorStyles.Right)));
-			this.ckn.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-			this.ckn.HideSelection = false;
-			this.ckn.Location = new System.Drawing.Point(9, 185);
-			this.ckn.Name = "";
-			this.ckn.Size = new System.Drawing.Size(207, 23);
-			this.ckn.TabIndex = 40;
+			this.output_text_box.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+			this.output_text_box.HideSelection = false;
+			this.output_text_box.Location = new System.Drawing.Point(9, 185);
+			this.output_text_box.Name = "";
+			this.output_text_box.Size = new System.Drawing.Size(207, 23);
+			this.output_text_box.TabIndex = 40;
 			// 
 			// cko
 			// 
@@ -251,7 +251,7 @@ namespace ColorPickerPro {
 			this.Controls.Add(this.ckk);
 			this.Controls.Add(this.ckl);
 			this.Controls.Add(this.ckm);
-			this.Controls.Add(this.ckn);
+			this.Controls.Add(this.output_text_box);
 			this.Controls.Add(this.cko);
 			this.Controls.Add(this.ckp);
 			this.Controls.Add(this.ckq);
@@ -283,7 +283,7 @@ namespace ColorPickerPro {
 		private System.Windows.Forms.Label ckk;
 		private System.Windows.Forms.Label ckl;
 		private System.Windows.Forms.Label ckm;
-		private System.Windows.Forms.TextBox ckn;
+		private System.Windows.Forms.TextBox output_text_box;
 		private System.Windows.Forms.Label cko;
 		private System.Windows.Forms.Label ckp;
 		private System.Windows.Forms.Label ckq;

@@ -273,7 +273,7 @@ public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor
     /// Copies the text of the selected output format to the clipboard.
     /// </summary>
     private void copy_button_Click(object? _, System.EventArgs __) {
-        ClipboardService.Instance.TrySetText(ckn.Text);
+        ClipboardService.Instance.TrySetText(output_text_box.Text);
     }
 
     /// <summary>
@@ -288,7 +288,7 @@ public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor
         ct ??= color_type_selected;
         var cn = cm.Origin;
 
-        ckn.Text = cm.FormatText(CurrentColor, ct);
+        output_text_box.Text = cm.FormatText(CurrentColor, ct);
 
         var flag = ControlStateHelper.SetActiveFlag(this);
         try {
