@@ -39,7 +39,7 @@ namespace ColorPickerPro {
 			this.ckt = new System.Windows.Forms.NumericUpDown();
 			this.cku = new System.Windows.Forms.NumericUpDown();
 			this.ckv = new System.Windows.Forms.ComboBox();
-			this.ckw = new FlagChoiceList();
+			this.color_model_combo = new FlagChoiceList();
 			((System.ComponentModel.ISupportInitialize)(this.color_preview)).BeginInit();
 			((System.ComponentModel.ISupportInitialize)(this.cks)).BeginInit();
 			((System.ComponentModel.ISupportInitialize)(this.ckt)).BeginInit();
@@ -224,22 +224,22 @@ namespace ColorPickerPro {
 			this.ckv.Size = new System.Drawing.Size(239, 23);
 			this.ckv.TabIndex = 54;
 			// 
-			// ckw
+			// color_model_combo
 			// 
-			this.ckw.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top 
+			this.color_model_combo.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top 
 			| System.Windows.Forms.AnchorStyles.Left) 
 			| System.Windows.Forms.AnchorStyles.Right)));
-			this.ckw.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-			this.ckw.Location = new System.Drawing.Point(9, 7);
-			this.ckw.Name = "";
-			this.ckw.Size = new System.Drawing.Size(239, 23);
-			this.ckw.TabIndex = 55;
+			this.color_model_combo.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+			this.color_model_combo.Location = new System.Drawing.Point(9, 7);
+			this.color_model_combo.Name = "";
+			this.color_model_combo.Size = new System.Drawing.Size(239, 23);
+			this.color_model_combo.TabIndex = 55;
 			// 
 			// ColorPickerControl
 			// 
 			this.AutoScaleDimensions = new System.Drawing.SizeF(7F, 15F);
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-			this.Controls.Add(this.ckw);
+			this.Controls.Add(this.color_model_combo);
 			this.Controls.Add(this.ckv);
 			this.Controls.Add(this.color_preview);
 			this.Controls.Add(this.cke);
@@ -292,6 +292,6 @@ namespace ColorPickerPro {
 		private System.Windows.Forms.NumericUpDown ckt;
 		private System.Windows.Forms.NumericUpDown cku;
 		private System.Windows.Forms.ComboBox ckv;
-		private FlagChoiceList ckw;
+		private FlagChoiceList color_model_combo;
 	}
 }

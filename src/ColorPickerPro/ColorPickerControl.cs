@@ -18,8 +18,8 @@ public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor
         ckt.ValueChanged += channel_value_changed;
         cku.ValueChanged += channel_value_changed;
 
-        ckw.SelectedValue = Stage2.Rgb;
-        ckw.ValueChanged += model_selected_changed;
+        color_model_combo.SelectedValue = Stage2.Rgb;
+        color_model_combo.ValueChanged += model_selected_changed;
 
         var scope = ScopeFactory.CreateComboRedrawScope(ckv, true, true);
         try {
@@ -41,14 +41,14 @@ public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor
     /// </summary>
     [System.Text.Json.Serialization.JsonPropertyName("")]
     public Stage2 color_preset_index {
-        get => ckw.SelectedValue;
+        get => color_model_combo.SelectedValue;
         set {
-            if (ckw.SelectedValue == value) return;
-            ckw.SelectedValue = value;
+            if (color_model_combo.SelectedValue == value) return;
+            color_model_combo.SelectedValue = value;
         }
     }
 
-    private CoordinateFormat color_model => CoordinateFormat.ByKey.TryGetValue(ckw.SelectedValue, out var result) ? result : CoordinateFormat.Default;
+    private CoordinateFormat color_model => CoordinateFormat.ByKey.TryGetValue(color_model_combo.SelectedValue, out var result) ? result : CoordinateFormat.Default;
 
     private ColorFormat color_type_selected {
         get {
@@ -254,7 +254,7 @@ public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor
     }
 
     internal void set_selection(Stage2 model, int index) {
-        ckw.SelectedValue = model;
+        color_model_combo.SelectedValue = model;
         ckv.SelectedIndex = MathHelper.ClampToRange(index, 0, ckv.Items.Count - 1);
     }
 
