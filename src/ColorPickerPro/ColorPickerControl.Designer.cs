@@ -35,15 +35,15 @@ namespace ColorPickerPro {
 			this.ckp = new System.Windows.Forms.Label();
 			this.ckq = new System.Windows.Forms.Label();
 			this.ckr = new System.Windows.Forms.Label();
-			this.cks = new System.Windows.Forms.NumericUpDown();
-			this.ckt = new System.Windows.Forms.NumericUpDown();
-			this.cku = new System.Windows.Forms.NumericUpDown();
+			this.first_channel_numeric = new System.Windows.Forms.NumericUpDown();
+			this.second_channel_numeric = new System.Windows.Forms.NumericUpDown();
+			this.third_channel_numeric = new System.Windows.Forms.NumericUpDown();
 			this.ckv = new System.Windows.Forms.ComboBox();
 			this.color_model_combo = new FlagChoiceList();
 			((System.ComponentModel.ISupportInitialize)(this.color_preview)).BeginInit();
-			((System.ComponentModel.ISupportInitialize)(this.cks)).BeginInit();
-			((System.ComponentModel.ISupportInitialize)(this.ckt)).BeginInit();
-			((System.ComponentModel.ISupportInitialize)(this.cku)).BeginInit();
+			((System.ComponentModel.ISupportInitialize)(this.first_channel_numeric)).BeginInit();
+			((System.ComponentModel.ISupportInitialize)(this.second_channel_numeric)).BeginInit();
+			((System.ComponentModel.ISupportInitialize)(this.third_channel_numeric)).BeginInit();
 			this.SuspendLayout();
 			// 
 			// color_preview
@@ -189,29 +189,29 @@ namespace ColorPickerPro {
 			this.ckr.TextAlign = System.Drawing.ContentAlignment.TopRight;
 			this.ckr.Visible = false;
 			// 
-			// cks
+			// first_channel_numeric
 			// 
-			this.cks.Location = new System.Drawing.Point(46, 43);
-			this.cks.Name = "";
-			this.cks.Size = new System.Drawing.Size(85, 23);
-			this.cks.TabIndex = 51;
-			this.cks.Visible = false;
+			this.first_channel_numeric.Location = new System.Drawing.Point(46, 43);
+			this.first_channel_numeric.Name = "";
+			this.first_channel_numeric.Size = new System.Drawing.Size(85, 23);
+			this.first_channel_numeric.TabIndex = 51;
+			this.first_channel_numeric.Visible = false;
 			// 
-			// ckt
+			// second_channel_numeric
 			// 
-			this.ckt.Location = new System.Drawing.Point(46, 82);
-			this.ckt.Name = "";
-			this.ckt.Size = new System.Drawing.Size(85, 23);
-			this.ckt.TabIndex = 52;
-			this.ckt.Visible = false;
+			this.second_channel_numeric.Location = new System.Drawing.Point(46, 82);
+			this.second_channel_numeric.Name = "";
+			this.second_channel_numeric.Size = new System.Drawing.Size(85, 23);
+			this.second_channel_numeric.TabIndex = 52;
+			this.second_channel_numeric.Visible = false;
 			// 
-			// cku
+			// third_channel_numeric
 			// 
-			this.cku.Location = new System.Drawing.Point(46, 121);
-			this.cku.Name = "";
-			this.cku.Size = new System.Drawing.Size(85, 23);
-			this.cku.TabIndex = 53;
-			this.cku.Visible = false;
+			this.third_channel_numeric.Location = new System.Drawing.Point(46, 121);
+			this.third_channel_numeric.Name = "";
+			this.third_channel_numeric.Size = new System.Drawing.Size(85, 23);
+			this.third_channel_numeric.TabIndex = 53;
+			this.third_channel_numeric.Visible = false;
 			// 
 			// ckv
 			// 
@@ -256,15 +256,15 @@ namespace ColorPickerPro {
 			this.Controls.Add(this.ckp);
 			this.Controls.Add(this.ckq);
 			this.Controls.Add(this.ckr);
-			this.Controls.Add(this.cku);
-			this.Controls.Add(this.ckt);
-			this.Controls.Add(this.cks);
+			this.Controls.Add(this.third_channel_numeric);
+			this.Controls.Add(this.second_channel_numeric);
+			this.Controls.Add(this.first_channel_numeric);
 			this.Name = "";
 			this.ContainerSize = new System.Drawing.Size(256, 216);
 			((System.ComponentModel.ISupportInitialize)(this.color_preview)).EndInit();
-			((System.ComponentModel.ISupportInitialize)(this.cks)).EndInit();
-			((System.ComponentModel.ISupportInitialize)(this.ckt)).EndInit();
-			((System.ComponentModel.ISupportInitialize)(this.cku)).EndInit();
+			((System.ComponentModel.ISupportInitialize)(this.first_channel_numeric)).EndInit();
+			((System.ComponentModel.ISupportInitialize)(this.second_channel_numeric)).EndInit();
+			((System.ComponentModel.ISupportInitialize)(this.third_channel_numeric)).EndInit();
 			this.ResumeLayout(false);
 			this.PerformLayout();
 
@@ -288,9 +288,9 @@ namespace ColorPickerPro {
 		private System.Windows.Forms.Label ckp;
 		private System.Windows.Forms.Label ckq;
 		private System.Windows.Forms.Label ckr;
-		private System.Windows.Forms.NumericUpDown cks;
-		private System.Windows.Forms.NumericUpDown ckt;
-		private System.Windows.Forms.NumericUpDown cku;
+		private System.Windows.Forms.NumericUpDown first_channel_numeric;
+		private System.Windows.Forms.NumericUpDown second_channel_numeric;
+		private System.Windows.Forms.NumericUpDown third_channel_numeric;
 		private System.Windows.Forms.ComboBox ckv;
 		private FlagChoiceList color_model_combo;
 	}

@@ -14,9 +14,9 @@ public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor
         TooltipManager.defaultInstance.SetTargetTextOnly(copy_button, "");
 
         copy_button.Click += copy_button_Click;
-        cks.ValueChanged += channel_value_changed;
-        ckt.ValueChanged += channel_value_changed;
-        cku.ValueChanged += channel_value_changed;
+        first_channel_numeric.ValueChanged += channel_value_changed;
+        second_channel_numeric.ValueChanged += channel_value_changed;
+        third_channel_numeric.ValueChanged += channel_value_changed;
 
         color_model_combo.SelectedValue = Stage2.Rgb;
         color_model_combo.ValueChanged += model_selected_changed;
@@ -66,7 +66,7 @@ public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor
         set {
             if (cjv == value) return;
 
-            cjv = cks.Visible = ckt.Visible = cku.Visible = value;
+            cjv = first_channel_numeric.Visible = second_channel_numeric.Visible = third_channel_numeric.Visible = value;
             ckk.Visible = cki.Visible = ckj.Visible = ckg.Visible = ckf.Visible = cke.Visible = !value;
 
             ckr_labels_update(null, null, default);
@@ -240,9 +240,9 @@ public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor
         var cprev = cjw;
 
         var crn = new System.Numerics.Vector3(
-            (float)NumericUpDownHelper.GetRatio(cks),
-            (float)NumericUpDownHelper.GetRatio(ckt),
-            (float)NumericUpDownHelper.GetRatio(cku)
+            (float)NumericUpDownHelper.GetRatio(first_channel_numeric),
+            (float)NumericUpDownHelper.GetRatio(second_channel_numeric),
+            (float)NumericUpDownHelper.GetRatio(third_channel_numeric)
         );
 
         cjw = color_model.ToPosition(crn);
@@ -292,9 +292,9 @@ public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor
 
         var flag = ControlStateHelper.SetActiveFlag(this);
         try {
-            channel_update(cks, ckk, ckg, cn.First, cl.X);
-            channel_update(ckt, cki, ckf, cn.Second, cl.Y);
-            channel_update(cku, ckj, cke, cn.Third, cl.Z);
+            channel_update(first_channel_numeric, ckk, ckg, cn.First, cl.X);
+            channel_update(second_channel_numeric, cki, ckf, cn.Second, cl.Y);
+            channel_update(third_channel_numeric, ckj, cke, cn.Third, cl.Z);
         } finally {
             flag.Restore();
         }
