@@ -25,9 +25,9 @@ namespace ColorPickerPro {
 			this.ckf = new System.Windows.Forms.Label();
 			this.ckg = new System.Windows.Forms.Label();
 			this.copy_button = new System.Windows.Forms.Button();
-			this.cki = new System.Windows.Forms.Label();
-			this.ckj = new System.Windows.Forms.Label();
-			this.ckk = new System.Windows.Forms.Label();
+			this.second_channel_value_label = new System.Windows.Forms.Label();
+			this.third_channel_value_label = new System.Windows.Forms.Label();
+			this.first_channel_value_label = new System.Windows.Forms.Label();
 			this.ckl = new System.Windows.Forms.Label();
 			this.ckm = new System.Windows.Forms.Label();
 			this.output_text_box = new System.Windows.Forms.TextBox();
@@ -93,29 +93,29 @@ namespace ColorPickerPro {
 			this.copy_button.TabIndex = 47;
 			this.copy_button.Text = "\uE16F";
 			// 
-			// cki
+			// second_channel_value_label
 			// 
-			this.cki.Location = new System.Drawing.Point(59, 85);
-			this.cki.Name = "";
-			this.cki.Size = new System.Drawing.Size(32, 20);
-			this.cki.TabIndex = 46;
-			this.cki.Text = "r";
+			this.second_channel_value_label.Location = new System.Drawing.Point(59, 85);
+			this.second_channel_value_label.Name = "";
+			this.second_channel_value_label.Size = new System.Drawing.Size(32, 20);
+			this.second_channel_value_label.TabIndex = 46;
+			this.second_channel_value_label.Text = "r";
 			// 
-			// ckj
+			// third_channel_value_label
 			// 
-			this.ckj.Location = new System.Drawing.Point(59, 125);
-			this.ckj.Name = "";
-			this.ckj.Size = new System.Drawing.Size(32, 19);
-			this.ckj.TabIndex = 45;
-			this.ckj.Text = "r";
+			this.third_channel_value_label.Location = new System.Drawing.Point(59, 125);
+			this.third_channel_value_label.Name = "";
+			this.third_channel_value_label.Size = new System.Drawing.Size(32, 19);
+			this.third_channel_value_label.TabIndex = 45;
+			this.third_channel_value_label.Text = "r";
 			// 
-			// ckk
+			// first_channel_value_label
 			// 
-			this.ckk.Location = new System.Drawing.Point(59, 46);
-			this.ckk.Name = "";
-			this.ckk.Size = new System.Drawing.Size(32, 20);
-			this.ckk.TabIndex = 44;
-			this.ckk.Text = "r";
+			this.first_channel_value_label.Location = new System.Drawing.Point(59, 46);
+			this.first_channel_value_label.Name = "";
+			this.first_channel_value_label.Size = new System.Drawing.Size(32, 20);
+			this.first_channel_value_label.TabIndex = 44;
+			this.first_channel_value_label.Text = "r";
 			// 
 			// ckl
 			// 
@@ -246,9 +246,9 @@ namespace ColorPickerPro {
 			this.Controls.Add(this.ckf);
 			this.Controls.Add(this.ckg);
 			this.Controls.Add(this.copy_button);
-			this.Controls.Add(this.cki);
-			this.Controls.Add(this.ckj);
-			this.Controls.Add(this.ckk);
+			this.Controls.Add(this.second_channel_value_label);
+			this.Controls.Add(this.third_channel_value_label);
+			this.Controls.Add(this.first_channel_value_label);
 			this.Controls.Add(this.ckl);
 			this.Controls.Add(this.ckm);
 			this.Controls.Add(this.output_text_box);
@@ -278,9 +278,9 @@ namespace ColorPickerPro {
 		private System.Windows.Forms.Label ckf;
 		private System.Windows.Forms.Label ckg;
 		private System.Windows.Forms.Button copy_button;
-		private System.Windows.Forms.Label cki;
-		private System.Windows.Forms.Label ckj;
-		private System.Windows.Forms.Label ckk;
+		private System.Windows.Forms.Label second_channel_value_label;
+		private System.Windows.Forms.Label third_channel_value_label;
+		private System.Windows.Forms.Label first_channel_value_label;
 		private System.Windows.Forms.Label ckl;
 		private System.Windows.Forms.Label ckm;
 		private System.Windows.Forms.TextBox output_text_box;
