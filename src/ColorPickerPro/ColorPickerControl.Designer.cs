@@ -21,9 +21,9 @@ namespace ColorPickerPro {
 		/// </summary>
 		private void InitializeComponent() {
 			this.color_preview = new System.Windows.Forms.PictureBox();
-			this.cke = new System.Windows.Forms.Label();
-			this.ckf = new System.Windows.Forms.Label();
-			this.ckg = new System.Windows.Forms.Label();
+			this.third_channel_unit_label = new System.Windows.Forms.Label();
+			this.second_channel_unit_label = new System.Windows.Forms.Label();
+			this.first_channel_unit_label = new System.Windows.Forms.Label();
 			this.copy_button = new System.Windows.Forms.Button();
 			this.second_channel_value_label = new System.Windows.Forms.Label();
 			this.third_channel_value_label = new System.Windows.Forms.Label();
@@ -58,29 +58,29 @@ namespace ColorPickerPro {
 			this.color_preview.TabIndex = 39;
 			this.color_preview.TabStop = false;
 			// 
-			// cke
+			// third_channel_unit_label
 			// 
-			this.cke.Location = new System.Drawing.Point(89, 125);
-			this.cke.Name = "";
-			this.cke.Size = new System.Drawing.Size(42, 19);
-			this.cke.TabIndex = 50;
-			this.cke.Text = "r";
+			this.third_channel_unit_label.Location = new System.Drawing.Point(89, 125);
+			this.third_channel_unit_label.Name = "";
+			this.third_channel_unit_label.Size = new System.Drawing.Size(42, 19);
+			this.third_channel_unit_label.TabIndex = 50;
+			this.third_channel_unit_label.Text = "r";
 			// 
-			// ckf
+			// second_channel_unit_label
 			// 
-			this.ckf.Location = new System.Drawing.Point(89, 85);
-			this.ckf.Name = "";
-			this.ckf.Size = new System.Drawing.Size(42, 20);
-			this.ckf.TabIndex = 49;
-			this.ckf.Text = "r";
+			this.second_channel_unit_label.Location = new System.Drawing.Point(89, 85);
+			this.second_channel_unit_label.Name = "";
+			this.second_channel_unit_label.Size = new System.Drawing.Size(42, 20);
+			this.second_channel_unit_label.TabIndex = 49;
+			this.second_channel_unit_label.Text = "r";
 			// 
-			// ckg
+			// first_channel_unit_label
 			// 
-			this.ckg.Location = new System.Drawing.Point(89, 46);
-			this.ckg.Name = "";
-			this.ckg.Size = new System.Drawing.Size(42, 20);
-			this.ckg.TabIndex = 48;
-			this.ckg.Text = "r";
+			this.first_channel_unit_label.Location = new System.Drawing.Point(89, 46);
+			this.first_channel_unit_label.Name = "";
+			this.first_channel_unit_label.Size = new System.Drawing.Size(42, 20);
+			this.first_channel_unit_label.TabIndex = 48;
+			this.first_channel_unit_label.Text = "r";
 			// 
 			// copy_button
 			// 
@@ -242,9 +242,9 @@ namespace ColorPickerPro {
 			this.Controls.Add(this.color_model_combo);
 			this.Controls.Add(this.ckv);
 			this.Controls.Add(this.color_preview);
-			this.Controls.Add(this.cke);
-			this.Controls.Add(this.ckf);
-			this.Controls.Add(this.ckg);
+			this.Controls.Add(this.third_channel_unit_label);
+			this.Controls.Add(this.second_channel_unit_label);
+			this.Controls.Add(this.first_channel_unit_label);
 			this.Controls.Add(this.copy_button);
 			this.Controls.Add(this.second_channel_value_label);
 			this.Controls.Add(this.third_channel_value_label);
@@ -274,9 +274,9 @@ namespace ColorPickerPro {
 
 		private System.ComponentModel.IContainer components;
 		private System.Windows.Forms.PictureBox color_preview;
-		private System.Windows.Forms.Label cke;
-		private System.Windows.Forms.Label ckf;
-		private System.Windows.Forms.Label ckg;
+		private System.Windows.Forms.Label third_channel_unit_label;
+		private System.Windows.Forms.Label second_channel_unit_label;
+		private System.Windows.Forms.Label first_channel_unit_label;
 		private System.Windows.Forms.Button copy_button;
 		private System.Windows.Forms.Label second_channel_value_label;
 		private System.Windows.Forms.Label third_channel_value_label;

@@ -67,7 +67,7 @@ public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor
             if (cjv == value) return;
 
             cjv = first_channel_numeric.Visible = second_channel_numeric.Visible = third_channel_numeric.Visible = value;
-            first_channel_value_label.Visible = second_channel_value_label.Visible = third_channel_value_label.Visible = ckg.Visible = ckf.Visible = cke.Visible = !value;
+            first_channel_value_label.Visible = second_channel_value_label.Visible = third_channel_value_label.Visible = first_channel_unit_label.Visible = second_channel_unit_label.Visible = third_channel_unit_label.Visible = !value;
 
             ckr_labels_update(null, null, default);
         }
@@ -292,9 +292,9 @@ public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor
 
         var flag = ControlStateHelper.SetActiveFlag(this);
         try {
-            channel_update(first_channel_numeric, first_channel_value_label, ckg, cn.First, cl.X);
-            channel_update(second_channel_numeric, second_channel_value_label, ckf, cn.Second, cl.Y);
-            channel_update(third_channel_numeric, third_channel_value_label, cke, cn.Third, cl.Z);
+            channel_update(first_channel_numeric, first_channel_value_label, first_channel_unit_label, cn.First, cl.X);
+            channel_update(second_channel_numeric, second_channel_value_label, second_channel_unit_label, cn.Second, cl.Y);
+            channel_update(third_channel_numeric, third_channel_value_label, third_channel_unit_label, cn.Third, cl.Z);
         } finally {
             flag.Restore();
         }
