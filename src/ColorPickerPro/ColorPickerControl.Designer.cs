@@ -28,13 +28,13 @@ namespace ColorPickerPro {
 			this.second_channel_value_label = new System.Windows.Forms.Label();
 			this.third_channel_value_label = new System.Windows.Forms.Label();
 			this.first_channel_value_label = new System.Windows.Forms.Label();
-			this.ckl = new System.Windows.Forms.Label();
-			this.ckm = new System.Windows.Forms.Label();
+			this.third_channel_prefix_label = new System.Windows.Forms.Label();
+			this.second_channel_prefix_label = new System.Windows.Forms.Label();
 			this.output_text_box = new System.Windows.Forms.TextBox();
 			this.cko = new System.Windows.Forms.Label();
 			this.ckp = new System.Windows.Forms.Label();
 			this.ckq = new System.Windows.Forms.Label();
-			this.ckr = new System.Windows.Forms.Label();
+			this.first_channel_prefix_label = new System.Windows.Forms.Label();
 			this.first_channel_numeric = new System.Windows.Forms.NumericUpDown();
 			this.second_channel_numeric = new System.Windows.Forms.NumericUpDown();
 			this.third_channel_numeric = new System.Windows.Forms.NumericUpDown();
@@ -117,25 +117,25 @@ namespace ColorPickerPro {
 			this.first_channel_value_label.TabIndex = 44;
 			this.first_channel_value_label.Text = "r";
 			// 
-			// ckl
+			// third_channel_prefix_label
 			// 
-			this.ckl.Location = new System.Drawing.Point(0, 125);
-			this.ckl.Name = "";
-			this.ckl.Size = new System.Drawing.Size(28, 19);
-			this.ckl.TabIndex = 43;
-			this.ckl.Text = "B:";
-			this.ckl.TextAlign = System.Drawing.ContentAlignment.TopRight;
-			this.ckl.Visible = false;
+			this.third_channel_prefix_label.Location = new System.Drawing.Point(0, 125);
+			this.third_channel_prefix_label.Name = "";
+			this.third_channel_prefix_label.Size = new System.Drawing.Size(28, 19);
+			this.third_channel_prefix_label.TabIndex = 43;
+			this.third_channel_prefix_label.Text = "B:";
+			this.third_channel_prefix_label.TextAlign = System.Drawing.ContentAlignment.TopRight;
+			this.third_channel_prefix_label.Visible = false;
 			// 
-			// ckm
+			// second_channel_prefix_label
 			// 
-			this.ckm.Location = new System.Drawing.Point(0, 85);
-			this.ckm.Name = "";
-			this.ckm.Size = new System.Drawing.Size(28, 20);
-			this.ckm.TabIndex = 42;
-			this.ckm.Text = "G:";
-			this.ckm.TextAlign = System.Drawing.ContentAlignment.TopRight;
-			this.ckm.Visible = false;
+			this.second_channel_prefix_label.Location = new System.Drawing.Point(0, 85);
+			this.second_channel_prefix_label.Name = "";
+			this.second_channel_prefix_label.Size = new System.Drawing.Size(28, 20);
+			this.second_channel_prefix_label.TabIndex = 42;
+			this.second_channel_prefix_label.Text = "G:";
+			this.second_channel_prefix_label.TextAlign = System.Drawing.ContentAlignment.TopRight;
+			this.second_channel_prefix_label.Visible = false;
 			// 
 			// output_text_box
 			// 
@@ -179,15 +179,15 @@ namespace ColorPickerPro {
 			this.ckq.TabIndex = 36;
 			this.ckq.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
 			// 
-			// ckr
+			// first_channel_prefix_label
 			// 
-			this.ckr.Location = new System.Drawing.Point(0, 46);
-			this.ckr.Name = "";
-			this.ckr.Size = new System.Drawing.Size(28, 20);
-			this.ckr.TabIndex = 41;
-			this.ckr.Text = "R:";
-			this.ckr.TextAlign = System.Drawing.ContentAlignment.TopRight;
-			this.ckr.Visible = false;
+			this.first_channel_prefix_label.Location = new System.Drawing.Point(0, 46);
+			this.first_channel_prefix_label.Name = "";
+			this.first_channel_prefix_label.Size = new System.Drawing.Size(28, 20);
+			this.first_channel_prefix_label.TabIndex = 41;
+			this.first_channel_prefix_label.Text = "R:";
+			this.first_channel_prefix_label.TextAlign = System.Drawing.ContentAlignment.TopRight;
+			this.first_channel_prefix_label.Visible = false;
 			// 
 			// first_channel_numeric
 			// 
@@ -249,13 +249,13 @@ namespace ColorPickerPro {
 			this.Controls.Add(this.second_channel_value_label);
 			this.Controls.Add(this.third_channel_value_label);
 			this.Controls.Add(this.first_channel_value_label);
-			this.Controls.Add(this.ckl);
-			this.Controls.Add(this.ckm);
+			this.Controls.Add(this.third_channel_prefix_label);
+			this.Controls.Add(this.second_channel_prefix_label);
 			this.Controls.Add(this.output_text_box);
 			this.Controls.Add(this.cko);
 			this.Controls.Add(this.ckp);
 			this.Controls.Add(this.ckq);
-			this.Controls.Add(this.ckr);
+			this.Controls.Add(this.first_channel_prefix_label);
 			this.Controls.Add(this.third_channel_numeric);
 			this.Controls.Add(this.second_channel_numeric);
 			this.Controls.Add(this.first_channel_numeric);
@@ -281,13 +281,13 @@ namespace ColorPickerPro {
 		private System.Windows.Forms.Label second_channel_value_label;
 		private System.Windows.Forms.Label third_channel_value_label;
 		private System.Windows.Forms.Label first_channel_value_label;
-		private System.Windows.Forms.Label ckl;
-		private System.Windows.Forms.Label ckm;
+		private System.Windows.Forms.Label third_channel_prefix_label;
+		private System.Windows.Forms.Label second_channel_prefix_label;
 		private System.Windows.Forms.TextBox output_text_box;
 		private System.Windows.Forms.Label cko;
 		private System.Windows.Forms.Label ckp;
 		private System.Windows.Forms.Label ckq;
-		private System.Windows.Forms.Label ckr;
+		private System.Windows.Forms.Label first_channel_prefix_label;
 		private System.Windows.Forms.NumericUpDown first_channel_numeric;
 		private System.Windows.Forms.NumericUpDown second_channel_numeric;
 		private System.Windows.Forms.NumericUpDown third_channel_numeric;

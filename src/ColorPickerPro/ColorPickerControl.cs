@@ -147,9 +147,9 @@ public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor
             var cl = color_vector ?? cm.ToVector(CurrentColor);
             ckr_labels_update(cm, ct, cl);
 
-            ckr.Text = cn.First.Prefix + ":";
-            ckm.Text = cn.Second.Prefix + ":";
-            ckl.Text = cn.Third.Prefix + ":";
+            first_channel_prefix_label.Text = cn.First.Prefix + ":";
+            second_channel_prefix_label.Text = cn.Second.Prefix + ":";
+            third_channel_prefix_label.Text = cn.Third.Prefix + ":";
 
             ckq.Text = cn.First.Prefix;
             ckp.Text = cn.Second.Prefix;
