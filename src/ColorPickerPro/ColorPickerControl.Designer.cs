@@ -31,9 +31,9 @@ namespace ColorPickerPro {
 			this.third_channel_prefix_label = new System.Windows.Forms.Label();
 			this.second_channel_prefix_label = new System.Windows.Forms.Label();
 			this.output_text_box = new System.Windows.Forms.TextBox();
-			this.cko = new System.Windows.Forms.Label();
-			this.ckp = new System.Windows.Forms.Label();
-			this.ckq = new System.Windows.Forms.Label();
+			this.third_channel_swatch = new System.Windows.Forms.Label();
+			this.second_channel_swatch = new System.Windows.Forms.Label();
+			this.first_channel_swatch = new System.Windows.Forms.Label();
 			this.first_channel_prefix_label = new System.Windows.Forms.Label();
 			this.first_channel_numeric = new System.Windows.Forms.NumericUpDown();
 			this.second_channel_numeric = new System.Windows.Forms.NumericUpDown();
@@ -149,35 +149,35 @@ namespace ColorPickerPro {
 			this.output_text_box.Size = new System.Drawing.Size(207, 23);
 			this.output_text_box.TabIndex = 40;
 			// 
-			// cko
+			// third_channel_swatch
 			// 
-			this.cko.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-			this.cko.Font = new System.Drawing.Font("", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point);
-			this.cko.Location = new System.Drawing.Point(10, 118);
-			this.cko.Name = "";
-			this.cko.Size = new System.Drawing.Size(30, 30);
-			this.cko.TabIndex = 38;
-			this.cko.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+			this.third_channel_swatch.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+			this.third_channel_swatch.Font = new System.Drawing.Font("", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point);
+			this.third_channel_swatch.Location = new System.Drawing.Point(10, 118);
+			this.third_channel_swatch.Name = "";
+			this.third_channel_swatch.Size = new System.Drawing.Size(30, 30);
+			this.third_channel_swatch.TabIndex = 38;
+			this.third_channel_swatch.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
 			// 
-			// ckp
+			// second_channel_swatch
 			// 
-			this.ckp.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-			this.ckp.Font = new System.Drawing.Font("", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point);
-			this.ckp.Location = new System.Drawing.Point(10, 78);
-			this.ckp.Name = "";
-			this.ckp.Size = new System.Drawing.Size(30, 30);
-			this.ckp.TabIndex = 37;
-			this.ckp.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+			this.second_channel_swatch.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+			this.second_channel_swatch.Font = new System.Drawing.Font("", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point);
+			this.second_channel_swatch.Location = new System.Drawing.Point(10, 78);
+			this.second_channel_swatch.Name = "";
+			this.second_channel_swatch.Size = new System.Drawing.Size(30, 30);
+			this.second_channel_swatch.TabIndex = 37;
+			this.second_channel_swatch.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
 			// 
-			// ckq
+			// first_channel_swatch
 			// 
-			this.ckq.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-			this.ckq.Font = new System.Drawing.Font("", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point);
-			this.ckq.Location = new System.Drawing.Point(10, 39);
-			this.ckq.Name = "";
-			this.ckq.Size = new System.Drawing.Size(30, 30);
-			this.ckq.TabIndex = 36;
-			this.ckq.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+			this.first_channel_swatch.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+			this.first_channel_swatch.Font = new System.Drawing.Font("", 9.75F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point);
+			this.first_channel_swatch.Location = new System.Drawing.Point(10, 39);
+			this.first_channel_swatch.Name = "";
+			this.first_channel_swatch.Size = new System.Drawing.Size(30, 30);
+			this.first_channel_swatch.TabIndex = 36;
+			this.first_channel_swatch.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
 			// 
 			// first_channel_prefix_label
 			// 
@@ -252,9 +252,9 @@ namespace ColorPickerPro {
 			this.Controls.Add(this.third_channel_prefix_label);
 			this.Controls.Add(this.second_channel_prefix_label);
 			this.Controls.Add(this.output_text_box);
-			this.Controls.Add(this.cko);
-			this.Controls.Add(this.ckp);
-			this.Controls.Add(this.ckq);
+			this.Controls.Add(this.third_channel_swatch);
+			this.Controls.Add(this.second_channel_swatch);
+			this.Controls.Add(this.first_channel_swatch);
 			this.Controls.Add(this.first_channel_prefix_label);
 			this.Controls.Add(this.third_channel_numeric);
 			this.Controls.Add(this.second_channel_numeric);
@@ -284,9 +284,9 @@ namespace ColorPickerPro {
 		private System.Windows.Forms.Label third_channel_prefix_label;
 		private System.Windows.Forms.Label second_channel_prefix_label;
 		private System.Windows.Forms.TextBox output_text_box;
-		private System.Windows.Forms.Label cko;
-		private System.Windows.Forms.Label ckp;
-		private System.Windows.Forms.Label ckq;
+		private System.Windows.Forms.Label third_channel_swatch;
+		private System.Windows.Forms.Label second_channel_swatch;
+		private System.Windows.Forms.Label first_channel_swatch;
 		private System.Windows.Forms.Label first_channel_prefix_label;
 		private System.Windows.Forms.NumericUpDown first_channel_numeric;
 		private System.Windows.Forms.NumericUpDown second_channel_numeric;

@@ -151,28 +151,28 @@ public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor
             second_channel_prefix_label.Text = cn.Second.Prefix + ":";
             third_channel_prefix_label.Text = cn.Third.Prefix + ":";
 
-            ckq.Text = cn.First.Prefix;
-            ckp.Text = cn.Second.Prefix;
-            cko.Text = cn.Third.Prefix;
+            first_channel_swatch.Text = cn.First.Prefix;
+            second_channel_swatch.Text = cn.Second.Prefix;
+            third_channel_swatch.Text = cn.Third.Prefix;
 
-            TooltipManager.defaultInstance.SetTargetTextOnly(ckq, cn.First.Descriptor.Label);
-            TooltipManager.defaultInstance.SetTargetTextOnly(ckp, cn.Second.Descriptor.Label);
-            TooltipManager.defaultInstance.SetTargetTextOnly(cko, cn.Third.Descriptor.Label);
+            TooltipManager.defaultInstance.SetTargetTextOnly(first_channel_swatch, cn.First.Descriptor.Label);
+            TooltipManager.defaultInstance.SetTargetTextOnly(second_channel_swatch, cn.Second.Descriptor.Label);
+            TooltipManager.defaultInstance.SetTargetTextOnly(third_channel_swatch, cn.Third.Descriptor.Label);
 
             var crm_g = channel_preview_color(cl, cn, cn.First, 0);
             var crn_g = channel_preview_color(cl, cn, cn.Second, 1);
             var cro_g = channel_preview_color(cl, cn, cn.Third, 2);
 
-            ckq.BackColor = RgbColor.ToDrawingColor(cm.ToPosition(crm_g));
-            ckp.BackColor = RgbColor.ToDrawingColor(cm.ToPosition(crn_g));
-            cko.BackColor = RgbColor.ToDrawingColor(cm.ToPosition(cro_g));
+            first_channel_swatch.BackColor = RgbColor.ToDrawingColor(cm.ToPosition(crm_g));
+            second_channel_swatch.BackColor = RgbColor.ToDrawingColor(cm.ToPosition(crn_g));
+            third_channel_swatch.BackColor = RgbColor.ToDrawingColor(cm.ToPosition(cro_g));
 
-            var col = RgbColor.FromDrawingColor(ckq.BackColor);
-            ckq.ForeColor = RgbColor.ToDrawingColor(ColorConversions.InvertHueOpposite<RgbColor>(col));
-            col = RgbColor.FromDrawingColor(ckp.BackColor);
-            ckp.ForeColor = RgbColor.ToDrawingColor(ColorConversions.InvertHueOpposite<RgbColor>(col));
-            col = RgbColor.FromDrawingColor(cko.BackColor);
-            cko.ForeColor = RgbColor.ToDrawingColor(ColorConversions.InvertHueOpposite<RgbColor>(col));
+            var col = RgbColor.FromDrawingColor(first_channel_swatch.BackColor);
+            first_channel_swatch.ForeColor = RgbColor.ToDrawingColor(ColorConversions.InvertHueOpposite<RgbColor>(col));
+            col = RgbColor.FromDrawingColor(second_channel_swatch.BackColor);
+            second_channel_swatch.ForeColor = RgbColor.ToDrawingColor(ColorConversions.InvertHueOpposite<RgbColor>(col));
+            col = RgbColor.FromDrawingColor(third_channel_swatch.BackColor);
+            third_channel_swatch.ForeColor = RgbColor.ToDrawingColor(ColorConversions.InvertHueOpposite<RgbColor>(col));
         } finally {
             io.Dispose();
         }
