@@ -69,7 +69,7 @@ public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor
             cjv = first_channel_numeric.Visible = second_channel_numeric.Visible = third_channel_numeric.Visible = value;
             first_channel_value_label.Visible = second_channel_value_label.Visible = third_channel_value_label.Visible = first_channel_unit_label.Visible = second_channel_unit_label.Visible = third_channel_unit_label.Visible = !value;
 
-            ckr_labels_update(null, null, default);
+            channel_values_update(null, null, default);
         }
     }
 
@@ -130,7 +130,7 @@ public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor
         }
 
         cka = i;
-        ckr_labels_update(null, null, default);
+        channel_values_update(null, null, default);
     }
 
     internal void colors_update(System.Nullable<System.Numerics.Vector3> color_vector = default) {
@@ -145,7 +145,7 @@ public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor
                 : RgbColor.ToDrawingColor(CurrentColor);
 
             var cl = color_vector ?? cm.ToVector(CurrentColor);
-            ckr_labels_update(cm, ct, cl);
+            channel_values_update(cm, ct, cl);
 
             first_channel_prefix_label.Text = cn.First.Prefix + ":";
             second_channel_prefix_label.Text = cn.Second.Prefix + ":";
@@ -280,7 +280,7 @@ public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor
     /// Writes the channel values (numeric boxes or labels) and the text of the selected output format;
     /// without a model, those of the current selection.
     /// </summary>
-    private void ckr_labels_update(CoordinateFormat? cm, ColorFormat? ct, System.Numerics.Vector3 cl) {
+    private void channel_values_update(CoordinateFormat? cm, ColorFormat? ct, System.Numerics.Vector3 cl) {
         if (cm is null) {
             cm = color_model;
             cl = cm.ToVector(CurrentColor);
