@@ -159,13 +159,13 @@ public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor
             TooltipManager.defaultInstance.SetTargetTextOnly(second_channel_swatch, cn.Second.Descriptor.Label);
             TooltipManager.defaultInstance.SetTargetTextOnly(third_channel_swatch, cn.Third.Descriptor.Label);
 
-            var crm_g = channel_preview_color(cl, cn, cn.First, 0);
-            var crn_g = channel_preview_color(cl, cn, cn.Second, 1);
-            var cro_g = channel_preview_color(cl, cn, cn.Third, 2);
+            var first_channel_preview = channel_preview_color(cl, cn, cn.First, 0);
+            var second_channel_preview = channel_preview_color(cl, cn, cn.Second, 1);
+            var third_channel_preview = channel_preview_color(cl, cn, cn.Third, 2);
 
-            first_channel_swatch.BackColor = RgbColor.ToDrawingColor(cm.ToPosition(crm_g));
-            second_channel_swatch.BackColor = RgbColor.ToDrawingColor(cm.ToPosition(crn_g));
-            third_channel_swatch.BackColor = RgbColor.ToDrawingColor(cm.ToPosition(cro_g));
+            first_channel_swatch.BackColor = RgbColor.ToDrawingColor(cm.ToPosition(first_channel_preview));
+            second_channel_swatch.BackColor = RgbColor.ToDrawingColor(cm.ToPosition(second_channel_preview));
+            third_channel_swatch.BackColor = RgbColor.ToDrawingColor(cm.ToPosition(third_channel_preview));
 
             var col = RgbColor.FromDrawingColor(first_channel_swatch.BackColor);
             first_channel_swatch.ForeColor = RgbColor.ToDrawingColor(ColorConversions.InvertHueOpposite<RgbColor>(col));
