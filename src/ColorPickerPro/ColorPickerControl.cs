@@ -237,17 +237,17 @@ public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor
     private void channel_value_changed(object? _, System.EventArgs __) {
         if (!value_display || ControlStateHelper.IsActiveFlagSet(this)) return;
 
-        var cprev = cjw;
+        var previous_color = cjw;
 
-        var crn = new System.Numerics.Vector3(
+        var channel_ratios = new System.Numerics.Vector3(
             (float)NumericUpDownHelper.GetRatio(first_channel_numeric),
             (float)NumericUpDownHelper.GetRatio(second_channel_numeric),
             (float)NumericUpDownHelper.GetRatio(third_channel_numeric)
         );
 
-        cjw = color_model.ToPosition(crn);
+        cjw = color_model.ToPosition(channel_ratios);
 
-        if (RgbColor.IsEqual(cprev, cjw)) return;
+        if (RgbColor.IsEqual(previous_color, cjw)) return;
 
         colors_update();
         color_changed?.Invoke(this, System.EventArgs.Empty);
