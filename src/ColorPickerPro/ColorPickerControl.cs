@@ -134,7 +134,7 @@ public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor
     }
 
     internal void colors_update(System.Nullable<System.Numerics.Vector3> color_vector = default) {
-        var io = ScopeFactory.CreateControlRedrawScope(this, true);
+        var redraw_scope = ScopeFactory.CreateControlRedrawScope(this, true);
         try {
             var cm = color_model;
             var ct = color_type_selected;
@@ -174,7 +174,7 @@ public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor
             col = RgbColor.FromDrawingColor(third_channel_swatch.BackColor);
             third_channel_swatch.ForeColor = RgbColor.ToDrawingColor(ColorConversions.InvertHueOpposite<RgbColor>(col));
         } finally {
-            io.Dispose();
+            redraw_scope.Dispose();
         }
     }
 
@@ -213,7 +213,7 @@ public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor
 
     private void custom_types_update(ColorFormat[]? custom_types_additional) {
         var si = ckv.SelectedIndex;
-        var loii = CreateView(null, ControlStates.SuspendLayoutAndRedraw);
+        var suspend_scope = CreateView(null, ControlStates.SuspendLayoutAndRedraw);
         try {
             if (ckv.Items.Count > ColorFormat.Formats.Length) {
                 ComboBoxExtensions.RemoveItemsInRange(ckv, IntegerRange<int>.From(ColorFormat.Formats.Length, null));
@@ -230,7 +230,7 @@ public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor
             }
             ckv.SelectedIndex = si < ColorFormat.Formats.Length ? si : 0;
         } finally {
-            loii.Dispose();
+            suspend_scope.Dispose();
         }
     }
 
