@@ -31,7 +31,7 @@ public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor
         ckv.SelectedIndexChanged += type_selected_changed;
 
         custom_types_update(color_model.Tiles);
-        cjw = RgbColor.SmallestStep;
+        current_color = RgbColor.SmallestStep;
         colors_update();
         ukx = LoadState.IsLoaded;
     }
@@ -78,12 +78,12 @@ public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor
     /// </summary>
     [System.Text.Json.Serialization.JsonPropertyName("")]
     public RgbColor CurrentColor {
-        get => cjw;
+        get => current_color;
         set {
-            if (RgbColor.IsEqual(cjw, value)) return;
+            if (RgbColor.IsEqual(current_color, value)) return;
 
-            cjw = value;
-            cjx = value.VectorRef;
+            current_color = value;
+            current_vector = value.VectorRef;
             colors_update();
             color_changed?.Invoke(this, System.EventArgs.Empty);
         }
@@ -94,11 +94,11 @@ public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor
     /// </summary>
     [System.Text.Json.Serialization.JsonPropertyName("")]
     public System.Numerics.Vector3 color {
-        get => cjx;
+        get => current_vector;
         set {
-            if (cjx == value) return;
+            if (current_vector == value) return;
 
-            cjx = value;
+            current_vector = value;
             colors_update(value);
             color_changed?.Invoke(this, System.EventArgs.Empty);
         }
@@ -141,7 +141,7 @@ public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor
             var cn = cm.Origin;
 
             color_preview.BackColor = color_vector is { } c
-                ? RgbColor.ToDrawingColor(cjw = ColorConversions.ToColorValue(cn.Model, c))
+                ? RgbColor.ToDrawingColor(current_color = ColorConversions.ToColorValue(cn.Model, c))
                 : RgbColor.ToDrawingColor(CurrentColor);
 
             var cl = color_vector ?? cm.ToVector(CurrentColor);
@@ -237,7 +237,7 @@ public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor
     private void channel_value_changed(object? _, System.EventArgs __) {
         if (!value_display || ControlStateHelper.IsActiveFlagSet(this)) return;
 
-        var previous_color = cjw;
+        var previous_color = current_color;
 
         var channel_ratios = new System.Numerics.Vector3(
             (float)NumericUpDownHelper.GetRatio(first_channel_numeric),
@@ -245,9 +245,9 @@ public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor
             (float)NumericUpDownHelper.GetRatio(third_channel_numeric)
         );
 
-        cjw = color_model.ToPosition(channel_ratios);
+        current_color = color_model.ToPosition(channel_ratios);
 
-        if (RgbColor.IsEqual(previous_color, cjw)) return;
+        if (RgbColor.IsEqual(previous_color, current_color)) return;
 
         colors_update();
         color_changed?.Invoke(this, System.EventArgs.Empty);
@@ -264,8 +264,8 @@ public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor
 
     private LoadState ukx;
     private bool cjv;
-    private RgbColor cjw;
-    private System.Numerics.Vector3 cjx;
+    private RgbColor current_color;
+    private System.Numerics.Vector3 current_vector;
     private bool cjz;
     private int cka;
 
