@@ -62,11 +62,11 @@ public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor
     /// </summary>
     [System.Text.Json.Serialization.JsonPropertyName("")]
     public bool value_display {
-        get => cjv;
+        get => numeric_boxes_visible;
         set {
-            if (cjv == value) return;
+            if (numeric_boxes_visible == value) return;
 
-            cjv = first_channel_numeric.Visible = second_channel_numeric.Visible = third_channel_numeric.Visible = value;
+            numeric_boxes_visible = first_channel_numeric.Visible = second_channel_numeric.Visible = third_channel_numeric.Visible = value;
             first_channel_value_label.Visible = second_channel_value_label.Visible = third_channel_value_label.Visible = first_channel_unit_label.Visible = second_channel_unit_label.Visible = third_channel_unit_label.Visible = !value;
 
             channel_values_update(null, null, default);
@@ -263,7 +263,7 @@ public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor
     private static readonly ColorFormat2 ckb;
 
     private LoadState ukx;
-    private bool cjv;
+    private bool numeric_boxes_visible;
     private RgbColor current_color;
     private System.Numerics.Vector3 current_vector;
     private bool cjz;
