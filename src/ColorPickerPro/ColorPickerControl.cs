@@ -8,7 +8,7 @@ namespace ColorPickerPro;
 
 public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor>, IBindable<RgbColor>, IBounded<RgbColor> {
     public ColorPickerControl() {
-        ukx = LoadState.Load;
+        load_state = LoadState.Load;
 
         InitializeComponent();
         TooltipManager.defaultInstance.SetTargetTextOnly(copy_button, "");
@@ -33,7 +33,7 @@ public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor
         custom_types_update(color_model.Tiles);
         current_color = RgbColor.SmallestStep;
         colors_update();
-        ukx = LoadState.IsLoaded;
+        load_state = LoadState.IsLoaded;
     }
 
     /// <summary>
@@ -262,7 +262,7 @@ public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor
 
     private static readonly ColorFormat2 ckb;
 
-    private LoadState ukx;
+    private LoadState load_state;
     private bool numeric_boxes_visible;
     private RgbColor current_color;
     private System.Numerics.Vector3 current_vector;
