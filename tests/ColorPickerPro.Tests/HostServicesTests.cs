@@ -58,7 +58,7 @@ public class HostServicesTests
         string file = Path.Combine(Directory.CreateTempSubdirectory("cpp-settings-").FullName, "machine.json");
         var path = AppPath.FromLocatorValue(FilePath.FromString(file));
         // Written and read as AppSettings5.LoadAll and the stores' save do, at a path of our own: the stores' own file
-        // names are hidden (src/_Generated.cs:104).
+        // names are hidden (src/SettingsClasses.cs:104).
         var options = Either<JsonSerializerOptions, JsonTypeInfo<PlainControl>>.Left(JsonSettingsBase.SerializerOptions);
         var saved = new PlainControl { HardwareAccelerationEnabled = false };
         saved.IntValues.Add("zoom", 4);
