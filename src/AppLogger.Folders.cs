@@ -1,7 +1,7 @@
 using System;
 
 // The app's folders (job 27): the app and work folders, and the user (local), roaming, machine (common), temp and
-// log folders, each made by the Create*Directory factories of AppLogger.5.cs unless the command line names it
+// log folders, each made by the Create*Directory factories of AppLogger.CliOptions.cs unless the command line names it
 // (ResolvePath). The temp and log folders can be set from the user settings unless the command line named them.
 public abstract partial class AppLogger
 {

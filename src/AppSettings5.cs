@@ -1,7 +1,7 @@
 using System;
 using System.Text.Json.Serialization;
 
-// The parts of the settings classes of _Generated.cs that were missing: their fields, the user/roaming/machine
+// The parts of the settings classes of SettingsClasses.cs that were missing: their fields, the user/roaming/machine
 // accessors the derived containers override, and the reset of the stores named by the reset flags.
 public partial class AppSettings5
 {

@@ -1,7 +1,7 @@
 using System.Drawing;
 using System.Runtime.InteropServices;
 
-// The native pieces of src/ControlOv.cs (StyledProgressBar, NonClientDragForm).
+// The native pieces of src/StyledProgressBar.cs (StyledProgressBar, NonClientDragForm).
 
 /// <summary>
 /// The glass margins of a <see cref="NonClientDragForm"/> (the DWM MARGINS). A new one is a "sheet of glass": the

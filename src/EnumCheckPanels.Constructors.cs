@@ -1,6 +1,6 @@
 using System.Drawing;
 
-// The constructors of the list and tri-state panels of src/ColorMaskControl.cs (as EnumFlagsCheckPanel's).
+// The constructors of the list and tri-state panels of src/EnumCheckPanels.cs (as EnumFlagsCheckPanel's).
 
 public sealed partial class EnumListCheckPanel<T> where T : struct, Enum
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 
-// The entry sources of the enum check panels (src/EnumCheckPanelBase.cs, src/ColorMaskControl.cs).
+// The entry sources of the enum check panels (src/EnumCheckPanelBase.cs, src/EnumCheckPanels.cs).
 
 /// <summary>Where an enum check panel takes its entries (one check box each) from.</summary>
 public abstract class ayo<T> where T : struct, Enum

@@ -7,7 +7,7 @@ using System.Runtime.CompilerServices;
 
 
 /// <summary>
-/// The flag tests and edits of <see cref="EnumHelpers"/> (the rest of the class is in GlobalExtensions.cs).
+/// The flag tests and edits of <see cref="EnumHelpers"/> (the rest of the class is in EnumHelpers.EnumInfo.cs).
 /// </summary>
 public static partial class EnumHelpers {
 	private static ulong Bits<T0>(T0 value) where T0 : struct, Enum => EnumUtil.ToBits(value);

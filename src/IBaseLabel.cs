@@ -1,5 +1,5 @@
-// Contract markers the models and the change arguments list (src/Localize.cs,
-// src/TransientObservablePropertyException.cs, src/FileHelper.cs and many more); no member of them is called.
+// Contract markers the models and the change arguments list (src/ValueEntryBase.cs,
+// src/ChangeEventArgs.cs, src/FileHelper.cs and many more); no member of them is called.
 public interface IBaseLabel
 {
 }

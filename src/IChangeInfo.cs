@@ -1,4 +1,4 @@
-// Markers of the property change arguments (src/PropertyChangeArgs.cs, src/TransientObservablePropertyException.cs);
+// Markers of the property change arguments (src/PropertyChangeArgs.cs, src/ChangeEventArgs.cs);
 // no member of them is called there.
 public interface IChangeInfo<T>
 {

@@ -5,7 +5,7 @@ using System.Text.Json.Serialization;
 using System.Windows.Forms;
 
 /// <summary>
-/// The base of the colour pickers (the sliders of src/MouseOperationsPalette.cs and <see cref="PlanePicker"/>):
+/// The base of the colour pickers (the sliders of src/ColorSliders.cs and <see cref="PlanePicker"/>):
 /// the colour model, the step of the keys and the wheel, the mouse plumbing (a press or a drag with the left button
 /// moves the thumb), the painting order and the <see cref="ValueChanged"/> event.
 /// </summary>

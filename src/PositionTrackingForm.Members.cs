@@ -1,6 +1,6 @@
 using System.Windows.Forms;
 
-// The rest of PositionTrackingForm (src/ColorPickerProForm.cs): its tray icon, the placement it restores at load and
+// The rest of PositionTrackingForm (src/PositionTrackingForm.cs): its tray icon, the placement it restores at load and
 // the state it tracks while it saves its placement.
 public partial class PositionTrackingForm
 {

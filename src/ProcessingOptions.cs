@@ -1,5 +1,5 @@
 /// <summary>
-/// Options of a localized value entry (src/Localize.cs, src/ProductBase.cs).
+/// Options of a localized value entry (src/ValueEntryBase.cs, src/ProductBase.cs).
 /// </summary>
 [Flags]
 public enum ProcessingOptions

@@ -1,6 +1,6 @@
 using System.Drawing;
 
-// The fields of the sliders of src/MouseOperationsPalette.cs.
+// The fields of the sliders of src/ColorSliders.cs.
 
 public abstract partial class SliderBase
 {

@@ -1,7 +1,7 @@
 using System.Net;
 using System.Text.RegularExpressions;
 
-// The rest of TooltipContent (src/bitrebusc.cs): how markup is told apart from plain text and taken off it.
+// The rest of TooltipContent (src/TooltipContent.cs): how markup is told apart from plain text and taken off it.
 public sealed partial class TooltipContent
 {
     /// <summary>A markup tag.</summary>

@@ -1,5 +1,5 @@
-// The rest of ValidatedField (src/Line.cs): the check its subclasses make, the outcome it falls back to, and the
-// flags it reports through its interfaces (all of them, like the others in src/Line.cs, tell whether a check runs).
+// The rest of ValidatedField (src/ValidatedField.cs): the check its subclasses make, the outcome it falls back to, and the
+// flags it reports through its interfaces (all of them, like the others in src/ValidatedField.cs, tell whether a check runs).
 public abstract partial class ValidatedField
 {
     protected abstract DialogOutcome ShowCore(object? source, Notice status, BindingOptions options, ref bool save);
