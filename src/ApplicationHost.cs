@@ -164,7 +164,7 @@ public abstract class ApplicationHost : AppHost2
         // gets loaded, unless its start is deferred
         MainWindow.Load += (sender, e) =>
         {
-            if (MainWindow is not IStartupService service || !EnumHelpers.HasFlag(service.aayi, DisplayModeKind.Deferred))
+            if (MainWindow is not IStartupService service || !EnumHelpers.HasFlag(service.ShowMode, DisplayModeKind.Deferred))
                 SignalEvent(sender);
         };
 

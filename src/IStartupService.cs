@@ -3,7 +3,7 @@
 /// </summary>
 public interface IStartupService
 {
-    DisplayModeKind aayi { get; }
+    DisplayModeKind ShowMode { get; }
 }
 
 /// <summary>
