@@ -8,11 +8,11 @@ using System.Runtime.InteropServices;
 /// whole window is glass and can be dragged.
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
-public struct bid
+public struct GlassMargins
 {
     public int Left, Right, Top, Bottom;
 
-    public bid() => Left = Right = Top = Bottom = -1;
+    public GlassMargins() => Left = Right = Top = Bottom = -1;
 
     /// <summary>Whether a client point lies on the glass, where the window can be dragged.</summary>
     public readonly bool IsOnGlass(Point clientPoint, Size clientSize) =>
@@ -42,7 +42,7 @@ public static class bgz
 public static class bhx
 {
     [DllImport("dwmapi.dll", EntryPoint = "DwmExtendFrameIntoClientArea")]
-    public static extern int ExtendFrameIntoClientArea(nint hWnd, ref bid margins);
+    public static extern int ExtendFrameIntoClientArea(nint hWnd, ref GlassMargins margins);
 }
 
 /// <summary>The low and high words of a message parameter.</summary>

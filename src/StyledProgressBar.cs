@@ -56,8 +56,8 @@ public sealed class StyledProgressBar : ProgressBar {
 	}
 }
 public class NonClientDragForm : Form {
-	private bid hitTester = new();
-	public virtual bid NonClientHitTester => hitTester;
+	private GlassMargins hitTester = new();
+	public virtual GlassMargins NonClientHitTester => hitTester;
 	public void UpdateDragRegion() {
 		if (!DesignMode) {
 			if (bgz.IsCompositionEnabled) {

@@ -34,9 +34,9 @@ public class ControlsTests
     public void DragFormIsDraggableOnItsGlassOnly()
     {
         var size = new Size(100, 80);
-        Assert.True(new bid().IsOnGlass(new Point(50, 40), size));
+        Assert.True(new GlassMargins().IsOnGlass(new Point(50, 40), size));
 
-        var band = new bid { Left = 10, Right = 10, Top = 20, Bottom = 10 };
+        var band = new GlassMargins { Left = 10, Right = 10, Top = 20, Bottom = 10 };
         Assert.True(band.IsOnGlass(new Point(5, 40), size));
         Assert.True(band.IsOnGlass(new Point(50, 75), size));
         Assert.False(band.IsOnGlass(new Point(50, 40), size));
