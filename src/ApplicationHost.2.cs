@@ -22,7 +22,7 @@ public abstract partial class ApplicationHost : ApplicationBase2, IRootHolder
         StartupSettings settings) : base(args, settings)
     {
         ghg = this;
-        bgz.zlz = static () => false;
+        DesktopComposition.zlz = static () => false;
         bff.txl = static () => static (o, str) => mw.fzp.gak(o, str); //为控件设置默认文本
         bff.txm = static () => static (o, image) => //为控件设置默认背景图像
         {

@@ -22,7 +22,7 @@ public struct GlassMargins
 }
 
 /// <summary>Whether desktop composition (glass) is on.</summary>
-public static class bgz
+public static class DesktopComposition
 {
     [DllImport("dwmapi.dll")]
     private static extern int DwmIsCompositionEnabled(out bool enabled);
@@ -39,14 +39,14 @@ public static class bgz
 }
 
 /// <summary>Extends the glass frame into the client area.</summary>
-public static class bhx
+public static class GlassFrame
 {
     [DllImport("dwmapi.dll", EntryPoint = "DwmExtendFrameIntoClientArea")]
     public static extern int ExtendFrameIntoClientArea(nint hWnd, ref GlassMargins margins);
 }
 
 /// <summary>The low and high words of a message parameter.</summary>
-public static class amb
+public static class MessageParamWords
 {
     public static uint LowWord(uint value) => value & 0xFFFF;
 
@@ -54,7 +54,7 @@ public static class amb
 }
 
 /// <summary>SendMessage for the progress bar's state (PBM_SETSTATE).</summary>
-public static class bix
+public static class ProgressBarNative
 {
     [DllImport("user32.dll", EntryPoint = "SendMessage")]
     public static extern nint SendMessage(nint hWnd, int msg, nint wParam, nint lParam);

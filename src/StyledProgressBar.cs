@@ -47,7 +47,7 @@ public sealed class StyledProgressBar : ProgressBar {
 	}
 	private void ApplyState() {
 		if (DarkModeSupport.SupportsProgressBarStates) {
-			bix.SendMessage(Handle, 1040, (int)progressStyle, 0);
+			ProgressBarNative.SendMessage(Handle, 1040, (int)progressStyle, 0);
 			Refresh();
 		}
 	}
@@ -60,8 +60,8 @@ public class NonClientDragForm : Form {
 	public virtual GlassMargins NonClientHitTester => hitTester;
 	public void UpdateDragRegion() {
 		if (!DesignMode) {
-			if (bgz.IsCompositionEnabled) {
-				bhx.ExtendFrameIntoClientArea(Handle, ref hitTester);
+			if (DesktopComposition.IsCompositionEnabled) {
+				GlassFrame.ExtendFrameIntoClientArea(Handle, ref hitTester);
 			}
 		}
 	}
@@ -72,7 +72,7 @@ public class NonClientDragForm : Form {
 		base.OnShown(e);
 	}
 	protected override void OnPaint(PaintEventArgs e) {
-		if (!DesignMode && bgz.IsCompositionEnabled) {
+		if (!DesignMode && DesktopComposition.IsCompositionEnabled) {
 			e.Graphics.ResetClip();
 			e.Graphics.SetClip(new Rectangle(0, 0, Width, Height), CombineMode.Replace);
 			e.Graphics.Clear(Color.FromArgb(0, 0, 0, 0));
@@ -86,10 +86,10 @@ public class NonClientDragForm : Form {
 		base.WndProc(ref m);
 		if (m.Msg == 0x84) {
 			if (m.Result.ToInt32() == 1) {
-				if (bgz.IsCompositionEnabled) {
+				if (DesktopComposition.IsCompositionEnabled) {
 					if (WindowState == FormWindowState.Normal) {
 						var lParam = m.LParam.ToInt32();
-						ushort x = (ushort)amb.LowWord((uint)lParam), y = (ushort)amb.HighWord((uint)lParam);
+						ushort x = (ushort)MessageParamWords.LowWord((uint)lParam), y = (ushort)MessageParamWords.HighWord((uint)lParam);
 						var point = PointToClient(new Point(x, y));
 						if (NonClientHitTester.IsOnGlass(point, ClientSize)) {
 							m.Result = (IntPtr)2;// HTCAPTION
