@@ -20,7 +20,7 @@ public abstract class EnumCheckPanelBase<T> : ContainerControl where T : struct,
 	protected virtual void PrepareItem(EnumEntry<T> item) { }
 	protected abstract void ApplyCheckState(CheckBox checkBox, T value);
 	protected abstract void UpdateValue(CheckBox checkBox, T value);
-	protected EnumCheckPanelBase(ayo<T>? source, Image? icon, bool skipFirst, ReadOnlySpan<T> values) {
+	protected EnumCheckPanelBase(EnumEntrySource<T>? source, Image? icon, bool skipFirst, ReadOnlySpan<T> values) {
 		checkBoxes = new List<CheckBox>();
 		borderPanel = new Panel();
 		if (DesignMode) {
@@ -29,7 +29,7 @@ public abstract class EnumCheckPanelBase<T> : ContainerControl where T : struct,
 		ItemPanel = new Panel();
 		SuspendLayout();
 		Width = 400;
-		var collection = new ayr<T>(source ?? ayp<T>.Instance, values.ToArray());
+		var collection = new FilteredEnumEntries<T>(source ?? EnumFieldSource<T>.Instance, values.ToArray());
 		entries = collection.GetEntries().ToArray();
 
 		Controls.Add(borderPanel);

@@ -4,10 +4,10 @@ using System.Drawing;
 
 public sealed partial class EnumListCheckPanel<T> where T : struct, Enum
 {
-	public EnumListCheckPanel(ayo<T>? source, Image? icon = null, bool skipFirst = false, ReadOnlySpan<T> values = default) : base(source, icon, skipFirst, values) { }
+	public EnumListCheckPanel(EnumEntrySource<T>? source, Image? icon = null, bool skipFirst = false, ReadOnlySpan<T> values = default) : base(source, icon, skipFirst, values) { }
 }
 
 public sealed partial class EnumTriStatePanel<T> where T : struct, Enum
 {
-	public EnumTriStatePanel(ayo<T>? source, Image? icon = null, bool skipFirst = false, ReadOnlySpan<T> values = default) : base(source, icon, skipFirst, values) { }
+	public EnumTriStatePanel(EnumEntrySource<T>? source, Image? icon = null, bool skipFirst = false, ReadOnlySpan<T> values = default) : base(source, icon, skipFirst, values) { }
 }

@@ -35,7 +35,7 @@ public sealed partial class EnumListCheckPanel<T> : EnumCheckPanelBase<T>, IValu
 public sealed class EnumFlagsCheckPanel<T> : EnumCheckPanelBase<T>, IValueEditor<T>, IValueHolder<T>, IValueSource<T> where T : struct, Enum {
 	private T currentValue;
 	public EnumFlagsCheckPanel() : this(null, null, false, default) { }
-	public EnumFlagsCheckPanel(ayo<T>? source, Image? icon = null, bool skipFirst = false, ReadOnlySpan<T> values = default) : base(source, icon, skipFirst, values) { }
+	public EnumFlagsCheckPanel(EnumEntrySource<T>? source, Image? icon = null, bool skipFirst = false, ReadOnlySpan<T> values = default) : base(source, icon, skipFirst, values) { }
 	protected override void ConfigureCheckBox(CheckBox checkBox) {
 		checkBox.ThreeState = false;
 	}
