@@ -33,7 +33,7 @@ public sealed class AppHost3 : AppStartupBase
 	{
 		get
 		{
-			return an.ExecutableIcon;
+			return ProgramIcon.ExecutableIcon;
 		}
 	}
 
