@@ -43,7 +43,7 @@ public static class StringSplitHelpers
             return (StringSegment.Empty, StringSegment.Empty);
         }
         int index;
-        if (!string.IsNullOrEmpty(separator) && CoreHelpers.AssignOut<int>(self.LastIndexOfString(separator, 0, self.Length, comparison), out index) >= 0)
+        if (!string.IsNullOrEmpty(separator) && CoreHelpers.AssignOut<int>(self.IndexOfSpan(separator, 0, self.Length, comparison), out index) >= 0)
         {
             return ((index == 0) ? StringSegment.Empty : self.Slice(0, index, ChannelKind.Length), (index + separator.Length >= self.Length) ? StringSegment.Empty : self.SliceFrom(index + separator.Length));
         }
