@@ -81,7 +81,7 @@ public abstract partial class AppLogger : IHostConfiguration, ILogger
         {
             if (overridden)
             {
-                return !(Current.MinimumLevel <= level);
+                return !(Current.MinimumLevel > level);
             }
             return true;
         }

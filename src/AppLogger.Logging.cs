@@ -198,7 +198,7 @@ public abstract partial class AppLogger : IHostConfiguration, ILogger
                     if (isDefault)
                     {
                         LogLevel? minimum = Current.MinimumLevel;
-                        return !(minimum.HasValue && minimum.GetValueOrDefault() <= level);
+                        return !(minimum.HasValue && minimum.GetValueOrDefault() > level);
                     }
 
                     return true;

@@ -1320,7 +1320,7 @@ public abstract class TraceFactory : IAppCommandHost, ILogger
             {
                 if (restricted)
                 {
-                    return !(Instance.LogLevelCliOverride <= level);
+                    return !(Instance.LogLevelCliOverride > level);
                 }
                 return true;
             }
