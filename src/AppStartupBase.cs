@@ -348,7 +348,7 @@ public abstract partial class AppStartupBase : ApplicationHost, IProfileHolder
 		}
 		try
 		{
-			if (!(form?.WindowState != FormWindowState.Minimized) || !form.Visible)
+			if (!(form?.WindowState == FormWindowState.Minimized) || !form.Visible)
 			{
 				return;
 			}
@@ -359,7 +359,7 @@ public abstract partial class AppStartupBase : ApplicationHost, IProfileHolder
 		}
 		try
 		{
-			form.WindowState = FormWindowState.Minimized;
+			form.WindowState = FormWindowState.Normal;
 		}
 		catch
 		{

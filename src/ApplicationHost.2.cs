@@ -332,8 +332,8 @@ public abstract partial class ApplicationHost : ApplicationBase2, IRootHolder
         catch { }
         try
         {
-            if (main is not null && main.WindowState != FormWindowState.Minimized && main.Visible)
-                main.WindowState = FormWindowState.Minimized;
+            if (main is not null && main.WindowState == FormWindowState.Minimized && main.Visible)
+                main.WindowState = FormWindowState.Normal;
         }
         catch { }
     }
