@@ -232,7 +232,7 @@ public abstract class ApplicationBase2 : ApplicationBase
             if (cancelEventArgs.Cancel)
             {
                 CancelRequested = false;
-                ExitPending = true;
+                ExitPending = false;
                 return;
             }
         }
