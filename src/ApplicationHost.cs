@@ -80,7 +80,7 @@ public abstract class ApplicationHost : AppHost2
 
             // Detect forms with payload and register them as IStartupService as well
             // Preserve existing service descriptor instance type, only override the service type
-            if (type.IsAssignableFrom(registration.ImplementationType))
+            if (type.IsAssignableFrom(registration.ImplementationType ?? registration.ImplementationInstance?.GetType() ?? registration.ServiceType))
             {
                 ServiceDescriptor? addServiceDescriptor = null;
 
