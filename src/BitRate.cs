@@ -266,7 +266,7 @@ public struct BitRate : IOrderable<BitRate>, IComparable<BitRate>, IEquatable<Bi
             SizeUnit.PebiByte => ByteSize.FormatNumber(PebiBytesPerSecond, significantFigures, isSi ? "P" : isDatarate ? "" : "Pi", quirks, provider),
             SizeUnit.ExaByte => ByteSize.FormatNumber(ExaBytesPerSecond, significantFigures, isSi ? "E" : isDatarate ? "EB" : "E", quirks, provider),
             SizeUnit.ExbiByte => ByteSize.FormatNumber(ExbiBytesPerSecond, significantFigures, isSi ? "E" : isDatarate ? "" : "Ei", quirks, provider),
-            _ => ByteSize.FormatNumber(BitsPerSecond, significantFigures, isSi || isDatarate ? "B" : "", quirks, provider)
+            _ => ByteSize.FormatNumber(BitsPerSecond / 8.0, significantFigures, isSi || isDatarate ? "B" : "", quirks, provider)
         };
 
         return result;
