@@ -62,8 +62,8 @@ public readonly struct ColorFormat2 : IEquatable<ColorFormat2>
             _ => value.ToString(FormatString ?? Decoder2.Decode(""), provider)
         };
 
-        string? head = Options.HasFlag(PermissionFlags.IncludePrefix) ? unit?.Prefix + Suffix : null;
-        string? tail = Options.HasFlag(PermissionFlags.IncludeSuffix) ? unit?.Suffix : null;
+        string? head = Options.HasFlag(PermissionFlags.IncludePrefix) ? unit?.Prefix : null;
+        string? tail = Options.HasFlag(PermissionFlags.IncludeSuffix) ? unit?.Suffix + Suffix : null;
         return head + ch_value + tail;
     }
 
