@@ -246,6 +246,7 @@ public partial class ColorPickerControl : UserControlBase, IValueHolder<RgbColor
         );
 
         current_color = color_model.ToPosition(channel_ratios);
+        current_vector = current_color.VectorRef;
 
         if (RgbColor.IsEqual(previous_color, current_color)) return;
 
