@@ -87,9 +87,7 @@ public static class CompareHelper {
 				: comparer is not null
 					? comparer.Equals((object)leftItem, (object)rightItem)
 					: EqualityComparer<T>.Default.Equals(leftItem, rightItem);
-			if (same) {
-				return true;
-			}
+			return same;
 		}
 
 		if (leftItems is not null && rightItems is not null
