@@ -456,7 +456,7 @@ public static class CoreHelpers
 
 		if (version.HasValue)
 		{
-			key[3] = (byte) ((key[3] & 0x0f) | (byte) (version.Value << 4));
+			key[7] = (byte) ((key[7] & 0x0f) | (byte) (version.Value << 4));
 		}
 
 		var guid = new Guid(key);
