@@ -66,6 +66,7 @@ public sealed class CountdownTimer : HostBase, ICountdown, IDisposable
 
         if (timer == null)
         {
+            startedAt = DateTime.UtcNow;
             timer = new Timer();
             timer.SynchronizingObject = synchronizingObject ?? ApplicationBase.SharedContext;
             timer.Interval = 1000;
