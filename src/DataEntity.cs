@@ -287,6 +287,7 @@ public abstract partial class DataEntity : ObservableModel2, IEditable, IUndoabl
     {
         if ( ( _state & StateFlags.Updating ) != 0 )
             return WaitableDisposable.DefaultDisposable( );
+        State |= StateFlags.Updating;
         return new DeferredAction( ( ) =>
         {
             State &= ~StateFlags.Updating;
