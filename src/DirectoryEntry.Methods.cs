@@ -222,7 +222,7 @@ partial class DirectoryEntry
 
 	IEnumerator<FileSystemEntry> IEnumerable<FileSystemEntry>.GetEnumerator() => ((ITreeNode<FileSystemEntry>)this).Children.GetEnumerator();
 
-	IEnumerator<IFileInfo> IEnumerable<IFileInfo>.GetEnumerator() => this.Cast<IFileInfo>().GetEnumerator();
+	IEnumerator<IFileInfo> IEnumerable<IFileInfo>.GetEnumerator() => ((IEnumerable<AppPath>)this).GetEnumerator();
 
 	public PhysicalFileProvider CreatePhysicalFileProvider(ExclusionFilters filters = ExclusionFilters.None)
 		=> new(FilePath.ToStringOrEmpty(entryPath), filters);

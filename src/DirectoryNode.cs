@@ -261,7 +261,7 @@ public partial class DirectoryNode :
 
     IEnumerator<IFileInfo> IEnumerable<IFileInfo>.GetEnumerator()
     {
-        return this.Cast<IFileInfo>().GetEnumerator();
+        return ((IEnumerable<PhysicalFileInfo>)this).GetEnumerator();
     }
 
     #endregion IEnumerable, IEnumerator
