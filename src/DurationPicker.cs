@@ -29,7 +29,7 @@ public sealed class DurationPicker : PopupComboBox
     private static int[] SplitWeeks;
     private static int[] SplitMonths;
     private static int[] SplitYears;
-    private static List<TimeSpan> PeriodValues;
+    private readonly List<TimeSpan> PeriodValues = new List<TimeSpan>();
 
     public DurationPicker()
     {
@@ -885,6 +885,5 @@ public sealed class DurationPicker : PopupComboBox
         SplitWeeks = new int[] {1, 2, 3, 4};
         SplitMonths = new int[] {1, 2, 3, 4, 6, 9};
         SplitYears = new int[] {1, 2, 3, 5, 10, 15, 20};
-        PeriodValues = new List<TimeSpan>();
     }
 }
