@@ -83,12 +83,12 @@ public readonly struct ExpirationSpan : Checkable, IDefaultProvider<ExpirationSp
   [MethodImpl(AggressiveInlining)]
   public bool Equals(ExpirationSpan other)
   {
-    if (Span.Ticks >= 0 || other.Span.Ticks >= 0 || Bound != other.Bound)
+    if (Span.Ticks >= 0 || other.Span.Ticks >= 0)
     {
       return Span.Ticks == other.Span.Ticks;
     }
 
-    return true;
+    return Bound == other.Bound;
   }
 
   [MethodImpl(AggressiveInlining)]
