@@ -130,6 +130,7 @@ public abstract class BiDictionary<K, V, TDictionary1, TDictionary2> : IDictiona
 		get => Forward[key];
 		set
 		{
+			if (Forward.TryGetValue(key, out V old)) Reverse.Remove(old);
 			Forward[key] = value;
 			Reverse[value] = key;
 		}
