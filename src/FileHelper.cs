@@ -472,7 +472,7 @@ public static class RetryHelper
                     System.Threading.Tasks.Task.Delay(delay).Wait();
             }
 
-        return failed;
+        return !failed;
     }
 }
 

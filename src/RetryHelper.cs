@@ -33,6 +33,6 @@ public static class RetryHelper
 			}
 			break;
 		}
-		return failed;
+		return !failed;
 	}
 }
