@@ -1344,7 +1344,7 @@ public partial struct FilePath : IOrderable2<FilePath>, IOrderable<FilePath>, IC
 
 	[MethodImpl(MethodImplOptions.AggressiveInlining)] public override string ToString() => path ?? "";
 	[MethodImpl(MethodImplOptions.AggressiveInlining)] public override bool Equals(object other) => other is FilePath value && value.Equals(this);
-	[MethodImpl(MethodImplOptions.AggressiveInlining)] public override int GetHashCode() => path?.GetHashCode(DefaultStringComparison) ?? 0;
+	[MethodImpl(MethodImplOptions.AggressiveInlining)] public override int GetHashCode() => PathComparer.GetHashCode(path);
 
 	public bool Equals(string other)
 	{
