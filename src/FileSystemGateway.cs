@@ -24,7 +24,7 @@ public partial class FileSystemGateway: PatternMatcher, ITextTransform, IGlobSou
     public override bool IsKnownExtension(string path) {
         return AppPath.FileExists(path);
     }
-    public override bool __ncbe8920e023c6716ded61855(string path, AccessMode mode, out TagValue info, bool checkExists = true) => __n2cbec6f4f63a3e4ab89d80b1(path, Priority3.Directories, mode, out info, checkExists);
+    public override bool __ncbe8920e023c6716ded61855(string path, AccessMode mode, out TagValue info, bool checkExists = true) => __n2cbec6f4f63a3e4ab89d80b1(path, Priority3.Both, mode, out info, checkExists);
     public override bool __n2cbec6f4f63a3e4ab89d80b1(string path, Priority3 kinds, AccessMode mode, out TagValue info, bool checkExists = true) {
         if (string.IsNullOrEmpty(path) || kinds == 0) {info = new TagValue(path ?? "", null, null, null, null);return false;}
         if (mode == 0) {info = new TagValue(path, PathStyle.None, "", "", "");return true;}

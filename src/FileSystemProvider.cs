@@ -36,7 +36,7 @@ public class FileSystemProvider : PatternMatcher, ITextTransform, IGlobSource, I
 
     public override bool __ncbe8920e023c6716ded61855(string path, AccessMode mode, out TagValue result, bool checkExists = true)
     {
-        return __n2cbec6f4f63a3e4ab89d80b1(path, Priority3.Directories, mode, out result, checkExists);
+        return __n2cbec6f4f63a3e4ab89d80b1(path, Priority3.Both, mode, out result, checkExists);
     }
 
     public override bool __n2cbec6f4f63a3e4ab89d80b1(string path, Priority3 target, AccessMode mode, out TagValue result, bool checkExists = true)
