@@ -61,7 +61,7 @@ public partial struct HsvColor : IHueConverter, IProvider2, ISplittable, IHueRan
     public float Hue { get => r; set => r = value; }
     [JsonPropertyName(nameof(g))]
     public float Saturation { get => g; set => g = value; }
-    [JsonPropertyName(nameof(b))]
+    [JsonIgnore]
     public float Intensity { get => b; set => b = value; }
     [JsonPropertyName(nameof(b))]
     public float Value { get => b; set => b = value; }
