@@ -76,6 +76,8 @@ public class ColourTests
         Near(128f / 255f, rgba.A);
         Assert.True(HslColor.TryParse("0.5, 1, 0.5", Inv, out var hsl));
         Near(1f, hsl.Rgb.GreenChannel); Near(0f, hsl.Rgb.RedChannel);
+        // A channel format's own suffix goes after the value.
+        Assert.Equal("127%", new ColorFormat2(Channel2.Byte, "D", null, PermissionFlags.IncludePrefix | PermissionFlags.IncludeSuffix, "%").Format(0.5f, null, Inv));
     }
 
     [Fact]

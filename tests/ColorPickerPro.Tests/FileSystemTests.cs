@@ -30,6 +30,17 @@ public class FileSystemTests : IDisposable
             Relative(gateway.EnumerateEntries(rootPath, new NodeKey(GlobPattern.Create("**/*.txt"), Capabilities2.MatchFullPath))));
         Assert.Equal(new[] { Path.Combine("sub", "a.txt") }, Relative(gateway.EnumerateEntries(rootPath, new NodeKey(GlobPattern.Create("sub/a*")))));
         Assert.Equal(new[] { "c.txt" }, Relative(FileSystemProvider.Instance.EnumerateEntries(rootPath, new NodeKey(GlobPattern.Create("*.txt")))));
+        Assert.Equal(new[] { "c.txt" }, ((IEnumerable<Microsoft.Extensions.FileProviders.IFileInfo>)directory).Select(f => f.Name));
+        Assert.Equal(new[] { "a.txt", "b.log" }, ((IEnumerable<Microsoft.Extensions.FileProviders.IFileInfo>)new DirectoryNode(Path.Combine(root, "sub"))).Select(f => f.Name).Order());
+
+        // Paths that differ only in their separators are one key.
+        Assert.Single(new HashSet<FilePath> { FilePath.FromString("sub/a.txt"), FilePath.FromString("sub\\a.txt") });
+
+        // A link to a file is read as a link.
+        var link = Path.Combine(root, "link.txt");
+        File.CreateSymbolicLink(link, Path.Combine(root, "c.txt"));
+        Assert.True(FileSystemProvider.Instance.__ncbe8920e023c6716ded61855(link, AccessMode.Links, out TagValue info));
+        Assert.Equal((PathStyle?)PathStyle.Link, info.Weight);
     }
 
     [Fact]

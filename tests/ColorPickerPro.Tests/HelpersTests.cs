@@ -70,5 +70,27 @@ public class HelpersTests
         Assert.Equal("ABCD-EFGH-IJ", "ABCDEFGHIJ".InsertEvery("-", 4));
         Assert.Equal("-ABCD-EFGH-", "ABCDEFGH".InsertEvery("-", 4, ValidationLevel.Start | ValidationLevel.End));
         Assert.Equal("abc", "abc".InsertEvery("-", 0));
+        var (language, rest) = StringSplitHelpers.SplitFirstString(CharUtil.WrapString("zh-Hant-TW"), "-");
+        Assert.Equal(("zh", "Hant-TW"), (language.ToString(), rest.ToString()));
     }
+
+    [Fact]
+    public void CollectionsAndRetriesKeepTheirMeaning()
+    {
+        Assert.False(SmallList<int>.Of(1).Equals(SmallList<int>.Of(2)));
+        Assert.True(SmallList<int>.Of(1).Equals(SmallList<int>.Of(1)));
+
+        var names = BidirectionalDictionary<string, int>.Create(new Dictionary<string, int> { ["a"] = 1 });
+        names["a"] = 2;
+        Assert.Equal("a", names.GetKeyByValue(2));
+        Assert.Throws<KeyNotFoundException>(() => names.GetKeyByValue(1));
+
+        Assert.True(RetryHelper.TryRetry(() => { }, 3, TimeSpan.Zero, out int attempts));
+        Assert.Equal(1, attempts);
+        Assert.False(RetryHelper.TryRetry(() => throw new IOException(), 2, TimeSpan.Zero, out attempts));
+        Assert.Equal(2, attempts);
+
+        Assert.Equal('4', CoreHelpers.GuidFromBytes(new byte[16], 4).ToString()[14]);
+    }
+
 }

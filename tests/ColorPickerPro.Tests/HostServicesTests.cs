@@ -62,6 +62,11 @@ public class HostServicesTests
         var options = Either<JsonSerializerOptions, JsonTypeInfo<PlainControl>>.Left(JsonSettingsBase.SerializerOptions);
         var saved = new PlainControl { HardwareAccelerationEnabled = false };
         saved.IntValues.Add("zoom", 4);
+        // An update scope holds until it is disposed: one begun inside it is empty.
+        var update = saved.BeginUpdate();
+        Assert.IsNotType<DeferredAction>(saved.BeginUpdate());
+        update.Dispose();
+        Assert.IsType<DeferredAction>(saved.BeginUpdate());
         JsonHelper.SerializeToFile(saved, path, Either<JsonSerializerOptions, JsonTypeInfo>.Left(JsonSettingsBase.SerializerOptions));
 
         Assert.True(JsonHelper.DeserializeFromFile(path, out PlainControl? loaded, options));

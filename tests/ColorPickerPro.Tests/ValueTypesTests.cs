@@ -23,6 +23,7 @@ public class ValueTypesTests
         var rate = (ByteSize)2000L / TimeSpan.FromSeconds(2);
         Assert.Equal(8000L, BitRate.ToLong(rate));
         Assert.Equal("1kB", rate.Format(SizeUnit.KiloByte, 1, default, inv));
+        Assert.Equal("100B", new BitRate(800L).Format(SizeUnit.Byte, 1, default, inv));
     }
 
     [Fact]
@@ -104,5 +105,8 @@ public class PathUriTemplateTests
         var span = ExpirationSpan.FromTimeSpan(TimeSpan.FromMinutes(90));
         Assert.Equal(TimeSpan.FromMinutes(90), ExpirationSpan.ToTimeSpan(span));
         Assert.True(ExpirationSpan.Equal(span, ExpirationSpan.FromTimeSpan(TimeSpan.FromMinutes(90))));
+        // A daily rolling interval is not "forever".
+        Assert.False(ExpirationSpan.FromBound(Tier5.Day).Equals(ExpirationSpan.Forever));
+        Assert.True(ExpirationSpan.FromBound(Tier5.Day).Equals(ExpirationSpan.FromBound(Tier5.Day)));
     }
 }
