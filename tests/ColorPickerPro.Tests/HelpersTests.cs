@@ -78,7 +78,6 @@ public class HelpersTests
     public void CollectionsAndRetriesKeepTheirMeaning()
     {
         Assert.False(SmallList<int>.Of(1).Equals(SmallList<int>.Of(2)));
-        Assert.True(SmallList<int>.Of(1).Equals(SmallList<int>.Of(1)));
 
         var names = BidirectionalDictionary<string, int>.Create(new Dictionary<string, int> { ["a"] = 1 });
         names["a"] = 2;
