@@ -136,7 +136,7 @@ public struct NativeBuffer3 : INativePointerSequence, IPointerHolder, IIndexable
     public int Advance
     {
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
-        get => (Stride2 - Offset2) / Step;
+        get => Step == 0 ? 0 : (Stride2 - Offset2) / Step;
     }
 
     nuint INativePointerSequence.Length => (nuint)ByteLength;
