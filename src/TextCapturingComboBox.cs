@@ -1056,7 +1056,7 @@ public class TextCapturingComboBox : System.Windows.Forms.ComboBox, IControlStat
 
         int imageIndex = computedIndex - PinnedTopCount;
 
-        if (itemHasIcons && ShowItemImages && ItemImages != null && imageIndex < ItemImages.Length)
+        if (itemHasIcons && ShowItemImages && ItemImages != null && imageIndex > -1 && imageIndex < ItemImages.Length)
         {
             Image image = ItemImages[imageIndex];
 
@@ -1067,7 +1067,7 @@ public class TextCapturingComboBox : System.Windows.Forms.ComboBox, IControlStat
         if (VerticalAlignment == StringAlignment.Far)
             textBounds = new Rectangle(textBounds.Location, new Size(textBounds.Width, textBounds.Height - 3));
 
-        bool specifyItemColor = UseItemColors && ItemColors != null && imageIndex < ItemColors.Length;
+        bool specifyItemColor = UseItemColors && ItemColors != null && imageIndex > -1 && imageIndex < ItemColors.Length;
 
         if (specifyItemColor)
             itemTextBrush = new SolidBrush(ItemColors[imageIndex]);
