@@ -74,7 +74,14 @@ public abstract class WaitableDisposable : DisposableBase, IDefaultProvider<IDis
   {
     if (HasWaitHandle && previous is Mode3.Disposing && Volatile.Read(ref ThreadId) != Environment.CurrentManagedThreadId)
     {
-      Event!.Wait();
+      try
+      {
+        Event!.Wait();
+      }
+      catch (ObjectDisposedException)
+      {
+        // The event is disposed only after it is set, so the disposal has completed.
+      }
     }
   }
 }
