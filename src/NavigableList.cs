@@ -275,7 +275,11 @@ public partial class NavigableList<C0> :
         }
 
         data.RemoveAt(index);
-        if (Index2 >= data.Count)
+        if (index < Index2)
+        {
+            Index2--;
+        }
+        else if (Index2 >= data.Count)
         {
             Index2 = data.Count - 1;
         }
