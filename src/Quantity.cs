@@ -197,9 +197,10 @@ public partial struct Quantity : IDefaultProvider<Quantity>, IValueHolder<double
     public override bool Equals(object obj)
         => obj is Quantity value && Equals(value);
 
+    // Equal quantities may differ within the tolerance or in units of one kind, so only the kind is hashed.
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public override int GetHashCode()
-        => HashCode.Combine(Unit, Value);
+        => IsZero ? 0 : IsAbsoluteUnit ? 1 : IsRelativeUnit ? 2 : HashCode.Combine(Unit);
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static bool LessThan(Quantity left, Quantity right)
