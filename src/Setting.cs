@@ -181,7 +181,7 @@ public class LayoutConstraints : JsonSettingsBase
             if (validated.HasValue)
             {
                 limitedSize = TransformFactory.Limit(
-                    TransformFactory.Expand(limitedSize, TransformFactory.Scale(validated.Value.Size, 0.95)),
+                    TransformFactory.Limit(limitedSize, TransformFactory.Scale(validated.Value.Size, 0.95)),
                     maxSize);
             }
             savedSize = limitedSize;

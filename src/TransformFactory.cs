@@ -38,10 +38,6 @@ public static class TransformFactory
 	public static SizeValue<T> Limit<T>(SizeValue<T> size, SizeValue<T> max) where T : struct, INumber<T>
 		=> new(T.Min(size.Width, max.Width), T.Min(size.Height, max.Height));
 
-	/// <summary>The size, no smaller than min in either dimension.</summary>
-	public static SizeValue<T> Expand<T>(SizeValue<T> size, SizeValue<T> min) where T : struct, INumber<T>
-		=> new(T.Max(size.Width, min.Width), T.Max(size.Height, min.Height));
-
 	/// <summary>The size multiplied by factor.</summary>
 	public static SizeValue<T> Scale<T>(SizeValue<T> size, double factor) where T : struct, INumber<T>
 		=> new(T.CreateTruncating(double.CreateTruncating(size.Width) * factor), T.CreateTruncating(double.CreateTruncating(size.Height) * factor));
