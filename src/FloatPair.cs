@@ -105,14 +105,14 @@ public partial struct FloatPair<T> : ILengthed<T, T>, IInterval<T>, IUniformPair
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static bool operator <(FloatPair<T> left, FloatPair<T> right)
     {
-        return IIntervalOps<T>.StartsAfter<FloatPair<T>, FloatPair<T>>(left, right);
+        return IIntervalOps<T>.EndsBefore<FloatPair<T>, FloatPair<T>>(left, right);
     }
 
     /// <inheritdoc cref="IComparisonOperators{TSelf, TOther, TResult}.op_GreaterThan(TSelf, TOther)" />
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static bool operator >(FloatPair<T> left, FloatPair<T> right)
     {
-        return IIntervalOps<T>.Overlaps<FloatPair<T>, FloatPair<T>>(left, right);
+        return IIntervalOps<T>.StartsAfter<FloatPair<T>, FloatPair<T>>(left, right);
     }
 
     /// <inheritdoc cref="IAdditionOperators{TSelf, TOther, TResult}.op_Addition(TSelf, TOther)" />

@@ -114,9 +114,9 @@ public struct SortedPair<T> :
 	[MethodImpl(MethodImplOptions.AggressiveInlining)]
 	public static bool IsLessThan(SortedPair<T> left, SortedPair<T> right) => IIntervalOps<T>.EndsBefore(left, right);
 	[MethodImpl(MethodImplOptions.AggressiveInlining)]
-	public static bool IsGreaterThan(SortedPair<T> left, SortedPair<T> right) => IIntervalOps<T>.Encloses(left, right);
+	public static bool IsGreaterThan(SortedPair<T> left, SortedPair<T> right) => IIntervalOps<T>.StartsAfter(left, right);
 	[MethodImpl(MethodImplOptions.AggressiveInlining)]
-	public static bool IsLessThanOrEqual(SortedPair<T> left, SortedPair<T> right) => IIntervalOps<T>.StartsAfter(left, right);
+	public static bool IsLessThanOrEqual(SortedPair<T> left, SortedPair<T> right) => IIntervalOps<T>.Encloses(left, right);
 	[MethodImpl(MethodImplOptions.AggressiveInlining)]
 	public static bool IsGreaterThanOrEqual(SortedPair<T> left, SortedPair<T> right) => IIntervalOps<T>.Overlaps(left, right);
 	[MethodImpl(MethodImplOptions.AggressiveInlining)]
