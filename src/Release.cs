@@ -422,7 +422,7 @@ public class Release : IParsable<Release>, IComparable<Release>, IAddressable, C
     {
         get
         {
-            string text = $"{Date.ToString("yyyy.MM.dd")} - {Version}";
+            string text = $"{Date.ToString("yyyy.MM.dd")} v{Version}{(Title is null ? null : $" / {Title}")}";
             var line = string.Concat(RepeatFactory.Repeat("=", text.Length));
             return $"{text}\r\n{line}\r\n";
         }
