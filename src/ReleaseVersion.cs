@@ -64,9 +64,9 @@ public struct ReleaseVersion : IOrderable<ReleaseVersion>, IComparable<ReleaseVe
                     return build;
                 return FullVersion.Revision.CompareTo(other.FullVersion.Revision);
             }
-            return -1;
+            return FullVersion.Build == 0 && FullVersion.Revision == 0 ? 0 : 1;
         }
-        return other.FullVersion is null ? 0 : 1;
+        return other.FullVersion is null || other.FullVersion.Build == 0 && other.FullVersion.Revision == 0 ? 0 : -1;
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
