@@ -198,8 +198,8 @@ public struct StringSegment : IOrderable<StringSegment>, IComparable<StringSegme
     public int CompareSpan(ReadOnlySpan<char> other, StringComparison comparison)
     {
         return IsEmpty
-            ? other.IsEmpty ? 0 : 1
-            : other.IsEmpty ? -1 : _target.AsSpan(Start, Length).CompareTo(other, comparison);
+            ? other.IsEmpty ? 0 : -1
+            : other.IsEmpty ? 1 : _target.AsSpan(Start, Length).CompareTo(other, comparison);
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
