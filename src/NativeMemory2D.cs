@@ -223,11 +223,11 @@ public unsafe partial struct PackedLayout<T> : IBounds<int>, Checkable, IAddress
     int IBounds<int>.Max => Cols;
     bool Checkable.IsEmpty => IsDegenerate;
 
-    public PackedLayout(int rows, int cols, int capacity) {
+    public PackedLayout(int rows, int cols, int capacity, int offset = 0) {
         _width = rows;
         _height = cols;
         _stride = capacity;
-        _bounds = 0;
+        _bounds = offset;
     }
 
     public long TotalSpan => ((long)Capacity) * ((long)Cols);
@@ -256,7 +256,7 @@ public unsafe partial struct PackedLayout<T> : IBounds<int>, Checkable, IAddress
     public static StridedLayout GetLayout(PackedLayout<T> gen) => gen.AsLayout;
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public static implicit operator PackedLayout<T>(StridedLayout layout) => new PackedLayout<T>(layout.RowCount, layout.ColCount, layout.StorageLength);
+    public static implicit operator PackedLayout<T>(StridedLayout layout) => new PackedLayout<T>(layout.RowCount, layout.ColCount, layout.StorageLength, layout.StorageOffset);
 
     public override string ToString() {
         StringBuilder builder = new StringBuilder();
