@@ -346,7 +346,7 @@ public sealed partial class ColorSpaceSlider : SliderBase
         var clip = DrawingConversions.IntersectRectangles(oldRenderAreaToBoundsClip.Value, area);
         var wm = o_bmp.Width / (float)area.Width;
         var k = o_bmp.Height / (float)area.Height;
-        var source = new RectangleF(area.X + wm * clip.X, area.Y + k * clip.Y, wm * clip.Width, k * clip.Height);
+        var source = new RectangleF(wm * (clip.X - area.X), k * (clip.Y - area.Y), wm * clip.Width, k * clip.Height);
         var target = new RectangleF(clip.X, clip.Y, clip.Width, clip.Height);
 
         graphics.DrawImage(o_bmp, target, source, GraphicsUnit.Pixel);
