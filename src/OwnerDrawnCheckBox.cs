@@ -59,7 +59,7 @@ public sealed class OwnerDrawnCheckBox
                 e.Graphics,
                 new Point(),
                 Enabled ?
-                    RectangleToScreen(e.ClipRectangle).Contains(Control.MousePosition) ?
+                    RectangleToScreen(ClientRectangle).Contains(Control.MousePosition) ?
                         isPressed ?
                             CheckState == CheckState.Checked ?
                                 CheckBoxState.CheckedPressed
@@ -97,10 +97,10 @@ public sealed class OwnerDrawnCheckBox
             int ofs = 14;
             Rectangle rect = new(
                 new(
-                    e.ClipRectangle.Location.X + ofs, e.ClipRectangle.Location.Y),
+                    ClientRectangle.Location.X + ofs, ClientRectangle.Location.Y),
                 new(
-                    e.ClipRectangle.Width - ofs,
-                    e.ClipRectangle.Height));
+                    ClientRectangle.Width - ofs,
+                    ClientRectangle.Height));
 
             // Теперь, когда имеется область рисования текста, можно им управлять
             TextLayoutFlags textAlign =
