@@ -28,7 +28,7 @@ public struct PolarLabColor : IPolarCoordinates, IPercentRange, IProvider2, ISpl
 
 	public static PolarLabColor Black => new(System.Numerics.Vector3.Zero);
 
-	public static PolarLabColor White => new(System.Numerics.Vector3.One);
+	public static PolarLabColor White => new(1f, 0f, 0f);
 
 	public ref System.Numerics.Vector3 Components
 	{
