@@ -33,7 +33,7 @@ public struct PolarLuvColor : IPolarCoordinates, IPercentRange, IProvider2, ISpl
 
 	public static PolarLuvColor Black => new(System.Numerics.Vector3.Zero);
 
-	public static PolarLuvColor White => new(System.Numerics.Vector3.One);
+	public static PolarLuvColor White => new(1f, 0f, 0f);
 
 	public ref System.Numerics.Vector3 Components
 	{
