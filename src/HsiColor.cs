@@ -45,7 +45,7 @@ public struct HsiColor :
 
     public static HsiColor Black => new(Vector3.Zero);
 
-    public static HsiColor White => new(Vector3.One);
+    public static HsiColor White => new(0f, 0f, 1f);
 
     [UnscopedRef]
     public ref Vector3 ComponentsRef

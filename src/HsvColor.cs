@@ -28,7 +28,7 @@ public partial struct HsvColor : IHueConverter, IProvider2, ISplittable, IHueRan
 
     public static ColorSet GetDescriptor() => _colorSet;
     public static HsvColor Black => new(Vector3.Zero);
-    public static HsvColor White => new(Vector3.One);
+    public static HsvColor White => new(0f, 0f, 1f);
     static HsvColor IMinMaxValue<HsvColor>.MinValue => Black;
     static HsvColor IMinMaxValue<HsvColor>.MaxValue => White;
 
