@@ -321,6 +321,9 @@ public class PopupComboBox
             RectangleToScreen(
                 ClientRectangle).Contains(
                     Cursor.Position);
+        // A click on this box closes the list before its own mouse-down arrives, which must then close and not reopen it
+        isDroppedDown =
+            closedUnderCursor && e.CloseReason == ToolStripDropDownCloseReason.AppClicked;
         DropDownState =
             PopupState.None;
         Invalidate();
