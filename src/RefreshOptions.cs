@@ -28,7 +28,7 @@ public class RefreshOptions : CoreJsonSettings
     [System.Text.Json.Serialization.JsonPropertyName("")]
     public UnixTimestamp Mode { get; set; }
 
-    public bool HasCustomMode => UnixTimestamp.Equal(Mode, UnixTimestamp.Default);
+    public bool HasCustomMode => UnixTimestamp.NotEqual(Mode, UnixTimestamp.Default);
     public RefreshOptions()
     {
         enabled = true;
