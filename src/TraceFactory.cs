@@ -1358,7 +1358,7 @@ public abstract class TraceFactory : IAppCommandHost, ILogger
     {
         if (TextUtil.HasText(message))
         {
-            s_logger.ZLog(LogLevel.Critical, eventId, exception, $"{message}", context, memberName, filePath, lineNumber);
+            s_logger.ZLog(LogLevel.Warning, eventId, exception, $"{message}", context, memberName, filePath, lineNumber);
         }
     }
 
