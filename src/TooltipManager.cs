@@ -1784,33 +1784,33 @@ public sealed partial class TooltipManager : Component, IExtenderProvider
 					e.Handled = true;
 					return;
 				}
-				if (TooltipManager.useHotKeyPreview)
+			}
+			if (TooltipManager.useHotKeyPreview)
+			{
+				int keyCode = 112;
+				if ((int)TooltipManager.hotKey < 12)
 				{
-					int keyCode = 112;
-					if ((int)TooltipManager.hotKey < 12)
+					keyCode = 112 + (int)TooltipManager.hotKey;
+				}
+				else
+				{
+					keyCode = 16 + ((int)TooltipManager.hotKey - 12);
+				}
+				if (e.Message.Msg == 256 && (int)e.Message.WParam == keyCode)
+				{
+					if (!this.hotKeyShown)
 					{
-						keyCode = 112 + (int)TooltipManager.hotKey;
+						this.hotKeyShown = true;
+						this.BeginShow(true);
+						return;
 					}
-					else
+				}
+				if (e.Message.Msg == 257 && (int)e.Message.WParam == keyCode && this.hotKeyShown && !this.isPinned)
+				{
+					if (!base.DesktopBounds.Contains(System.Windows.Forms.Control.MousePosition))
 					{
-						keyCode = 16 + ((int)TooltipManager.hotKey - 12);
-					}
-					if (e.Message.Msg == 256 && (int)e.Message.WParam == keyCode)
-					{
-						if (!this.hotKeyShown)
-						{
-							this.hotKeyShown = true;
-							this.BeginShow(true);
-							return;
-						}
-						if (e.Message.Msg == 257 && (int)e.Message.WParam == keyCode && this.hotKeyShown && !this.isPinned)
-						{
-							if (!base.DesktopBounds.Contains(System.Windows.Forms.Control.MousePosition))
-							{
-								this.hotKeyShown = false;
-								base.Hide();
-							}
-						}
+						this.hotKeyShown = false;
+						base.Hide();
 					}
 				}
 			}
