@@ -45,6 +45,18 @@ public class ColourTests
                 var back = ColorConversions.ToColorValue(model, new Vector3(a, b, c));
                 Near(colour.RedChannel, back.RedChannel); Near(colour.GreenChannel, back.GreenChannel); Near(colour.BlueChannel, back.BlueChannel);
             }
+
+        // Each hue model's White converts to white.
+        var lab = PolarLabColor.White.Components;
+        PolarLabColor.ToRgb(lab.X, lab.Y, lab.Z, out var r, out var g, out var bl);
+        Near(1f, r, 0.01f); Near(1f, g, 0.01f); Near(1f, bl, 0.01f);
+        var luv = PolarLuvColor.ToColor(PolarLuvColor.White);
+        Assert.True(Math.Min(luv.R, Math.Min(luv.G, luv.B)) >= 254);
+        var hsvWhite = HsvColor.ToRgba(HsvColor.White);
+        Near(1f, hsvWhite.G); Near(1f, hsvWhite.B);
+        var hsi = HsiColor.White.ComponentsRef;
+        HsiColor.ToRgbBytes(hsi.X, hsi.Y, hsi.Z, out var hr, out var hg, out var hb);
+        Assert.Equal(((byte)255, (byte)255, (byte)255), (hr, hg, hb));
     }
 
     [Fact]

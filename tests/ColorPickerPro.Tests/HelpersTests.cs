@@ -72,6 +72,7 @@ public class HelpersTests
         Assert.Equal("abc", "abc".InsertEvery("-", 0));
         var (language, rest) = StringSplitHelpers.SplitFirstString(CharUtil.WrapString("zh-Hant-TW"), "-");
         Assert.Equal(("zh", "Hant-TW"), (language.ToString(), rest.ToString()));
+        Assert.True(StringSegment.Empty.CompareTo(StringSegment.FromString("a")) < 0);
     }
 
     [Fact]
@@ -90,6 +91,14 @@ public class HelpersTests
         Assert.Equal(2, attempts);
 
         Assert.Equal('4', CoreHelpers.GuidFromBytes(new byte[16], 4).ToString()[14]);
+
+        // Removing an item before the cursor keeps the cursor on its item.
+        var history = new NavigableList<int>(1, 0);
+        history.Add(2);
+        history.Add(3);
+        history.Index2 = 1;
+        history.RemoveAt(0);
+        Assert.Equal(2, history.Current);
     }
 
 }

@@ -75,6 +75,17 @@ public class HostServicesTests
         File.WriteAllText(file, "{ \"IntValues\": ");
         Assert.False(JsonHelper.DeserializeFromFile(path, out loaded, options));
         Directory.Delete(Path.GetDirectoryName(file)!, true);
+        Assert.False(new RefreshOptions().HasCustomMode);
+    }
+
+    [Fact]
+    public void AKeptWindowSizeIsRestoredNoLargerThanTheScreenAllows()
+    {
+        _ = new AppSettings4();
+        var placement = new LayoutConstraints { WidthOverride = new RectangleValue<int>(0, 0, 400, 300) };
+        placement.ComputeLayout(new SizeValue<int>(200, 200), new SizeValue<int>(2000, 2000), true,
+            (int _, GenericPoint<int>? _, SizeValue<int> _) => new RectangleValue<int>(0, 0, 1000, 800), 0, out var size, out _, out _, out _);
+        Assert.Equal(new SizeValue<int>(400, 300), size);
     }
 
     [Fact]

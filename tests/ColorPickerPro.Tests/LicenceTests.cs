@@ -34,6 +34,7 @@ public class LicenceTests
         Assert.Equal(["Crash on start"], releases[0].Fixed);
         string rendered = releases.RenderReleases();
         Assert.True(rendered.IndexOf("Zoom") < rendered.IndexOf("First"));
+        Assert.Equal(releases.Select(r => r.Version), ChangelogFormatter.ParseChangelog(rendered)!.Select(r => r.Version));
     }
 
     // A host whose settings name the licence service's address (one per process), an app root without windows, and

@@ -17,5 +17,6 @@ public class UnitsTests
         Assert.True(Quantity.Equal(new Quantity(3, CodeKind2.None), new Quantity(3, CodeKind2.Number)));
         Assert.False(Quantity.LessThan(new Quantity(1, CodeKind2.Number), new Quantity(2, CodeKind2.Pixel)));
         Assert.Throws<NotSupportedException>(() => new Quantity(1, CodeKind2.Code64).ToPixels());
+        Assert.Single(new HashSet<Quantity> { new(0, CodeKind2.Pixel), new(0, CodeKind2.Point) });
     }
 }

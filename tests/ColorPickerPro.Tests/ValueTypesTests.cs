@@ -36,6 +36,7 @@ public class ValueTypesTests
         var day = new DateOnly(2024, 1, 1);
         Assert.True(ReleaseVersion.LessThan(new ReleaseVersion(1, 2, day, build: 3), new ReleaseVersion(1, 2, day, build: 4)));
         Assert.True(ReleaseVersion.GreaterThan(new ReleaseVersion(1, 10, day), new ReleaseVersion(1, 9, day.AddDays(1))));
+        Assert.True(new ReleaseVersion(1, 2, day, build: 3).CompareTo(new ReleaseVersion(1, 2, day)) > 0);
     }
 
     [Fact]
@@ -46,6 +47,11 @@ public class ValueTypesTests
         Assert.True(SortedPair<int>.Overlap(a, new SortedPair<int>(3, 8)).TryGetValue(out var shared));
         Assert.Equal((3, 5), (shared.Min, shared.Max));
         Assert.False(SortedPair<int>.Overlap(a, new SortedPair<int>(6, 8)).TryGetValue(out _));
+        var after = new SortedPair<int>(6, 8);
+        Assert.True(after > a);
+        Assert.False(after <= a);
+        Assert.True(new FloatPair<float>(6, 8) > new FloatPair<float>(1, 5));
+        Assert.False(new FloatPair<float>(6, 8) < new FloatPair<float>(1, 5));
     }
 
     [Fact]
@@ -77,6 +83,9 @@ public class ValueTypesTests
         var fromLab = ColorConversions.ToColorValue(ColorLab.GetDescriptor().Model, ColorLab.FromXyz(colour).Components);
         foreach (var back in new[] { fromRgb2, fromLab })
             Assert.Equal((200, 50, 100), ((int)MathF.Round(back.RedChannel * 255), (int)MathF.Round(back.GreenChannel * 255), (int)MathF.Round(back.BlueChannel * 255)));
+
+        var strided = new StridedLayout(4, 2, 10, 2);
+        Assert.True(((PackedLayout<Rgb24>)strided).Equals(strided));
     }
 }
 
