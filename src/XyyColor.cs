@@ -111,8 +111,7 @@ public struct XyyColor :
       float r;
       float g;
       float b;
-      // Undoes the offset and scale applied by ConvertToNormalized before xyY to XYZ.
-      XyyColor.ConvertToDenormalized(this._x / _chromaticityScale.X - _chromaticityOffset.X, this._y / _chromaticityScale.Y - _chromaticityOffset.Y, this._z, out r, out g, out b);
+      XyyColor.ConvertToDenormalized(this._x, this._y, this._z, out r, out g, out b);
       return new RgbColor(r, g, b);
     }
   }
@@ -226,8 +225,10 @@ public struct XyyColor :
   [MethodImpl(MethodImplOptions.AggressiveInlining)]
   public static void ConvertToDenormalized(Vector3 pixelNormalized, out RgbColor denormalized)
   {
-    // Rebuilds XYZ from (x, y, Y) as X = x·Y/y, Y = Y, Z = (1 − x − y)·Y/y. At y = 0 the ratio is
-    // infinite or NaN and flows into XyzToRgb unchecked.
+    // Undoes the offset and scale applied by ConvertToNormalized, then rebuilds XYZ from (x, y, Y) as
+    // X = x·Y/y, Y = Y, Z = (1 − x − y)·Y/y. At y = 0 the ratio is infinite or NaN and flows into
+    // XyzToRgb unchecked.
+    pixelNormalized = pixelNormalized / _chromaticityScale - _chromaticityOffset;
     float theta = pixelNormalized.Z / pixelNormalized.Y;
     float num1 = pixelNormalized.X * theta;
     float num2 = pixelNormalized.Z;
@@ -242,6 +243,8 @@ public struct XyyColor :
     // Same xyY to XYZ step as the Vector3 overload, but it goes straight to bytes, so
     // System.Drawing.Color output does not pass through RgbColor. A y of zero divides by zero here
     // as well.
+    x = x / _chromaticityScale.X - _chromaticityOffset.X;
+    y = y / _chromaticityScale.Y - _chromaticityOffset.Y;
     float num = luminance / y;
     float pixelX = x * num;
     float pixelY = luminance;
