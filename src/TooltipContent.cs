@@ -317,7 +317,7 @@ public sealed partial class TooltipContent : Message2, IDisposable
                 return isMarkup;
             }
             bool num = StringHelpers.HasText(text) && MarkupRegex.IsMatch(text);
-            isMarkup = (num || text.Contains(Decoder2.Decode("\r\n"), StringComparison.Ordinal)) && !text.EndsWith(Decoder2.Decode("\r\n"), StringComparison.OrdinalIgnoreCase);
+            isMarkup = (num || Text.Contains(Decoder2.Decode("\r\n"), StringComparison.Ordinal)) && !Text.EndsWith(Decoder2.Decode("\r\n"), StringComparison.OrdinalIgnoreCase);
             return isMarkup;
         }
     }
