@@ -53,6 +53,7 @@ public sealed class CountdownTimer : HostBase, ICountdown, IDisposable
         var previous = duration;
         duration = TimeoutManager.GetValidatedTimeout(duration, length);
 
+        synchronizingObject ??= ApplicationBase.SharedContext;
         if (timer != null && timer.SynchronizingObject != synchronizingObject) { timer.SynchronizingObject = synchronizingObject; }
 
         if (duration == previous)

@@ -43,6 +43,7 @@ public sealed class SessionTimer : ContextBase, IServiceHost, IEventSource, IDis
     {
         System.TimeSpan previous = duration;
         duration = DateTimeUtil.AddWholeSeconds(duration, seconds);
+        synchronizingObject ??= AppHost2.CurrentContext;
         if (timer != null && timer.SynchronizingObject != synchronizingObject)
         {
             timer.SynchronizingObject = synchronizingObject;
