@@ -19,6 +19,7 @@ public class DelayException : ResultException
 
     public TimeSpan Delay
     {
+        get => _delay;
         init => _delay = value;
     }
 }
