@@ -283,6 +283,7 @@ public sealed class DurationPicker : PopupComboBox
             if (FAllowCustom)
             {
                 LimitCustom.Visible = true;
+                OptionList.SelectedIndex = OptionList.Items.Count - 1;
 
                 if (FAllowYears)
                 {
