@@ -196,6 +196,7 @@ public abstract class BiDictionary<K, V, TDictionary1, TDictionary2> : IDictiona
 	public bool Remove(K key) => RemoveByKey(key);
 	public bool RemovePair(KeyValuePair<K, V> item)
 	{
+		if (!Contains(item)) return false;
 		Forward.Remove(item.Key);
 		return Reverse.Remove(item.Value);
 	}
