@@ -477,7 +477,7 @@ public unsafe partial struct NativeLayoutRef<T> : INativePointerSequence, IPoint
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static PackedLayout<T> GetPackedRef(NativeLayoutRef<T> value) => value.PackedRef;
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public static implicit operator NativeLayoutRef<T>(NativeLayout layout) => new NativeLayoutRef<T>((T*)layout.DataPointer, layout.SpareA, layout.SpareB, layout.SpareC, layout.Flags);
+    public static implicit operator NativeLayoutRef<T>(NativeLayout layout) => new NativeLayoutRef<T>((T*)layout.DataPointer, new PackedLayout<T>(layout.SpareA, layout.SpareB, layout.SpareC, layout.SpareD), layout.Flags);
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public static implicit operator NativeLayout(NativeLayoutRef<T> value) => new NativeLayout((void*)value.BytePointer, value.Rows, value.Cols, value.Capacity, value.Offset, value.Flags);
 }
