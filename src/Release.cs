@@ -562,7 +562,7 @@ public class Release : IParsable<Release>, IComparable<Release>, IAddressable, C
 
                     var l2 = lines[loop];
 
-                    builder.Append(l2, 2, l2.Length - 2).AppendLine();
+                    builder.AppendLine().Append(l2, 2, l2.Length - 2);
                 }
 
                 string entry = StringHelpers.TrimTrailingNewlines(builder).ToString();
