@@ -80,7 +80,7 @@ public struct ReleaseVersion : IOrderable<ReleaseVersion>, IComparable<ReleaseVe
     }
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
-    public override int GetHashCode() => (ShortVersion.MajorPart << 8 | ShortVersion.MinorPart) << 16 ^ (FullVersion?.GetHashCode() ?? 0);
+    public override int GetHashCode() => (ShortVersion.MajorPart << 8 | ShortVersion.MinorPart) << 16 ^ HashCode.Combine(FullVersion?.Build ?? 0, FullVersion?.Revision ?? 0);
 
     [MethodImpl(MethodImplOptions.AggressiveInlining)]
     public int CompareTo(Version other)
