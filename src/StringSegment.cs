@@ -63,7 +63,7 @@ public struct StringSegment : IOrderable<StringSegment>, IComparable<StringSegme
 
     public string Source { get => _target; }
 
-    public int Length { [MethodImpl(MethodImplOptions.AggressiveInlining)] get => Math.Max(End - Start + 1, 0); }
+    public int Length { [MethodImpl(MethodImplOptions.AggressiveInlining)] get => _target is null ? 0 : Math.Max(End - Start + 1, 0); }
 
     /// <summary>
     /// Gets the last index of the underlying string.
