@@ -46,6 +46,11 @@ public class ColourTests
                 Near(colour.RedChannel, back.RedChannel); Near(colour.GreenChannel, back.GreenChannel); Near(colour.BlueChannel, back.BlueChannel);
             }
 
+        // An xyY colour made from RGB converts back to it.
+        var xyy = XyyColor.ConvertFrom(new RgbaColor(Orange));
+        Near(0.5f, XyyColor.ConvertToRgba(xyy).G);
+        Assert.InRange(XyyColor.ConvertTo(xyy).G, 127, 129);
+
         // Each hue model's White converts to white.
         var lab = PolarLabColor.White.Components;
         PolarLabColor.ToRgb(lab.X, lab.Y, lab.Z, out var r, out var g, out var bl);
@@ -82,6 +87,8 @@ public class ColourTests
         Assert.Equal("255, 128, 0", Orange.ToString(ColorFormat2.DecimalList, Inv));
         Assert.True(RgbColor.TryParse("#FF8000", Inv, out var hex));
         Assert.Equal(Orange, hex);
+        // A colour's converter turns it into text, not into itself.
+        Assert.False(System.ComponentModel.TypeDescriptor.GetConverter(Orange).CanConvertTo(typeof(RgbColor)));
         Assert.True(RgbColor.TryParse("1, 0.5019608, 0", Inv, out var list));
         Near(Orange.GreenChannel, list.GreenChannel);
         Assert.True(RgbaColor.TryParseString("#FF800080", Inv, out var rgba));

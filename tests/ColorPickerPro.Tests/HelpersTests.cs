@@ -73,6 +73,7 @@ public class HelpersTests
         var (language, rest) = StringSplitHelpers.SplitFirstString(CharUtil.WrapString("zh-Hant-TW"), "-");
         Assert.Equal(("zh", "Hant-TW"), (language.ToString(), rest.ToString()));
         Assert.True(StringSegment.Empty.CompareTo(StringSegment.FromString("a")) < 0);
+        Assert.False(StringSegment.Empty.Equals("a".AsSpan()));
     }
 
     [Fact]
@@ -84,6 +85,9 @@ public class HelpersTests
         names["a"] = 2;
         Assert.Equal("a", names.GetKeyByValue(2));
         Assert.Throws<KeyNotFoundException>(() => names.GetKeyByValue(1));
+        // A pair whose key holds another value is not removed.
+        Assert.False(names.Remove(new KeyValuePair<string, int>("a", 3)));
+        Assert.Equal(2, names["a"]);
 
         Assert.True(RetryHelper.TryRetry(() => { }, 3, TimeSpan.Zero, out int attempts));
         Assert.Equal(1, attempts);

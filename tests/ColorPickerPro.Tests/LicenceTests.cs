@@ -26,11 +26,11 @@ public class LicenceTests
     [Fact]
     public void AChangelogIsParsedAndRendered()
     {
-        string text = "2026.01.02 v1.2\n===============\n+ Zoom\n~ Crash on start\n\n2025.12.01 v1.1\n===============\n+ First\n";
+        string text = "2026.01.02 v1.2\n===============\n+ Zoom\n  by wheel\n~ Crash on start\n\n2025.12.01 v1.1\n===============\n+ First\n";
         var releases = ChangelogFormatter.ParseChangelog(text);
         Assert.Equal(2, releases.Count);
         Assert.Equal(new Version(1, 2), releases[0].Version);
-        Assert.Equal(["Zoom"], releases[0].Added);
+        Assert.Equal(["Zoom" + Environment.NewLine + "by wheel"], releases[0].Added);
         Assert.Equal(["Crash on start"], releases[0].Fixed);
         string rendered = releases.RenderReleases();
         Assert.True(rendered.IndexOf("Zoom") < rendered.IndexOf("First"));

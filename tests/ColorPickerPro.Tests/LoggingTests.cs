@@ -82,7 +82,7 @@ public class LoggingTests
         held.Wait();
         try
         {
-            Assert.Throws<DelayException>(() => new MutexLockScope(mutex, TimeSpan.FromMilliseconds(50)));
+            Assert.Equal(TimeSpan.FromMilliseconds(50), Assert.Throws<DelayException>(() => new MutexLockScope(mutex, TimeSpan.FromMilliseconds(50))).Delay);
         }
         finally
         {

@@ -37,6 +37,7 @@ public class ValueTypesTests
         Assert.True(ReleaseVersion.LessThan(new ReleaseVersion(1, 2, day, build: 3), new ReleaseVersion(1, 2, day, build: 4)));
         Assert.True(ReleaseVersion.GreaterThan(new ReleaseVersion(1, 10, day), new ReleaseVersion(1, 9, day.AddDays(1))));
         Assert.True(new ReleaseVersion(1, 2, day, build: 3).CompareTo(new ReleaseVersion(1, 2, day)) > 0);
+        Assert.Equal(new ReleaseVersion(1, 2, day).GetHashCode(), new ReleaseVersion(new Version(1, 2, 0, 0), day).GetHashCode());
     }
 
     [Fact]
