@@ -2195,7 +2195,7 @@ public sealed partial class TooltipManager : Component, IExtenderProvider
 			TooltipManager.pinnedTooltips.Remove(this);
 			if (this == manager.currentTooltip)
 			{
-				manager.currentTooltip.Close();
+				((Form)manager.currentTooltip).Close();
 				manager.currentTooltip = null;
 			}
 			if (this.owner.ownerControl != null)
