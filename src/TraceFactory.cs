@@ -1599,7 +1599,7 @@ public abstract class TraceFactory : IAppCommandHost, ILogger
         {
             _instanceLock = SingleInstanceLock.Acquire(InstanceMutexName, true);
             bool isDuplicate = !_instanceLock.IsOwned;
-            _instanceCheck = isDuplicate;
+            _instanceCheck = !isDuplicate;
             return !isDuplicate || HandleDuplicateInstance();
         }
         return true;
