@@ -193,7 +193,7 @@ public class TypeCommandBuilder: CliCommandBase {
         public static Task <int> InvokeAsyncWithServices(ParseResult parseResult, IConsole console, CancellationToken cancellationToken, IServiceProvider services, BindingContext context) => InvokeAsync(ResolveInstance(services, context, false), parseResult, console, cancellationToken);
         public static Task <int> InvokeAsyncWithServicesUpdate(ParseResult parseResult, IConsole console, CancellationToken cancellationToken, IServiceProvider services, BindingContext context) => InvokeAsync(ResolveInstance(services, context, true), parseResult, console, cancellationToken);
         private static TCommand ResolveInstance(IServiceProvider services, BindingContext context, bool update = false) {
-            TCommand instance = services == null? default: services.GetRequiredService <TCommand> ();
+            TCommand instance = services == null? default: services.GetService <TCommand> ();
             instance ??= Activator.CreateInstance<TCommand> ();
             if (update) {new ModelBinder <TCommand> ().UpdateInstance (instance, context);} else {new ModelBinderCache(typeof (TCommand)).BindToInstance (instance, context);}return instance;
         }
