@@ -288,10 +288,7 @@ public class PopupComboBox
         DropDownState =
             PopupState.DropDown;
         DropDownHost.Show(
-            PointToScreen(
-                new(
-                    0,
-                    Height)));
+            GetDropDownLocation());
         DropDownState =
             PopupState.DroppedDown;
         Invalidate();
@@ -469,6 +466,8 @@ public class PopupComboBox
         {
             components.Dispose();
         }
+        if (disposing)
+            DropDownHost?.Dispose();
         base.Dispose(disposing);
     }
 
