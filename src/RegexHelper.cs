@@ -200,7 +200,7 @@ public static class RegexHelper
         }
 
         // Capture exception for later evaluation and return location.
-        catch when (!(captureOperation == ChannelKind.ActionOnException)) { return sourceString; }
+        catch when (captureOperation == ChannelKind.ActionOnException) { return sourceString; }
     }
 
     /// <summary>
