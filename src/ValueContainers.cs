@@ -230,7 +230,7 @@ public struct TextEncoding : System.IEquatable<TextEncoding>, System.IEquatable<
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
     public override bool Equals(object? obj)
     {
-        return Encoding.Equals(obj);
+        return obj is TextEncoding other ? Equals(other) : Encoding.Equals(obj);
     }
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
     public override int GetHashCode()
