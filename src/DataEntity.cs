@@ -64,7 +64,7 @@ public abstract partial class DataEntity : ObservableModel2, IEditable, IUndoabl
         if ( ( flags & ChangeFlags.SkipErrors ) == 0 && RaisesErrorsChanged )
             SetError( result.ErrorText , propertyName , false );
         if ( Result2<string>.IsOkValue( result ) && ( flags & ChangeFlags.Untracked ) == 0 && ( flags & ChangeFlags.Immediate ) == 0 &&
-            HasPendingValues )
+            HasPendingValues && ( _state & StateFlags.ApplyingValues ) == 0 )
         {
             if ( ( flags & ChangeFlags.SkipHistory ) == 0 && TracksChanges )
                 RecordChange(
