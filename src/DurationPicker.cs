@@ -318,7 +318,7 @@ public sealed class DurationPicker : PopupComboBox
                 else
                 {
                     DaysBox.ClampedValue = 0;
-                    FDuration = new TimeSpan(0, FDuration.Hours, FDuration.Minutes, FDuration.Seconds);
+                    FDuration = new TimeSpan(FDuration.Days - DayValue, FDuration.Hours, FDuration.Minutes, FDuration.Seconds);
                 }
 
                 if (FAllowHours)
