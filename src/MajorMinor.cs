@@ -139,23 +139,23 @@ public readonly record struct MajorMinor : IOrderable<MajorMinor>, IComparable<M
 
 	public static MajorMinor Parse(string value, IFormatProvider? formatProvider = null)
 	{
-		if (!ColorParser.TryParse<MajorMinor, byte>(value.AsSpan(), out var result, ",", formatProvider, default, default, default, 0))
+		if (!ColorParser.TryParse<MajorMinor, byte>(value.AsSpan(), out var result, ".", formatProvider, default, default, default, 0))
 			return Empty;
 		return result;
 	}
 
 	public static bool TryParse(string? value, IFormatProvider? formatProvider, out MajorMinor result) =>
-		ColorParser.TryParse<MajorMinor, byte>(value.AsSpan(), out result, ",", formatProvider, default, default, default, 0);
+		ColorParser.TryParse<MajorMinor, byte>(value.AsSpan(), out result, ".", formatProvider, default, default, default, 0);
 
 	public static MajorMinor Parse(ReadOnlySpan<char> value, IFormatProvider? formatProvider = null)
 	{
-		if (!ColorParser.TryParse<MajorMinor, byte>(value, out var result, ",", formatProvider, default, default, default, 0))
+		if (!ColorParser.TryParse<MajorMinor, byte>(value, out var result, ".", formatProvider, default, default, default, 0))
 			return Empty;
 		return result;
 	}
 
 	public static bool TryParse(ReadOnlySpan<char> value, IFormatProvider? formatProvider, out MajorMinor result) =>
-		ColorParser.TryParse<MajorMinor, byte>(value, out result, ",", formatProvider, default, default, default, 0);
+		ColorParser.TryParse<MajorMinor, byte>(value, out result, ".", formatProvider, default, default, default, 0);
 
 	[MethodImpl(MethodImplOptions.AggressiveInlining)]
 	public void Deconstruct(out int major, out int minor)

@@ -29,9 +29,9 @@ public class ValueTypesTests
     [Fact]
     public void VersionsParseAndOrder()
     {
-        Assert.Equal(new MajorMinor(2, 10), MajorMinor.Parse("2,10"));
-        Assert.True(new MajorMinor(2, 9).CompareTo(MajorMinor.Parse("2,10")) < 0);
         Assert.Equal("2.10", new MajorMinor(2, 10).ToString());
+        Assert.Equal(new MajorMinor(2, 10), MajorMinor.Parse(new MajorMinor(2, 10).ToString()));
+        Assert.True(new MajorMinor(2, 9).CompareTo(MajorMinor.Parse("2.10")) < 0);
         Assert.Equal(MajorMinor.Empty, MajorMinor.Parse("x"));
         var day = new DateOnly(2024, 1, 1);
         Assert.True(ReleaseVersion.LessThan(new ReleaseVersion(1, 2, day, build: 3), new ReleaseVersion(1, 2, day, build: 4)));
