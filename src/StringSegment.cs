@@ -128,7 +128,7 @@ public struct StringSegment : IOrderable<StringSegment>, IComparable<StringSegme
     {
         return obj switch
         {
-            StringSegment offset => EqualsSegment(offset, StringComparison.Ordinal),
+            StringSegment offset => Equals(offset),
             string s => EqualsSpan(s.AsSpan(), StringComparison.Ordinal),
             _ => false
         };
