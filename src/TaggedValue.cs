@@ -11,7 +11,7 @@ public readonly partial struct TaggedValue<T> : IValueHolder<T>, Checkable, IDes
     public global::System.String FormatText(Permissions permissions = Permissions.Default, global::System.String? format = default, global::System.IFormatProvider? provider = default) => detail.FormatText(permissions, format, provider);
     static T IFactory2<T, TaggedValue<T>>.Create(TaggedValue<T> source) => source.value;
     public bool IsDefault { get; }
-    public global::System.String Code { get; }
+    public global::System.String Code => detail.Code;
     public global::System.String Message { get; }
 
     [global::System.Runtime.CompilerServices.MethodImpl(global::System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
