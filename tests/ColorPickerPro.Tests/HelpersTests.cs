@@ -74,6 +74,12 @@ public class HelpersTests
         Assert.Equal(("zh", "Hant-TW"), (language.ToString(), rest.ToString()));
         Assert.True(StringSegment.Empty.CompareTo(StringSegment.FromString("a")) < 0);
         Assert.False(StringSegment.Empty.Equals("a".AsSpan()));
+        var first = new StringSegment("abab", 0, 1);
+        Assert.True(((object)first).Equals(new StringSegment("abab", 0, 1)));
+        Assert.False(((object)first).Equals(new StringSegment("abab", 2, 3)));
+        Func<ReadOnlySpan<char>, int, ReadOnlySpan<char>> failing = (_, _) => throw new FormatException();
+        Assert.Throws<FormatException>(() => RegexHelper.ReplacePatternWithState("a1", "[0-9]", failing, 0));
+        Assert.Equal("a1", RegexHelper.ReplacePatternWithState("a1", "[0-9]", failing, 0, System.Text.RegularExpressions.RegexOptions.None, ChannelKind.ActionOnException));
     }
 
     [Fact]

@@ -41,6 +41,14 @@ public class ValueTypesTests
     }
 
     [Fact]
+    public void WrappersEqualThemselvesAndHashTheirDetail()
+    {
+        var utf8 = new TextEncoding(System.Text.Encoding.UTF8);
+        Assert.True(utf8.Equals((object)utf8));
+        Assert.Equal(new ErrorDetail("E1", "x").GetHashCode(), new TaggedValue<int>(1, "E1", "x").GetHashCode());
+    }
+
+    [Fact]
     public void SortedPairsSortAndOverlap()
     {
         var a = new SortedPair<int>(5, 1);
